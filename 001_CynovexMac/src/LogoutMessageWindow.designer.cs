@@ -1,0 +1,9 @@
+using Foundation;
+
+namespace CynoVex.Mac
+{
+	[Register ("LogoutMessageWindow")]
+	partial class LogoutMessageWindow
+	{
+	}
+}
