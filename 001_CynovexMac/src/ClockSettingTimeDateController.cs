@@ -7,7 +7,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 
-using CynoVex.Mac.Views;
 
 using Cynovex;
 

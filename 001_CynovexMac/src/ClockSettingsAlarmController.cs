@@ -5,7 +5,6 @@ using AppKit;
 using MvvmCross.Binding.BindingContext;
 using Cynovex.Code.ViewModels.HomeModels.WatchSettings.Clock;
 using ObjCRuntime;
-using Cynovex.Code.Enums;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 using Cynovex;

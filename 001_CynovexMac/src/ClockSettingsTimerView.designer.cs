@@ -5,12 +5,9 @@ namespace CynoVex.Mac
 	using CoreGraphics;
 	using Foundation;
 	using AppKit;
-	using CynoVex.iOS.Code.Controls;
-	using CynoVex.iOS.Code.ViewControllers.Base;
 
 	using Cynovex;
 	using MvvmCross.Binding.BindingContext;
-	using Cynovex.Code.Converter;
 	using Cynovex.Code.ViewModels.HomeModels.WatchSettings.Clock;
 	using MvvmCross.Core.ViewModels;
     using MvvmCross.Platform;

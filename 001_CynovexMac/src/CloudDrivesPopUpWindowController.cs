@@ -1,7 +1,6 @@
 using System;
 using AppKit;
 using Foundation;
-using Cynovex.Code.Helper;
 using Cynovex.Code.ViewModels;
 
 namespace CynoVex.Mac

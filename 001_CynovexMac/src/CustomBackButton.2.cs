@@ -5,7 +5,6 @@ using Foundation;
 using ObjCRuntime;
 using Cynovex;
 using System.Drawing;
-using Cynovex.Utilities;
 using MvvmCross.Platform;
 
 namespace CynoVex.Mac

@@ -9,7 +9,6 @@ using Cynovex.Code.Model.DataLayer;
 using TwitterUtil;
 using MvvmCross.Platform;
 using Cynovex.DataAccessLayer;
-using Cynovex.Code.Services.Interface;
 
 namespace CynoVex.Mac
 {

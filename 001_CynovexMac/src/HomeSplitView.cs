@@ -5,18 +5,11 @@ using MvvmCross.Binding.Mac.Views;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Bindings.SourceSteps;
-using CynoVex.Core.Utility;
 using Foundation;
-using CynoVex.Core.ViewModel;
 using AppKit;
 using MvvmCross.Binding.Bindings.Target;
 using MvvmCross.Binding.Binders;
-using CynoVex.Mac.Helpers;
-using CynoVex.Core.Helper;
 using MvvmCross.Platform.Converters;
-using CynoVex.Core.Extension;
-using CynoVex.ViewModels;
-using CynoVex.ViewModels.Binding;
 
 namespace CynoVex.Mac
 {

@@ -1,7 +1,5 @@
 using System;
-using Cynovex.Code.PlatformServices;
 using Cynovex.Code.ViewModels;
-using Cynovex.Utilities;
 using MvvmCross.Core.ViewModels;
 using Foundation;
 using AppKit;

@@ -2,6 +2,7 @@ using System;
 using Foundation;
 using AppKit;
 using MvvmCross.Binding.BindingContext;
+using Cynovex;
 using Cynovex.Code.ViewModels;
 using MvvmCross.Core.ViewModels;
 

@@ -1,7 +1,6 @@
 using System;
 using Foundation;
 using AppKit;
-using Cynovex.Code.Interfaces;
 using MvvmCross.Platform;
 
 namespace CynoVex.Mac

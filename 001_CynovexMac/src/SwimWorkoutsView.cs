@@ -12,7 +12,6 @@ using OxyPlot.Series;
 using OxyPlot.Xamarin.Mac;
 
 using Cynovex;
-using Cynovex.Code.ViewModels.HomeModels.Workout.SwimWorkout;
 
 #pragma warning disable 1591
 

@@ -8,7 +8,6 @@ using MvvmCross.Core.Views;
 using MvvmCross.Platform;
 using Cynovex;
 using Cynovex.Code.ViewModels;
-using CynoVex.Mac.Common;
 
 namespace CynoVex.Mac
 {

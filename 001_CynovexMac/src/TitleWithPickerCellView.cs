@@ -4,7 +4,6 @@ using MvvmCross.Platform;
 using MvvmCross.Binding.BindingContext;
 using Cynovex.Code.ViewModels;
 using Foundation;
-using Cynovex.Code.Controllers;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Cynovex.Code.Models;

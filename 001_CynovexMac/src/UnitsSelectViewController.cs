@@ -6,7 +6,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 using Cynovex;
-using Cynovex.Code.Converters;
 using Cynovex.Code.ViewModels;
 using Cynovex.Code.ViewModels.LaunchModels;
 

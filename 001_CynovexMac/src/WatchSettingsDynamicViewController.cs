@@ -5,7 +5,6 @@ using AppKit;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Core.ViewModels;
 using Cynovex.Code.ViewModels;
-using Cynovex.Resource;
 
 namespace CynoVex.Mac
 {

@@ -1,5 +1,4 @@
 using AppKit;
-using CynoVex.Mac.Code.UICommon;
 using Cynovex;
 using Cynovex.Code.ViewModels;
 using Foundation;

@@ -1,7 +1,6 @@
 using System;
 using Cynovex;
 using Cynovex.Code.Model.ServiceAccessLayer;
-using Cynovex.Interfaces;
 using System.IO;
 using Foundation;
 using System.Collections.Generic;
@@ -11,7 +10,6 @@ using System.Threading.Tasks;
 using MvvmCross.Plugins.Messenger;
 using Cynovex.Code.Messages;
 using Cynovex.DataAccessLayer;
-using Cynovex.Code.Model.ServiceAccessLayer.UI_Model;
 using System.Linq;
 
 namespace CynoVex.Mac.Code.Utility

@@ -1,0 +1,14 @@
+namespace Cynovex
+{
+    /// <summary>
+    /// State of an UpdateButton.
+    /// </summary>
+    public enum ButtonStatus
+    {
+        None,
+        Available,
+        InProgress,
+        Done,
+        Failed
+    }
+}

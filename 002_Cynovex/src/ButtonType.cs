@@ -1,0 +1,12 @@
+namespace Cynovex
+{
+    /// <summary>
+    /// What an UpdateButton updates.
+    /// </summary>
+    public enum ButtonType
+    {
+        App,
+        Firmware,
+        Gps
+    }
+}

@@ -1,0 +1,8 @@
+namespace Cynovex
+{
+    public enum PlatForm
+    {
+        Mac,
+        Windows
+    }
+}

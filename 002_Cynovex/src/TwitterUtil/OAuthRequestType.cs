@@ -1,0 +1,8 @@
+namespace TwitterUtil
+{
+    public enum OAuthRequestType
+    {
+        Twitter,
+        MapMyFitness
+    }
+}

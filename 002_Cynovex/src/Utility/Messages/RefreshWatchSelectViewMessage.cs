@@ -1,0 +1,14 @@
+using MvvmCross.Plugins.Messenger;
+
+namespace Cynovex.Utility.Messages
+{
+    /// <summary>
+    /// The list of plugged-in watches changed.
+    /// </summary>
+    public class RefreshWatchSelectViewMessage : MvxMessage
+    {
+        public RefreshWatchSelectViewMessage(object sender) : base(sender)
+        {
+        }
+    }
+}

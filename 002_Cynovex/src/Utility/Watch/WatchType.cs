@@ -1,0 +1,10 @@
+namespace Cynovex.Utility.Watch
+{
+    /// <summary>
+    /// Kind of watch the app serves.
+    /// </summary>
+    public enum WatchType
+    {
+        GPS
+    }
+}

@@ -1,0 +1,8 @@
+namespace Cynovex
+{
+    public enum WorkOutCellType
+    {
+        Workout,
+        Upload
+    }
+}

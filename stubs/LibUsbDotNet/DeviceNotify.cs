@@ -1,0 +1,112 @@
+// Stand-in for LibUsbDotNet: the USB device notifier. The console's "plug"/"unplug" attach or detach the watch stand-in and raise the arrival/removal here.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Threading.Tasks;
+
+namespace LibUsbDotNet
+{
+}
+
+namespace LibUsbDotNet.Main
+{
+}
+
+namespace LibUsbDotNet.DeviceNotify
+{
+    public enum EventType { DeviceArrival = 32768, DeviceRemoveComplete = 32772 }
+
+    public interface IUsbDeviceNotifyInfo
+    {
+        int IdProduct { get; }
+        string Name { get; }
+    }
+
+    public abstract class DeviceNotifyEventArgs : EventArgs
+    {
+        public IUsbDeviceNotifyInfo Device { get; protected set; }
+        public EventType EventType { get; protected set; }
+    }
+
+    public interface IDeviceNotifier
+    {
+        event EventHandler<DeviceNotifyEventArgs> OnDeviceNotify;
+    }
+
+    public static class DeviceNotifier
+    {
+        sealed class Info : IUsbDeviceNotifyInfo
+        {
+            public int IdProduct { get; set; }
+            public string Name { get; set; }
+        }
+
+        sealed class Args : DeviceNotifyEventArgs
+        {
+            public Args(EventType type, Info device) { EventType = type; Device = device; }
+        }
+
+        sealed class Notifier : IDeviceNotifier
+        {
+            public event EventHandler<DeviceNotifyEventArgs> OnDeviceNotify;
+            public void Raise(DeviceNotifyEventArgs e) => OnDeviceNotify?.Invoke(this, e);
+        }
+
+        static readonly List<Notifier> notifiers = new List<Notifier>();
+        static readonly Stack<Info> attached = new Stack<Info>();
+
+        [DllImport("__Internal")]
+        static extern int watch_stub_plug();
+
+        [DllImport("__Internal")]
+        static extern int watch_stub_unplug();
+
+        public static IDeviceNotifier OpenDeviceNotifier()
+        {
+            var n = new Notifier();
+            lock (notifiers)
+                notifiers.Add(n);
+            return n;
+        }
+
+        /// <summary>Attaches the next watch folder and raises DeviceArrival on a USB thread; the task ends when the handlers return.</summary>
+        public static Task Plug(int productId)
+        {
+            int index = Native(watch_stub_plug);
+            var device = new Info { IdProduct = productId, Name = "watch" + Math.Max(index, 0) };
+            lock (attached)
+                attached.Push(device);
+            return Raise(new Args(EventType.DeviceArrival, device));
+        }
+
+        /// <summary>Detaches the last attached watch and raises DeviceRemoveComplete.</summary>
+        public static Task Unplug()
+        {
+            int index = Native(watch_stub_unplug);
+            Info device;
+            lock (attached)
+                device = attached.Count > 0 ? attached.Pop() : new Info { IdProduct = 55052 };
+            device.Name = "watch" + Math.Max(index, 0);
+            return Raise(new Args(EventType.DeviceRemoveComplete, device));
+        }
+
+        static int Native(Func<int> call)
+        {
+            try { return call(); }
+            catch (DllNotFoundException) { return 0; }
+            catch (EntryPointNotFoundException) { return 0; }
+        }
+
+        static Task Raise(DeviceNotifyEventArgs e)
+        {
+            Notifier[] list;
+            lock (notifiers)
+                list = notifiers.ToArray();
+            return Task.Factory.StartNew(() =>
+            {
+                foreach (var n in list)
+                    n.Raise(e);
+            }, TaskCreationOptions.LongRunning);
+        }
+    }
+}

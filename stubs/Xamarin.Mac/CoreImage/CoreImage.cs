@@ -1,0 +1,4 @@
+// Stand-in for Xamarin.Mac CoreImage: imported by the program, no type used.
+namespace CoreImage
+{
+}

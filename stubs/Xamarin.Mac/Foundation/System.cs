@@ -1,0 +1,188 @@
+// Stand-in for Xamarin.Mac Foundation: files, search paths, dates, time zone, URLs, cookies, formatters, tasks and user notifications.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using ObjCRuntime;
+
+namespace Foundation
+{
+    public enum NSSearchPathDirectory : ulong { LibraryDirectory = 5, DocumentDirectory = 9, ApplicationSupportDirectory = 14 }
+
+    [Flags]
+    public enum NSSearchPathDomain : ulong { None = 0, User = 1 }
+
+    public class NSUrl : NSObject
+    {
+        public NSUrl(string urlString) { AbsoluteString = urlString; }
+        public static NSUrl FromString(string s) => new NSUrl(s);
+        public static NSUrl FromFilename(string path) => new NSUrl("file://" + path);
+        public string AbsoluteString { get; }
+        public string Path => Uri.TryCreate(AbsoluteString, UriKind.Absolute, out var u) ? Uri.UnescapeDataString(u.AbsolutePath) : AbsoluteString;
+        public override string ToString() => AbsoluteString;
+    }
+
+    public class NSUrlRequest : NSObject
+    {
+        public NSUrlRequest(NSUrl url) { Url = url; }
+        public NSUrl Url { get; }
+    }
+
+    public class NSFileAttributes
+    {
+        public bool? Immutable { get; set; }
+    }
+
+    public class NSFileSystemAttributes
+    {
+        public ulong Size { get; internal set; }
+        public ulong FreeSize { get; internal set; }
+    }
+
+    public class NSFileManager : NSObject
+    {
+        public static NSFileManager DefaultManager { get; } = new NSFileManager();
+
+        /// <summary>The user's folders under $HOME, as on a Mac.</summary>
+        public NSUrl[] GetUrls(NSSearchPathDirectory directory, NSSearchPathDomain domains)
+        {
+            var home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+            var path = directory switch
+            {
+                NSSearchPathDirectory.LibraryDirectory => Path.Combine(home, "Library"),
+                NSSearchPathDirectory.DocumentDirectory => Path.Combine(home, "Documents"),
+                _ => Path.Combine(home, "Library", "Application Support"),
+            };
+            Directory.CreateDirectory(path);
+            return new[] { NSUrl.FromFilename(path) };
+        }
+
+        public NSFileAttributes GetAttributes(string path) => File.Exists(path) || Directory.Exists(path) ? new NSFileAttributes { Immutable = false } : null;
+
+        public bool SetAttributes(NSFileAttributes attributes, string path) => File.Exists(path) || Directory.Exists(path);
+
+        public NSFileSystemAttributes GetFileSystemAttributes(string path)
+        {
+            var drive = new DriveInfo(Path.GetFullPath(path));
+            return new NSFileSystemAttributes { Size = (ulong)drive.TotalSize, FreeSize = (ulong)drive.AvailableFreeSpace };
+        }
+    }
+
+    public class NSDate : NSObject
+    {
+        public double SecondsSinceReferenceDate { get; private set; }
+        public static NSDate FromTimeIntervalSinceReferenceDate(double secs) => new NSDate { SecondsSinceReferenceDate = secs };
+    }
+
+    public class NSTimeZone : NSObject
+    {
+        public static NSTimeZone LocalTimeZone => new NSTimeZone();
+        public nint GetSecondsFromGMT => (nint)TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalSeconds;
+        public string Name => TimeZoneInfo.Local.Id;
+    }
+
+    public class NSHttpCookie : NSObject
+    {
+        public string Domain { get; internal set; }
+    }
+
+    public class NSHttpCookieStorage : NSObject
+    {
+        internal readonly List<NSHttpCookie> List = new List<NSHttpCookie>();
+        public static NSHttpCookieStorage SharedStorage { get; } = new NSHttpCookieStorage();
+        public NSHttpCookie[] Cookies => List.ToArray();
+        public void DeleteCookie(NSHttpCookie cookie) => List.Remove(cookie);
+    }
+
+    public enum NSNumberFormatterStyle : ulong { None = 0, Decimal = 1 }
+
+    public class NSFormatter : NSObject { }
+
+    public class NSNumberFormatter : NSFormatter
+    {
+        public NSNumberFormatterStyle NumberStyle { get; set; }
+    }
+
+    public class NSAppleEventDescriptor : NSObject { }
+
+    public class NSFileHandle : NSObject
+    {
+        internal byte[] Output = Array.Empty<byte>();
+        public NSData ReadDataToEndOfFile() => NSData.FromArray(Output);
+    }
+
+    public class NSPipe : NSObject
+    {
+        public NSFileHandle ReadHandle { get; } = new NSFileHandle();
+    }
+
+    /// <summary>
+    /// Host programs of the Mac (launchctl, osascript, diskutil, system_profiler, mount...) don't run here:
+    /// the task prints "[task] path args" and ends with status 0 and no output.
+    /// </summary>
+    public class NSTask : NSObject
+    {
+        public string LaunchPath { get; set; }
+        public string[] Arguments { get; set; }
+        public NSObject StandardOutput { get; set; }
+
+        public void Launch()
+        {
+            Console.WriteLine("[task] " + LaunchPath + " " + string.Join(" ", Arguments ?? Array.Empty<string>()));
+        }
+    }
+
+    public enum NSUserNotificationActivationType : long { None = 0, ContentsClicked = 1, ActionButtonClicked = 2 }
+
+    public interface INSUserNotificationCenterDelegate { }
+
+    public class NSUserNotification : NSObject
+    {
+        public static NSString NSUserNotificationDefaultSoundName { get; } = new NSString("DefaultSoundName");
+        public string Title { get; set; }
+        public string InformativeText { get; set; }
+        public string SoundName { get; set; }
+        public bool HasActionButton { get; set; } = true;
+        public string ActionButtonTitle { get; set; } = "Show";
+        public string OtherButtonTitle { get; set; } = "Close";
+        public NSUserNotificationActivationType ActivationType { get; internal set; }
+    }
+
+    /// <summary>Delivered notifications are printed and kept; the console's "notification BUTTON" activates the last one.</summary>
+    public class NSUserNotificationCenter : NSObject
+    {
+        internal readonly List<NSUserNotification> Delivered = new List<NSUserNotification>();
+        public static NSUserNotificationCenter DefaultUserNotificationCenter { get; } = new NSUserNotificationCenter();
+        public INSUserNotificationCenterDelegate Delegate { get; set; }
+
+        public void DeliverNotification(NSUserNotification notification)
+        {
+            Delivered.Add(notification);
+            var buttons = notification.HasActionButton ? "  [" + notification.ActionButtonTitle + "] [" + notification.OtherButtonTitle + "]" : "";
+            Console.WriteLine("[notification] " + notification.Title + ": " + notification.InformativeText + buttons);
+        }
+
+        public void RemoveDeliveredNotification(NSUserNotification notification) => Delivered.Remove(notification);
+        public void RemoveAllDeliveredNotifications() => Delivered.Clear();
+
+        /// <summary>What a click on the last notification does: its action button (or body) reaches the delegate.</summary>
+        internal bool Activate(string button)
+        {
+            var n = Delivered.LastOrDefault();
+            if (n == null)
+                return false;
+            if (string.Equals(button, n.OtherButtonTitle, StringComparison.OrdinalIgnoreCase) && !string.IsNullOrEmpty(button))
+            {
+                Delivered.Remove(n);
+                return true;
+            }
+            bool action = n.HasActionButton && (string.Equals(button, n.ActionButtonTitle, StringComparison.OrdinalIgnoreCase) || button == "1" || button == "action");
+            n.ActivationType = action ? NSUserNotificationActivationType.ActionButtonClicked : NSUserNotificationActivationType.ContentsClicked;
+            var m = Delegate?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(x => x.GetCustomAttribute<ExportAttribute>()?.Selector == "userNotificationCenter:didActivateNotification:");
+            m?.Invoke(Delegate, new object[] { this, n });
+            return true;
+        }
+    }
+}

@@ -1,0 +1,898 @@
+// Stand-in for the Cynovex cloud server that Cynovex Connect calls (Info.plist SERVER_URL and SUFeedURL)
+// and for the fitness sites it links workouts to (Runkeeper, MapMyFitness, Strava): accounts with PINs
+// "e-mailed" as console lines, the user's profile, watches with settings backups, workouts, the firmware
+// catalogue and files, the desktop app's update feed and file, the GPS ephemeris file, and each fitness
+// site's OAuth sign-in, token exchange and upload API. The API is listed in /tmp/server-api.md.
+// Options: --urls (default http://127.0.0.1:5080), --data FILE (state kept in that JSON file),
+// --firmware 2.1.0 or MODEL=VER,... (env CYNOVEX_FIRMWARE), --app-version 1.1.0 (env CYNOVEX_APP_VERSION),
+// --token-minutes N (lifetime of a sign-in token, default 30 days).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Logging;
+using CynovexServer;
+
+var builder = WebApplication.CreateBuilder(args);
+if (string.IsNullOrEmpty(builder.Configuration["urls"]))
+{
+    builder.WebHost.UseUrls("http://127.0.0.1:5080");
+}
+builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
+var app = builder.Build();
+
+string dataFile = app.Configuration["data"];
+var state = ServerState.Load(dataFile);
+foreach (var part in (app.Configuration["firmware"] ?? Environment.GetEnvironmentVariable("CYNOVEX_FIRMWARE") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+{
+    var kv = part.Split('=');
+    state.Firmware[kv.Length > 1 ? kv[0].Trim().ToUpperInvariant() : "M087"] = kv[kv.Length - 1].Trim();
+}
+state.AppVersion = app.Configuration["app-version"] ?? Environment.GetEnvironmentVariable("CYNOVEX_APP_VERSION") ?? state.AppVersion;
+double tokenMinutes = double.TryParse(app.Configuration["token-minutes"], out var tm) ? tm : 30 * 24 * 60;
+var gate = new object();
+// The fitness sites: key (in paths) -> AppName, client id; the client secret is "<client id>-secret".
+var sites = new Dictionary<string, (string Name, string ClientId)>
+{
+    ["runkeeper"] = ("Runkeeper", "cynovex-runkeeper"),
+    ["mapmyfitness"] = ("Mapmyfitness", "cynovex-mapmyfitness"),
+    ["strava"] = ("Strava", "cynovex-strava"),
+};
+
+IResult Error(int status, string message) => Results.Json(new { message }, statusCode: status);
+void Save() => state.Save(dataFile);
+string NewToken() => Convert.ToHexString(RandomNumberGenerator.GetBytes(20)).ToLowerInvariant();
+string Hash(byte[] data) => Convert.ToHexString(SHA256.HashData(data)).ToLowerInvariant();
+string HashText(string text) => Hash(Encoding.UTF8.GetBytes(text ?? ""));
+string Base(HttpRequest r) => r.Scheme + "://" + r.Host;
+Account Find(string email) => email != null && state.Accounts.TryGetValue(email.Trim().ToLowerInvariant(), out var a) ? a : null;
+
+string Str(JsonObject o, string key)
+{
+    foreach (var p in o)
+    {
+        if (string.Equals(p.Key, key, StringComparison.OrdinalIgnoreCase) && p.Value is JsonValue v)
+        {
+            return v.ToString();
+        }
+    }
+    return null;
+}
+
+async Task<byte[]> ReadBytes(HttpRequest r)
+{
+    using var ms = new MemoryStream();
+    await r.Body.CopyToAsync(ms);
+    return ms.ToArray();
+}
+
+async Task<JsonObject> Body(HttpRequest r)
+{
+    try
+    {
+        return JsonNode.Parse(await ReadBytes(r)) as JsonObject ?? new JsonObject();
+    }
+    catch (JsonException)
+    {
+        return new JsonObject();
+    }
+}
+
+// Query, form or JSON body fields and the pairs of an "Authorization: OAuth ..." header (OAuth calls).
+async Task<Dictionary<string, string>> Params(HttpRequest r)
+{
+    var d = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+    foreach (var q in r.Query)
+    {
+        d[q.Key] = q.Value;
+    }
+    if (r.HasFormContentType)
+    {
+        foreach (var f in await r.ReadFormAsync())
+        {
+            d[f.Key] = f.Value;
+        }
+    }
+    else if ((r.ContentType ?? "").Contains("json"))
+    {
+        foreach (var p in await Body(r))
+        {
+            d[p.Key] = p.Value?.ToString();
+        }
+    }
+    string h = r.Headers.Authorization.ToString();
+    if (h.StartsWith("OAuth ", StringComparison.OrdinalIgnoreCase))
+    {
+        foreach (var kv in h.Substring(6).Split(',').Select(x => x.Split('=', 2)).Where(x => x.Length == 2))
+        {
+            d[kv[0].Trim()] = Uri.UnescapeDataString(kv[1].Trim().Trim('"'));
+        }
+    }
+    return d;
+}
+
+// The signed-in user of a call (its bearer token), or the 401 answer.
+(Account, IResult) Authorize(HttpRequest r)
+{
+    string h = r.Headers.Authorization.ToString();
+    if (!h.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) || h.Length <= 7)
+    {
+        return (null, Error(401, "Not signed in: no token was sent."));
+    }
+    string token = h.Substring(7).Trim();
+    if (!state.Sessions.TryGetValue(token, out var s) || Find(s.Email) == null)
+    {
+        return (null, Error(401, "The token is not known. Please sign in again."));
+    }
+    if (s.Expires < DateTime.UtcNow)
+    {
+        state.Sessions.Remove(token);
+        Save();
+        return (null, Error(401, "The session has expired. Please sign in again."));
+    }
+    return (Find(s.Email), null);
+}
+
+JsonObject Profile(Account a)
+{
+    var p = (JsonObject)a.Profile.DeepClone();
+    p["userId"] = a.UserId;
+    p["userName"] = a.UserName;
+    p["email"] = a.Email;
+    return p;
+}
+
+IResult SignIn(Account a, string message)
+{
+    string token = NewToken();
+    var s = new Session { Email = a.Email.ToLowerInvariant(), Expires = DateTime.UtcNow.AddMinutes(tokenMinutes) };
+    state.Sessions[token] = s;
+    Save();
+    return Results.Json(new { message, token, expiresAt = s.Expires, user = Profile(a) });
+}
+
+void MailPin(Account a)
+{
+    a.Pin = RandomNumberGenerator.GetInt32(0, 1000000).ToString("D6");
+    Console.WriteLine("[mail] to " + a.Email + ": PIN " + a.Pin);
+    Console.Out.Flush();
+}
+
+object WatchJson(WatchRecord w) => new { uniqueId = w.UniqueId, name = w.Name, model = w.Model, firmwareVersion = w.FirmwareVersion, registeredAt = w.RegisteredAt, hasSettingsBackup = w.SettingsBackup != null, backupAt = w.BackupAt };
+object WorkoutJson(Workout w, bool duplicate) => new { id = w.Id, watchUniqueId = w.WatchUniqueId, fileName = w.FileName, size = w.Data?.Length ?? 0, uploadedAt = w.UploadedAt, duplicate, summary = w.Summary };
+WatchRecord FindWatch(Account a, string id) => a.Watches.FirstOrDefault(w => string.Equals(w.UniqueId, id, StringComparison.OrdinalIgnoreCase));
+
+// Generated files: an ASCII first line the receiver reads, then a payload derived from that line.
+byte[] MakeFile(string header, int size)
+{
+    var bytes = new List<byte>(Encoding.ASCII.GetBytes(header + "\n"));
+    byte[] block = SHA256.HashData(Encoding.ASCII.GetBytes(header));
+    while (bytes.Count < size)
+    {
+        bytes.AddRange(block);
+        block = SHA256.HashData(block);
+    }
+    return bytes.Take(size).ToArray();
+}
+string FirmwareName(string model) => model + "_" + state.Firmware[model] + ".bin";
+byte[] FirmwareFile(string model) => MakeFile("CYNOVEX FIRMWARE " + state.Firmware[model] + "\nmodel=" + model, 4096);
+object FirmwareJson(string model, HttpRequest r) => new { model, version = state.Firmware[model], releaseNotes = "Cynovex " + model + " firmware " + state.Firmware[model], fileName = FirmwareName(model), url = Base(r) + "/firmware/" + FirmwareName(model), size = 4096 };
+string AppFileName() => "CynovexConnect-" + state.AppVersion + ".zip";
+byte[] AppFile() => MakeFile("CYNOVEX CONNECT UPDATE " + state.AppVersion, 2048);
+
+// ---------------------------------------------------------------- accounts
+app.MapPost("/api/accounts", async (HttpRequest r) =>
+{
+    var b = await Body(r);
+    string name = Str(b, "userName"), email = Str(b, "email")?.Trim(), password = Str(b, "password");
+    lock (gate)
+    {
+        if (string.IsNullOrWhiteSpace(name) || email == null || !email.Contains('@') || string.IsNullOrEmpty(password))
+        {
+            return Error(400, "A user name, a valid e-mail address and a password are needed.");
+        }
+        var a = Find(email);
+        if (a != null && a.Verified)
+        {
+            return Error(409, "An account with this e-mail address already exists.");
+        }
+        a ??= new Account { UserId = Guid.NewGuid().ToString("N"), Email = email, CreatedAt = DateTime.UtcNow };
+        a.UserName = name.Trim();
+        a.PasswordHash = HashText(password);
+        state.Accounts[email.ToLowerInvariant()] = a;
+        MailPin(a);
+        Save();
+        return Results.Json(new { message = "A PIN was sent to " + email + ".", email }, statusCode: 201);
+    }
+});
+
+app.MapPost("/api/accounts/verify", async (HttpRequest r) =>
+{
+    var b = await Body(r);
+    lock (gate)
+    {
+        var a = Find(Str(b, "email"));
+        if (a == null)
+        {
+            return Error(404, "No account has this e-mail address.");
+        }
+        if (a.Pin == null || a.Pin != Str(b, "pin")?.Trim())
+        {
+            return Error(400, "The PIN is not correct.");
+        }
+        a.Verified = true;
+        a.Pin = null;
+        return SignIn(a, "The account is active.");
+    }
+});
+
+app.MapPost("/api/sessions", async (HttpRequest r) =>
+{
+    var b = await Body(r);
+    lock (gate)
+    {
+        var a = Find(Str(b, "email"));
+        if (a == null)
+        {
+            return Error(404, "No account has this e-mail address.");
+        }
+        if (a.PasswordHash != HashText(Str(b, "password")))
+        {
+            return Error(401, "The password is not correct.");
+        }
+        if (!a.Verified)
+        {
+            return Error(403, "The account is not verified yet. Enter the PIN that was e-mailed.");
+        }
+        return SignIn(a, "Signed in.");
+    }
+});
+
+app.MapDelete("/api/sessions", (HttpRequest r) =>
+{
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        if (a == null)
+        {
+            return err;
+        }
+        state.Sessions.Remove(r.Headers.Authorization.ToString().Substring(7).Trim());
+        Save();
+        return Results.Json(new { message = "Signed out." });
+    }
+});
+
+app.MapPost("/api/password/forgot", async (HttpRequest r) =>
+{
+    var b = await Body(r);
+    lock (gate)
+    {
+        var a = Find(Str(b, "email"));
+        if (a == null)
+        {
+            return Error(404, "No account has this e-mail address.");
+        }
+        MailPin(a);
+        Save();
+        return Results.Json(new { message = "A PIN was sent to " + a.Email + "." });
+    }
+});
+
+app.MapPost("/api/password/verify-pin", async (HttpRequest r) =>
+{
+    var b = await Body(r);
+    lock (gate)
+    {
+        var a = Find(Str(b, "email"));
+        if (a == null)
+        {
+            return Error(404, "No account has this e-mail address.");
+        }
+        return a.Pin != null && a.Pin == Str(b, "pin")?.Trim() ? Results.Json(new { message = "The PIN is correct." }) : Error(400, "The PIN is not correct.");
+    }
+});
+
+app.MapPost("/api/password/reset", async (HttpRequest r) =>
+{
+    var b = await Body(r);
+    lock (gate)
+    {
+        var a = Find(Str(b, "email"));
+        if (a == null)
+        {
+            return Error(404, "No account has this e-mail address.");
+        }
+        if (a.Pin == null || a.Pin != Str(b, "pin")?.Trim())
+        {
+            return Error(400, "The PIN is not correct.");
+        }
+        if (string.IsNullOrEmpty(Str(b, "password")))
+        {
+            return Error(400, "A new password is needed.");
+        }
+        a.PasswordHash = HashText(Str(b, "password"));
+        a.Pin = null;
+        a.Verified = true;
+        return SignIn(a, "The password was changed.");
+    }
+});
+
+app.MapPut("/api/password", async (HttpRequest r) =>
+{
+    var b = await Body(r);
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        if (a == null)
+        {
+            return err;
+        }
+        if (a.PasswordHash != HashText(Str(b, "currentPassword")))
+        {
+            return Error(400, "The current password is not correct.");
+        }
+        if (string.IsNullOrEmpty(Str(b, "newPassword")))
+        {
+            return Error(400, "A new password is needed.");
+        }
+        a.PasswordHash = HashText(Str(b, "newPassword"));
+        Save();
+        return Results.Json(new { message = "The password was changed." });
+    }
+});
+
+// ---------------------------------------------------------------- profile and settings
+app.MapGet("/api/profile", (HttpRequest r) =>
+{
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        return a == null ? err : Results.Json(Profile(a));
+    }
+});
+
+app.MapPut("/api/profile", async (HttpRequest r) =>
+{
+    var b = await Body(r);
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        if (a == null)
+        {
+            return err;
+        }
+        foreach (var p in b)
+        {
+            if (string.Equals(p.Key, "userName", StringComparison.OrdinalIgnoreCase))
+            {
+                a.UserName = p.Value?.ToString() ?? a.UserName;
+            }
+            else if (!string.Equals(p.Key, "email", StringComparison.OrdinalIgnoreCase) && !string.Equals(p.Key, "userId", StringComparison.OrdinalIgnoreCase))
+            {
+                a.Profile[p.Key] = p.Value?.DeepClone();
+            }
+        }
+        Save();
+        return Results.Json(Profile(a));
+    }
+});
+
+// ---------------------------------------------------------------- watches
+app.MapGet("/api/watches", (HttpRequest r) =>
+{
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        return a == null ? err : Results.Json(a.Watches.Select(WatchJson));
+    }
+});
+
+app.MapPost("/api/watches", async (HttpRequest r) =>
+{
+    var b = await Body(r);
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        if (a == null)
+        {
+            return err;
+        }
+        string id = Str(b, "uniqueId");
+        if (string.IsNullOrWhiteSpace(id))
+        {
+            return Error(400, "The watch's unique id is needed.");
+        }
+        var w = FindWatch(a, id);
+        bool isNew = w == null;
+        if (isNew)
+        {
+            w = new WatchRecord { UniqueId = id.Trim(), RegisteredAt = DateTime.UtcNow };
+            a.Watches.Add(w);
+        }
+        w.Name = Str(b, "name") ?? w.Name;
+        w.Model = Str(b, "model") ?? w.Model;
+        w.FirmwareVersion = Str(b, "firmwareVersion") ?? w.FirmwareVersion;
+        Save();
+        return Results.Json(WatchJson(w), statusCode: isNew ? 201 : 200);
+    }
+});
+
+app.MapGet("/api/watches/{id}", (HttpRequest r, string id) =>
+{
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        var w = a == null ? null : FindWatch(a, id);
+        return a == null ? err : w == null ? Error(404, "The watch " + id + " is not registered to this account.") : Results.Json(WatchJson(w));
+    }
+});
+
+app.MapPut("/api/watches/{id}", async (HttpRequest r, string id) =>
+{
+    var b = await Body(r);
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        var w = a == null ? null : FindWatch(a, id);
+        if (w == null)
+        {
+            return a == null ? err : Error(404, "The watch " + id + " is not registered to this account.");
+        }
+        w.Name = Str(b, "name") ?? w.Name;
+        w.Model = Str(b, "model") ?? w.Model;
+        w.FirmwareVersion = Str(b, "firmwareVersion") ?? w.FirmwareVersion;
+        Save();
+        return Results.Json(WatchJson(w));
+    }
+});
+
+app.MapDelete("/api/watches/{id}", (HttpRequest r, string id) =>
+{
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        var w = a == null ? null : FindWatch(a, id);
+        if (w == null)
+        {
+            return a == null ? err : Error(404, "The watch " + id + " is not registered to this account.");
+        }
+        a.Watches.Remove(w);
+        state.Workouts.RemoveAll(x => x.Email == a.Email.ToLowerInvariant() && x.WatchUniqueId == w.UniqueId);
+        Save();
+        return Results.Json(new { message = "The watch was removed." });
+    }
+});
+
+app.MapPut("/api/watches/{id}/settings", async (HttpRequest r, string id) =>
+{
+    byte[] data = await ReadBytes(r);
+    if ((r.ContentType ?? "").Contains("json"))
+    {
+        try
+        {
+            data = Convert.FromBase64String(Str(JsonNode.Parse(data) as JsonObject ?? new JsonObject(), "data") ?? "");
+        }
+        catch (Exception)
+        {
+            return Error(400, "The body needs \"data\": the settings file in base64.");
+        }
+    }
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        var w = a == null ? null : FindWatch(a, id);
+        if (w == null)
+        {
+            return a == null ? err : Error(404, "The watch " + id + " is not registered to this account.");
+        }
+        if (data.Length == 0)
+        {
+            return Error(400, "The settings file is empty.");
+        }
+        w.SettingsBackup = data;
+        w.BackupAt = DateTime.UtcNow;
+        Save();
+        return Results.Json(new { uniqueId = w.UniqueId, size = data.Length, backupAt = w.BackupAt });
+    }
+});
+
+app.MapGet("/api/watches/{id}/settings", (HttpRequest r, string id) =>
+{
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        var w = a == null ? null : FindWatch(a, id);
+        if (w == null)
+        {
+            return a == null ? err : Error(404, "The watch " + id + " is not registered to this account.");
+        }
+        return w.SettingsBackup == null ? Error(404, "No settings backup of this watch.") : Results.Bytes(w.SettingsBackup, "application/octet-stream");
+    }
+});
+
+// ---------------------------------------------------------------- workouts
+app.MapPost("/api/workouts", async (HttpRequest r) =>
+{
+    var b = await Body(r);
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        if (a == null)
+        {
+            return err;
+        }
+        string watchId = Str(b, "watchUniqueId"), fileName = Str(b, "fileName");
+        byte[] data;
+        try
+        {
+            data = Convert.FromBase64String(Str(b, "data") ?? "");
+        }
+        catch (FormatException)
+        {
+            return Error(400, "\"data\" must be the FIT file in base64.");
+        }
+        if (string.IsNullOrEmpty(watchId) || string.IsNullOrEmpty(fileName) || data.Length == 0)
+        {
+            return Error(400, "watchUniqueId, fileName and data (the FIT file in base64) are needed.");
+        }
+        var w = FindWatch(a, watchId);
+        if (w == null)
+        {
+            return Error(404, "The watch " + watchId + " is not registered to this account.");
+        }
+        string owner = a.Email.ToLowerInvariant();
+        var old = state.Workouts.FirstOrDefault(x => x.Email == owner && x.WatchUniqueId == w.UniqueId && string.Equals(x.FileName, fileName, StringComparison.OrdinalIgnoreCase));
+        if (old != null)
+        {
+            return Results.Json(WorkoutJson(old, true));
+        }
+        var summary = b["summary"] as JsonObject ?? new JsonObject();
+        foreach (var p in b.Where(p => p.Key != "summary" && p.Key != "data" && p.Key != "watchUniqueId" && p.Key != "fileName").ToList())
+        {
+            summary[p.Key] = p.Value?.DeepClone();
+        }
+        var wo = new Workout { Id = state.NextId++, Email = owner, WatchUniqueId = w.UniqueId, FileName = fileName, Data = data, Summary = (JsonObject)summary.DeepClone(), UploadedAt = DateTime.UtcNow };
+        state.Workouts.Add(wo);
+        Save();
+        return Results.Json(WorkoutJson(wo, false), statusCode: 201);
+    }
+});
+
+app.MapGet("/api/workouts", (HttpRequest r, string watch) =>
+{
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        if (a == null)
+        {
+            return err;
+        }
+        var list = state.Workouts.Where(x => x.Email == a.Email.ToLowerInvariant() && (string.IsNullOrEmpty(watch) || string.Equals(x.WatchUniqueId, watch, StringComparison.OrdinalIgnoreCase)));
+        return Results.Json(list.Select(x => WorkoutJson(x, false)));
+    }
+});
+
+Workout FindWorkout(Account a, int id) => state.Workouts.FirstOrDefault(x => x.Id == id && x.Email == a.Email.ToLowerInvariant());
+
+app.MapGet("/api/workouts/{id:int}/file", (HttpRequest r, int id) =>
+{
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        var wo = a == null ? null : FindWorkout(a, id);
+        return a == null ? err : wo == null ? Error(404, "No workout " + id + ".") : Results.File(wo.Data, "application/octet-stream", wo.FileName);
+    }
+});
+
+app.MapDelete("/api/workouts/{id:int}", (HttpRequest r, int id) =>
+{
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        var wo = a == null ? null : FindWorkout(a, id);
+        if (wo == null)
+        {
+            return a == null ? err : Error(404, "No workout " + id + ".");
+        }
+        state.Workouts.Remove(wo);
+        Save();
+        return Results.Json(new { message = "The workout was deleted." });
+    }
+});
+
+// ---------------------------------------------------------------- firmware, app update, GPS ephemeris
+app.MapGet("/api/firmware", (HttpRequest r) =>
+{
+    lock (gate)
+    {
+        return Results.Json(state.Firmware.Keys.Select(m => FirmwareJson(m, r)));
+    }
+});
+
+app.MapGet("/api/firmware/{model}", (HttpRequest r, string model) =>
+{
+    lock (gate)
+    {
+        string m = state.Firmware.Keys.FirstOrDefault(k => string.Equals(k, model, StringComparison.OrdinalIgnoreCase));
+        return m == null ? Error(404, "No firmware for the model " + model + ".") : Results.Json(FirmwareJson(m, r));
+    }
+});
+
+app.MapGet("/firmware/{file}", (string file) =>
+{
+    lock (gate)
+    {
+        string m = state.Firmware.Keys.FirstOrDefault(k => string.Equals(FirmwareName(k), file, StringComparison.OrdinalIgnoreCase));
+        return m == null ? Error(404, "No firmware file " + file + ".") : Results.File(FirmwareFile(m), "application/octet-stream", FirmwareName(m));
+    }
+});
+
+app.MapGet("/appcast.xml", (HttpRequest r) =>
+{
+    lock (gate)
+    {
+        string v = state.AppVersion, url = Base(r) + "/updates/" + AppFileName();
+        string xml = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n"
+            + "<rss version=\"2.0\" xmlns:sparkle=\"http://www.andymatuschak.org/xml-namespaces/sparkle\">\n"
+            + "  <channel>\n    <title>Cynovex Connect</title>\n    <item>\n"
+            + "      <title>Cynovex Connect " + v + "</title>\n"
+            + "      <sparkle:version>" + v + "</sparkle:version>\n"
+            + "      <sparkle:shortVersionString>" + v + "</sparkle:shortVersionString>\n"
+            + "      <enclosure url=\"" + url + "\" sparkle:version=\"" + v + "\" sparkle:shortVersionString=\"" + v + "\" length=\"" + AppFile().Length + "\" type=\"application/octet-stream\"/>\n"
+            + "    </item>\n  </channel>\n</rss>\n";
+        return Results.Content(xml, "application/rss+xml");
+    }
+});
+
+app.MapGet("/updates/{file}", (string file) =>
+{
+    lock (gate)
+    {
+        return string.Equals(file, AppFileName(), StringComparison.OrdinalIgnoreCase) ? Results.File(AppFile(), "application/octet-stream", AppFileName()) : Error(404, "No update file " + file + ".");
+    }
+});
+
+app.MapGet("/gps/ephemeris", (string date) =>
+{
+    DateTime day = DateTime.TryParse(date, out var d) ? d.Date : DateTime.UtcNow.Date;
+    return Results.File(MakeFile("CYNOVEX EPHEMERIS " + day.ToString("yyyy-MM-dd") + "\nvalid-days=7", 1024), "application/octet-stream", "EPHEMERIS.BIN");
+});
+
+// ---------------------------------------------------------------- fitness sites
+app.MapGet("/oauth/{site}/authorize", (HttpRequest r, string site) =>
+{
+    string key = site.ToLowerInvariant();
+    lock (gate)
+    {
+        if (!sites.TryGetValue(key, out var s))
+        {
+            return Error(404, "No fitness site " + site + ".");
+        }
+        string requestToken = r.Query["oauth_token"];
+        if (!string.IsNullOrEmpty(requestToken))
+        {
+            if (!state.SiteGrants.TryGetValue(requestToken, out var g) || g.Kind != "request" || g.Site != key)
+            {
+                return Error(400, "The request token is not known.");
+            }
+            g.Verifier = NewToken().Substring(0, 16);
+            Save();
+            string cb = string.IsNullOrEmpty(g.Callback) || g.Callback == "oob" ? Base(r) + "/oauth/" + key + "/done" : g.Callback;
+            return Results.Redirect(cb + (cb.Contains('?') ? "&" : "?") + "oauth_token=" + requestToken + "&oauth_verifier=" + g.Verifier);
+        }
+        if (r.Query["client_id"] != s.ClientId)
+        {
+            return Error(400, "The client_id is not known to " + s.Name + ".");
+        }
+        string code = NewToken().Substring(0, 24);
+        state.SiteGrants[code] = new SiteGrant { Kind = "code", Site = key };
+        Save();
+        string redirect = r.Query["redirect_uri"].ToString();
+        redirect = string.IsNullOrEmpty(redirect) ? Base(r) + "/oauth/" + key + "/done" : redirect;
+        string st = r.Query["state"];
+        return Results.Redirect(redirect + (redirect.Contains('?') ? "&" : "?") + (string.IsNullOrEmpty(st) ? "" : "state=" + Uri.EscapeDataString(st) + "&") + "code=" + code);
+    }
+});
+
+app.MapGet("/oauth/{site}/done", () => Results.Content("<html><body><h1>Authorized</h1><p>You can close this window.</p></body></html>", "text/html"));
+
+app.MapPost("/oauth/{site}/token", async (HttpRequest r, string site) =>
+{
+    var p = await Params(r);
+    string key = site.ToLowerInvariant();
+    lock (gate)
+    {
+        if (!sites.TryGetValue(key, out var s))
+        {
+            return Error(404, "No fitness site " + site + ".");
+        }
+        if (p.GetValueOrDefault("client_id") != s.ClientId || p.GetValueOrDefault("client_secret") != s.ClientId + "-secret")
+        {
+            return Results.Json(new { message = "The client id or secret is not correct.", error = "invalid_client" }, statusCode: 401);
+        }
+        string code = p.GetValueOrDefault("code") ?? "";
+        if (!state.SiteGrants.TryGetValue(code, out var g) || g.Kind != "code" || g.Site != key)
+        {
+            return Results.Json(new { message = "The authorization code is not valid.", error = "invalid_grant" }, statusCode: 400);
+        }
+        state.SiteGrants.Remove(code);
+        string token = NewToken();
+        state.SiteGrants[token] = new SiteGrant { Kind = "access", Site = key };
+        Save();
+        return Results.Json(new { access_token = token, token_type = "Bearer" });
+    }
+});
+
+// OAuth 1.0a: request token (oauth_consumer_key, oauth_callback) and access token (oauth_token, oauth_verifier).
+app.MapPost("/oauth/{site}/request_token", async (HttpRequest r, string site) =>
+{
+    var p = await Params(r);
+    string key = site.ToLowerInvariant();
+    lock (gate)
+    {
+        if (!sites.TryGetValue(key, out var s) || p.GetValueOrDefault("oauth_consumer_key") != s.ClientId)
+        {
+            return Error(401, "The consumer key is not known.");
+        }
+        string token = NewToken(), secret = NewToken();
+        state.SiteGrants[token] = new SiteGrant { Kind = "request", Site = key, Secret = secret, Callback = p.GetValueOrDefault("oauth_callback") };
+        Save();
+        return Results.Text("oauth_token=" + token + "&oauth_token_secret=" + secret + "&oauth_callback_confirmed=true", "application/x-www-form-urlencoded");
+    }
+});
+
+app.MapPost("/oauth/{site}/access_token", async (HttpRequest r, string site) =>
+{
+    var p = await Params(r);
+    string key = site.ToLowerInvariant(), requestToken = p.GetValueOrDefault("oauth_token") ?? "";
+    lock (gate)
+    {
+        if (!state.SiteGrants.TryGetValue(requestToken, out var g) || g.Kind != "request" || g.Site != key || g.Verifier == null || g.Verifier != p.GetValueOrDefault("oauth_verifier"))
+        {
+            return Error(401, "The request token or verifier is not valid.");
+        }
+        state.SiteGrants.Remove(requestToken);
+        string token = NewToken(), secret = NewToken();
+        state.SiteGrants[token] = new SiteGrant { Kind = "access", Site = key, Secret = secret };
+        Save();
+        return Results.Text("oauth_token=" + token + "&oauth_token_secret=" + secret, "application/x-www-form-urlencoded");
+    }
+});
+
+// A site's access token: "Authorization: Bearer T" (OAuth 2) or "Authorization: OAuth oauth_token=T,..." (1.0a).
+bool SiteAuthorized(HttpRequest r, string key)
+{
+    string h = r.Headers.Authorization.ToString(), token = null;
+    if (h.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
+    {
+        token = h.Substring(7).Trim();
+    }
+    else if (h.StartsWith("OAuth ", StringComparison.OrdinalIgnoreCase))
+    {
+        token = h.Substring(6).Split(',').Select(x => x.Split('=', 2)).Where(x => x.Length == 2 && x[0].Trim() == "oauth_token").Select(x => x[1].Trim().Trim('"')).FirstOrDefault();
+    }
+    return token != null && state.SiteGrants.TryGetValue(token, out var g) && g.Kind == "access" && g.Site == key;
+}
+
+SiteUpload AddUpload(string site, HttpRequest r, string fileName, byte[] data, JsonNode body)
+{
+    var u = new SiteUpload { Id = state.NextId++, Site = site, ReceivedAt = DateTime.UtcNow, ContentType = r.ContentType, FileName = fileName, Size = data.Length, Sha256 = Hash(data), Body = body };
+    state.SiteUploads.Add(u);
+    Save();
+    return u;
+}
+
+JsonNode ParseJson(byte[] data)
+{
+    try
+    {
+        return JsonNode.Parse(data);
+    }
+    catch (JsonException)
+    {
+        return null;
+    }
+}
+
+app.MapPost("/sites/runkeeper/upload", async (HttpRequest r) =>
+{
+    byte[] data = await ReadBytes(r);
+    lock (gate)
+    {
+        if (!SiteAuthorized(r, "runkeeper"))
+        {
+            return Error(401, "The Runkeeper access token is not valid.");
+        }
+        if (!(r.ContentType ?? "").StartsWith("application/vnd.com.runkeeper.NewFitnessActivity+json", StringComparison.OrdinalIgnoreCase))
+        {
+            return Error(415, "The body must be application/vnd.com.runkeeper.NewFitnessActivity+json.");
+        }
+        var body = ParseJson(data);
+        if (body == null)
+        {
+            return Error(400, "The body is not JSON.");
+        }
+        return Results.Created("/fitnessActivities/" + AddUpload("runkeeper", r, null, data, body).Id, null);
+    }
+});
+
+app.MapPost("/sites/mapmyfitness/upload", async (HttpRequest r) =>
+{
+    byte[] data = await ReadBytes(r);
+    lock (gate)
+    {
+        if (!SiteAuthorized(r, "mapmyfitness"))
+        {
+            return Error(401, "The MapMyFitness access token is not valid.");
+        }
+        if (r.Headers["Api-Key"].ToString() != sites["mapmyfitness"].ClientId)
+        {
+            return Error(403, "The Api-Key header must be the client id.");
+        }
+        var body = ParseJson(data);
+        if (body == null)
+        {
+            return Error(400, "The body is not JSON.");
+        }
+        var u = AddUpload("mapmyfitness", r, null, data, body);
+        return Results.Json(new { id = u.Id, message = "The workout was created." }, statusCode: 201);
+    }
+});
+
+// Strava answers always carry "error" (null on success; "... duplicate of activity N" for a file it holds).
+// Served at /sites/strava/upload and at TIConstants.strava_api (/strava/uploads).
+Func<HttpRequest, Task<IResult>> stravaUpload = async (HttpRequest r) =>
+{
+    IFormFile file = r.HasFormContentType ? (await r.ReadFormAsync()).Files["file"] : null;
+    byte[] data = null;
+    if (file != null)
+    {
+        using var ms = new MemoryStream();
+        await file.CopyToAsync(ms);
+        data = ms.ToArray();
+    }
+    lock (gate)
+    {
+        if (!SiteAuthorized(r, "strava"))
+        {
+            return Results.Json(new { message = "Authorization Error", error = "The Strava access token is not valid." }, statusCode: 401);
+        }
+        if (data == null || data.Length == 0)
+        {
+            return Results.Json(new { message = "Bad Request", error = "A multipart \"file\" part is needed." }, statusCode: 400);
+        }
+        string sha = Hash(data);
+        var dup = state.SiteUploads.FirstOrDefault(u => u.Site == "strava" && u.Sha256 == sha);
+        if (dup != null)
+        {
+            return Results.Json(new { id = dup.Id, message = "Duplicate", error = file.FileName + " duplicate of activity " + dup.Id, status = "There was an error processing your activity." }, statusCode: 409);
+        }
+        var up = AddUpload("strava", r, file.FileName, data, null);
+        return Results.Json(new { id = up.Id, id_str = up.Id.ToString(), external_id = file.FileName, error = (string)null, status = "Your activity is still being processed.", activity_id = (int?)null }, statusCode: 201);
+    }
+};
+app.MapPost("/sites/strava/upload", stravaUpload);
+app.MapPost("/strava/uploads", stravaUpload);
+
+app.MapGet("/sites/{site}/uploads", (string site) =>
+{
+    lock (gate)
+    {
+        return Results.Json(state.SiteUploads.Where(u => u.Site == site.ToLowerInvariant()));
+    }
+});
+
+app.MapFallback(() => Error(404, "No such endpoint."));
+
+Console.WriteLine("Cynovex server stand-in: firmware " + string.Join(", ", state.Firmware.Select(f => f.Key + " " + f.Value)) + ", app " + state.AppVersion + (string.IsNullOrEmpty(dataFile) ? "" : ", data " + dataFile));
+app.Run();
