@@ -20,6 +20,7 @@ namespace CynoVex.Mac
 	public class AutoScrollViewController : BaseViewController
 	{
 		Cynovex.Code.ViewModels.HomeModels.WatchSettings.AutoScrollViewModel currentVieModel;
+		public new AutoScrollViewModel ViewModel => (AutoScrollViewModel)base.ViewModel;
 		public AutoScrollViewController(IntPtr handle) : base(handle)
 		{
 			Initialize();

@@ -5,6 +5,7 @@ using Foundation;
 using AppKit;
 using Cynovex;
 using Cynovex.Code.ViewModels;
+using Cynovex.Mac;
 using HelpShift.Mac;
 using MvvmCross.Binding.BindingContext;
 using CoreGraphics;

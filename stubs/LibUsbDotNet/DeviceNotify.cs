@@ -1,15 +1,24 @@
 // Stand-in for LibUsbDotNet: the USB device notifier. The console's "plug"/"unplug" attach or detach the watch stand-in and raise the arrival/removal here.
+// It also knows which watch folders (CYNOVEX_WATCH) are on the bus, for the host commands of the Foundation stand-in (NSTask).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 
 namespace LibUsbDotNet
 {
+    internal static class NamespaceMarker
+    {
+    }
 }
 
 namespace LibUsbDotNet.Main
 {
+    internal static class NamespaceMarker
+    {
+    }
 }
 
 namespace LibUsbDotNet.DeviceNotify
@@ -54,6 +63,8 @@ namespace LibUsbDotNet.DeviceNotify
 
         static readonly List<Notifier> notifiers = new List<Notifier>();
         static readonly Stack<Info> attached = new Stack<Info>();
+        static readonly List<int> plugged = new List<int>();
+        static string[] folders;
 
         [DllImport("__Internal")]
         static extern int watch_stub_plug();
@@ -73,9 +84,13 @@ namespace LibUsbDotNet.DeviceNotify
         public static Task Plug(int productId)
         {
             int index = Native(watch_stub_plug);
-            var device = new Info { IdProduct = productId, Name = "watch" + Math.Max(index, 0) };
+            var device = new Info { IdProduct = productId, Name = "usbdev20." + (3 + Math.Max(index, 0)) };
             lock (attached)
+            {
                 attached.Push(device);
+                if (index >= 0)
+                    plugged.Add(index);
+            }
             return Raise(new Args(EventType.DeviceArrival, device));
         }
 
@@ -85,9 +100,22 @@ namespace LibUsbDotNet.DeviceNotify
             int index = Native(watch_stub_unplug);
             Info device;
             lock (attached)
+            {
                 device = attached.Count > 0 ? attached.Pop() : new Info { IdProduct = 55052 };
-            device.Name = "watch" + Math.Max(index, 0);
+                plugged.Remove(index);
+            }
+            device.Name = "usbdev20." + (3 + Math.Max(index, 0));
             return Raise(new Args(EventType.DeviceRemoveComplete, device));
+        }
+
+        /// <summary>The plugged watches whose folder exists, in plug order: (bus index, folder).</summary>
+        internal static List<KeyValuePair<int, string>> PluggedFolders()
+        {
+            // CYNOVEX_WATCH is read once, as the watch stand-in does.
+            folders ??= (Environment.GetEnvironmentVariable("CYNOVEX_WATCH") ?? "").Split(':', StringSplitOptions.RemoveEmptyEntries);
+            lock (attached)
+                return plugged.Where(i => i < folders.Length && Directory.Exists(folders[i]))
+                    .Select(i => new KeyValuePair<int, string>(i, folders[i])).ToList();
         }
 
         static int Native(Func<int> call)

@@ -169,7 +169,29 @@ void MailPin(Account a)
 
 object WatchJson(WatchRecord w) => new { uniqueId = w.UniqueId, name = w.Name, model = w.Model, firmwareVersion = w.FirmwareVersion, registeredAt = w.RegisteredAt, hasSettingsBackup = w.SettingsBackup != null, backupAt = w.BackupAt };
 object WorkoutJson(Workout w, bool duplicate) => new { id = w.Id, watchUniqueId = w.WatchUniqueId, fileName = w.FileName, size = w.Data?.Length ?? 0, uploadedAt = w.UploadedAt, duplicate, summary = w.Summary };
-WatchRecord FindWatch(Account a, string id) => a.Watches.FirstOrDefault(w => string.Equals(w.UniqueId, id, StringComparison.OrdinalIgnoreCase));
+WatchRecord FindWatch(Account a, string id) => a.Watches.FirstOrDefault(w => string.Equals(w.UniqueId, id?.Trim(), StringComparison.OrdinalIgnoreCase));
+
+// Runs work for the signed-in user of the call (under the state lock), else answers 401.
+IResult AsUser(HttpRequest r, Func<Account, IResult> work)
+{
+    lock (gate)
+    {
+        var (a, err) = Authorize(r);
+        return a == null ? err : work(a);
+    }
+}
+
+IResult OnWatch(HttpRequest r, string id, Func<Account, WatchRecord, IResult> work) => AsUser(r, a =>
+    FindWatch(a, id) is WatchRecord w ? work(a, w) : Error(404, "The watch " + id + " is not registered to this account."));
+
+IResult SetWatch(WatchRecord w, JsonObject b, int status)
+{
+    w.Name = Str(b, "name") ?? w.Name;
+    w.Model = Str(b, "model") ?? w.Model;
+    w.FirmwareVersion = Str(b, "firmwareVersion") ?? w.FirmwareVersion;
+    Save();
+    return Results.Json(WatchJson(w), statusCode: status);
+}
 
 // Generated files: an ASCII first line the receiver reads, then a payload derived from that line.
 byte[] MakeFile(string header, int size)
@@ -257,20 +279,12 @@ app.MapPost("/api/sessions", async (HttpRequest r) =>
     }
 });
 
-app.MapDelete("/api/sessions", (HttpRequest r) =>
+app.MapDelete("/api/sessions", (HttpRequest r) => AsUser(r, a =>
 {
-    lock (gate)
-    {
-        var (a, err) = Authorize(r);
-        if (a == null)
-        {
-            return err;
-        }
-        state.Sessions.Remove(r.Headers.Authorization.ToString().Substring(7).Trim());
-        Save();
-        return Results.Json(new { message = "Signed out." });
-    }
-});
+    state.Sessions.Remove(r.Headers.Authorization.ToString().Substring(7).Trim());
+    Save();
+    return Results.Json(new { message = "Signed out." });
+}));
 
 app.MapPost("/api/password/forgot", async (HttpRequest r) =>
 {
@@ -330,13 +344,8 @@ app.MapPost("/api/password/reset", async (HttpRequest r) =>
 app.MapPut("/api/password", async (HttpRequest r) =>
 {
     var b = await Body(r);
-    lock (gate)
+    return AsUser(r, a =>
     {
-        var (a, err) = Authorize(r);
-        if (a == null)
-        {
-            return err;
-        }
         if (a.PasswordHash != HashText(Str(b, "currentPassword")))
         {
             return Error(400, "The current password is not correct.");
@@ -348,29 +357,17 @@ app.MapPut("/api/password", async (HttpRequest r) =>
         a.PasswordHash = HashText(Str(b, "newPassword"));
         Save();
         return Results.Json(new { message = "The password was changed." });
-    }
+    });
 });
 
 // ---------------------------------------------------------------- profile and settings
-app.MapGet("/api/profile", (HttpRequest r) =>
-{
-    lock (gate)
-    {
-        var (a, err) = Authorize(r);
-        return a == null ? err : Results.Json(Profile(a));
-    }
-});
+app.MapGet("/api/profile", (HttpRequest r) => AsUser(r, a => Results.Json(Profile(a))));
 
 app.MapPut("/api/profile", async (HttpRequest r) =>
 {
     var b = await Body(r);
-    lock (gate)
+    return AsUser(r, a =>
     {
-        var (a, err) = Authorize(r);
-        if (a == null)
-        {
-            return err;
-        }
         foreach (var p in b)
         {
             if (string.Equals(p.Key, "userName", StringComparison.OrdinalIgnoreCase))
@@ -384,29 +381,17 @@ app.MapPut("/api/profile", async (HttpRequest r) =>
         }
         Save();
         return Results.Json(Profile(a));
-    }
+    });
 });
 
 // ---------------------------------------------------------------- watches
-app.MapGet("/api/watches", (HttpRequest r) =>
-{
-    lock (gate)
-    {
-        var (a, err) = Authorize(r);
-        return a == null ? err : Results.Json(a.Watches.Select(WatchJson));
-    }
-});
+app.MapGet("/api/watches", (HttpRequest r) => AsUser(r, a => Results.Json(a.Watches.Select(WatchJson))));
 
 app.MapPost("/api/watches", async (HttpRequest r) =>
 {
     var b = await Body(r);
-    lock (gate)
+    return AsUser(r, a =>
     {
-        var (a, err) = Authorize(r);
-        if (a == null)
-        {
-            return err;
-        }
         string id = Str(b, "uniqueId");
         if (string.IsNullOrWhiteSpace(id))
         {
@@ -419,59 +404,25 @@ app.MapPost("/api/watches", async (HttpRequest r) =>
             w = new WatchRecord { UniqueId = id.Trim(), RegisteredAt = DateTime.UtcNow };
             a.Watches.Add(w);
         }
-        w.Name = Str(b, "name") ?? w.Name;
-        w.Model = Str(b, "model") ?? w.Model;
-        w.FirmwareVersion = Str(b, "firmwareVersion") ?? w.FirmwareVersion;
-        Save();
-        return Results.Json(WatchJson(w), statusCode: isNew ? 201 : 200);
-    }
+        return SetWatch(w, b, isNew ? 201 : 200);
+    });
 });
 
-app.MapGet("/api/watches/{id}", (HttpRequest r, string id) =>
-{
-    lock (gate)
-    {
-        var (a, err) = Authorize(r);
-        var w = a == null ? null : FindWatch(a, id);
-        return a == null ? err : w == null ? Error(404, "The watch " + id + " is not registered to this account.") : Results.Json(WatchJson(w));
-    }
-});
+app.MapGet("/api/watches/{id}", (HttpRequest r, string id) => OnWatch(r, id, (a, w) => Results.Json(WatchJson(w))));
 
 app.MapPut("/api/watches/{id}", async (HttpRequest r, string id) =>
 {
     var b = await Body(r);
-    lock (gate)
-    {
-        var (a, err) = Authorize(r);
-        var w = a == null ? null : FindWatch(a, id);
-        if (w == null)
-        {
-            return a == null ? err : Error(404, "The watch " + id + " is not registered to this account.");
-        }
-        w.Name = Str(b, "name") ?? w.Name;
-        w.Model = Str(b, "model") ?? w.Model;
-        w.FirmwareVersion = Str(b, "firmwareVersion") ?? w.FirmwareVersion;
-        Save();
-        return Results.Json(WatchJson(w));
-    }
+    return OnWatch(r, id, (a, w) => SetWatch(w, b, 200));
 });
 
-app.MapDelete("/api/watches/{id}", (HttpRequest r, string id) =>
+app.MapDelete("/api/watches/{id}", (HttpRequest r, string id) => OnWatch(r, id, (a, w) =>
 {
-    lock (gate)
-    {
-        var (a, err) = Authorize(r);
-        var w = a == null ? null : FindWatch(a, id);
-        if (w == null)
-        {
-            return a == null ? err : Error(404, "The watch " + id + " is not registered to this account.");
-        }
-        a.Watches.Remove(w);
-        state.Workouts.RemoveAll(x => x.Email == a.Email.ToLowerInvariant() && x.WatchUniqueId == w.UniqueId);
-        Save();
-        return Results.Json(new { message = "The watch was removed." });
-    }
-});
+    a.Watches.Remove(w);
+    state.Workouts.RemoveAll(x => x.Email == a.Email.ToLowerInvariant() && x.WatchUniqueId == w.UniqueId);
+    Save();
+    return Results.Json(new { message = "The watch was removed." });
+}));
 
 app.MapPut("/api/watches/{id}/settings", async (HttpRequest r, string id) =>
 {
@@ -487,14 +438,8 @@ app.MapPut("/api/watches/{id}/settings", async (HttpRequest r, string id) =>
             return Error(400, "The body needs \"data\": the settings file in base64.");
         }
     }
-    lock (gate)
+    return OnWatch(r, id, (a, w) =>
     {
-        var (a, err) = Authorize(r);
-        var w = a == null ? null : FindWatch(a, id);
-        if (w == null)
-        {
-            return a == null ? err : Error(404, "The watch " + id + " is not registered to this account.");
-        }
         if (data.Length == 0)
         {
             return Error(400, "The settings file is empty.");
@@ -503,34 +448,18 @@ app.MapPut("/api/watches/{id}/settings", async (HttpRequest r, string id) =>
         w.BackupAt = DateTime.UtcNow;
         Save();
         return Results.Json(new { uniqueId = w.UniqueId, size = data.Length, backupAt = w.BackupAt });
-    }
+    });
 });
 
-app.MapGet("/api/watches/{id}/settings", (HttpRequest r, string id) =>
-{
-    lock (gate)
-    {
-        var (a, err) = Authorize(r);
-        var w = a == null ? null : FindWatch(a, id);
-        if (w == null)
-        {
-            return a == null ? err : Error(404, "The watch " + id + " is not registered to this account.");
-        }
-        return w.SettingsBackup == null ? Error(404, "No settings backup of this watch.") : Results.Bytes(w.SettingsBackup, "application/octet-stream");
-    }
-});
+app.MapGet("/api/watches/{id}/settings", (HttpRequest r, string id) => OnWatch(r, id, (a, w) =>
+    w.SettingsBackup == null ? Error(404, "No settings backup of this watch.") : Results.Bytes(w.SettingsBackup, "application/octet-stream")));
 
 // ---------------------------------------------------------------- workouts
 app.MapPost("/api/workouts", async (HttpRequest r) =>
 {
     var b = await Body(r);
-    lock (gate)
+    return AsUser(r, a =>
     {
-        var (a, err) = Authorize(r);
-        if (a == null)
-        {
-            return err;
-        }
         string watchId = Str(b, "watchUniqueId"), fileName = Str(b, "fileName");
         byte[] data;
         try
@@ -551,64 +480,38 @@ app.MapPost("/api/workouts", async (HttpRequest r) =>
             return Error(404, "The watch " + watchId + " is not registered to this account.");
         }
         string owner = a.Email.ToLowerInvariant();
-        var old = state.Workouts.FirstOrDefault(x => x.Email == owner && x.WatchUniqueId == w.UniqueId && string.Equals(x.FileName, fileName, StringComparison.OrdinalIgnoreCase));
+        var old = state.Workouts.FirstOrDefault(o => o.Email == owner && o.WatchUniqueId == w.UniqueId && string.Equals(o.FileName, fileName, StringComparison.OrdinalIgnoreCase));
         if (old != null)
         {
             return Results.Json(WorkoutJson(old, true));
         }
-        var summary = b["summary"] as JsonObject ?? new JsonObject();
-        foreach (var p in b.Where(p => p.Key != "summary" && p.Key != "data" && p.Key != "watchUniqueId" && p.Key != "fileName").ToList())
+        var summary = (JsonObject)(b["summary"] as JsonObject ?? new JsonObject()).DeepClone();
+        foreach (var p in b.Where(p => p.Key != "summary" && p.Key != "data" && p.Key != "watchUniqueId" && p.Key != "fileName"))
         {
             summary[p.Key] = p.Value?.DeepClone();
         }
-        var wo = new Workout { Id = state.NextId++, Email = owner, WatchUniqueId = w.UniqueId, FileName = fileName, Data = data, Summary = (JsonObject)summary.DeepClone(), UploadedAt = DateTime.UtcNow };
+        var wo = new Workout { Id = state.NextId++, Email = owner, WatchUniqueId = w.UniqueId, FileName = fileName, Data = data, Summary = summary, UploadedAt = DateTime.UtcNow };
         state.Workouts.Add(wo);
         Save();
         return Results.Json(WorkoutJson(wo, false), statusCode: 201);
-    }
+    });
 });
 
-app.MapGet("/api/workouts", (HttpRequest r, string watch) =>
+app.MapGet("/api/workouts", (HttpRequest r, string watch) => AsUser(r, a => Results.Json(state.Workouts
+    .Where(x => x.Email == a.Email.ToLowerInvariant() && (string.IsNullOrEmpty(watch) || string.Equals(x.WatchUniqueId, watch, StringComparison.OrdinalIgnoreCase)))
+    .Select(x => WorkoutJson(x, false)))));
+
+IResult OnWorkout(HttpRequest r, int id, Func<Workout, IResult> work) => AsUser(r, a =>
+    state.Workouts.FirstOrDefault(x => x.Id == id && x.Email == a.Email.ToLowerInvariant()) is Workout wo ? work(wo) : Error(404, "No workout " + id + "."));
+
+app.MapGet("/api/workouts/{id:int}/file", (HttpRequest r, int id) => OnWorkout(r, id, wo => Results.File(wo.Data, "application/octet-stream", wo.FileName)));
+
+app.MapDelete("/api/workouts/{id:int}", (HttpRequest r, int id) => OnWorkout(r, id, wo =>
 {
-    lock (gate)
-    {
-        var (a, err) = Authorize(r);
-        if (a == null)
-        {
-            return err;
-        }
-        var list = state.Workouts.Where(x => x.Email == a.Email.ToLowerInvariant() && (string.IsNullOrEmpty(watch) || string.Equals(x.WatchUniqueId, watch, StringComparison.OrdinalIgnoreCase)));
-        return Results.Json(list.Select(x => WorkoutJson(x, false)));
-    }
-});
-
-Workout FindWorkout(Account a, int id) => state.Workouts.FirstOrDefault(x => x.Id == id && x.Email == a.Email.ToLowerInvariant());
-
-app.MapGet("/api/workouts/{id:int}/file", (HttpRequest r, int id) =>
-{
-    lock (gate)
-    {
-        var (a, err) = Authorize(r);
-        var wo = a == null ? null : FindWorkout(a, id);
-        return a == null ? err : wo == null ? Error(404, "No workout " + id + ".") : Results.File(wo.Data, "application/octet-stream", wo.FileName);
-    }
-});
-
-app.MapDelete("/api/workouts/{id:int}", (HttpRequest r, int id) =>
-{
-    lock (gate)
-    {
-        var (a, err) = Authorize(r);
-        var wo = a == null ? null : FindWorkout(a, id);
-        if (wo == null)
-        {
-            return a == null ? err : Error(404, "No workout " + id + ".");
-        }
-        state.Workouts.Remove(wo);
-        Save();
-        return Results.Json(new { message = "The workout was deleted." });
-    }
-});
+    state.Workouts.Remove(wo);
+    Save();
+    return Results.Json(new { message = "The workout was deleted." });
+}));
 
 // ---------------------------------------------------------------- firmware, app update, GPS ephemeris
 app.MapGet("/api/firmware", (HttpRequest r) =>
@@ -625,6 +528,22 @@ app.MapGet("/api/firmware/{model}", (HttpRequest r, string model) =>
     {
         string m = state.Firmware.Keys.FirstOrDefault(k => string.Equals(k, model, StringComparison.OrdinalIgnoreCase));
         return m == null ? Error(404, "No firmware for the model " + model + ".") : Results.Json(FirmwareJson(m, r));
+    }
+});
+
+// Publishes a firmware release: {version} becomes the model's catalogue version (as --firmware does at start).
+app.MapPut("/api/firmware/{model}", async (HttpRequest r, string model) =>
+{
+    string version = Str(await Body(r), "version");
+    lock (gate)
+    {
+        if (!Version.TryParse(version ?? "", out _))
+        {
+            return Error(400, "A version like 2.1.0 is needed.");
+        }
+        state.Firmware[model.ToUpperInvariant()] = version;
+        Save();
+        return Results.Json(FirmwareJson(model.ToUpperInvariant(), r));
     }
 });
 
@@ -651,6 +570,22 @@ app.MapGet("/appcast.xml", (HttpRequest r) =>
             + "      <enclosure url=\"" + url + "\" sparkle:version=\"" + v + "\" sparkle:shortVersionString=\"" + v + "\" length=\"" + AppFile().Length + "\" type=\"application/octet-stream\"/>\n"
             + "    </item>\n  </channel>\n</rss>\n";
         return Results.Content(xml, "application/rss+xml");
+    }
+});
+
+// Publishes a desktop-app release: {version} becomes the appcast's version (as --app-version does at start).
+app.MapPut("/appcast.xml", async (HttpRequest r) =>
+{
+    string version = Str(await Body(r), "version");
+    lock (gate)
+    {
+        if (!Version.TryParse(version ?? "", out _))
+        {
+            return Error(400, "A version like 1.1.0 is needed.");
+        }
+        state.AppVersion = version;
+        Save();
+        return Results.Json(new { version });
     }
 });
 
@@ -890,6 +825,15 @@ app.MapGet("/sites/{site}/uploads", (string site) =>
     {
         return Results.Json(state.SiteUploads.Where(u => u.Site == site.ToLowerInvariant()));
     }
+});
+
+// ---------------------------------------------------------------- legal pages the app links to
+app.MapGet("/legal/{doc}", (string doc) => doc switch
+{
+    "privacy" => Results.Content("<html><body><h1>Cynovex Privacy Policy</h1><p>Your account, watch settings and workouts are kept to run Cynovex Connect and are never sold.</p></body></html>", "text/html"),
+    "eula" => Results.Content("<html><body><h1>Cynovex Connect End User License Agreement</h1><p>Cynovex Connect is licensed, not sold, for use with Cynovex watches.</p></body></html>", "text/html"),
+    "help" => Results.Content("<html><body><h1>Cynovex Connect Help</h1><p>Connect your watch with its USB cable to read its workouts and change its settings.</p></body></html>", "text/html"),
+    _ => Error(404, "No such page."),
 });
 
 app.MapFallback(() => Error(404, "No such endpoint."));

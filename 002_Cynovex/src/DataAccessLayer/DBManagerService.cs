@@ -185,6 +185,11 @@ namespace Cynovex.DataAccessLayer
             return Run(db => QueryWorkouts(db, watchLocalID));
         }
 
+        public DBWorkouts GetWorkoutByID(int localID)
+        {
+            return Run(db => db.Query<DBWorkouts>("SELECT * FROM DBWorkouts WHERE LocalID = ?", localID).FirstOrDefault());
+        }
+
         public List<DBWorkouts> GetWorkoutsByName(int watchLocalID, string fileName)
         {
             return Run(db => db.Query<DBWorkouts>("SELECT * FROM DBWorkouts WHERE WatchLocalID = ? AND FileName = ?", watchLocalID, fileName));

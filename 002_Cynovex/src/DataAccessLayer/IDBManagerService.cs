@@ -21,6 +21,7 @@ namespace Cynovex.DataAccessLayer
 
         List<DBWorkouts> GetWorkouts(int watchLocalID);
         List<DBWorkouts> GetWorkoutsByName(int watchLocalID, string fileName);
+        DBWorkouts GetWorkoutByID(int localID);
         bool InsertWorkout(DBWorkouts workout);
         void Update(DBWorkouts workout);
         void DeleteWorkout(DBWorkouts workout);

@@ -98,8 +98,10 @@ namespace AppKit
             get => contentViewController;
             set
             {
+                // The view loads first: its ViewDidLoad may read the window's ContentView.
+                var view = value?.View;
                 contentViewController = value;
-                SetContent(value?.View);
+                SetContent(view);
             }
         }
 

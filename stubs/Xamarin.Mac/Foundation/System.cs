@@ -64,6 +64,9 @@ namespace Foundation
 
         public NSFileSystemAttributes GetFileSystemAttributes(string path)
         {
+            var watch = WatchVolume.Attributes(path);
+            if (watch != null)
+                return watch;
             var drive = new DriveInfo(Path.GetFullPath(path));
             return new NSFileSystemAttributes { Size = (ulong)drive.TotalSize, FreeSize = (ulong)drive.AvailableFreeSpace };
         }
@@ -118,8 +121,10 @@ namespace Foundation
     }
 
     /// <summary>
-    /// Host programs of the Mac (launchctl, osascript, diskutil, system_profiler, mount...) don't run here:
-    /// the task prints "[task] path args" and ends with status 0 and no output.
+    /// Host programs of the Mac (launchctl, osascript, diskutil...) don't run here: the task prints
+    /// "[task] path args" and ends with no output. The two that look at the USB bus answer from the
+    /// plugged watches (LibUsbDotNet stand-in): `system_profiler SPUSBDataType` lists each watch's
+    /// serial number (its storage id) and BSD name disk&lt;4+i&gt;, `mount` mounts disk&lt;4+i&gt; on its folder.
     /// </summary>
     public class NSTask : NSObject
     {
@@ -130,6 +135,45 @@ namespace Foundation
         public void Launch()
         {
             Console.WriteLine("[task] " + LaunchPath + " " + string.Join(" ", Arguments ?? Array.Empty<string>()));
+            var command = Arguments != null && Arguments.Length > 1 && Arguments[0] == "-c" ? Arguments[1].Trim() : "";
+            var output = "";
+            if (command.StartsWith("system_profiler SPUSBDataType"))
+            {
+                foreach (var watch in LibUsbDotNet.DeviceNotify.DeviceNotifier.PluggedFolders())
+                    output += "          Serial Number: " + WatchVolume.Identity(watch.Value, "storage_id") + "\n          BSD Name: disk" + (4 + watch.Key) + "\n";
+            }
+            else if (command == "mount")
+            {
+                foreach (var watch in LibUsbDotNet.DeviceNotify.DeviceNotifier.PluggedFolders())
+                    output += "/dev/disk" + (4 + watch.Key) + " on " + watch.Value + " (msdos, local, nodev, nosuid, noowners)\n";
+            }
+            if (StandardOutput is NSPipe pipe)
+                pipe.ReadHandle.Output = System.Text.Encoding.UTF8.GetBytes(output);
+        }
+    }
+
+    /// <summary>A plugged watch's folder seen as its USB volume.</summary>
+    internal static class WatchVolume
+    {
+        internal static string Identity(string folder, string key)
+        {
+            var file = Path.Combine(folder, "SYSTEM", "identity.txt");
+            var line = File.Exists(file) ? File.ReadAllLines(file).FirstOrDefault(l => l.StartsWith(key + "=")) : null;
+            return line?.Substring(key.Length + 1).Trim() ?? "";
+        }
+
+        /// <summary>Capacity and free bytes (capacity minus its files, hidden ones aside) of the plugged watch mounted at path, else null.</summary>
+        internal static NSFileSystemAttributes Attributes(string path)
+        {
+            var full = Path.GetFullPath(path).TrimEnd('/');
+            var folder = LibUsbDotNet.DeviceNotify.DeviceNotifier.PluggedFolders().Select(w => w.Value).FirstOrDefault(f => Path.GetFullPath(f).TrimEnd('/') == full);
+            if (folder == null || !ulong.TryParse(Identity(folder, "capacity"), out var capacity))
+                return null;
+            ulong used = 0;
+            foreach (var file in new DirectoryInfo(folder).EnumerateFiles("*", SearchOption.AllDirectories))
+                if (!Path.GetRelativePath(folder, file.FullName).Split('/').Any(part => part.StartsWith(".")))
+                    used += (ulong)file.Length;
+            return new NSFileSystemAttributes { Size = capacity, FreeSize = used < capacity ? capacity - used : 0 };
         }
     }
 

@@ -1,3 +1,6 @@
+using System.Threading.Tasks;
+using Cynovex.Code.Model.DataLayer;
+
 namespace Cynovex.Code.Model.BackgroundJobsLayer
 {
     /// <summary>
@@ -5,5 +8,26 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
     /// </summary>
     public interface ITIUnsyncedUploaderService
     {
+        /// <summary>
+        /// Reads the connected watch's new workout files into the database (when it is this watch),
+        /// brings back the watch's cloud workouts the database lacks and uploads the unsynced ones;
+        /// publishes WorkoutSyncedMessage at the end. One sync runs at a time.
+        /// </summary>
+        Task SyncAsync(DBWatches watch);
+
+        /// <summary>New workout files of the connected watch, parsed into the database; how many were added.</summary>
+        int ReadWatchWorkouts(DBWatches watch);
+
+        /// <summary>The watch's cloud workouts missing from the database, downloaded and parsed; how many were added.</summary>
+        Task<int> DownloadCloudWorkoutsAsync(DBWatches watch);
+
+        /// <summary>Uploads the watch's unsynced workouts (not those removed from the cloud by the user); how many were uploaded.</summary>
+        Task<int> UploadUnsyncedAsync(DBWatches watch);
+
+        /// <summary>Uploads one workout and marks it synced.</summary>
+        Task<bool> UploadWorkoutAsync(DBWatches watch, DBWorkouts workout);
+
+        /// <summary>Deletes one workout from the cloud and marks it unsynced and removed from the cloud.</summary>
+        Task<bool> DeleteCloudWorkoutAsync(DBWorkouts workout);
     }
 }

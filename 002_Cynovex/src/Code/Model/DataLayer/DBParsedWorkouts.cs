@@ -1,4 +1,3 @@
-using System;
 using SQLite;
 
 namespace Cynovex.Code.Model.DataLayer

@@ -15,12 +15,16 @@ namespace Cynovex.Code.Model.DataLayer
         public string UserName { get; set; }
         public string Email { get; set; }
         public string AuthToken { get; set; }
-        /// <summary>Profile: Gender index, birth date, height in cm, weight in kg, units (UserInfo.Unit).</summary>
+        /// <summary>Profile, as the server's WebUserProfile: height in cm, weight in kg, units as UserInfo.Unit.</summary>
+        public string Language { get; set; }
         public int Gender { get; set; }
         public DateTime? BirthDate { get; set; }
         public double Height { get; set; }
         public double Weight { get; set; }
         public int Units { get; set; }
+        public int CustomSpeedUnit { get; set; }
+        public int CustomElevationUnit { get; set; }
+        public int TimeFormat { get; set; }
         public bool IsSetupDone { get; set; }
         public bool IsLoggedIn { get; set; }
 

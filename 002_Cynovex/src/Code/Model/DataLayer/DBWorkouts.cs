@@ -28,6 +28,8 @@ namespace Cynovex.Code.Model.DataLayer
         /// <summary>Uploaded to the cloud; CloudID is the id the server gave it.</summary>
         public bool IsSynced { get; set; }
         public string CloudID { get; set; }
+        /// <summary>Deleted from the cloud by the user: not uploaded again by the automatic upload.</summary>
+        public bool IsRemovedFromCloud { get; set; }
         public bool NeedToUploadToThirdPartySites { get; set; }
         public bool IsUploadedToRunkeeper { get; set; }
         public bool IsUploadedToMapMyFitness { get; set; }

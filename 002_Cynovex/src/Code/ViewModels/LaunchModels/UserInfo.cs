@@ -25,7 +25,7 @@ namespace Cynovex.Code.ViewModels.LaunchModels
         public Gender Gender { get; set; }
         public DateTime BirthDate { get; set; } = new DateTime(1990, 1, 1);
         /// <summary>
-        /// Height in inches under Imperial units, else in centimetres.
+        /// Height in centimetres (the setup pages show it in feet and inches or metres).
         /// </summary>
         public int Height { get; set; }
         public Unit UserUnits { get; set; } = Unit.Imperial;

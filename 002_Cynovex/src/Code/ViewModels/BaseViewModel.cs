@@ -1,0 +1,162 @@
+using System;
+using System.Threading.Tasks;
+using Cynovex.Code.Messages;
+using Cynovex.Code.Model.DataLayer;
+using Cynovex.Code.Model.ServiceAccessLayer;
+using Cynovex.DataAccessLayer;
+using MvvmCross.Core.ViewModels;
+using MvvmCross.Platform;
+using MvvmCross.Plugins.Messenger;
+
+namespace Cynovex.Code.ViewModels
+{
+    /// <summary>
+    /// Base of every screen's view model: busy state and toast for the spinner and alert the base
+    /// views show, the watch being looked at, log out, and the settings backup after a save.
+    /// </summary>
+    public class BaseViewModel : MvxViewModel
+    {
+        private static DBWatches currentSelectedWatch;
+        private MvxSubscriptionToken firmwareUpdatedToken;
+        private bool isBusy;
+        private string toastMessage;
+        private string title;
+
+        /// <summary>
+        /// The watch whose workouts and settings the home screens show; the connected watch unless
+        /// the user picks another from the watch list.
+        /// </summary>
+        public static DBWatches CurrentSelectedWatch
+        {
+            get { return currentSelectedWatch; }
+            set { currentSelectedWatch = value; }
+        }
+
+        public bool IsBusy
+        {
+            get { return isBusy; }
+            set { SetProperty(ref isBusy, value); }
+        }
+
+        /// <summary>
+        /// Setting a message raises the change even when it repeats, so each one is shown.
+        /// </summary>
+        public string ToastMessage
+        {
+            get { return toastMessage; }
+            set { toastMessage = value; RaisePropertyChanged(); }
+        }
+
+        public string Title
+        {
+            get { return title; }
+            set { SetProperty(ref title, value); }
+        }
+
+        public IMvxCommand LogoutCommand
+        {
+            get { return new MvxCommand(Logout); }
+        }
+
+        protected CynovexWebService WebService
+        {
+            get { return Mvx.Resolve<CynovexWebService>(); }
+        }
+
+        protected IDBManagerService DBManager
+        {
+            get { return Mvx.Resolve<IDBManagerService>(); }
+        }
+
+        public void ShowAlert(string message)
+        {
+            Mvx.Resolve<ICynovexHelpService>().DisplayAlert(message);
+        }
+
+        public void ShowUpdatesView(bool isUpdateAvailable)
+        {
+            TXUtilities.Instance.ShowUpdatesView(isUpdateAvailable);
+        }
+
+        /// <summary>
+        /// After a firmware update the watch reports its new version: the watch row is updated and
+        /// the result shown.
+        /// </summary>
+        public void SubscribeFirmwareUpdatedMessage()
+        {
+            if (firmwareUpdatedToken == null)
+            {
+                firmwareUpdatedToken = Mvx.Resolve<IMvxMessenger>().Subscribe<FirmwareUpdateStatusMessage>(OnFirmwareUpdated);
+            }
+        }
+
+        protected virtual void OnFirmwareUpdated(FirmwareUpdateStatusMessage message)
+        {
+            try
+            {
+                var watch = Mvx.Resolve<IDeviceManagerService>().GetWatchConnected();
+                var dbWatch = watch == null ? null : DBManager.GetWatchByWatchID(watch.WatchUniquID);
+                if (message.IsSuccess && dbWatch != null)
+                {
+                    var settings = Mvx.Resolve<ISettingsFileManager>();
+                    dbWatch.FirmwareVersion = settings.Get_settings_version_firmware_major() + "." + settings.Get_settings_version_firmware_minor() + "." + settings.Get_settings_version_firmware_build();
+                    DBManager.SaveWatch(dbWatch);
+                }
+                ToastMessage = message.Message;
+            }
+            catch (Exception ex)
+            {
+                Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Backs up the connected watch's settings file on the server after it was saved to the
+        /// watch.
+        /// </summary>
+        public async void SyncWatchSettings()
+        {
+            try
+            {
+                var watch = Mvx.Resolve<IDeviceManagerService>().GetWatchConnected();
+                if (watch != null && watch.SettingsFile != null && Mvx.Resolve<INetworkService>().IsNetworkAvailable())
+                {
+                    var result = await WebService.BackupWatchSettingsAsync(watch.WatchUniquID, watch.SettingsFile);
+                    if (!result.Success)
+                    {
+                        Mvx.Resolve<ILoggerService>().Debug(GetType().Name + " settings backup: " + result.Message);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Signs the user out on the server and here, and returns to the login screen.
+        /// </summary>
+        protected async void Logout()
+        {
+            try
+            {
+                IsBusy = true;
+                await WebService.LogOutAsync();
+            }
+            catch (Exception ex)
+            {
+                Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
+            }
+            finally
+            {
+                IsBusy = false;
+            }
+            DBManager.LogoutCurrentUser();
+            CynovexWebService.AuthToken = null;
+            CurrentSelectedWatch = null;
+            TIConstants.isFTSInProgress = false;
+            ShowViewModel<LoginViewModel>(new { Logout = "true" });
+        }
+    }
+}

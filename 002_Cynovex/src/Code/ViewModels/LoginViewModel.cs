@@ -1,0 +1,143 @@
+using System;
+using Cynovex.Code.Model.DataLayer;
+using Cynovex.Code.Model.ServiceAccessLayer;
+using Cynovex.DataAccessLayer;
+using MvvmCross.Core.ViewModels;
+using MvvmCross.Platform;
+
+namespace Cynovex.Code.ViewModels
+{
+    /// <summary>
+    /// The login screen: signs the user in with e-mail and password and goes on to the setup chain
+    /// or home; opens sign-up (through the agreement) and password recovery.
+    /// </summary>
+    public class LoginViewModel : BaseViewModel
+    {
+        private string email;
+        private string password;
+
+        public string SubTitle
+        {
+            get { return AppResources.login_title; }
+        }
+
+        public string NewUserTitle
+        {
+            get { return AppResources.new_user_signup; }
+        }
+
+        public string ForgotPwdTitle
+        {
+            get { return AppResources.forgot_password; }
+        }
+
+        public string EmailPlaceholder
+        {
+            get { return AppResources.email_id; }
+        }
+
+        public string PasswordPlaceholder
+        {
+            get { return AppResources.enter_password; }
+        }
+
+        public string Email
+        {
+            get { return email; }
+            set { SetProperty(ref email, value); }
+        }
+
+        public string Password
+        {
+            get { return password; }
+            set { SetProperty(ref password, value); }
+        }
+
+        public IMvxCommand LogInCommand
+        {
+            get { return new MvxCommand(LogIn); }
+        }
+
+        public IMvxCommand SignUpCommand
+        {
+            get { return new MvxCommand(() => ShowViewModel<AgreementViewModel>()); }
+        }
+
+        public IMvxCommand ForgotPasswordCommand
+        {
+            get { return new MvxCommand(() => ShowViewModel<ForgotPasswordViewModel>(new { popup = "ForgotPasswordView" })); }
+        }
+
+        private async void LogIn()
+        {
+            string message = SignUpViewModel.CheckEmail(Email) ?? (string.IsNullOrEmpty(Password) ? AppResources.password_empty : null);
+            if (message != null)
+            {
+                ToastMessage = message;
+                return;
+            }
+            if (IsBusy)
+            {
+                return;
+            }
+            try
+            {
+                IsBusy = true;
+                var result = await WebService.LogInAsync(Email.Trim(), Password);
+                IsBusy = false;
+                if (result.Success)
+                {
+                    var user = SaveSignedInUser(DBManager, result.Data);
+                    if (user.IsSetupDone)
+                    {
+                        ShowViewModel<HomeViewModel>();
+                    }
+                    else
+                    {
+                        ShowViewModel<WelcomeViewModel>();
+                    }
+                }
+                else if (result.StatusCode == 403)
+                {
+                    // Signed up but the e-mailed PIN was never entered: it is asked for again.
+                    ShowViewModel<PINVerificationViewModel>(new { popup = "PINVerificationView", Email = Email.Trim(), isForgotPassword = 0 });
+                }
+                else
+                {
+                    ToastMessage = result.StatusCode == 0 ? AppResources.No_internet : result.Message;
+                }
+            }
+            catch (Exception ex)
+            {
+                IsBusy = false;
+                Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Makes the signed-in account the current user of this computer, with the session token
+        /// (CynovexWebService.AuthToken) and the profile the server keeps.
+        /// </summary>
+        internal static DBUsers SaveSignedInUser(IDBManagerService db, WebUserProfile profile)
+        {
+            var user = db.GetUserByID(profile.UserId) ?? new DBUsers { UserID = profile.UserId };
+            user.UserName = profile.UserName;
+            user.Email = profile.Email;
+            user.AuthToken = CynovexWebService.AuthToken;
+            user.Language = profile.Language ?? user.Language;
+            user.Gender = profile.Gender ?? user.Gender;
+            user.BirthDate = profile.BirthDate ?? user.BirthDate;
+            user.Height = profile.Height ?? user.Height;
+            user.Weight = profile.Weight ?? user.Weight;
+            user.Units = profile.Units ?? user.Units;
+            user.CustomSpeedUnit = profile.CustomSpeedUnit ?? user.CustomSpeedUnit;
+            user.CustomElevationUnit = profile.CustomElevationUnit ?? user.CustomElevationUnit;
+            user.TimeFormat = profile.TimeFormat ?? user.TimeFormat;
+            user.IsSetupDone = profile.IsSetupDone ?? user.IsSetupDone;
+            user.IsLoggedIn = true;
+            db.SaveUser(user);
+            TIConstants.IsUserUnAuthorized = false;
+            return user;
+        }
+    }
+}
