@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -61,6 +62,7 @@ namespace Cynovex.Tests
                 Directory.CreateDirectory(AppFolder);
                 CopyFolder(Path.Combine(AppContext.BaseDirectory, "sample"), WatchFolder);
                 Environment.SetEnvironmentVariable("CYNOVEX_WATCH", WatchFolder);
+                setenv("CYNOVEX_WATCH", WatchFolder, 1);
                 AppDelegate.ApplicationPAth = AppFolder;
 
                 ServerUrl = StartServer();
@@ -83,6 +85,11 @@ namespace Cynovex.Tests
         {
             return mail.LastPin(email);
         }
+
+        // The watch stand-in (native) reads the process environment, which SetEnvironmentVariable
+        // does not change here.
+        [DllImport("libc")]
+        private static extern int setenv(string name, string value, int overwrite);
 
         private static string StartServer()
         {
