@@ -220,11 +220,12 @@ namespace MvvmCross.Mac.Views
         public IMvxMacView CreateView(MvxViewModelRequest request)
         {
             var viewType = FindViewType(request.ViewModelType);
+            // A view model without a view (WelcomeViewModel) is still loaded and started.
+            var viewModel = LoadViewModel(request);
             if (viewType == null)
             {
                 throw new InvalidOperationException("No view found for " + request.ViewModelType.Name);
             }
-            var viewModel = LoadViewModel(request);
             var view = (IMvxMacView)Activator.CreateInstance(viewType);
             view.Request = request;
             view.ViewModel = viewModel;

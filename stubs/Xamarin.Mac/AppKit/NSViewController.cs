@@ -262,6 +262,9 @@ namespace AppKit
             FillOutlets(owner, container, awake, 0);
             if (root != owner)
                 FillOutlets(root, container, awake, 0);
+            NibConnections.Connect(owner);
+            if (root != owner)
+                NibConnections.Connect(root);
             connect?.Invoke(root);
             awake.Add(root);
             if (owner != null && owner != root)

@@ -1,6 +1,4 @@
 using System;
-using System.Linq;
-using System.Threading.Tasks;
 using Cynovex.Utility.Messages;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;

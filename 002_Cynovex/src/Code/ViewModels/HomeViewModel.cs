@@ -7,6 +7,7 @@ using System.Windows.Input;
 using Cynovex.Code.Messages;
 using Cynovex.Code.Model.BackgroundJobsLayer;
 using Cynovex.Code.Model.DataLayer;
+using Cynovex.Code.ViewModels.HomeModels;
 using Cynovex.Utility.Messages;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
@@ -30,6 +31,7 @@ namespace Cynovex.Code.ViewModels
         private readonly MvxSubscriptionToken refreshToken;
         private readonly MvxSubscriptionToken pcSettingsToken;
         private readonly MvxSubscriptionToken aboutToken;
+        private readonly MvxSubscriptionToken networkToken;
         private ObservableCollection<HomeTabsModelItem> tabsItemSource;
         private List<DBWatches> listofWatch = new List<DBWatches>();
         private string userName;
@@ -54,6 +56,13 @@ namespace Cynovex.Code.ViewModels
             refreshToken = messenger.SubscribeOnMainThread<RefreshWatchSelectViewMessage>(message => RefreshWatchStatus());
             pcSettingsToken = messenger.SubscribeOnMainThread<ShowPCSettings>(message => ShowSection(typeof(PCSettingsViewModel)));
             aboutToken = messenger.SubscribeOnMainThread<ShowAboutMessage>(message => ShowSection(typeof(AboutViewModel)));
+            networkToken = messenger.SubscribeOnMainThread<NetworkChangeMessage>(message =>
+            {
+                if (message.IsAvailable)
+                {
+                    RefreshWatchStatus(true);
+                }
+            });
         }
 
         #region Properties
@@ -179,6 +188,7 @@ namespace Cynovex.Code.ViewModels
             base.Start();
             UserName = TXUtilities.Instance.GetCurrentUserName();
             SubscribeFirmwareUpdatedMessage();
+            NetworkStatusViewModel.ListenForNetworkChanges();
             RefreshWatchStatus(true);
             // The first section opens once the home screen hosts the right pane.
             Task.Run(() => ShowViewModel<WorkoutsViewModel>());
@@ -260,8 +270,8 @@ namespace Cynovex.Code.ViewModels
         }
 
         /// <summary>
-        /// Shows another of the user's watches; when it is plugged in it also becomes the
-        /// connected watch.
+        /// Shows another of the user's watches (the sections follow the watch list change); when
+        /// it is plugged in it also becomes the connected watch.
         /// </summary>
         private void WatchSelection(DBWatches watch)
         {
@@ -272,9 +282,8 @@ namespace Cynovex.Code.ViewModels
             CurrentSelectedWatch = watch;
             if (!Mvx.Resolve<IDeviceManagerService>().SelectWatch(watch.WatchUniqueId))
             {
-                RefreshWatchStatus();
+                Mvx.Resolve<IMvxMessenger>().Publish(new RefreshWatchSelectViewMessage(this));
             }
-            ShowViewModel<WorkoutsViewModel>();
         }
 
         private void EjectWatch()
@@ -388,7 +397,7 @@ namespace Cynovex.Code.ViewModels
             var user = DBManager.GetCurrentUser();
             if (user != null && Mvx.Resolve<INetworkService>().IsNetworkAvailable())
             {
-                await new TIWatchListJob().Execute(new Dictionary<string, string> { { "UserID", user.UserID } });
+                await Mvx.Resolve<ITIJobManagerService>().ExecuteJobWithParm(typeof(TIWatchListJob), new Dictionary<string, string> { { "UserID", user.UserID } });
             }
         }
 

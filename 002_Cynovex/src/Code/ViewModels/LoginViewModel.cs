@@ -65,7 +65,22 @@ namespace Cynovex.Code.ViewModels
 
         public IMvxCommand ForgotPasswordCommand
         {
-            get { return new MvxCommand(() => ShowViewModel<ForgotPasswordViewModel>(new { popup = "ForgotPasswordView" })); }
+            get { return new MvxCommand(ForgotPassword); }
+        }
+
+        /// <summary>
+        /// Nobody is signed in on the account screens, so a rejected session of the user who was
+        /// (a watch-list refresh answered after log out) must not keep their sheets away.
+        /// </summary>
+        internal static void ClearUnauthorizedSession()
+        {
+            TIConstants.IsUserUnAuthorized = false;
+        }
+
+        private void ForgotPassword()
+        {
+            ClearUnauthorizedSession();
+            ShowViewModel<ForgotPasswordViewModel>(new { popup = "ForgotPasswordView" });
         }
 
         private async void LogIn()
@@ -100,6 +115,7 @@ namespace Cynovex.Code.ViewModels
                 else if (result.StatusCode == 403)
                 {
                     // Signed up but the e-mailed PIN was never entered: it is asked for again.
+                    ClearUnauthorizedSession();
                     ShowViewModel<PINVerificationViewModel>(new { popup = "PINVerificationView", Email = Email.Trim(), isForgotPassword = 0 });
                 }
                 else
@@ -136,7 +152,7 @@ namespace Cynovex.Code.ViewModels
             user.IsSetupDone = profile.IsSetupDone ?? user.IsSetupDone;
             user.IsLoggedIn = true;
             db.SaveUser(user);
-            TIConstants.IsUserUnAuthorized = false;
+            ClearUnauthorizedSession();
             return user;
         }
     }

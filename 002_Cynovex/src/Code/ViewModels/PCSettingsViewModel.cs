@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Windows.Input;
 using Cynovex.Code.Model.DataLayer;
 using MvvmCross.Core.ViewModels;
@@ -30,7 +31,7 @@ namespace Cynovex.Code.ViewModels
             {
                 launchOnPlugin,
                 launchOnStart,
-                new SettingsModelItem { CellType = SettingsCellType.NoSelectText, Title = AppResources.language, SubTitle = settings.Language },
+                new SettingsModelItem { CellType = SettingsCellType.NoSelectText, Title = AppResources.language, SubTitle = LanguageName(settings.Language) },
                 new SettingsModelItem { CellType = SettingsCellType.Arrow, Title = AppResources.Check_for_Updates, SelectionCommand = new MvxCommand(CheckForUpdates) }
             };
         }
@@ -71,6 +72,18 @@ namespace Cynovex.Code.ViewModels
             catch (Exception ex)
             {
                 Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
+            }
+        }
+
+        private static string LanguageName(string code)
+        {
+            try
+            {
+                return string.IsNullOrEmpty(code) ? "-" : new CultureInfo(code).NativeName;
+            }
+            catch (CultureNotFoundException)
+            {
+                return code;
             }
         }
 

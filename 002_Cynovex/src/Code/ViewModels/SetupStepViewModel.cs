@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Threading.Tasks;
-using Cynovex.Code.Model.DataLayer;
 using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.Code.Utility;
 using Cynovex.Code.ViewModels.LaunchModels;

@@ -103,6 +103,7 @@ namespace Cynovex.Code.ViewModels
             try
             {
                 IsBusy = true;
+                LoginViewModel.ClearUnauthorizedSession();
                 ShowViewModel<SignUpStatusViewModel>(new { popup = "SignUpStatusView" });
                 var result = await WebService.SignUpAsync(Username.Trim(), Email.Trim(), Password);
                 IsBusy = false;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.ComponentModel;
 using System.Windows.Input;
 using Cynovex.Code.Model.DataLayer;
@@ -66,7 +67,8 @@ namespace Cynovex.Code.ViewModels
         }
 
         /// <summary>
-        /// Stores the auto-upload choice of every connected site.
+        /// Stores the auto-upload choice of every site this screen shows as connected (a site
+        /// connected since, on another screen, keeps its own).
         /// </summary>
         public void Save()
         {
@@ -74,7 +76,7 @@ namespace Cynovex.Code.ViewModels
             {
                 return;
             }
-            foreach (var item in FitnessSitesItemSource)
+            foreach (var item in FitnessSitesItemSource.Where(i => i.IsConnected))
             {
                 SaveAutoUpload(item);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Text;
 using System.Windows.Input;
 using Cynovex.Code.Models;
 using Cynovex.Code.Utility;
@@ -32,8 +33,8 @@ namespace Cynovex.Code.ViewModels
         public int Profile { get; private set; } = -1;
 
         /// <summary>
-        /// The settings image of the connected watch: loaded from the watch's settings file
-        /// unless a page holds changes not yet saved to the watch.
+        /// The settings image of the connected watch: loaded from the watch's settings file when the
+        /// image holds another watch's settings (the image keeps this watch's edits not yet saved).
         /// </summary>
         public static ISettingsFileManager LoadWatchSettings()
         {
@@ -41,7 +42,7 @@ namespace Cynovex.Code.ViewModels
             try
             {
                 var watch = Mvx.Resolve<IDeviceManagerService>().GetWatchConnected();
-                if (!SettingsManagerValueSetter.isPropertyChanged && watch != null && watch.SettingsFile != null)
+                if (watch != null && watch.SettingsFile != null && !Encoding.ASCII.GetString(settings.Get_settings_version_id()).StartsWith(watch.WatchUniquID ?? "", StringComparison.Ordinal))
                 {
                     settings.ReadSettingsBinary(watch.SettingsFile, watch.SettingsFile.Length);
                 }
@@ -167,7 +168,7 @@ namespace Cynovex.Code.ViewModels
 
         private static SettingsModelItem Header(string title)
         {
-            return new SettingsModelItem { HeaderType = 1, Title = title };
+            return new SettingsModelItem { HeaderType = 1, CellType = SettingsCellType.NoSelectText, Title = title };
         }
 
         private static SettingsModelItem Arrow(string title, Action show)

@@ -142,7 +142,7 @@ namespace Cynovex.Code.ViewModels
             SyncWorkouts();
         }
 
-        /// <summary>The watch the list is of: the selected one, else the connected one.</summary>
+        /// <summary>The watch the list is of: the selected one, else the connected one, else the user's first.</summary>
         public DBWatches GetWatch()
         {
             if (CurrentSelectedWatch != null)
@@ -150,36 +150,42 @@ namespace Cynovex.Code.ViewModels
                 return CurrentSelectedWatch;
             }
             PluggedInWatch connected = Mvx.Resolve<IDeviceManagerService>().GetWatchConnected();
-            return connected == null ? null : DBManager.GetWatchByWatchID(connected.WatchUniquID);
+            DBWatches watch = connected == null ? null : DBManager.GetWatchByWatchID(connected.WatchUniquID);
+            return watch ?? DBManager.GetWatches().FirstOrDefault();
         }
 
         /// <summary>
         /// Syncs in the background the listed watch and the connected one (when another); the list
-        /// redraws as each ends.
+        /// redraws as each ends. With no watch in the database (emptied), the account's watches
+        /// are read from the server first, so their workouts come back from the cloud.
         /// </summary>
         public Task SyncWorkouts()
         {
-            List<DBWatches> watches = new List<DBWatches>();
-            try
-            {
-                DBWatches watch = GetWatch();
-                PluggedInWatch connected = Mvx.Resolve<IDeviceManagerService>().GetWatchConnected();
-                DBWatches connectedWatch = connected == null ? null : DBManager.GetWatchByWatchID(connected.WatchUniquID);
-                foreach (DBWatches item in new[] { watch, connectedWatch })
-                {
-                    if (item != null && !watches.Any(w => w.LocalID == item.LocalID))
-                    {
-                        watches.Add(item);
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
-            }
             ITIUnsyncedUploaderService uploader = Mvx.Resolve<ITIUnsyncedUploaderService>();
             return Task.Run(async () =>
             {
+                List<DBWatches> watches = new List<DBWatches>();
+                try
+                {
+                    DBUsers user = DBManager.GetCurrentUser();
+                    if (user != null && DBManager.GetWatches().Count == 0 && Mvx.Resolve<INetworkService>().IsNetworkAvailable())
+                    {
+                        await Mvx.Resolve<ITIJobManagerService>().ExecuteJobWithParm(typeof(TIWatchListJob), new Dictionary<string, string> { { "UserID", user.UserID } }).ConfigureAwait(false);
+                    }
+                    PluggedInWatch connected = Mvx.Resolve<IDeviceManagerService>().GetWatchConnected();
+                    DBWatches connectedWatch = connected == null ? null : DBManager.GetWatchByWatchID(connected.WatchUniquID);
+                    foreach (DBWatches item in new[] { GetWatch(), connectedWatch })
+                    {
+                        if (item != null && !watches.Any(w => w.LocalID == item.LocalID))
+                        {
+                            watches.Add(item);
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
+                }
                 foreach (DBWatches item in watches)
                 {
                     await uploader.SyncAsync(item).ConfigureAwait(false);

@@ -43,8 +43,12 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
                 {
                     await DownloadCloudWorkoutsAsync(watch).ConfigureAwait(false);
                     success = await UploadUnsyncedAsync(watch).ConfigureAwait(false) >= 0;
-                    watch.LastSyncTime = DateTime.UtcNow;
-                    DBManager.SaveWatch(watch);
+                    DBWatches stored = DBManager.GetWatchByWatchID(watch.WatchUniqueId);
+                    if (stored != null)
+                    {
+                        stored.LastSyncTime = DateTime.UtcNow;
+                        DBManager.SaveWatch(stored);
+                    }
                 }
             }
             catch (Exception ex)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross.Platform;
 using Cynovex.Code.Model.DataLayer;
@@ -16,8 +17,14 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
     /// </summary>
     public class TIWatchListJob : ITIJob
     {
+        /// <summary>
+        /// One refresh at a time: two at once would both add a watch new to this computer.
+        /// </summary>
+        private static readonly SemaphoreSlim running = new SemaphoreSlim(1, 1);
+
         public async Task Execute(Dictionary<string, string> parameters)
         {
+            await running.WaitAsync();
             try
             {
                 IDBManagerService dbManagerService = Mvx.Resolve<IDBManagerService>();
@@ -30,8 +37,10 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
                 {
                     CynovexWebService.AuthToken = user.AuthToken;
                 }
+                string token = CynovexWebService.AuthToken;
                 WebServiceResult<List<WebWatch>> result = await new CynovexWebService().GetWatchesAsync();
-                if (result.IsUnauthorized)
+                // A session ended by log out while the call ran is no rejection.
+                if (result.IsUnauthorized && token == CynovexWebService.AuthToken)
                 {
                     TIConstants.IsUserUnAuthorized = true;
                     return;
@@ -56,6 +65,10 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
             catch (Exception ex)
             {
                 Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
+            }
+            finally
+            {
+                running.Release();
             }
         }
     }

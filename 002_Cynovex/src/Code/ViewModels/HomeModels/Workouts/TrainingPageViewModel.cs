@@ -40,7 +40,7 @@ namespace Cynovex.Code.ViewModels.HomeModels.Workouts
 
         public void Init(int profile, int page = 0)
         {
-            Init(profile);
+            base.Init(profile);
             Page = Math.Max(0, Math.Min(page, (int)DisplayPageIndex.Page5));
         }
 
@@ -155,7 +155,8 @@ namespace Cynovex.Code.ViewModels.HomeModels.Workouts
         }
 
         /// <summary>
-        /// Turns the page on or off as the on/off picker says; page 1 stays on.
+        /// Turns the page on or off as the on/off picker says (a page turned on shows at least one
+        /// line); page 1 stays on.
         /// </summary>
         public void SetOnOff()
         {
@@ -164,6 +165,7 @@ namespace Cynovex.Code.ViewModels.HomeModels.Workouts
             if (Page > 0 && OnOffIndex >= 0 && flags.Enabled != on)
             {
                 flags.Enabled = on;
+                flags.NumberOfLines = Math.Max(flags.NumberOfLines, 1);
                 Write(() => Settings.Set_settings_workoutProfiles_display_pages_flags(WorkoutProfile, PageIndex, flags));
                 Load();
             }

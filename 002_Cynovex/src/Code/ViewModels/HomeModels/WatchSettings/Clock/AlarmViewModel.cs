@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Cynovex.Code.Utility;
 using Cynovex.Code.ViewModels.LaunchModels;
 using MvvmCross.Core.ViewModels;
@@ -125,7 +126,8 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings.Clock
             {
                 rejectedTime = value;
                 ToastMessage = AppResources.invalid_time;
-                RaisePropertyChanged(name);
+                // Raised after the field's own update, so the field shows the alarm's time again.
+                Task.Run(() => RaisePropertyChanged(name));
                 return;
             }
             rejectedTime = null;

@@ -1,0 +1,459 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using AppKit;
+using Cynovex.Code.Model.ServiceAccessLayer;
+using Cynovex.Code.Utility;
+using Cynovex.Code.ViewModels;
+using Cynovex.Code.ViewModels.HomeModels.WatchSettings;
+using Cynovex.Code.ViewModels.HomeModels.WatchSettings.Clock;
+using CynoVex;
+using CynoVex.Mac;
+using LibUsbDotNet.DeviceNotify;
+using MvvmCross.Mac.Views;
+using MvvmCross.Platform;
+using Xunit;
+
+namespace Cynovex.Tests
+{
+    /// <summary>
+    /// The watch settings jobs (F1, F2, F10-F17) on the plugged sample watch: the settings tree,
+    /// each page's values, and what leaving a page writes into the watch's settings file and backs
+    /// up on the server; then the pages' rules.
+    /// </summary>
+    [Collection("Program")]
+    public class WatchSettingsTests : IDisposable
+    {
+        private const string Password = "Secret123";
+        private const string WatchId = "CX0417";
+        private static readonly string SettingsPath = Path.Combine(TestEnvironment.WatchFolder, "SYSTEM", "m087.set");
+        private static readonly string TimePath = Path.Combine(TestEnvironment.WatchFolder, "SYSTEM", "TIME.bin");
+        private readonly byte[] sample = File.ReadAllBytes(SettingsPath);
+        private readonly CynovexWebService web = new CynovexWebService();
+
+        public WatchSettingsTests()
+        {
+            SettingsManagerValueSetter.isPropertyChanged = false;
+        }
+
+        public void Dispose()
+        {
+            while (Mvx.Resolve<IDeviceManagerService>().getWatchPluggedInList().Count > 0 && DeviceNotifier.Unplug().Wait(TimeSpan.FromSeconds(30)))
+            {
+            }
+            SettingsManagerValueSetter.isPropertyChanged = false;
+            File.WriteAllBytes(SettingsPath, sample);
+            File.Delete(TimePath);
+        }
+
+        [Fact]
+        public void TreeListsTheWatchSettingsAndALanguageChangeReachesTheWatchAndTheServer()
+        {
+            var tree = ToWatchSettings();
+            Assert.Equal(AppResources.Watch_Settings, tree.ViewName);
+            Assert.False(tree.IsBackVisible);
+            var language = tree.SettingsItemSource[4];
+            Assert.Equal(AppResources.language, language.Title);
+            Assert.Equal("English", language.SubTitle);
+            Assert.Equal(AppResources.Metric, tree.SettingsItemSource.First(r => r.Title == AppResources.units).SubTitle);
+
+            var combo = Outlet<NSComboBox>(Table().GetView(0, 4, true), "pickerView");
+            combo.SelectItem(2);
+            combo.PerformClick(null);
+            LeavePage();
+
+            Assert.Equal(2, Saved().Get_settings_globalflags_languageindex());
+            Until(() => File.ReadAllBytes(SettingsPath).SequenceEqual(web.RestoreWatchSettingsAsync(WatchId).Result.Data ?? new byte[0]), "the server backup");
+
+            tree = Tree();
+            tree.TableSelectionCommand.Execute(tree.SettingsItemSource.First(r => r.Title == AppResources.Run));
+            var run = Page<WatchSettingsDynamicViewModel>(t => t.Profile == (int)WorkoutProfile.Run);
+            Assert.True(run.IsBackVisible);
+            run.TableSelectionCommand.Execute(run.SettingsItemSource.First(r => r.Title == AppResources.auto_scroll));
+            Assert.Equal((int)WorkoutProfile.Run, Page<AutoScrollViewModel>().Profile);
+        }
+
+        [Fact]
+        public void DateAndTimeSyncWithThisComputerAndTheTimeFormatIsSaved()
+        {
+            var clock = Open<ClockSettingsDateTimeViewModel>(AppResources.time_date);
+            Assert.False(clock.IsMeridianVisible);
+            clock.SyncDataTimeWithPCCommand.Execute();
+            var now = DateTime.Now;
+            var sent = File.ReadAllBytes(TimePath);
+            Assert.Equal(new[] { now.Month, now.Day, now.Year, now.Hour }, new[] { sent[0], sent[1], sent[2] << 8 | sent[3], sent[4] });
+
+            clock.TimeFormatCommand.Execute((nint)0);
+            LeavePage();
+            Assert.Equal(0, Saved().Get_settings_globalflags_timeformat());
+        }
+
+        [Fact]
+        public void TwelveHourShowsTheSameTimeWithAmPmAndAnImpossibleDateBecomesTheMonthsLastDay()
+        {
+            var clock = Open<ClockSettingsDateTimeViewModel>(AppResources.time_date);
+            clock.HourIndex = 18;
+            clock.TimeFormatCommand.Execute((nint)0);
+            Assert.True(clock.IsMeridianVisible);
+            Assert.Equal(12, clock.PickerHour.Count());
+            Assert.Equal(new[] { 5, 1 }, new[] { clock.HourIndex, clock.MeridianIndex });
+            clock.TimeFormatCommand.Execute((nint)1);
+            Assert.Equal(18, clock.HourIndex);
+
+            clock.YearIndex = 2026 - ClockSettingsDateTimeViewModel.FirstYear;
+            clock.MonthIndex = 0;
+            clock.DayIndex = 30;
+            clock.DateSelectionChangeCommand.Execute();
+            clock.MonthIndex = 1;
+            clock.DateSelectionChangeCommand.Execute();
+            Assert.Equal(28, clock.PickerDay.Count());
+            Assert.Equal(27, clock.DayIndex);
+            var sent = File.ReadAllBytes(TimePath);
+            Assert.Equal(new[] { 2, 28, 18 }, new[] { (int)sent[0], sent[1], sent[4] });
+        }
+
+        [Fact]
+        public void AlarmsAreSavedWithTheirTimeRepeatDaysAndFeedback()
+        {
+            var alarms = Open<AlarmViewModel>(AppResources.alarms);
+            Assert.Equal("06:15", alarms.Time1);
+            Assert.Equal(AlarmViewModel.RepeatCustom, alarms.Repeat1SelectedIndex);
+            alarms.Time2 = "05:40";
+            alarms.TimeOnOff2SelectedIndex = 1;
+            alarms.RepeatCustom10 = false;
+            alarms.RepeatCustom13 = true;
+            alarms.Feedback2SelectedIndex = 2;
+            Assert.True(alarms.EnableAlarm2);
+            LeavePage();
+
+            Assert.Equal(1, Saved().Get_settings_alarms_enableFlag(1));
+            var saved = Saved();
+            Assert.Equal(new TimeSpan(5, 40, 0), saved.Get_settings_alarms_time(1).TimeOfDay);
+            Assert.Equal(0b1001000, saved.Get_settings_alarms_DOWMask(1));
+            Assert.Equal(2, saved.Get_settings_alarms_feedBack(1));
+        }
+
+        [Fact]
+        public void AlarmTimesOutOfRangeAreRefusedAndDailyOrOnceSetTheDays()
+        {
+            var alarms = Open<AlarmViewModel>(AppResources.alarms);
+            Assert.Equal(AppResources.invalid_time, Toast(alarms, () => alarms.Time1 = "24:00"));
+            Assert.Equal(AppResources.invalid_time, Toast(alarms, () => alarms.Time1 = "7:5"));
+            Assert.Equal("06:15", alarms.Time1);
+
+            alarms.Repeat1SelectedIndex = AlarmViewModel.RepeatDaily;
+            Assert.True(alarms.RepeatCustom00 && alarms.RepeatCustom06);
+            Assert.Equal(AlarmViewModel.AllDays, Mvx.Resolve<ISettingsFileManager>().Get_settings_alarms_DOWMask(0));
+            alarms.Repeat1SelectedIndex = AlarmViewModel.RepeatOnce;
+            Assert.False(alarms.RepeatCustom01);
+            var settings = Mvx.Resolve<ISettingsFileManager>();
+            Assert.Equal(0, settings.Get_settings_alarms_DOWMask(0));
+            var next = DateTime.Today.Add(new TimeSpan(6, 15, 0)) > DateTime.Now ? DateTime.Today : DateTime.Today.AddDays(1);
+            Assert.Equal(next, settings.Get_settings_alarms_date(0));
+
+            settings.Set_settings_globalflags_timeformat(0);
+            var twelve = new AlarmViewModel();
+            Assert.True(twelve.IsMeridianVisible);
+            Assert.Equal(AppResources.invalid_time, Toast(twelve, () => twelve.Time3 = "13:00"));
+            twelve.Time3 = "12:05";
+            twelve.Meridian3SelectedIndex = 0;
+            Assert.Equal(new TimeSpan(0, 5, 0), settings.Get_settings_alarms_time(2).TimeOfDay);
+        }
+
+        [Fact]
+        public void TimerIsSavedAndATimeOutOfRangeIsRefused()
+        {
+            var timer = Open<ClockSettingsTimerViewModel>(AppResources.timer);
+            Assert.Equal(new[] { "00", "10", "00" }, new[] { timer.Hours, timer.Minutes, timer.Seconds });
+            timer.Minutes = "60";
+            Assert.Equal(AppResources.invalid_time, Toast(timer, () => timer.SaveCommand.Execute()));
+            Assert.Equal("10", timer.Minutes);
+
+            timer.Hours = "1";
+            timer.Minutes = "5";
+            timer.RepeatSelectedIndex = 1;
+            timer.FeedbackSelected = AppResources.beep;
+            timer.SaveCommand.Execute();
+            LeavePage();
+            Assert.Equal(3900000, Saved().Get_settings_timer_time());
+            Assert.Equal(new[] { 1, 0 }, new[] { (int)Saved().Get_settings_timer_repeat(), Saved().Get_settings_timer_feedBack() });
+        }
+
+        [Fact]
+        public void ProfileBirthDateHeightWeightAndGenderAreSaved()
+        {
+            var profile = Open<UserInfoSettingsViewModel>(AppResources.user_info);
+            var birth = profile.SettingsItemSource[0];
+            Assert.Equal(new[] { "June", "21", "1985" }, new[] { birth.SubTitle, birth.SubTitle1, birth.SubTitle2 });
+            Assert.Equal("178 " + AppResources.cm, profile.SettingsItemSource[1].SubTitle);
+            birth.SelectionCommand.Execute(DateTime.Today.AddDays(1));
+            birth.SelectionCommand.Execute(new DateTime(1990, 3, 15));
+            Choose(profile.SettingsItemSource[1], "170 " + AppResources.cm);
+            Choose(profile.SettingsItemSource[2], "80 " + AppResources.kg);
+
+            var gender = Open<UserInfoGenderViewModel>(AppResources.gender);
+            Assert.Equal(0, gender.Gender);
+            gender.Gender = 1;
+            LeavePage();
+
+            Assert.Equal(Gender.Female, Saved().Get_settings_user_flags_gender());
+            var saved = Saved();
+            Assert.Equal(new DateTime(1990, 3, 15), saved.Get_settings_user_birthDate());
+            Assert.Equal(new[] { 170, 80 }, new[] { saved.Get_settings_user_height(), saved.Get_settings_user_weight() });
+        }
+
+        [Fact]
+        public void AutoScrollOfAProfileIsSaved()
+        {
+            var tree = ToWatchSettings();
+            tree.TableSelectionCommand.Execute(tree.SettingsItemSource.First(r => r.Title == AppResources.Bike));
+            var bike = Page<WatchSettingsDynamicViewModel>(t => t.Profile == (int)WorkoutProfile.Bike);
+            bike.TableSelectionCommand.Execute(bike.SettingsItemSource.First(r => r.Title == AppResources.auto_scroll));
+            var scroll = Page<AutoScrollViewModel>();
+            scroll.AutoScrollModeIndex = 1;
+            scroll.AutoScrollSpeedIndex = 3;
+            scroll.SaveSettings();
+            LeavePage();
+            Assert.Equal(1, Saved().Get_settings_workoutProfiles_display_flags_autoScrollEN((int)WorkoutProfile.Bike));
+            Assert.Equal(3, Saved().Get_settings_workoutProfiles_display_flags_autoScrollSpeed((int)WorkoutProfile.Bike));
+        }
+
+        [Fact]
+        public void RestoreCopiesAnotherWatchsBackupOntoThisWatch()
+        {
+            ToWatchSettings(other: "CX7777", otherModel: "M087");
+            var restore = Restore();
+            var old = restore.WatchesItemSource.Single();
+            Assert.Equal("CX7777", old.WatchUniqueId);
+            restore.TableSelectionCommand.Execute(old);
+            Assert.True(restore.RestoreAsync().Result);
+
+            var saved = Saved();
+            Assert.Equal(3, saved.Get_settings_globalflags_languageindex());
+            Assert.Equal(300000, saved.Get_settings_timer_time());
+            Assert.Equal(WatchId, System.Text.Encoding.ASCII.GetString(saved.Get_settings_version_id(), 0, 6));
+            Until(() => File.ReadAllBytes(SettingsPath).SequenceEqual(web.RestoreWatchSettingsAsync(WatchId).Result.Data ?? new byte[0]), "the server backup");
+        }
+
+        [Fact]
+        public void RestoreNeedsAChosenWatchAndTakesAWatchOfAnotherModel()
+        {
+            ToWatchSettings(other: "CX8888", otherModel: "M099");
+            var restore = Restore();
+            Assert.Equal(AppResources.select_watch_to_restore, Toast(restore, () => Assert.False(restore.RestoreAsync().Result)));
+            Assert.True(sample.SequenceEqual(File.ReadAllBytes(SettingsPath)));
+
+            restore.TableSelectionCommand.Execute(restore.WatchesItemSource.Single());
+            Assert.True(restore.RestoreAsync().Result);
+            Assert.Equal(3, Saved().Get_settings_globalflags_languageindex());
+        }
+
+        // ---- the user's acts and what the window shows ----
+
+        private static NSWindow Window
+        {
+            get { return TestEnvironment.Delegate._window; }
+        }
+
+        /// <summary>
+        /// A new account with setup done and the sample watch on it (and another watch with a
+        /// settings backup when asked), logged in, the watch plugged, the Watch Settings tab open.
+        /// </summary>
+        private WatchSettingsDynamicViewModel ToWatchSettings(string other = null, string otherModel = null)
+        {
+            if (!(ScreenViewModel is LoginViewModel))
+            {
+                ((BaseViewModel)ScreenViewModel).LogoutCommand.Execute();
+            }
+            foreach (var sheet in Window.Sheets)
+            {
+                Window.EndSheet(sheet);
+            }
+            var login = Screen<LoginViewModel>();
+            string email = "settings" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
+            Assert.True(web.SignUpAsync("Sam", email, Password).Result.Success);
+            Assert.True(web.VerifyAccountAsync(email, TestEnvironment.LastPin(email)).Result.Success);
+            Assert.True(web.SaveProfileAsync(new WebUserProfile { IsSetupDone = true }).Result.Success);
+            Assert.True(web.RegisterWatchAsync(WatchId, "Sam's watch", "M087", "1.12.27").Result.Success);
+            if (other != null)
+            {
+                Assert.True(web.RegisterWatchAsync(other, "Old watch", otherModel, "1.12.27").Result.Success);
+                var backup = (byte[])sample.Clone();
+                Array.Copy(System.Text.Encoding.ASCII.GetBytes(other), 0, backup, 56, 6);
+                backup[122] = (byte)(backup[122] & ~0x1F | 3);
+                BitConverter.GetBytes(300000).CopyTo(backup, 172);
+                Assert.True(web.BackupWatchSettingsAsync(other, backup).Result.Success);
+            }
+            login.Email = email;
+            login.Password = Password;
+            Click(Window.ContentViewController, "loginButton");
+            Screen<HomeViewModel>();
+            Assert.True(DeviceNotifier.Plug(55052).Wait(TimeSpan.FromSeconds(30)));
+            Until(() => Mvx.Resolve<IDeviceManagerService>().GetWatchConnected()?.SettingsFile != null && BaseViewModel.CurrentSelectedWatch?.WatchUniqueId == WatchId, "the plugged watch");
+            return Tree();
+        }
+
+        /// <summary>The Watch Settings tab of the home screen: the root of the settings tree.</summary>
+        private static WatchSettingsDynamicViewModel Tree()
+        {
+            var home = Screen<HomeViewModel>();
+            home.TableSelectionCommand.Execute(home.TabsItemSource.First(t => t.Title == AppResources.Watch_Settings));
+            return Page<WatchSettingsDynamicViewModel>(t => t.Profile < 0);
+        }
+
+        /// <summary>The tree's row with this title, and the page it leads to.</summary>
+        private T Open<T>(string title) where T : BaseViewModel
+        {
+            var tree = ScreenViewModel is HomeViewModel ? ScreenPage() as WatchSettingsDynamicViewModel : null;
+            if (tree == null)
+            {
+                tree = ScreenViewModel is HomeViewModel && Mvx.Resolve<IDeviceManagerService>().GetWatchConnected() != null ? Tree() : ToWatchSettings();
+            }
+            tree.TableSelectionCommand.Execute(tree.SettingsItemSource.First(r => r.Title == title && r.CellType == SettingsCellType.Arrow));
+            return Page<T>();
+        }
+
+        /// <summary>The restore sheet's list once the account's watches reached this computer.</summary>
+        private static RestoreWatchListViewModel Restore()
+        {
+            RestoreWatchListViewModel restore = null;
+            Until(() => (restore = new RestoreWatchListViewModel()).WatchesItemSource.Count > 0, "the other watch");
+            return restore;
+        }
+
+        /// <summary>
+        /// Another home section replaces the page, which saves what it changed onto the watch.
+        /// </summary>
+        private static void LeavePage()
+        {
+            var before = File.ReadAllBytes(SettingsPath);
+            var home = Screen<HomeViewModel>();
+            home.TableSelectionCommand.Execute(home.TabsItemSource.First(t => t.Title == AppResources.Fitness_Sites));
+            Until(() => !File.ReadAllBytes(SettingsPath).SequenceEqual(before), "the save to the watch");
+        }
+
+        /// <summary>The watch's settings file as a new SettingsFileManager reads it.</summary>
+        private static ISettingsFileManager Saved()
+        {
+            var settings = new SettingsFileManager();
+            Until(() => settings.ReadSettingsFromFile(SettingsPath) == 0, "the watch's settings file");
+            return settings;
+        }
+
+        private static void Choose(SettingsModelItem row, string text)
+        {
+            row.PickerSelectionIndex = row.PickerData.ToList().IndexOf(text);
+            row.SelectionCommand.Execute(row);
+        }
+
+        private static string Toast(BaseViewModel viewModel, Action act)
+        {
+            string toast = null;
+            System.ComponentModel.PropertyChangedEventHandler handler = (s, e) =>
+            {
+                if (e.PropertyName == "ToastMessage")
+                {
+                    toast = viewModel.ToastMessage;
+                }
+            };
+            viewModel.PropertyChanged += handler;
+            try
+            {
+                act();
+            }
+            finally
+            {
+                viewModel.PropertyChanged -= handler;
+            }
+            var open = (System.Collections.Generic.List<NSAlert>)typeof(NSAlert).GetField("Open", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            var answer = typeof(NSAlert).GetMethod("Answer", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (var alert in open.ToList())
+            {
+                answer.Invoke(alert, new object[] { "0" });
+            }
+            return toast;
+        }
+
+        private static NSTableView Table()
+        {
+            return Outlet<NSTableView>(Controller(RightPane()), "settingsTableView");
+        }
+
+        private static NSView RightPane()
+        {
+            return ((HomeSplitViewController)Window.ContentViewController).GetCurrentView();
+        }
+
+        private static NSViewController Controller(NSView view)
+        {
+            return view == null ? null : (NSViewController)typeof(NSView).GetField("ViewController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+        }
+
+        private static object ScreenPage()
+        {
+            return (Controller(RightPane()) as IMvxMacView)?.ViewModel;
+        }
+
+        private static T Page<T>(Func<T, bool> which = null) where T : class
+        {
+            T found = null;
+            Until(() => (found = ScreenPage() as T) != null && (which == null || which(found)), typeof(T).Name);
+            return found;
+        }
+
+        private static object ScreenViewModel
+        {
+            get { return (Window.ContentViewController as IMvxMacView)?.ViewModel; }
+        }
+
+        private static T Screen<T>() where T : class
+        {
+            T found = null;
+            Until(() => (found = ScreenViewModel as T) != null, typeof(T).Name);
+            return found;
+        }
+
+        private static void Until(Func<bool> condition, string what)
+        {
+            var end = DateTime.UtcNow.AddSeconds(30);
+            while (true)
+            {
+                try
+                {
+                    if (condition())
+                    {
+                        return;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                catch (NullReferenceException)
+                {
+                }
+                Assert.True(DateTime.UtcNow < end, "timed out waiting for " + what);
+                Thread.Sleep(20);
+            }
+        }
+
+        private static T Outlet<T>(object owner, string name)
+        {
+            for (var type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                var property = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (property != null)
+                {
+                    return (T)property.GetValue(owner);
+                }
+            }
+            throw new ArgumentException("no outlet " + name);
+        }
+
+        private static void Click(object owner, string button)
+        {
+            Outlet<NSButton>(owner, button).PerformClick(null);
+        }
+    }
+}

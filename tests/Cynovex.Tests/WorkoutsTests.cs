@@ -1,0 +1,356 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using AppKit;
+using Cynovex.Code.Model.BackgroundJobsLayer;
+using Cynovex.Code.Model.DataLayer;
+using Cynovex.Code.Model.ServiceAccessLayer;
+using Cynovex.Code.ViewModels;
+using Cynovex.Code.ViewModels.LaunchModels;
+using Cynovex.DataAccessLayer;
+using CynoVex.Mac;
+using LibUsbDotNet.DeviceNotify;
+using MvvmCross.Platform;
+using MvvmCross.Plugins.Messenger;
+using Xunit;
+
+namespace Cynovex.Tests
+{
+    /// <summary>
+    /// The workouts jobs (D1-D6) with the sample watch plugged and the server stand-in: the
+    /// workouts screen's view model, the sheets the presenter opens for it, TIUnsyncedUploader and
+    /// the watch's files.
+    /// </summary>
+    [Collection("Program")]
+    public class WorkoutsTests
+    {
+        private static NSWindow Window
+        {
+            get { return TestEnvironment.Delegate._window; }
+        }
+
+        private static IDBManagerService DB
+        {
+            get { return Mvx.Resolve<IDBManagerService>(); }
+        }
+
+        [Fact]
+        public async Task SyncReadsTheWatchOnceUploadsItAndListsItInTheUsersUnits()
+        {
+            var watch = SignedInWithWatch(UserInfo.Unit.Metric);
+            var vm = WorkoutsScreen(watch);
+
+            var rows = vm.WorkoutsItemSourceMac;
+            Assert.Equal(new[] { AppResources.Swim, AppResources.Bike, AppResources.Run }, rows.Select(r => r.WorkoutName));
+            Assert.Equal(new[] { "1.00 km", "40.50 km", "8.20 km" }, rows.Select(r => r.Distance));
+            Assert.All(rows, r => Assert.Matches("^\\d{2}:\\d{2}:\\d{2}$", r.DurationString));
+            Assert.All(rows, r => Assert.EndsWith(" " + AppResources.Kcalories, r.Calorie));
+            Assert.Equal(1, vm.IsSelectAllButtonEnable);
+            Assert.All(DB.GetWorkouts(watch.LocalID), w => Assert.True(w.IsSynced));
+            Assert.Equal(3, Cloud(watch).Count);
+
+            await vm.SyncWorkouts();
+            Assert.Equal(0, Mvx.Resolve<ITIUnsyncedUploaderService>().ReadWatchWorkouts(watch));
+            Assert.Equal(0, await Mvx.Resolve<ITIUnsyncedUploaderService>().DownloadCloudWorkoutsAsync(watch));
+            Assert.Equal(3, DB.GetWorkouts(watch.LocalID).Count);
+            Assert.Equal(3, Cloud(watch).Count);
+
+            var user = DB.GetCurrentUser();
+            user.Units = (int)UserInfo.Unit.Imperial;
+            DB.SaveUser(user);
+            Mvx.Resolve<IMvxMessenger>().Publish(new UnitsChangeMessage(this));
+            Assert.Equal(new[] { "0.62 mi", "25.17 mi", "5.10 mi" }, vm.WorkoutsItemSourceMac.Select(r => r.Distance));
+        }
+
+        [Fact]
+        public async Task WorkoutsComeBackFromTheCloudAfterTheDatabaseIsEmptied()
+        {
+            var watch = SignedInWithWatch(UserInfo.Unit.Metric);
+            WorkoutsScreen(watch);
+            foreach (var workout in DB.GetWorkouts(watch.LocalID))
+            {
+                DB.DeleteWorkout(workout);
+            }
+
+            Assert.Equal(3, await Mvx.Resolve<ITIUnsyncedUploaderService>().DownloadCloudWorkoutsAsync(watch));
+            var restored = DB.GetWorkouts(watch.LocalID);
+            Assert.Equal(new[] { "8.20", "40.50", "1.00" }.OrderBy(d => d), restored.Select(w => (w.Distance / 1000).ToString("0.00")).OrderBy(d => d));
+            Assert.All(restored, w => Assert.True(w.IsSynced && !string.IsNullOrEmpty(w.CloudID)));
+            Assert.All(restored, w => Assert.True(DB.GetParsedWorkoutsByWorkoutID(watch.LocalID, w.LocalID).IsParsed));
+        }
+
+        [Fact]
+        public void SelectOneOrAllAndNothingSelectedOpensNoSheet()
+        {
+            var vm = WorkoutsScreen(SignedInWithWatch(UserInfo.Unit.Metric));
+            Assert.False(vm.IsUploadButtonEnable);
+            vm.UploadWorkoutsCommand.Execute(null);
+            vm.DeleteWorkoutCommand.Execute(null);
+            Assert.Empty(Window.Sheets);
+
+            vm.WorkoutsItemSourceMac[1].IsWorkoutSelected = true;
+            Assert.True(vm.IsUploadButtonEnable);
+            Assert.False(vm.IsAllWorkoutSelected);
+            vm.SelectAllWorkoutCommand.Execute(null);
+            Assert.True(vm.IsAllWorkoutSelected);
+            Assert.All(vm.WorkoutsItemSourceMac, r => Assert.True(r.IsWorkoutSelected));
+            vm.SelectAllWorkoutCommand.Execute(null);
+            Assert.False(vm.IsAllWorkoutSelected || vm.IsUploadButtonEnable);
+            vm.WorkoutsItemSourceMac[0].IsWorkoutSelected = true;
+            vm.DeselectAllWorkouts();
+            Assert.Empty(vm.SelectedWorkouts);
+        }
+
+        [Fact]
+        public void EachSortOrderOfThePicker()
+        {
+            var vm = WorkoutsScreen(SignedInWithWatch(UserInfo.Unit.Metric));
+            var expected = new Dictionary<int, string[]>
+            {
+                { WorkoutsViewModel.SortNewest, new[] { AppResources.Swim, AppResources.Bike, AppResources.Run } },
+                { WorkoutsViewModel.SortOldest, new[] { AppResources.Run, AppResources.Bike, AppResources.Swim } },
+                { WorkoutsViewModel.SortDistance, new[] { AppResources.Bike, AppResources.Run, AppResources.Swim } },
+                { WorkoutsViewModel.SortDuration, new[] { AppResources.Bike, AppResources.Run, AppResources.Swim } },
+                { WorkoutsViewModel.SortCalories, new[] { AppResources.Bike, AppResources.Run, AppResources.Swim } },
+                { WorkoutsViewModel.SortSport, new[] { AppResources.Run, AppResources.Bike, AppResources.Swim } }
+            };
+            Assert.Equal(expected.Count, vm.sortByPickerData.Count);
+            try
+            {
+                foreach (var order in expected)
+                {
+                    vm.SortWorkoutCommand.Execute((nint)order.Key);
+                    Assert.Equal(order.Key, WorkoutsViewModel.WorkoutsSortIndex);
+                    Assert.Equal(order.Value, vm.WorkoutsItemSourceMac.Select(r => r.WorkoutName));
+                }
+            }
+            finally
+            {
+                WorkoutsViewModel.WorkoutsSortIndex = WorkoutsViewModel.SortNewest;
+            }
+        }
+
+        [Fact]
+        public void FilterSheetShowsTheCheckedSportsAndNeedsOne()
+        {
+            var vm = WorkoutsScreen(SignedInWithWatch(UserInfo.Unit.Metric));
+            try
+            {
+                vm.WorkoutsFilterCommand.Execute(null);
+                var filter = (WorkoutsFilterViewModel)Sheet<WorkoutsFilterWindowController>().baseViewModel;
+                Assert.True(filter.IsAllSelected && filter.IsRunSelected && filter.IsMultiSelected);
+                filter.IsAllSelected = false;
+                Assert.False(filter.IsRunSelected || filter.IsBikeSelected || filter.IsSwimSelected || filter.IsOtherSelected || filter.IsMultiSelected);
+                Assert.False(filter.IsFilterEnabled);
+                Assert.False(filter.FilterCommand.CanExecute(null));
+                filter.IsRunSelected = true;
+                filter.IsSwimSelected = true;
+                Assert.True(filter.IsFilterEnabled);
+                filter.FilterCommand.Execute(null);
+                Assert.Empty(Window.Sheets);
+                Assert.Equal(new[] { AppResources.Swim, AppResources.Run }, vm.WorkoutsItemSourceMac.Select(r => r.WorkoutName));
+
+                filter = new WorkoutsFilterViewModel();
+                Assert.True(filter.IsRunSelected && filter.IsSwimSelected && !filter.IsBikeSelected && !filter.IsAllSelected);
+                filter.IsRunSelected = false;
+                filter.IsSwimSelected = false;
+                filter.IsOtherSelected = true;
+                filter.IsMultiSelected = true;
+                filter.FilterCommand.Execute(null);
+                Assert.Empty(vm.WorkoutsItemSourceMac);
+                Assert.Equal(0, vm.IsSelectAllButtonEnable);
+                Assert.True(vm.IsFilterButtonEnable);
+
+                filter = new WorkoutsFilterViewModel();
+                filter.IsBikeSelected = true;
+                filter.IsRunSelected = true;
+                filter.IsSwimSelected = true;
+                Assert.True(filter.IsAllSelected);
+                filter.FilterCommand.Execute(null);
+                Assert.Null(WorkoutsViewModel.ShownSports);
+                Assert.Equal(3, vm.WorkoutsItemSourceMac.Count);
+            }
+            finally
+            {
+                WorkoutsViewModel.ShownSports = null;
+            }
+        }
+
+        [Fact]
+        public async Task UploadSheetSendsTheCheckedWorkoutsAndShowsTheResult()
+        {
+            var watch = SignedInWithWatch(UserInfo.Unit.Metric);
+            var vm = WorkoutsScreen(watch);
+            var run = vm.WorkoutsItemSourceMac.Single(r => r.WorkoutName == AppResources.Run);
+            Assert.True(await Mvx.Resolve<ITIUnsyncedUploaderService>().DeleteCloudWorkoutAsync(run.Workout));
+            Assert.Equal(2, Cloud(watch).Count);
+            await vm.SyncWorkouts();
+            Assert.Equal(2, Cloud(watch).Count);
+
+            vm.WorkoutsItemSourceMac.Single(r => r.WorkoutName == AppResources.Run).IsWorkoutSelected = true;
+            vm.WorkoutsItemSourceMac.Single(r => r.WorkoutName == AppResources.Bike).IsWorkoutSelected = true;
+            vm.UploadWorkoutsCommand.Execute(null);
+            var uploadSheet = Sheet<WorkoutUploadWindowController>();
+            var sheet = (WorkoutUploadViewModel)uploadSheet.baseViewModel;
+            var rows = sheet.WorkoutsUploadItemSource;
+            Assert.Equal(2, rows.Count);
+            Assert.All(rows, r => Assert.Equal(WorkOutCellType.Upload, r.CellType));
+            var runRow = rows.Single(r => r.WorkoutName == AppResources.Run);
+            var bikeRow = rows.Single(r => r.WorkoutName == AppResources.Bike);
+            Assert.True(runRow.IsWorkoutSelected && runRow.IsAlreadyUploaded == 0);
+            Assert.True(!bikeRow.IsWorkoutSelected && bikeRow.IsAlreadyUploaded == 1);
+
+            Outlet<NSButton>(uploadSheet, "btnUpload").PerformClick(null);
+            var result = Sheet<PasswordSuccessWindowController>();
+            Assert.Contains(AppResources.upload_success, Printed(result));
+            Assert.Equal(1, runRow.IsAlreadyUploaded);
+            Assert.Equal(3, Cloud(watch).Count);
+            Assert.True(DB.GetWorkouts(watch.LocalID).All(w => w.IsSynced && !w.IsRemovedFromCloud));
+            Window.EndSheet(Window.Sheets[0]);
+        }
+
+        [Fact]
+        public async Task DeleteRemovesTheFileFromTheWatchAndTheWorkoutFromTheCloud()
+        {
+            var watch = SignedInWithWatch(UserInfo.Unit.Metric);
+            var vm = WorkoutsScreen(watch);
+            string swimFile = Path.Combine(TestEnvironment.WatchFolder, "WORKOUT", "052017", "17181000.FIT");
+            string bikeFile = Path.Combine(TestEnvironment.WatchFolder, "WORKOUT", "052017", "15090500.FIT");
+            try
+            {
+                vm.WorkoutsItemSourceMac.Single(r => r.WorkoutName == AppResources.Swim).IsWorkoutSelected = true;
+                vm.DeleteWorkoutCommand.Execute(null);
+                var deleteSheet = Sheet<WorkoutsDeleteWindowController>();
+                var sheet = (WorkoutsDeleteViewModel)deleteSheet.baseViewModel;
+                Assert.False(Outlet<NSButton>(deleteSheet, "btnDeleteFromWatch").Hidden || Outlet<NSButton>(deleteSheet, "btnDeleteFromCloud").Hidden);
+                Assert.True(sheet.DeleteFromWatchSelected && sheet.DeleteFromCloudSelected);
+                Outlet<NSButton>(deleteSheet, "btnDelete").PerformClick(null);
+                Until(() => Window.Sheets.Length == 0, "the delete");
+                Assert.False(File.Exists(swimFile));
+                Assert.Equal(2, Cloud(watch).Count);
+                Assert.Equal(new[] { AppResources.Bike, AppResources.Run }, vm.WorkoutsItemSourceMac.Select(r => r.WorkoutName));
+
+                vm.WorkoutsItemSourceMac.Single(r => r.WorkoutName == AppResources.Bike).IsWorkoutSelected = true;
+                sheet = new WorkoutsDeleteViewModel(1, 1) { DeleteFromCloudSelected = false };
+                Assert.True(await sheet.DeleteAsync());
+                Assert.False(File.Exists(bikeFile));
+                Assert.Equal(2, Cloud(watch).Count);
+                Assert.Equal(2, vm.WorkoutsItemSourceMac.Count);
+
+                sheet = new WorkoutsDeleteViewModel(1, 1) { DeleteFromWatchSelected = false };
+                Assert.True(await sheet.DeleteAsync());
+                Assert.Single(Cloud(watch));
+                Assert.Equal(new[] { AppResources.Run }, vm.WorkoutsItemSourceMac.Select(r => r.WorkoutName));
+            }
+            finally
+            {
+                foreach (var file in new[] { swimFile, bikeFile })
+                {
+                    File.Copy(Path.Combine(AppContext.BaseDirectory, "sample", "WORKOUT", "052017", Path.GetFileName(file)), file, true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A new account signed in with setup done and the given units, the sample watch registered to
+        /// it (server and database) and plugged in.
+        /// </summary>
+        private static DBWatches SignedInWithWatch(UserInfo.Unit units)
+        {
+            foreach (var sheet in Window.Sheets)
+            {
+                Window.EndSheet(sheet);
+            }
+            var web = Mvx.Resolve<CynovexWebService>();
+            string email = "workouts" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
+            Assert.True(web.SignUpAsync("Workout Runner", email, "Secret123").Result.Success);
+            var profile = web.VerifyAccountAsync(email, TestEnvironment.LastPin(email)).Result;
+            Assert.True(profile.Success);
+            DB.SaveUser(new DBUsers { UserID = profile.Data.UserId, UserName = profile.Data.UserName, Email = email, AuthToken = CynovexWebService.AuthToken, Units = (int)units, TimeFormat = (int)UserInfo.TimeFormat.TwentyFourHour, IsSetupDone = true, IsLoggedIn = true });
+            TIConstants.IsUserUnAuthorized = false;
+            WorkoutsViewModel.WorkoutsSortIndex = WorkoutsViewModel.SortNewest;
+            WorkoutsViewModel.ShownSports = null;
+            var devices = Mvx.Resolve<IDeviceManagerService>();
+            if (devices.GetWatchConnected() == null)
+            {
+                DeviceNotifier.Plug(55052).Wait();
+                Until(() => devices.GetWatchConnected() != null, "the watch");
+            }
+            string id = devices.GetWatchConnected().WatchUniquID;
+            Assert.True(web.RegisterWatchAsync(id, "My watch", "M087", "1.12.27").Result.Success);
+            var watch = new DBWatches { WatchUniqueId = id, WatchName = "My watch" };
+            DB.SaveWatch(watch);
+            watch = DB.GetWatchByWatchID(id);
+            BaseViewModel.CurrentSelectedWatch = watch;
+            return watch;
+        }
+
+        /// <summary>The workouts screen as the presenter starts it, once its first sync ended.</summary>
+        private static WorkoutsViewModel WorkoutsScreen(DBWatches watch)
+        {
+            var vm = Mvx.IocConstruct<WorkoutsViewModel>();
+            vm.Start();
+            Until(() => vm.WorkoutsItemSourceMac.Count == 3 && DB.GetWorkouts(watch.LocalID).All(w => w.IsSynced), "the synced workouts");
+            vm.SyncWorkouts().Wait();
+            vm.LoadWorkouts();
+            return vm;
+        }
+
+        private static T Outlet<T>(object owner, string name)
+        {
+            for (var type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                var property = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (property != null)
+                {
+                    return (T)property.GetValue(owner);
+                }
+            }
+            throw new ArgumentException("no outlet " + name);
+        }
+
+        private static List<WebWorkout> Cloud(DBWatches watch)
+        {
+            return Mvx.Resolve<CynovexWebService>().GetWorkoutsAsync(watch.WatchUniqueId).Result.Data;
+        }
+
+        private static T Sheet<T>() where T : NSWindowController
+        {
+            T found = null;
+            Until(() => (found = Window.Sheets.Select(s => s.WindowController).OfType<T>().FirstOrDefault()) != null, typeof(T).Name);
+            return found;
+        }
+
+        /// <summary>The texts of a sheet's outlets.</summary>
+        private static string Printed(NSWindowController owner)
+        {
+            var texts = new List<string>();
+            foreach (var property in owner.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                var value = property.GetIndexParameters().Length == 0 ? property.GetValue(owner) : null;
+                if (value is NSTextField field)
+                {
+                    texts.Add(field.StringValue);
+                }
+            }
+            return string.Join("\n", texts);
+        }
+
+        private static void Until(Func<bool> condition, string what)
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                if (condition())
+                {
+                    return;
+                }
+                Thread.Sleep(50);
+            }
+            throw new TimeoutException("waited for " + what);
+        }
+    }
+}
