@@ -27,7 +27,7 @@ namespace AppKit
         public static NSApplication SharedApplication => shared ??= new NSApplication();
 
         public NSApplicationDelegate Delegate { get; set; }
-        public bool Active { get; private set; }
+        public bool Active { get; internal set; }
 
         public static void Init() => _ = SharedApplication;
 
@@ -51,9 +51,13 @@ namespace AppKit
             app.Terminate(app);
         }
 
+        /// <summary>An inactive application that is brought forward becomes active, as a user's switch back to it.</summary>
         public void ActivateIgnoringOtherApps(bool flag)
         {
+            if (Active)
+                return;
             Active = true;
+            Delegate?.DidBecomeActive(new NSNotification(new NSString("NSApplicationDidBecomeActiveNotification"), this, null));
         }
 
         /// <summary>Ends the process after the delegate's WillTerminate.</summary>

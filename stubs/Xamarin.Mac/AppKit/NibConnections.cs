@@ -30,6 +30,14 @@ namespace AppKit
             { "btnXaxisDropDownClicked:", "_btnXaxisDropDown" },
             { "btnYaxisDropDownClicked:", "_btnYaxisDropDown" },
             { "ChartsGraphsAction:", "PaceOverTimeButton|PaceOverDistanceButton|SpeedOverTimeButton|SpeedOverDistanceButton|ElevaionOverTimeButton|ElevationOverDistanceButton" },
+            { "changedGender:", "comboGender" },
+            { "Dropdown_Activated:", "eatDropdown|drinkDropdown|paceDropdown|speedDropdown|distanceDropdown|timeDropdown|runWalkDropdown|bikeSpeedDropDown" },
+            { "warmUpDropDownMethod:", "warmUpDropdown" },
+            { "segment1DropDownMethod:", "segment1Dropdown" },
+            { "segment2DropDownMethod:", "segment2Dropdown" },
+            { "cooldownDropDownMethod:", "cooldownDropdown" },
+            { "autoRunDropDownMethod:", "autoRunDropdown" },
+            { "lapCompletionGoalDropdownMethod:", "lapCompletionGoalDropdown" },
         };
 
         // outlet -> tag (male 0 / female 1 as the gender, 12 h 0 / 24 h 1 as the time format)
@@ -43,6 +51,19 @@ namespace AppKit
             { "SpeedOverDistanceButton", 4 },
             { "ElevaionOverTimeButton", 5 },
             { "ElevationOverDistanceButton", 6 },
+            // the alerts page names each picker by its tag; the swim page's buttons lead by tag
+            { "eatDropdown", 1 },
+            { "drinkDropdown", 2 },
+            { "paceDropdown", 3 },
+            { "speedDropdown", 4 },
+            { "distanceDropdown", 5 },
+            { "timeDropdown", 6 },
+            { "runWalkDropdown", 7 },
+            { "bikeSpeedDropDown", 8 },
+            { "distanceOutandBackCheckMarkButton", 9 },
+            { "timeOutandBackCheckMarkButton", 10 },
+            { "btnAutoLap", 1 },
+            { "btnTraining", 2 },
         };
 
         // outlet -> the outlet of the view the nib put it in (the chart buttons are found by tag in GraphsView)
@@ -60,6 +81,11 @@ namespace AppKit
         {
             if (owner == null)
                 return;
+            foreach (var tag in tags)
+            {
+                if (Outlet(owner, tag.Key) is NSControl tagged)
+                    tagged.Tag = tag.Value;
+            }
             var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (var type = owner.GetType(); type != null && type != typeof(NSObject); type = type.BaseType)
             {
@@ -72,8 +98,6 @@ namespace AppKit
                     {
                         if (!(Outlet(owner, outlet) is NSControl control))
                             continue;
-                        if (tags.TryGetValue(outlet, out var tag))
-                            control.Tag = tag;
                         if (superviews.TryGetValue(outlet, out var superview) && Outlet(owner, superview) is NSView parent)
                             parent.AddSubview(control);
                         var target = method;

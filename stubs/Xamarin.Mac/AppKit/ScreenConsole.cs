@@ -97,6 +97,12 @@ namespace AppKit
                         if (!NSUserNotificationCenter.DefaultUserNotificationCenter.Activate(rest))
                             Console.WriteLine("error: no notification");
                         return null;
+                    case "close":
+                        // the main window's close button; the user is then in another application
+                        foreach (var w in NSApplication.SharedApplication.Windows.Where(w => w.IsVisible && w.SheetParent == null).ToList())
+                            w.Close();
+                        NSApplication.SharedApplication.Active = false;
+                        return null;
                     case "plug": return DeviceNotifier.Plug(int.TryParse(rest, out var pid) ? pid : 55052);
                     case "unplug": return DeviceNotifier.Unplug();
                     default: Console.WriteLine("error: unknown command " + verb); return null;

@@ -102,7 +102,10 @@ namespace Cynovex.Code.ViewModels
                     dbWatch.FirmwareVersion = settings.Get_settings_version_firmware_major() + "." + settings.Get_settings_version_firmware_minor() + "." + settings.Get_settings_version_firmware_build();
                     DBManager.SaveWatch(dbWatch);
                 }
-                ToastMessage = message.Message;
+                if (!string.IsNullOrEmpty(message.Message))
+                {
+                    ToastMessage = message.Message;
+                }
             }
             catch (Exception ex)
             {

@@ -189,6 +189,7 @@ namespace Cynovex.Code.ViewModels
             UserName = TXUtilities.Instance.GetCurrentUserName();
             SubscribeFirmwareUpdatedMessage();
             NetworkStatusViewModel.ListenForNetworkChanges();
+            UpdatesViewModel.ListenForRestoreWatch();
             RefreshWatchStatus(true);
             // The first section opens once the home screen hosts the right pane.
             Task.Run(() => ShowViewModel<WorkoutsViewModel>());

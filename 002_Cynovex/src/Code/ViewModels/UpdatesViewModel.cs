@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Cynovex.Code.Messages;
 using Cynovex.Code.Model.DataLayer;
 using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.Utility.Messages;
@@ -31,9 +32,12 @@ namespace Cynovex.Code.ViewModels
         private bool showStatusView;
         private bool isUpdateSuccess = true;
         private double updateProgress;
+        private bool isFromOnBoarding;
+        private bool firmwareUpdateStarted;
 
         public UpdatesViewModel(bool isFromOnBoarding)
         {
+            this.isFromOnBoarding = isFromOnBoarding;
             Title = AppResources.UpdatesAvailable;
             CancelAllTitle = AppResources.cancel_all;
             UpdatingInfo = AppResources.update_in_Progress;
@@ -128,7 +132,20 @@ namespace Cynovex.Code.ViewModels
         /// </summary>
         public ICommand cancelAllCommand
         {
-            get { return new MvxCommand(() => ShowViewModel<UpdatesViewModel>(new { DismissPopup = "true" })); }
+            get { return new MvxCommand(CancelAll); }
+        }
+
+        /// <summary>
+        /// Closes the sheet; the setup's firmware page, waiting for an update that was never
+        /// started, is told that none came.
+        /// </summary>
+        private void CancelAll()
+        {
+            ShowViewModel<UpdatesViewModel>(new { DismissPopup = "true" });
+            if (isFromOnBoarding && !firmwareUpdateStarted)
+            {
+                Mvx.Resolve<IMvxMessenger>().Publish(new FirmwareUpdateStatusMessage(this, false, ""));
+            }
         }
 
         /// <summary>
@@ -248,6 +265,7 @@ namespace Cynovex.Code.ViewModels
                 TIConstants.IsUpdateInProgress = true;
                 TIConstants.isFWUpdateInProgress = true;
                 TIConstants.isFWUpdateStarted = true;
+                firmwareUpdateStarted = true;
                 UpdateProgress = 0;
                 UpdatesProgressStatus = AppResources.downloading_firmware;
                 ShowMainView = false;
@@ -311,7 +329,8 @@ namespace Cynovex.Code.ViewModels
         }
 
         /// <summary>
-        /// The version the watch reports after its restart, stored on the watch's row.
+        /// The version the watch reports after its restart, stored on the watch's row here and on
+        /// the server.
         /// </summary>
         private Version ReadWatchFirmware(IFileManager fileManager, PluggedInWatch watch)
         {
@@ -328,6 +347,7 @@ namespace Cynovex.Code.ViewModels
             if (watch != null)
             {
                 watch.FirmwareVersion = version.Major + "" + version.Minor;
+                Task.Run(() => WebService.UpdateWatchAsync(watch.WatchUniquID, null, version.ToString())).Wait();
                 var dbWatch = DBManager.GetWatchByWatchID(watch.WatchUniquID);
                 if (dbWatch != null)
                 {

@@ -129,6 +129,9 @@ namespace Cynovex.Code.ViewModels
                 Header(AppResources.user_info),
                 Arrow(AppResources.user_info, () => ShowViewModel<UserInfoSettingsViewModel>()),
                 Arrow(AppResources.gender, () => ShowViewModel<UserInfoGenderViewModel>()),
+                Header(AppResources.my_watches),
+                Arrow(AppResources.About_Watch, () => ShowViewModel<AboutWatchViewModel>()),
+                Arrow(AppResources.remove_watch, () => ShowViewModel<RemoveWatchListViewModel>(new { popup = "RemoveWatchListView" })),
                 Header(AppResources.Workouts),
             };
             rows.AddRange(Profiles.Select(p => Arrow(ProfileName((int)p), () => ShowProfile(p))));

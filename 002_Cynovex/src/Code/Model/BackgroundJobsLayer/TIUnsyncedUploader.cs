@@ -61,6 +61,8 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
                 syncGate.Release();
             }
             Mvx.Resolve<IMvxMessenger>().Publish(new WorkoutSyncedMessage(this, success, watch.WatchUniqueId));
+            // New workouts are flagged for the fitness sites; the auto-upload sites get them now.
+            Mvx.Resolve<IThirdPartyUploadService>().DoJob();
         }
 
         public int ReadWatchWorkouts(DBWatches watch)

@@ -1,0 +1,211 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Cynovex.Code.Model.DataLayer;
+using Cynovex.Code.ViewModels;
+using Cynovex.DataAccessLayer;
+using CynoVex.Mac;
+using MvvmCross.Platform;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace Cynovex.Tests
+{
+    /// <summary>
+    /// Fitness sites (E1-E3, N12): the sign-in sheet against the server stand-in's OAuth pages,
+    /// the links it stores, and ThirdPartyUploadService sending flagged workouts to the sites.
+    /// </summary>
+    [Collection("Program")]
+    public class FitnessSitesTests : IDisposable
+    {
+        /// <summary>
+        /// Closes what a test left open (the updates sheet survives other navigation) and unplugs
+        /// the watch.
+        /// </summary>
+        public void Dispose()
+        {
+            UpdatesGroup.CleanUp();
+        }
+
+        private static IDBManagerService DB
+        {
+            get { return Mvx.Resolve<IDBManagerService>(); }
+        }
+
+        [Fact]
+        public void ConnectSignsInOnTheSitesPageAndStoresItsToken()
+        {
+            UpdatesGroup.SignedInWithWatch();
+            Connect("Runkeeper");
+
+            var link = DB.GetUserApplicationByName("Runkeeper");
+            Assert.True(link.IsConnected);
+            Assert.True(link.IsAutoUpload);
+            Assert.Equal(40, link.AppAccessToken.Length);
+            var item = new ThirdPartyFitnessViewModel().FitnessSitesItemSource.Single(i => i.AppName == "Runkeeper");
+            Assert.True(item.IsConnected);
+            Assert.Equal(AppResources.Disconnect, item.ConnectButtonTitle);
+        }
+
+        [Fact]
+        public void SitesListSaysWhichSitesAreConnectedAndOpensTheSignInOfAnother()
+        {
+            UpdatesGroup.SignedInWithWatch();
+            Connect("Strava");
+
+            var sites = new FitnessSitesViewModel();
+            Assert.Equal(new[] { "Mapmyfitness - Not connected", "Runkeeper - Not connected", "Strava - Connected" }, sites.FitnessSitesItemSource.Select(i => i.Title));
+            sites.TableSelectionCommand.Execute(sites.FitnessSitesItemSource[0]);
+            var sheet = UpdatesGroup.Sheet<FitnessConnectionWindowController>();
+            Assert.Equal("Mapmyfitness", ((FitnessConnectionViewModel)sheet.baseViewModel).FitApplication.AppName);
+        }
+
+        [Fact]
+        public void DisconnectForgetsTheSiteAndTheAutoUploadToggleIsSaved()
+        {
+            UpdatesGroup.SignedInWithWatch();
+            Connect("Strava");
+            var strava = new ThirdPartyFitnessViewModel().FitnessSitesItemSource.Single(i => i.AppName == "Strava");
+
+            strava.AutoUploadSelectionCommand.Execute(strava);
+            Assert.False(DB.GetUserApplicationByName("Strava").IsAutoUpload);
+            Assert.False(new ThirdPartyFitnessViewModel().FitnessSitesItemSource.Single(i => i.AppName == "Strava").IsAutoUploadOn);
+
+            strava.SelectionCommand.Execute(strava);
+            Assert.Null(DB.GetUserApplicationByName("Strava"));
+            Assert.False(strava.IsConnected);
+            Assert.Equal(AppResources.Connect, strava.ConnectButtonTitle);
+        }
+
+        [Fact]
+        public void AFailedOrCancelledSignInLeavesTheSiteDisconnected()
+        {
+            UpdatesGroup.SignedInWithWatch();
+            foreach (var code in new[] { "", "not-a-code" })
+            {
+                var connection = new FitnessConnectionViewModel("Mapmyfitness");
+                connection.FitnessConnectedCommand.Execute(code);
+                UpdatesGroup.Until(() => !connection.IsBusy, "the sign-in to end");
+                Assert.Null(DB.GetUserApplicationByName("Mapmyfitness"));
+            }
+
+            var site = new ThirdPartyFitnessViewModel().FitnessSitesItemSource.Single(i => i.AppName == "Mapmyfitness");
+            site.SelectionCommand.Execute(site);
+            var sheet = UpdatesGroup.Sheet<FitnessConnectionWindowController>();
+            ((FitnessConnectionViewModel)sheet.baseViewModel).CancelCommand.Execute();
+            UpdatesGroup.Until(() => UpdatesGroup.Window.Sheets.Length == 0, "the sheet to close");
+            Assert.Null(DB.GetUserApplicationByName("Mapmyfitness"));
+        }
+
+        [Fact]
+        public void AutoUploadSendsFlaggedWorkoutsToEachConnectedSiteOnce()
+        {
+            UpdatesGroup.SignedInWithWatch();
+            Connect("Strava");
+            Connect("Mapmyfitness");
+            // Connecting starts an upload of what the watch sync queued; it ends before this one.
+            var watch = DB.GetWatchByWatchID(UpdatesGroup.WatchId);
+            UpdatesGroup.Until(() => DB.GetWorkouts(watch.LocalID).All(w => !w.NeedToUploadToThirdPartySites), "the uploads started by connecting");
+            Thread.Sleep(500);
+            int runkeeper = UpdatesGroup.Uploads("runkeeper"), mapMyFitness = UpdatesGroup.Uploads("mapmyfitness");
+
+            var workout = FlaggedWorkout();
+            Mvx.Resolve<IThirdPartyUploadService>().DoJob();
+            UpdatesGroup.Until(() => !Reload(workout).NeedToUploadToThirdPartySites, "the upload");
+
+            workout = Reload(workout);
+            Assert.True(workout.IsUploadedToStrava);
+            Assert.True(workout.IsUploadedToMapMyFitness);
+            Assert.False(workout.IsUploadedToRunkeeper);
+            Assert.True(UpdatesGroup.Uploads("mapmyfitness") > mapMyFitness);
+            Assert.Equal(runkeeper, UpdatesGroup.Uploads("runkeeper"));
+
+            Thread.Sleep(500);
+            Assert.All(DB.GetWorkouts(watch.LocalID), w => Assert.False(w.NeedToUploadToThirdPartySites));
+            mapMyFitness = UpdatesGroup.Uploads("mapmyfitness");
+            Mvx.Resolve<IThirdPartyUploadService>().DoJob();
+            Thread.Sleep(1500);
+            Assert.Equal(mapMyFitness, UpdatesGroup.Uploads("mapmyfitness"));
+        }
+
+        [Fact]
+        public void AFailedUploadKeepsTheWorkoutQueuedAndOfflineNothingIsSent()
+        {
+            UpdatesGroup.SignedInWithWatch();
+            DB.SaveUserApplication(new DBUserApplications { AppName = "Runkeeper", AppAccessToken = "expired", IsConnected = true, IsAutoUpload = true });
+            var workout = FlaggedWorkout();
+            int runkeeper = UpdatesGroup.Uploads("runkeeper");
+
+            var network = Mvx.Resolve<INetworkService>();
+            Mvx.RegisterSingleton<INetworkService>(new Offline());
+            try
+            {
+                Mvx.Resolve<IThirdPartyUploadService>().DoJob();
+            }
+            finally
+            {
+                Mvx.RegisterSingleton<INetworkService>(network);
+            }
+            Thread.Sleep(1000);
+            Assert.True(Reload(workout).NeedToUploadToThirdPartySites);
+
+            Mvx.Resolve<IThirdPartyUploadService>().DoJob();
+            Thread.Sleep(2000);
+            workout = Reload(workout);
+            Assert.True(workout.NeedToUploadToThirdPartySites);
+            Assert.False(workout.IsUploadedToRunkeeper);
+            Assert.Equal(runkeeper, UpdatesGroup.Uploads("runkeeper"));
+        }
+
+        /// <summary>Connect on the sites screen, then the sign-in sheet's web page, to the end.</summary>
+        private static void Connect(string site)
+        {
+            UpdatesGroup.EndSheets();
+            var item = new ThirdPartyFitnessViewModel().FitnessSitesItemSource.Single(i => i.AppName == site);
+            item.SelectionCommand.Execute(item);
+            UpdatesGroup.Sheet<FitnessConnectionWindowController>();
+            UpdatesGroup.Until(() => DB.GetUserApplicationByName(site)?.IsConnected == true && UpdatesGroup.Window.Sheets.Length == 0, site + " connected");
+        }
+
+        /// <summary>The sample run as the workout sync stores it, queued for the fitness sites.</summary>
+        private static DBWorkouts FlaggedWorkout()
+        {
+            var watch = DB.GetWatchByWatchID(UpdatesGroup.WatchId);
+            byte[] fit = File.ReadAllBytes(Path.Combine(TestEnvironment.WatchFolder, "WORKOUT", "052017", "14073000.FIT"));
+            var workout = DB.GetWorkoutsByName(watch.LocalID, "052017-14073000.FIT")?.FirstOrDefault();
+            if (workout == null)
+            {
+                workout = new DBWorkouts { WatchLocalID = watch.LocalID, FileName = "052017-14073000.FIT", WorkoutFile = fit };
+                DB.InsertWorkout(workout);
+                workout = DB.GetWorkoutsByName(watch.LocalID, "052017-14073000.FIT").First();
+            }
+            workout.NeedToUploadToThirdPartySites = true;
+            workout.IsUploadedToRunkeeper = workout.IsUploadedToMapMyFitness = workout.IsUploadedToStrava = false;
+            DB.Update(workout);
+            if (DB.GetParsedWorkoutsByWorkoutID(watch.LocalID, workout.LocalID)?.IsParsed != true)
+            {
+                var activity = Mvx.Resolve<ITiFitParserService>().Parse(fit);
+                DB.SaveParsedWorkout(new DBParsedWorkouts { WatchLocalID = watch.LocalID, WorkoutLocalID = workout.LocalID, IsParsed = true, ActivityJson = JsonConvert.SerializeObject(activity) });
+            }
+            return workout;
+        }
+
+        private static DBWorkouts Reload(DBWorkouts workout)
+        {
+            return DB.GetWorkouts(workout.WatchLocalID).Single(w => w.LocalID == workout.LocalID);
+        }
+
+        private class Offline : INetworkService
+        {
+            public bool IsNetworkAvailable()
+            {
+                return false;
+            }
+
+            public void SetNeworkListener()
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,486 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Threading;
+using AppKit;
+using Foundation;
+using Cynovex.Code.Model.ServiceAccessLayer;
+using Cynovex.Code.ViewModels;
+using Cynovex.Code.ViewModels.HomeModels.WatchSettings;
+using Cynovex.DataAccessLayer;
+using Cynovex.Utility.Messages;
+using CynoVex.Mac;
+using LibUsbDotNet.DeviceNotify;
+using MvvmCross.Mac.Views;
+using MvvmCross.Platform;
+using MvvmCross.Plugins.Messenger;
+using Xunit;
+
+namespace Cynovex.Tests
+{
+    /// <summary>
+    /// Home and the watch connection (C1-C6, G1-G5, N1-N3, N6, N7): the sample watch plugged in
+    /// through AppDelegate's USB handler, the home screen's view model and the watch sheets.
+    /// </summary>
+    [Collection("Program")]
+    public class HomeTests
+    {
+        private const string Password = "Secret123";
+        private const string WatchId = "CX0417";
+
+        private static NSWindow Window
+        {
+            get { return TestEnvironment.Delegate._window; }
+        }
+
+        private static IDeviceManagerService Devices
+        {
+            get { return Mvx.Resolve<IDeviceManagerService>(); }
+        }
+
+        [Fact]
+        public void PluggedWatchShowsOnHomeAndInTheStatusMenuUntilUnplugged()
+        {
+            var home = ToHome(true);
+            Assert.Contains(AppResources.Settings, MenuTitles(withAction: true));
+            Plug(55052);
+            try
+            {
+                Until(() => home.IsWatchConnected, "the watch on home");
+                var watch = Devices.GetWatchConnected();
+                Assert.Equal(WatchId, watch.WatchUniquID);
+                Assert.Equal(TestEnvironment.WatchFolder, watch.RelatedUSBPath);
+                Assert.Equal("112", watch.FirmwareVersion);
+                Assert.Equal("78%", home.BatteryStatus);
+                Assert.EndsWith(" MB free of 128.0 MB", home.Storage);
+                Assert.Equal(0, home.IndexOfConnectedWatch);
+                Assert.Equal("Ann's watch", home.ListofWatch.Single().WatchName);
+                var menu = MenuTitles();
+                Assert.Equal("Ann's watch", menu[menu.IndexOf(AppResources.Connected_Watch) + 1]);
+            }
+            finally
+            {
+                Unplug();
+            }
+            Until(() => !home.IsWatchConnected, "the watch gone");
+            Assert.Empty(Devices.getWatchPluggedInList());
+            Assert.DoesNotContain(AppResources.Connected_Watch, MenuTitles());
+        }
+
+        [Fact]
+        public void TabsShowTheirSectionsHelpOpensItsPageAndLogoutReturnsToLogin()
+        {
+            var home = ToHome(false);
+            Select(home, AppResources.Fitness_Sites);
+            Assert.IsType<ThirdPartySitesView>(RightPane());
+            Select(home, AppResources.PC_Settings);
+            Assert.IsType<PCSettingsView>(RightPane());
+            Select(home, AppResources.About);
+            Assert.IsType<AboutView>(RightPane());
+            Select(home, AppResources.Watch_Settings);
+            Assert.IsType<AboutView>(RightPane());
+            Assert.Contains(AppResources.watch_not_connected, Alerts());
+            DismissAlerts();
+
+            string printed = Printed(() => Select(home, AppResources.Help));
+            Assert.Contains("[open] " + HomeViewModel.HelpURL, printed);
+            using (var client = new HttpClient())
+            {
+                Assert.Contains("Help", client.GetStringAsync(HomeViewModel.HelpURL).Result);
+            }
+            Select(home, AppResources.logout);
+            Screen<LoginViewModel>();
+            Assert.Null(Mvx.Resolve<IDBManagerService>().GetCurrentUser());
+        }
+
+        [Fact]
+        public void StatusMenuSettingsAndAboutSelectTheirHomeSections()
+        {
+            var home = ToHome(false);
+            ActivateMenu(AppResources.Settings);
+            Until(() => RightPane() is PCSettingsView, "PC settings");
+            ActivateMenu(AppResources.About);
+            Until(() => RightPane() is AboutView, "About");
+            Assert.Equal(home.TabsItemSource.First(t => t.Title == AppResources.About).CellIndex, home.SelectedRowChanged);
+        }
+
+        [Fact]
+        public void UnknownWatchBringsNewWatchFoundAndConnectStartsItsSetup()
+        {
+            ToHome(false);
+            Plug(55052);
+            try
+            {
+                var sheet = Sheet<NewWatchFoundWindowController>();
+                var found = (NewWatchFoundViewModel)sheet.baseViewModel;
+                Assert.Equal("Cynovex Ironman-" + WatchId, found.WatchesItemSource.Single().Title);
+                Click(sheet, "btnConnect");
+                Until(() => RightPane() is NewWatchView || ScreenViewModel is NewWatchViewModel, "the new watch setup");
+                Assert.Equal(WatchId, Devices.GetWatchConnected().WatchUniquID);
+            }
+            finally
+            {
+                Unplug();
+            }
+        }
+
+        [Fact]
+        public void SecondWatchBringsTheSelectionSheetAndConnectSwitchesTheConnectedWatch()
+        {
+            var home = ToHome(true);
+            Assert.True(WebService.RegisterWatchAsync("CX0999", "Bob's watch", "M087", "1.12.27").Result.Success);
+            home.RefreshWatchStatus(true);
+            Until(() => home.ListofWatch.Count == 2, "both watches listed");
+            Plug(55052);
+            try
+            {
+                Until(() => home.IsWatchConnected, "the first watch");
+                Devices.addToWatchPluggedInList(new PluggedInWatch("CX0999", "CX0999", "Cynovex Ironman-CX0999", "112", "314") { BatteryPercentage = "50", RelatedUSBPath = "/nowhere" });
+                Devices.SelectDeviceFromPluggedIn();
+                var sheet = Sheet<WatchSelectWindowController>();
+                var selection = (WatchSelectionViewModel)sheet.baseViewModel;
+                Assert.Equal(new[] { "Ann's watch", "Bob's watch" }, selection.WatchesItemSource.Select(w => w.Title));
+                selection.TableSelectionCommand.Execute(selection.WatchesItemSource[1]);
+                Click(sheet, "btnConnect");
+                Until(() => Devices.GetWatchConnected().WatchUniquID == "CX0999", "the second watch connected");
+                Assert.Empty(Window.Sheets);
+                Until(() => home.BatteryStatus == "50%" && HomeViewModel.CurrentSelectedWatch.WatchName == "Bob's watch", "home on the second watch");
+
+                home.WatchSelectionCommand.Execute(home.ListofWatch.First(w => w.WatchUniqueId == WatchId));
+                Until(() => Devices.GetWatchConnected().WatchUniquID == WatchId && home.BatteryStatus == "78%", "back on the first watch");
+            }
+            finally
+            {
+                Devices.removeWatchFromPluggedInList(new PluggedInWatch("CX0999", "", "", "", "-1"));
+                Unplug();
+            }
+        }
+
+        [Fact]
+        public void EjectReleasesTheConnectedWatch()
+        {
+            var home = ToHome(true);
+            Plug(55052);
+            try
+            {
+                Until(() => home.IsWatchConnected, "the watch on home");
+                string printed = Printed(() => home.EjectWatchCommand.Execute());
+                Assert.Contains("diskutil unmount '" + TestEnvironment.WatchFolder + "'", printed);
+                Assert.False(home.IsWatchConnected);
+                Assert.Null(Devices.GetWatchConnected());
+            }
+            finally
+            {
+                Unplug();
+            }
+        }
+
+        [Fact]
+        public void RemoveWatchDeletesItFromTheAccountAndTheDatabase()
+        {
+            var home = ToHome(true);
+            Until(() => home.ListofWatch.Count == 1, "the watch list");
+            home.RefreshWatchStatus();
+            Until(() => HomeViewModel.CurrentSelectedWatch?.WatchUniqueId == WatchId, "the shown watch");
+            var list = new RemoveWatchListViewModel();
+            Assert.Equal("Ann's watch", list.WatchesItemSource.Single(w => w.IsSelected).Title);
+            list.RemoveCommand.Execute(null);
+            var sheet = Sheet<RemoveWatchWindowController>();
+            var remove = (RemoveWatchViewModel)sheet.baseViewModel;
+            Assert.Contains("Ann's watch", remove.SubTitle);
+            Click(sheet, "btnRemove");
+            Until(() => Mvx.Resolve<IDBManagerService>().GetWatchByWatchID(WatchId) == null, "the watch deleted");
+            Assert.Empty(WebService.GetWatchesAsync().Result.Data);
+            Until(() => home.ListofWatch.Count == 0, "home's list emptied");
+            Assert.Null(HomeViewModel.CurrentSelectedWatch);
+        }
+
+        [Fact]
+        public void AboutWatchShowsTheWatchVersionsAndRenamesIt()
+        {
+            var home = ToHome(true);
+            Plug(55052);
+            try
+            {
+                Until(() => home.IsWatchConnected, "the watch on home");
+                var about = new AboutWatchViewModel();
+                Assert.Equal("78%", about.BatterySubTitle);
+                Assert.Equal("1.12.27", about.FirmwareSubTitle);
+                Assert.Equal("3.1.4", about.GPSSubTitle);
+                Assert.Equal("CX04175B219E0733D04A8C16F2B7E90A", about.DeviceIDSubTitle.TrimEnd('\0'));
+                about.NickNameSubTitle = "Trail watch";
+                about.NickNameChangedCommnad.Execute();
+                Until(() => Mvx.Resolve<IDBManagerService>().GetWatchByWatchID(WatchId).WatchName == "Trail watch", "the new name stored");
+                Assert.Equal("Trail watch", WebService.GetWatchesAsync().Result.Data.Single().Name);
+                Until(() => home.ListofWatch.Single().WatchName == "Trail watch", "home's list renamed");
+
+                about.NickNameSubTitle = " ";
+                about.NickNameChangedCommnad.Execute();
+                Assert.Equal("Trail watch", about.NickNameSubTitle);
+            }
+            finally
+            {
+                Unplug();
+            }
+        }
+
+        [Fact]
+        public void NotificationButtonsReachTheHomeViewModel()
+        {
+            ToHome(false);
+            var open = new NSUserNotification { ActionButtonTitle = AppResources.open, InformativeText = "GPS" };
+            Activate(open);
+            Assert.Contains(AppResources.gps_performance_update, Alerts());
+            DismissAlerts();
+
+            var update = new NSUserNotification { ActionButtonTitle = AppResources.update, InformativeText = AppResources.timexconnect_app_update_available };
+            Activate(update);
+            Sheet<UpdatesWindowController>();
+            foreach (var sheet in Window.Sheets)
+            {
+                Window.EndSheet(sheet);
+            }
+        }
+
+        // ---- the USB arrival's other branches ----
+
+        [Fact]
+        public void RestoreModeWatchIsRecordedAndAnnouncedButNotRegistered()
+        {
+            ToHome(true);
+            var messages = new List<RestoreWatchPluggedInMessage>();
+            var token = Mvx.Resolve<IMvxMessenger>().Subscribe<RestoreWatchPluggedInMessage>(messages.Add);
+            Plug(55044);
+            try
+            {
+                Assert.Equal(WatchId, TIConstants.RestoreModeWatchID);
+                Assert.Single(messages);
+                Assert.Empty(Devices.getWatchPluggedInList());
+            }
+            finally
+            {
+                Unplug();
+                TIConstants.RestoreModeWatchID = "";
+                TXUtilities.Instance.RestoreWatchMode = string.Empty;
+            }
+        }
+
+        [Fact]
+        public void ArrivalDuringAnUpdateWithTwoDevicesIsRefusedWithANotification()
+        {
+            ToHome(true);
+            TIConstants.IsUpdateInProgress = true;
+            AppDelegate.devicelist["usbdev20.90"] = "A";
+            AppDelegate.devicelist["usbdev20.91"] = "B";
+            try
+            {
+                string printed = Printed(() => Plug(55052));
+                Assert.Contains(AppResources.updates_in_Progress, printed);
+                Assert.Empty(Devices.getWatchPluggedInList());
+            }
+            finally
+            {
+                TIConstants.IsUpdateInProgress = false;
+                AppDelegate.devicelist.Remove("usbdev20.90");
+                AppDelegate.devicelist.Remove("usbdev20.91");
+                Unplug();
+            }
+        }
+
+        [Fact]
+        public void UnknownProductIdIsIgnored()
+        {
+            ToHome(true);
+            Plug(1234);
+            try
+            {
+                Assert.Empty(Devices.getWatchPluggedInList());
+                Assert.False(AppDelegate.devicelist.ContainsKey("usbdev20.3"));
+            }
+            finally
+            {
+                Unplug();
+            }
+        }
+
+        // ---- the user's acts and what the window shows ----
+
+        private static CynovexWebService WebService
+        {
+            get { return Mvx.Resolve<CynovexWebService>(); }
+        }
+
+        /// <summary>
+        /// A new account with setup done (and the sample watch on it when withWatch), logged in
+        /// on the login screen: the home screen.
+        /// </summary>
+        private static HomeViewModel ToHome(bool withWatch)
+        {
+            if (!(ScreenViewModel is LoginViewModel))
+            {
+                ((BaseViewModel)ScreenViewModel).LogoutCommand.Execute();
+            }
+            foreach (var sheet in Window.Sheets)
+            {
+                Window.EndSheet(sheet);
+            }
+            var login = Screen<LoginViewModel>();
+            string email = "home" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
+            var web = new CynovexWebService();
+            Assert.True(web.SignUpAsync("Ann", email, Password).Result.Success);
+            Assert.True(web.VerifyAccountAsync(email, TestEnvironment.LastPin(email)).Result.Success);
+            Assert.True(web.SaveProfileAsync(new WebUserProfile { IsSetupDone = true }).Result.Success);
+            if (withWatch)
+            {
+                Assert.True(web.RegisterWatchAsync(WatchId, "Ann's watch", "M087", "1.12.27").Result.Success);
+            }
+            login.Email = email;
+            login.Password = Password;
+            Click(Window.ContentViewController, "loginButton");
+            return Screen<HomeViewModel>();
+        }
+
+        private static void Plug(int productId)
+        {
+            Assert.True(DeviceNotifier.Plug(productId).Wait(TimeSpan.FromSeconds(30)));
+        }
+
+        private static void Unplug()
+        {
+            Assert.True(DeviceNotifier.Unplug().Wait(TimeSpan.FromSeconds(30)));
+        }
+
+        private static void Select(HomeViewModel home, string title)
+        {
+            home.TableSelectionCommand.Execute(home.TabsItemSource.First(t => t.Title == title));
+        }
+
+        private static NSView RightPane()
+        {
+            return ((HomeSplitViewController)Window.ContentViewController).GetCurrentView();
+        }
+
+        private static List<string> MenuTitles(bool withAction = false)
+        {
+            return MenuItems().Where(i => !withAction || (bool)typeof(NSMenuItem).GetProperty("HasAction", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(i)).Select(i => i.Title).ToList();
+        }
+
+        private static IEnumerable<NSMenuItem> MenuItems()
+        {
+            var item = (NSStatusItem)typeof(AppDelegate).GetField("statusBarItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TestEnvironment.Delegate);
+            TestEnvironment.Delegate.UpdateStatusMenu(item.Menu);
+            return (List<NSMenuItem>)typeof(NSMenu).GetField("Items", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(item.Menu);
+        }
+
+        private static void ActivateMenu(string title)
+        {
+            var item = MenuItems().First(i => i.Title == title);
+            typeof(NSMenuItem).GetMethod("Activate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item, null);
+        }
+
+        private static void Activate(NSUserNotification notification)
+        {
+            typeof(NSUserNotification).GetProperty("ActivationType").SetValue(notification, NSUserNotificationActivationType.ActionButtonClicked);
+            TestEnvironment.Delegate.DidActivateNotification(NSUserNotificationCenter.DefaultUserNotificationCenter, notification);
+        }
+
+        private static void DismissAlerts()
+        {
+            var open = (List<NSAlert>)typeof(NSAlert).GetField("Open", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            var answer = typeof(NSAlert).GetMethod("Answer", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (var alert in open.ToList())
+            {
+                answer.Invoke(alert, new object[] { "0" });
+            }
+        }
+
+        /// <summary>The informative texts of the alert sheets on screen.</summary>
+        private static List<string> Alerts()
+        {
+            var open = (List<NSAlert>)typeof(NSAlert).GetField("Open", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            lock (open)
+            {
+                return open.Select(a => a.InformativeText).ToList();
+            }
+        }
+
+        private static object ScreenViewModel
+        {
+            get { return (Window.ContentViewController as IMvxMacView)?.ViewModel; }
+        }
+
+        private static T Screen<T>() where T : class
+        {
+            T found = null;
+            Until(() => (found = ScreenViewModel as T) != null, typeof(T).Name);
+            return found;
+        }
+
+        private static T Sheet<T>() where T : NSWindowController
+        {
+            T found = null;
+            Until(() => (found = Window.Sheets.Select(s => s.WindowController).OfType<T>().FirstOrDefault()) != null, typeof(T).Name);
+            return found;
+        }
+
+        private static void Until(Func<bool> condition, string what)
+        {
+            var end = DateTime.UtcNow.AddSeconds(30);
+            while (true)
+            {
+                try
+                {
+                    if (condition())
+                    {
+                        return;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                catch (NullReferenceException)
+                {
+                }
+                Assert.True(DateTime.UtcNow < end, "timed out waiting for " + what);
+                Thread.Sleep(20);
+            }
+        }
+
+        private static T Outlet<T>(object owner, string name)
+        {
+            for (var type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                var property = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (property != null)
+                {
+                    return (T)property.GetValue(owner);
+                }
+            }
+            throw new ArgumentException("no outlet " + name);
+        }
+
+        private static void Click(object owner, string button)
+        {
+            Outlet<NSButton>(owner, button).PerformClick(null);
+        }
+
+        private static string Printed(Action act)
+        {
+            var before = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                act();
+            }
+            finally
+            {
+                Console.SetOut(before);
+            }
+            return printed.ToString();
+        }
+    }
+}
