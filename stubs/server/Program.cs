@@ -181,6 +181,25 @@ IResult AsUser(HttpRequest r, Func<Account, IResult> work)
     }
 }
 
+// Runs work for the signed-in user of the call with the call's JSON body.
+async Task<IResult> AsUserWithBody(HttpRequest r, Func<Account, JsonObject, IResult> work)
+{
+    var b = await Body(r);
+    return AsUser(r, a => work(a, b));
+}
+
+// Runs work for the account the body's "email" names (under the state lock), else answers 404.
+async Task<IResult> OnAccount(HttpRequest r, Func<Account, JsonObject, IResult> work)
+{
+    var b = await Body(r);
+    lock (gate)
+    {
+        return Find(Str(b, "email")) is Account a ? work(a, b) : Error(404, "No account has this e-mail address.");
+    }
+}
+
+bool PinMatches(Account a, JsonObject b) => a.Pin != null && a.Pin == Str(b, "pin")?.Trim();
+
 IResult OnWatch(HttpRequest r, string id, Func<Account, WatchRecord, IResult> work) => AsUser(r, a =>
     FindWatch(a, id) is WatchRecord w ? work(a, w) : Error(404, "The watch " + id + " is not registered to this account."));
 
@@ -237,47 +256,29 @@ app.MapPost("/api/accounts", async (HttpRequest r) =>
     }
 });
 
-app.MapPost("/api/accounts/verify", async (HttpRequest r) =>
+app.MapPost("/api/accounts/verify", (HttpRequest r) => OnAccount(r, (a, b) =>
 {
-    var b = await Body(r);
-    lock (gate)
+    if (!PinMatches(a, b))
     {
-        var a = Find(Str(b, "email"));
-        if (a == null)
-        {
-            return Error(404, "No account has this e-mail address.");
-        }
-        if (a.Pin == null || a.Pin != Str(b, "pin")?.Trim())
-        {
-            return Error(400, "The PIN is not correct.");
-        }
-        a.Verified = true;
-        a.Pin = null;
-        return SignIn(a, "The account is active.");
+        return Error(400, "The PIN is not correct.");
     }
-});
+    a.Verified = true;
+    a.Pin = null;
+    return SignIn(a, "The account is active.");
+}));
 
-app.MapPost("/api/sessions", async (HttpRequest r) =>
+app.MapPost("/api/sessions", (HttpRequest r) => OnAccount(r, (a, b) =>
 {
-    var b = await Body(r);
-    lock (gate)
+    if (a.PasswordHash != HashText(Str(b, "password")))
     {
-        var a = Find(Str(b, "email"));
-        if (a == null)
-        {
-            return Error(404, "No account has this e-mail address.");
-        }
-        if (a.PasswordHash != HashText(Str(b, "password")))
-        {
-            return Error(401, "The password is not correct.");
-        }
-        if (!a.Verified)
-        {
-            return Error(403, "The account is not verified yet. Enter the PIN that was e-mailed.");
-        }
-        return SignIn(a, "Signed in.");
+        return Error(401, "The password is not correct.");
     }
-});
+    if (!a.Verified)
+    {
+        return Error(403, "The account is not verified yet. Enter the PIN that was e-mailed.");
+    }
+    return SignIn(a, "Signed in.");
+}));
 
 app.MapDelete("/api/sessions", (HttpRequest r) => AsUser(r, a =>
 {
@@ -286,127 +287,86 @@ app.MapDelete("/api/sessions", (HttpRequest r) => AsUser(r, a =>
     return Results.Json(new { message = "Signed out." });
 }));
 
-app.MapPost("/api/password/forgot", async (HttpRequest r) =>
+app.MapPost("/api/password/forgot", (HttpRequest r) => OnAccount(r, (a, b) =>
 {
-    var b = await Body(r);
-    lock (gate)
-    {
-        var a = Find(Str(b, "email"));
-        if (a == null)
-        {
-            return Error(404, "No account has this e-mail address.");
-        }
-        MailPin(a);
-        Save();
-        return Results.Json(new { message = "A PIN was sent to " + a.Email + "." });
-    }
-});
+    MailPin(a);
+    Save();
+    return Results.Json(new { message = "A PIN was sent to " + a.Email + "." });
+}));
 
-app.MapPost("/api/password/verify-pin", async (HttpRequest r) =>
-{
-    var b = await Body(r);
-    lock (gate)
-    {
-        var a = Find(Str(b, "email"));
-        if (a == null)
-        {
-            return Error(404, "No account has this e-mail address.");
-        }
-        return a.Pin != null && a.Pin == Str(b, "pin")?.Trim() ? Results.Json(new { message = "The PIN is correct." }) : Error(400, "The PIN is not correct.");
-    }
-});
+app.MapPost("/api/password/verify-pin", (HttpRequest r) => OnAccount(r, (a, b) =>
+    PinMatches(a, b) ? Results.Json(new { message = "The PIN is correct." }) : Error(400, "The PIN is not correct.")));
 
-app.MapPost("/api/password/reset", async (HttpRequest r) =>
+app.MapPost("/api/password/reset", (HttpRequest r) => OnAccount(r, (a, b) =>
 {
-    var b = await Body(r);
-    lock (gate)
+    if (!PinMatches(a, b))
     {
-        var a = Find(Str(b, "email"));
-        if (a == null)
-        {
-            return Error(404, "No account has this e-mail address.");
-        }
-        if (a.Pin == null || a.Pin != Str(b, "pin")?.Trim())
-        {
-            return Error(400, "The PIN is not correct.");
-        }
-        if (string.IsNullOrEmpty(Str(b, "password")))
-        {
-            return Error(400, "A new password is needed.");
-        }
-        a.PasswordHash = HashText(Str(b, "password"));
-        a.Pin = null;
-        a.Verified = true;
-        return SignIn(a, "The password was changed.");
+        return Error(400, "The PIN is not correct.");
     }
-});
-
-app.MapPut("/api/password", async (HttpRequest r) =>
-{
-    var b = await Body(r);
-    return AsUser(r, a =>
+    if (string.IsNullOrEmpty(Str(b, "password")))
     {
-        if (a.PasswordHash != HashText(Str(b, "currentPassword")))
-        {
-            return Error(400, "The current password is not correct.");
-        }
-        if (string.IsNullOrEmpty(Str(b, "newPassword")))
-        {
-            return Error(400, "A new password is needed.");
-        }
-        a.PasswordHash = HashText(Str(b, "newPassword"));
-        Save();
-        return Results.Json(new { message = "The password was changed." });
-    });
-});
+        return Error(400, "A new password is needed.");
+    }
+    a.PasswordHash = HashText(Str(b, "password"));
+    a.Pin = null;
+    a.Verified = true;
+    return SignIn(a, "The password was changed.");
+}));
+
+app.MapPut("/api/password", (HttpRequest r) => AsUserWithBody(r, (a, b) =>
+{
+    if (a.PasswordHash != HashText(Str(b, "currentPassword")))
+    {
+        return Error(400, "The current password is not correct.");
+    }
+    if (string.IsNullOrEmpty(Str(b, "newPassword")))
+    {
+        return Error(400, "A new password is needed.");
+    }
+    a.PasswordHash = HashText(Str(b, "newPassword"));
+    Save();
+    return Results.Json(new { message = "The password was changed." });
+}));
 
 // ---------------------------------------------------------------- profile and settings
 app.MapGet("/api/profile", (HttpRequest r) => AsUser(r, a => Results.Json(Profile(a))));
 
-app.MapPut("/api/profile", async (HttpRequest r) =>
+app.MapPut("/api/profile", (HttpRequest r) => AsUserWithBody(r, (a, b) =>
 {
-    var b = await Body(r);
-    return AsUser(r, a =>
+    foreach (var p in b)
     {
-        foreach (var p in b)
+        if (string.Equals(p.Key, "userName", StringComparison.OrdinalIgnoreCase))
         {
-            if (string.Equals(p.Key, "userName", StringComparison.OrdinalIgnoreCase))
-            {
-                a.UserName = p.Value?.ToString() ?? a.UserName;
-            }
-            else if (!string.Equals(p.Key, "email", StringComparison.OrdinalIgnoreCase) && !string.Equals(p.Key, "userId", StringComparison.OrdinalIgnoreCase))
-            {
-                a.Profile[p.Key] = p.Value?.DeepClone();
-            }
+            a.UserName = p.Value?.ToString() ?? a.UserName;
         }
-        Save();
-        return Results.Json(Profile(a));
-    });
-});
+        else if (!string.Equals(p.Key, "email", StringComparison.OrdinalIgnoreCase) && !string.Equals(p.Key, "userId", StringComparison.OrdinalIgnoreCase))
+        {
+            a.Profile[p.Key] = p.Value?.DeepClone();
+        }
+    }
+    Save();
+    return Results.Json(Profile(a));
+}));
 
 // ---------------------------------------------------------------- watches
 app.MapGet("/api/watches", (HttpRequest r) => AsUser(r, a => Results.Json(a.Watches.Select(WatchJson))));
 
-app.MapPost("/api/watches", async (HttpRequest r) =>
+app.MapPost("/api/watches", (HttpRequest r) => AsUserWithBody(r, (a, b) =>
 {
-    var b = await Body(r);
-    return AsUser(r, a =>
+    string id = Str(b, "uniqueId");
+    if (string.IsNullOrWhiteSpace(id))
     {
-        string id = Str(b, "uniqueId");
-        if (string.IsNullOrWhiteSpace(id))
-        {
-            return Error(400, "The watch's unique id is needed.");
-        }
-        var w = FindWatch(a, id);
-        bool isNew = w == null;
-        if (isNew)
-        {
-            w = new WatchRecord { UniqueId = id.Trim(), RegisteredAt = DateTime.UtcNow };
-            a.Watches.Add(w);
-        }
-        return SetWatch(w, b, isNew ? 201 : 200);
-    });
-});
+        return Error(400, "The watch's unique id is needed.");
+    }
+    var w = FindWatch(a, id);
+    bool isNew = w == null;
+    if (isNew)
+    {
+        w = new WatchRecord { UniqueId = id.Trim(), RegisteredAt = DateTime.UtcNow };
+        a.Watches.Add(w);
+    }
+    return SetWatch(w, b, isNew ? 201 : 200);
+}));
 
 app.MapGet("/api/watches/{id}", (HttpRequest r, string id) => OnWatch(r, id, (a, w) => Results.Json(WatchJson(w))));
 
@@ -455,47 +415,43 @@ app.MapGet("/api/watches/{id}/settings", (HttpRequest r, string id) => OnWatch(r
     w.SettingsBackup == null ? Error(404, "No settings backup of this watch.") : Results.Bytes(w.SettingsBackup, "application/octet-stream")));
 
 // ---------------------------------------------------------------- workouts
-app.MapPost("/api/workouts", async (HttpRequest r) =>
+app.MapPost("/api/workouts", (HttpRequest r) => AsUserWithBody(r, (a, b) =>
 {
-    var b = await Body(r);
-    return AsUser(r, a =>
+    string watchId = Str(b, "watchUniqueId"), fileName = Str(b, "fileName");
+    byte[] data;
+    try
     {
-        string watchId = Str(b, "watchUniqueId"), fileName = Str(b, "fileName");
-        byte[] data;
-        try
-        {
-            data = Convert.FromBase64String(Str(b, "data") ?? "");
-        }
-        catch (FormatException)
-        {
-            return Error(400, "\"data\" must be the FIT file in base64.");
-        }
-        if (string.IsNullOrEmpty(watchId) || string.IsNullOrEmpty(fileName) || data.Length == 0)
-        {
-            return Error(400, "watchUniqueId, fileName and data (the FIT file in base64) are needed.");
-        }
-        var w = FindWatch(a, watchId);
-        if (w == null)
-        {
-            return Error(404, "The watch " + watchId + " is not registered to this account.");
-        }
-        string owner = a.Email.ToLowerInvariant();
-        var old = state.Workouts.FirstOrDefault(o => o.Email == owner && o.WatchUniqueId == w.UniqueId && string.Equals(o.FileName, fileName, StringComparison.OrdinalIgnoreCase));
-        if (old != null)
-        {
-            return Results.Json(WorkoutJson(old, true));
-        }
-        var summary = (JsonObject)(b["summary"] as JsonObject ?? new JsonObject()).DeepClone();
-        foreach (var p in b.Where(p => p.Key != "summary" && p.Key != "data" && p.Key != "watchUniqueId" && p.Key != "fileName"))
-        {
-            summary[p.Key] = p.Value?.DeepClone();
-        }
-        var wo = new Workout { Id = state.NextId++, Email = owner, WatchUniqueId = w.UniqueId, FileName = fileName, Data = data, Summary = summary, UploadedAt = DateTime.UtcNow };
-        state.Workouts.Add(wo);
-        Save();
-        return Results.Json(WorkoutJson(wo, false), statusCode: 201);
-    });
-});
+        data = Convert.FromBase64String(Str(b, "data") ?? "");
+    }
+    catch (FormatException)
+    {
+        return Error(400, "\"data\" must be the FIT file in base64.");
+    }
+    if (string.IsNullOrEmpty(watchId) || string.IsNullOrEmpty(fileName) || data.Length == 0)
+    {
+        return Error(400, "watchUniqueId, fileName and data (the FIT file in base64) are needed.");
+    }
+    var w = FindWatch(a, watchId);
+    if (w == null)
+    {
+        return Error(404, "The watch " + watchId + " is not registered to this account.");
+    }
+    string owner = a.Email.ToLowerInvariant();
+    var old = state.Workouts.FirstOrDefault(o => o.Email == owner && o.WatchUniqueId == w.UniqueId && string.Equals(o.FileName, fileName, StringComparison.OrdinalIgnoreCase));
+    if (old != null)
+    {
+        return Results.Json(WorkoutJson(old, true));
+    }
+    var summary = (JsonObject)(b["summary"] as JsonObject ?? new JsonObject()).DeepClone();
+    foreach (var p in b.Where(p => p.Key != "summary" && p.Key != "data" && p.Key != "watchUniqueId" && p.Key != "fileName"))
+    {
+        summary[p.Key] = p.Value?.DeepClone();
+    }
+    var wo = new Workout { Id = state.NextId++, Email = owner, WatchUniqueId = w.UniqueId, FileName = fileName, Data = data, Summary = summary, UploadedAt = DateTime.UtcNow };
+    state.Workouts.Add(wo);
+    Save();
+    return Results.Json(WorkoutJson(wo, false), statusCode: 201);
+}));
 
 app.MapGet("/api/workouts", (HttpRequest r, string watch) => AsUser(r, a => Results.Json(state.Workouts
     .Where(x => x.Email == a.Email.ToLowerInvariant() && (string.IsNullOrEmpty(watch) || string.Equals(x.WatchUniqueId, watch, StringComparison.OrdinalIgnoreCase)))
@@ -531,21 +487,28 @@ app.MapGet("/api/firmware/{model}", (HttpRequest r, string model) =>
     }
 });
 
-// Publishes a firmware release: {version} becomes the model's catalogue version (as --firmware does at start).
-app.MapPut("/api/firmware/{model}", async (HttpRequest r, string model) =>
+// Publishes a release: the body's {version} (a version like the example) is handed to publish, which answers.
+async Task<IResult> Publish(HttpRequest r, string example, Func<string, IResult> publish)
 {
     string version = Str(await Body(r), "version");
     lock (gate)
     {
         if (!Version.TryParse(version ?? "", out _))
         {
-            return Error(400, "A version like 2.1.0 is needed.");
+            return Error(400, "A version like " + example + " is needed.");
         }
-        state.Firmware[model.ToUpperInvariant()] = version;
+        var answer = publish(version);
         Save();
-        return Results.Json(FirmwareJson(model.ToUpperInvariant(), r));
+        return answer;
     }
-});
+}
+
+// Publishes a firmware release: {version} becomes the model's catalogue version (as --firmware does at start).
+app.MapPut("/api/firmware/{model}", (HttpRequest r, string model) => Publish(r, "2.1.0", version =>
+{
+    state.Firmware[model.ToUpperInvariant()] = version;
+    return Results.Json(FirmwareJson(model.ToUpperInvariant(), r));
+}));
 
 app.MapGet("/firmware/{file}", (string file) =>
 {
@@ -574,20 +537,11 @@ app.MapGet("/appcast.xml", (HttpRequest r) =>
 });
 
 // Publishes a desktop-app release: {version} becomes the appcast's version (as --app-version does at start).
-app.MapPut("/appcast.xml", async (HttpRequest r) =>
+app.MapPut("/appcast.xml", (HttpRequest r) => Publish(r, "1.1.0", version =>
 {
-    string version = Str(await Body(r), "version");
-    lock (gate)
-    {
-        if (!Version.TryParse(version ?? "", out _))
-        {
-            return Error(400, "A version like 1.1.0 is needed.");
-        }
-        state.AppVersion = version;
-        Save();
-        return Results.Json(new { version });
-    }
-});
+    state.AppVersion = version;
+    return Results.Json(new { version });
+}));
 
 app.MapGet("/updates/{file}", (string file) =>
 {
@@ -739,50 +693,28 @@ JsonNode ParseJson(byte[] data)
     }
 }
 
-app.MapPost("/sites/runkeeper/upload", async (HttpRequest r) =>
+// A fitness site's JSON upload: the site's access token, the site's own check (null when it passes), a JSON body.
+async Task<IResult> JsonUpload(HttpRequest r, string key, string name, Func<IResult> check, Func<SiteUpload, IResult> answer)
 {
     byte[] data = await ReadBytes(r);
     lock (gate)
     {
-        if (!SiteAuthorized(r, "runkeeper"))
+        if (!SiteAuthorized(r, key))
         {
-            return Error(401, "The Runkeeper access token is not valid.");
-        }
-        if (!(r.ContentType ?? "").StartsWith("application/vnd.com.runkeeper.NewFitnessActivity+json", StringComparison.OrdinalIgnoreCase))
-        {
-            return Error(415, "The body must be application/vnd.com.runkeeper.NewFitnessActivity+json.");
+            return Error(401, "The " + name + " access token is not valid.");
         }
         var body = ParseJson(data);
-        if (body == null)
-        {
-            return Error(400, "The body is not JSON.");
-        }
-        return Results.Created("/fitnessActivities/" + AddUpload("runkeeper", r, null, data, body).Id, null);
+        return check() ?? (body == null ? Error(400, "The body is not JSON.") : answer(AddUpload(key, r, null, data, body)));
     }
-});
+}
 
-app.MapPost("/sites/mapmyfitness/upload", async (HttpRequest r) =>
-{
-    byte[] data = await ReadBytes(r);
-    lock (gate)
-    {
-        if (!SiteAuthorized(r, "mapmyfitness"))
-        {
-            return Error(401, "The MapMyFitness access token is not valid.");
-        }
-        if (r.Headers["Api-Key"].ToString() != sites["mapmyfitness"].ClientId)
-        {
-            return Error(403, "The Api-Key header must be the client id.");
-        }
-        var body = ParseJson(data);
-        if (body == null)
-        {
-            return Error(400, "The body is not JSON.");
-        }
-        var u = AddUpload("mapmyfitness", r, null, data, body);
-        return Results.Json(new { id = u.Id, message = "The workout was created." }, statusCode: 201);
-    }
-});
+app.MapPost("/sites/runkeeper/upload", (HttpRequest r) => JsonUpload(r, "runkeeper", "Runkeeper",
+    () => (r.ContentType ?? "").StartsWith("application/vnd.com.runkeeper.NewFitnessActivity+json", StringComparison.OrdinalIgnoreCase) ? null : Error(415, "The body must be application/vnd.com.runkeeper.NewFitnessActivity+json."),
+    u => Results.Created("/fitnessActivities/" + u.Id, null)));
+
+app.MapPost("/sites/mapmyfitness/upload", (HttpRequest r) => JsonUpload(r, "mapmyfitness", "MapMyFitness",
+    () => r.Headers["Api-Key"].ToString() == sites["mapmyfitness"].ClientId ? null : Error(403, "The Api-Key header must be the client id."),
+    u => Results.Json(new { id = u.Id, message = "The workout was created." }, statusCode: 201)));
 
 // Strava answers always carry "error" (null on success; "... duplicate of activity N" for a file it holds).
 // Served at /sites/strava/upload and at TIConstants.strava_api (/strava/uploads).

@@ -21,15 +21,8 @@ namespace Cynovex.Tests
     /// screens' own view models and the sheets' window controllers, clicked as a user does.
     /// </summary>
     [Collection("Program")]
-    public class AccountTests
+    public class AccountTests : ProgramTest
     {
-        private const string GoodPassword = "Secret123";
-
-        private static NSWindow Window
-        {
-            get { return TestEnvironment.Delegate._window; }
-        }
-
         [Fact]
         public void SignUpWithTheMailedPinCreatesTheAccountSignsInAndStartsSetup()
         {
@@ -42,8 +35,8 @@ namespace Cynovex.Tests
             Assert.True(signUp.EnablePasswordPolicy);
             signUp.Username = "Ann Runner";
             signUp.Email = email;
-            signUp.Password = GoodPassword;
-            signUp.ConfirmPassword = GoodPassword;
+            signUp.Password = Password;
+            signUp.ConfirmPassword = Password;
             Click(Window.ContentViewController, "signUpButton");
 
             var pinSheet = Sheet<PINVerificationWindowController>();
@@ -81,14 +74,14 @@ namespace Cynovex.Tests
 
             var login = ToLogin();
             login.Email = email;
-            login.Password = GoodPassword;
+            login.Password = Password;
             Click(Window.ContentViewController, "loginButton");
             Screen<LanguageViewModel>();
 
             Assert.True(Mvx.Resolve<CynovexWebService>().SaveProfileAsync(new WebUserProfile { IsSetupDone = true }).Result.Success);
             login = ToLogin();
             login.Email = email;
-            login.Password = GoodPassword;
+            login.Password = Password;
             Click(Window.ContentViewController, "loginButton");
             Screen<HomeViewModel>();
             Assert.True(Mvx.Resolve<IDBManagerService>().GetCurrentUser().IsSetupDone);
@@ -123,7 +116,7 @@ namespace Cynovex.Tests
 
             var login = Screen<LoginViewModel>();
             login.Email = email;
-            login.Password = GoodPassword;
+            login.Password = Password;
             Assert.Equal("The password is not correct.", Toast(login, () => Click(Window.ContentViewController, "loginButton")));
             login.Password = "NewSecret456";
             Click(Window.ContentViewController, "loginButton");
@@ -176,15 +169,15 @@ namespace Cynovex.Tests
                 return Toast(signUp, () => Click(Window.ContentViewController, "signUpButton"));
             };
 
-            Assert.Equal(AppResources.enter_username, attempt(" ", email, GoodPassword, GoodPassword));
-            Assert.Equal(AppResources.enter_email, attempt("Ann", "", GoodPassword, GoodPassword));
-            Assert.Equal(AppResources.invalid_email, attempt("Ann", "ann.example.com", GoodPassword, GoodPassword));
-            Assert.Equal(AppResources.invalid_email, attempt("Ann", "ann@example", GoodPassword, GoodPassword));
+            Assert.Equal(AppResources.enter_username, attempt(" ", email, Password, Password));
+            Assert.Equal(AppResources.enter_email, attempt("Ann", "", Password, Password));
+            Assert.Equal(AppResources.invalid_email, attempt("Ann", "ann.example.com", Password, Password));
+            Assert.Equal(AppResources.invalid_email, attempt("Ann", "ann@example", Password, Password));
             Assert.Equal(AppResources.password_empty, attempt("Ann", email, "", ""));
             Assert.Equal(AppResources.password_policy, attempt("Ann", email, "Short1", "Short1"));
             Assert.Equal(AppResources.password_policy, attempt("Ann", email, "alllowercase1", "alllowercase1"));
             Assert.Equal(AppResources.password_policy, attempt("Ann", email, "NoDigitsHere", "NoDigitsHere"));
-            Assert.Equal(AppResources.password_mismatch, attempt("Ann", email, GoodPassword, GoodPassword + "x"));
+            Assert.Equal(AppResources.password_mismatch, attempt("Ann", email, Password, Password + "x"));
             Assert.Null(TestEnvironment.LastPin(email));
             Assert.Empty(Window.Sheets);
         }
@@ -200,8 +193,8 @@ namespace Cynovex.Tests
             var signUp = Screen<SignUpViewModel>();
             signUp.Username = "Ann";
             signUp.Email = email;
-            signUp.Password = GoodPassword;
-            signUp.ConfirmPassword = GoodPassword;
+            signUp.Password = Password;
+            signUp.ConfirmPassword = Password;
 
             Assert.Equal("An account with this e-mail address already exists.", Toast(signUp, () => Click(Window.ContentViewController, "signUpButton")));
             Assert.Empty(Window.Sheets);
@@ -237,7 +230,7 @@ namespace Cynovex.Tests
 
             var login = ToLogin();
             login.Email = NewEmail();
-            login.Password = GoodPassword;
+            login.Password = Password;
             Assert.Equal("No account has this e-mail address.", Toast(login, () => Click(Window.ContentViewController, "loginButton")));
             login.Email = email;
             login.Password = "Wrong1234";
@@ -246,7 +239,7 @@ namespace Cynovex.Tests
             Assert.Equal(AppResources.invalid_email, Toast(login, () => Click(Window.ContentViewController, "loginButton")));
 
             login.Email = email;
-            login.Password = GoodPassword;
+            login.Password = Password;
             Click(Window.ContentViewController, "loginButton");
             var pinSheet = Sheet<PINVerificationWindowController>();
             Outlet<NSTextField>(pinSheet, "pinText").StringValue = TestEnvironment.LastPin(email);
@@ -266,147 +259,6 @@ namespace Cynovex.Tests
             Assert.Equal(AppResources.enter_email, Toast(forgot.baseViewModel, () => Click(forgot, "resetButton")));
             Click(forgot, "cancelButton");
             Assert.Empty(Window.Sheets);
-        }
-
-        // ---- the user's acts and what the window shows ----
-
-        private static string NewEmail()
-        {
-            return "ann" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
-        }
-
-        private static void StartSignUp(string email)
-        {
-            ToLogin();
-            Click(Window.ContentViewController, "signupButton");
-            Click(Window.ContentViewController, "acceptButton");
-            var signUp = Screen<SignUpViewModel>();
-            signUp.Username = "Ann";
-            signUp.Email = email;
-            signUp.Password = GoodPassword;
-            signUp.ConfirmPassword = GoodPassword;
-            Click(Window.ContentViewController, "signUpButton");
-        }
-
-        private static void SignUp(string email)
-        {
-            StartSignUp(email);
-            var pinSheet = Sheet<PINVerificationWindowController>();
-            Outlet<NSTextField>(pinSheet, "pinText").StringValue = TestEnvironment.LastPin(email);
-            Click(pinSheet, "btnVerify");
-            Screen<LanguageViewModel>();
-        }
-
-        /// <summary>The login screen, logging out whoever is signed in.</summary>
-        private static LoginViewModel ToLogin()
-        {
-            if (!(ScreenViewModel is LoginViewModel))
-            {
-                ((BaseViewModel)ScreenViewModel).LogoutCommand.Execute();
-            }
-            foreach (var sheet in Window.Sheets)
-            {
-                Window.EndSheet(sheet);
-            }
-            return Screen<LoginViewModel>();
-        }
-
-        private static object ScreenViewModel
-        {
-            get { return (Window.ContentViewController as IMvxMacView)?.ViewModel; }
-        }
-
-        private static T Screen<T>() where T : class
-        {
-            T found = null;
-            Until(() => (found = ScreenViewModel as T) != null, typeof(T).Name);
-            return found;
-        }
-
-        private static T Sheet<T>() where T : NSWindowController
-        {
-            T found = null;
-            Until(() => (found = Window.Sheets.Select(s => s.WindowController).OfType<T>().FirstOrDefault()) != null, typeof(T).Name);
-            return found;
-        }
-
-        private static void Until(Func<bool> condition, string what)
-        {
-            var end = DateTime.UtcNow.AddSeconds(20);
-            while (true)
-            {
-                try
-                {
-                    if (condition())
-                    {
-                        return;
-                    }
-                }
-                catch (InvalidOperationException)
-                {
-                }
-                Assert.True(DateTime.UtcNow < end, "timed out waiting for " + what + " on " + Window.ContentViewController?.GetType().Name + " with sheets " + string.Join(",", Window.Sheets.Select(s => s.WindowController?.GetType().Name)) + (TIConstants.IsUserUnAuthorized ? ", unauthorized" : ""));
-                Thread.Sleep(20);
-            }
-        }
-
-        private static T Outlet<T>(object owner, string name)
-        {
-            for (var type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                var property = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (property != null)
-                {
-                    return (T)property.GetValue(owner);
-                }
-            }
-            throw new ArgumentException("no outlet " + name);
-        }
-
-        private static void Click(object owner, string button)
-        {
-            Outlet<NSButton>(owner, button).PerformClick(null);
-        }
-
-        /// <summary>The toast the view model shows for what act does.</summary>
-        private static string Toast(BaseViewModel viewModel, Action act)
-        {
-            string message = null;
-            PropertyChangedEventHandler handler = (sender, e) =>
-            {
-                if (e.PropertyName == nameof(BaseViewModel.ToastMessage))
-                {
-                    message = viewModel.ToastMessage;
-                }
-            };
-            viewModel.PropertyChanged += handler;
-            try
-            {
-                act();
-                Until(() => message != null, "a toast");
-            }
-            finally
-            {
-                viewModel.PropertyChanged -= handler;
-            }
-            return message;
-        }
-
-        /// <summary>What act prints on the console (the stand-in NSWorkspace prints the URLs it opens).</summary>
-        private static string Printed(Action act)
-        {
-            var before = Console.Out;
-            var printed = new StringWriter();
-            Console.SetOut(printed);
-            try
-            {
-                act();
-            }
-            finally
-            {
-                Console.SetOut(before);
-            }
-            return printed.ToString();
         }
     }
 }

@@ -17,26 +17,12 @@ namespace Cynovex.Tests
     /// the links it stores, and ThirdPartyUploadService sending flagged workouts to the sites.
     /// </summary>
     [Collection("Program")]
-    public class FitnessSitesTests : IDisposable
+    public class FitnessSitesTests : ProgramTest
     {
-        /// <summary>
-        /// Closes what a test left open (the updates sheet survives other navigation) and unplugs
-        /// the watch.
-        /// </summary>
-        public void Dispose()
-        {
-            UpdatesGroup.CleanUp();
-        }
-
-        private static IDBManagerService DB
-        {
-            get { return Mvx.Resolve<IDBManagerService>(); }
-        }
-
         [Fact]
         public void ConnectSignsInOnTheSitesPageAndStoresItsToken()
         {
-            UpdatesGroup.SignedInWithWatch();
+            SignedInWithWatch();
             Connect("Runkeeper");
 
             var link = DB.GetUserApplicationByName("Runkeeper");
@@ -51,20 +37,20 @@ namespace Cynovex.Tests
         [Fact]
         public void SitesListSaysWhichSitesAreConnectedAndOpensTheSignInOfAnother()
         {
-            UpdatesGroup.SignedInWithWatch();
+            SignedInWithWatch();
             Connect("Strava");
 
             var sites = new FitnessSitesViewModel();
             Assert.Equal(new[] { "Mapmyfitness - Not connected", "Runkeeper - Not connected", "Strava - Connected" }, sites.FitnessSitesItemSource.Select(i => i.Title));
             sites.TableSelectionCommand.Execute(sites.FitnessSitesItemSource[0]);
-            var sheet = UpdatesGroup.Sheet<FitnessConnectionWindowController>();
+            var sheet = Sheet<FitnessConnectionWindowController>();
             Assert.Equal("Mapmyfitness", ((FitnessConnectionViewModel)sheet.baseViewModel).FitApplication.AppName);
         }
 
         [Fact]
         public void DisconnectForgetsTheSiteAndTheAutoUploadToggleIsSaved()
         {
-            UpdatesGroup.SignedInWithWatch();
+            SignedInWithWatch();
             Connect("Strava");
             var strava = new ThirdPartyFitnessViewModel().FitnessSitesItemSource.Single(i => i.AppName == "Strava");
 
@@ -81,61 +67,61 @@ namespace Cynovex.Tests
         [Fact]
         public void AFailedOrCancelledSignInLeavesTheSiteDisconnected()
         {
-            UpdatesGroup.SignedInWithWatch();
+            SignedInWithWatch();
             foreach (var code in new[] { "", "not-a-code" })
             {
                 var connection = new FitnessConnectionViewModel("Mapmyfitness");
                 connection.FitnessConnectedCommand.Execute(code);
-                UpdatesGroup.Until(() => !connection.IsBusy, "the sign-in to end");
+                Until(() => !connection.IsBusy, "the sign-in to end");
                 Assert.Null(DB.GetUserApplicationByName("Mapmyfitness"));
             }
 
             var site = new ThirdPartyFitnessViewModel().FitnessSitesItemSource.Single(i => i.AppName == "Mapmyfitness");
             site.SelectionCommand.Execute(site);
-            var sheet = UpdatesGroup.Sheet<FitnessConnectionWindowController>();
+            var sheet = Sheet<FitnessConnectionWindowController>();
             ((FitnessConnectionViewModel)sheet.baseViewModel).CancelCommand.Execute();
-            UpdatesGroup.Until(() => UpdatesGroup.Window.Sheets.Length == 0, "the sheet to close");
+            Until(() => Window.Sheets.Length == 0, "the sheet to close");
             Assert.Null(DB.GetUserApplicationByName("Mapmyfitness"));
         }
 
         [Fact]
         public void AutoUploadSendsFlaggedWorkoutsToEachConnectedSiteOnce()
         {
-            UpdatesGroup.SignedInWithWatch();
+            SignedInWithWatch();
             Connect("Strava");
             Connect("Mapmyfitness");
             // Connecting starts an upload of what the watch sync queued; it ends before this one.
-            var watch = DB.GetWatchByWatchID(UpdatesGroup.WatchId);
-            UpdatesGroup.Until(() => DB.GetWorkouts(watch.LocalID).All(w => !w.NeedToUploadToThirdPartySites), "the uploads started by connecting");
+            var watch = DB.GetWatchByWatchID(WatchId);
+            Until(() => DB.GetWorkouts(watch.LocalID).All(w => !w.NeedToUploadToThirdPartySites), "the uploads started by connecting");
             Thread.Sleep(500);
-            int runkeeper = UpdatesGroup.Uploads("runkeeper"), mapMyFitness = UpdatesGroup.Uploads("mapmyfitness");
+            int runkeeper = Uploads("runkeeper"), mapMyFitness = Uploads("mapmyfitness");
 
             var workout = FlaggedWorkout();
             Mvx.Resolve<IThirdPartyUploadService>().DoJob();
-            UpdatesGroup.Until(() => !Reload(workout).NeedToUploadToThirdPartySites, "the upload");
+            Until(() => !Reload(workout).NeedToUploadToThirdPartySites, "the upload");
 
             workout = Reload(workout);
             Assert.True(workout.IsUploadedToStrava);
             Assert.True(workout.IsUploadedToMapMyFitness);
             Assert.False(workout.IsUploadedToRunkeeper);
-            Assert.True(UpdatesGroup.Uploads("mapmyfitness") > mapMyFitness);
-            Assert.Equal(runkeeper, UpdatesGroup.Uploads("runkeeper"));
+            Assert.True(Uploads("mapmyfitness") > mapMyFitness);
+            Assert.Equal(runkeeper, Uploads("runkeeper"));
 
             Thread.Sleep(500);
             Assert.All(DB.GetWorkouts(watch.LocalID), w => Assert.False(w.NeedToUploadToThirdPartySites));
-            mapMyFitness = UpdatesGroup.Uploads("mapmyfitness");
+            mapMyFitness = Uploads("mapmyfitness");
             Mvx.Resolve<IThirdPartyUploadService>().DoJob();
             Thread.Sleep(1500);
-            Assert.Equal(mapMyFitness, UpdatesGroup.Uploads("mapmyfitness"));
+            Assert.Equal(mapMyFitness, Uploads("mapmyfitness"));
         }
 
         [Fact]
         public void AFailedUploadKeepsTheWorkoutQueuedAndOfflineNothingIsSent()
         {
-            UpdatesGroup.SignedInWithWatch();
+            SignedInWithWatch();
             DB.SaveUserApplication(new DBUserApplications { AppName = "Runkeeper", AppAccessToken = "expired", IsConnected = true, IsAutoUpload = true });
             var workout = FlaggedWorkout();
-            int runkeeper = UpdatesGroup.Uploads("runkeeper");
+            int runkeeper = Uploads("runkeeper");
 
             var network = Mvx.Resolve<INetworkService>();
             Mvx.RegisterSingleton<INetworkService>(new Offline());
@@ -155,23 +141,23 @@ namespace Cynovex.Tests
             workout = Reload(workout);
             Assert.True(workout.NeedToUploadToThirdPartySites);
             Assert.False(workout.IsUploadedToRunkeeper);
-            Assert.Equal(runkeeper, UpdatesGroup.Uploads("runkeeper"));
+            Assert.Equal(runkeeper, Uploads("runkeeper"));
         }
 
         /// <summary>Connect on the sites screen, then the sign-in sheet's web page, to the end.</summary>
         private static void Connect(string site)
         {
-            UpdatesGroup.EndSheets();
+            EndSheets();
             var item = new ThirdPartyFitnessViewModel().FitnessSitesItemSource.Single(i => i.AppName == site);
             item.SelectionCommand.Execute(item);
-            UpdatesGroup.Sheet<FitnessConnectionWindowController>();
-            UpdatesGroup.Until(() => DB.GetUserApplicationByName(site)?.IsConnected == true && UpdatesGroup.Window.Sheets.Length == 0, site + " connected");
+            Sheet<FitnessConnectionWindowController>();
+            Until(() => DB.GetUserApplicationByName(site)?.IsConnected == true && Window.Sheets.Length == 0, site + " connected");
         }
 
         /// <summary>The sample run as the workout sync stores it, queued for the fitness sites.</summary>
         private static DBWorkouts FlaggedWorkout()
         {
-            var watch = DB.GetWatchByWatchID(UpdatesGroup.WatchId);
+            var watch = DB.GetWatchByWatchID(WatchId);
             byte[] fit = File.ReadAllBytes(Path.Combine(TestEnvironment.WatchFolder, "WORKOUT", "052017", "14073000.FIT"));
             var workout = DB.GetWorkoutsByName(watch.LocalID, "052017-14073000.FIT")?.FirstOrDefault();
             if (workout == null)

@@ -26,16 +26,8 @@ namespace Cynovex.Tests
     /// through AppDelegate's USB handler, the home screen's view model and the watch sheets.
     /// </summary>
     [Collection("Program")]
-    public class HomeTests
+    public class HomeTests : ProgramTest
     {
-        private const string Password = "Secret123";
-        private const string WatchId = "CX0417";
-
-        private static NSWindow Window
-        {
-            get { return TestEnvironment.Delegate._window; }
-        }
-
         private static IDeviceManagerService Devices
         {
             get { return Mvx.Resolve<IDeviceManagerService>(); }
@@ -44,7 +36,7 @@ namespace Cynovex.Tests
         [Fact]
         public void PluggedWatchShowsOnHomeAndInTheStatusMenuUntilUnplugged()
         {
-            var home = ToHome(true);
+            var home = SignedIn("Ann", true);
             Assert.Contains(AppResources.Settings, MenuTitles(withAction: true));
             Plug(55052);
             try
@@ -73,7 +65,7 @@ namespace Cynovex.Tests
         [Fact]
         public void TabsShowTheirSectionsHelpOpensItsPageAndLogoutReturnsToLogin()
         {
-            var home = ToHome(false);
+            var home = SignedIn("Ann", false);
             Select(home, AppResources.Fitness_Sites);
             Assert.IsType<ThirdPartySitesView>(RightPane());
             Select(home, AppResources.PC_Settings);
@@ -99,7 +91,7 @@ namespace Cynovex.Tests
         [Fact]
         public void StatusMenuSettingsAndAboutSelectTheirHomeSections()
         {
-            var home = ToHome(false);
+            var home = SignedIn("Ann", false);
             ActivateMenu(AppResources.Settings);
             Until(() => RightPane() is PCSettingsView, "PC settings");
             ActivateMenu(AppResources.About);
@@ -110,7 +102,7 @@ namespace Cynovex.Tests
         [Fact]
         public void UnknownWatchBringsNewWatchFoundAndConnectStartsItsSetup()
         {
-            ToHome(false);
+            SignedIn("Ann", false);
             Plug(55052);
             try
             {
@@ -130,8 +122,8 @@ namespace Cynovex.Tests
         [Fact]
         public void SecondWatchBringsTheSelectionSheetAndConnectSwitchesTheConnectedWatch()
         {
-            var home = ToHome(true);
-            Assert.True(WebService.RegisterWatchAsync("CX0999", "Bob's watch", "M087", "1.12.27").Result.Success);
+            var home = SignedIn("Ann", true);
+            Assert.True(Web.RegisterWatchAsync("CX0999", "Bob's watch", "M087", "1.12.27").Result.Success);
             home.RefreshWatchStatus(true);
             Until(() => home.ListofWatch.Count == 2, "both watches listed");
             Plug(55052);
@@ -162,7 +154,7 @@ namespace Cynovex.Tests
         [Fact]
         public void EjectReleasesTheConnectedWatch()
         {
-            var home = ToHome(true);
+            var home = SignedIn("Ann", true);
             Plug(55052);
             try
             {
@@ -181,7 +173,7 @@ namespace Cynovex.Tests
         [Fact]
         public void RemoveWatchDeletesItFromTheAccountAndTheDatabase()
         {
-            var home = ToHome(true);
+            var home = SignedIn("Ann", true);
             Until(() => home.ListofWatch.Count == 1, "the watch list");
             home.RefreshWatchStatus();
             Until(() => HomeViewModel.CurrentSelectedWatch?.WatchUniqueId == WatchId, "the shown watch");
@@ -193,7 +185,7 @@ namespace Cynovex.Tests
             Assert.Contains("Ann's watch", remove.SubTitle);
             Click(sheet, "btnRemove");
             Until(() => Mvx.Resolve<IDBManagerService>().GetWatchByWatchID(WatchId) == null, "the watch deleted");
-            Assert.Empty(WebService.GetWatchesAsync().Result.Data);
+            Assert.Empty(Web.GetWatchesAsync().Result.Data);
             Until(() => home.ListofWatch.Count == 0, "home's list emptied");
             Assert.Null(HomeViewModel.CurrentSelectedWatch);
         }
@@ -201,7 +193,7 @@ namespace Cynovex.Tests
         [Fact]
         public void AboutWatchShowsTheWatchVersionsAndRenamesIt()
         {
-            var home = ToHome(true);
+            var home = SignedIn("Ann", true);
             Plug(55052);
             try
             {
@@ -214,7 +206,7 @@ namespace Cynovex.Tests
                 about.NickNameSubTitle = "Trail watch";
                 about.NickNameChangedCommnad.Execute();
                 Until(() => Mvx.Resolve<IDBManagerService>().GetWatchByWatchID(WatchId).WatchName == "Trail watch", "the new name stored");
-                Assert.Equal("Trail watch", WebService.GetWatchesAsync().Result.Data.Single().Name);
+                Assert.Equal("Trail watch", Web.GetWatchesAsync().Result.Data.Single().Name);
                 Until(() => home.ListofWatch.Single().WatchName == "Trail watch", "home's list renamed");
 
                 about.NickNameSubTitle = " ";
@@ -230,7 +222,7 @@ namespace Cynovex.Tests
         [Fact]
         public void NotificationButtonsReachTheHomeViewModel()
         {
-            ToHome(false);
+            SignedIn("Ann", false);
             var open = new NSUserNotification { ActionButtonTitle = AppResources.open, InformativeText = "GPS" };
             Activate(open);
             Assert.Contains(AppResources.gps_performance_update, Alerts());
@@ -250,7 +242,7 @@ namespace Cynovex.Tests
         [Fact]
         public void RestoreModeWatchIsRecordedAndAnnouncedButNotRegistered()
         {
-            ToHome(true);
+            SignedIn("Ann", true);
             var messages = new List<RestoreWatchPluggedInMessage>();
             var token = Mvx.Resolve<IMvxMessenger>().Subscribe<RestoreWatchPluggedInMessage>(messages.Add);
             Plug(55044);
@@ -271,7 +263,7 @@ namespace Cynovex.Tests
         [Fact]
         public void ArrivalDuringAnUpdateWithTwoDevicesIsRefusedWithANotification()
         {
-            ToHome(true);
+            SignedIn("Ann", true);
             TIConstants.IsUpdateInProgress = true;
             AppDelegate.devicelist["usbdev20.90"] = "A";
             AppDelegate.devicelist["usbdev20.91"] = "B";
@@ -293,7 +285,7 @@ namespace Cynovex.Tests
         [Fact]
         public void UnknownProductIdIsIgnored()
         {
-            ToHome(true);
+            SignedIn("Ann", true);
             Plug(1234);
             try
             {
@@ -308,41 +300,6 @@ namespace Cynovex.Tests
 
         // ---- the user's acts and what the window shows ----
 
-        private static CynovexWebService WebService
-        {
-            get { return Mvx.Resolve<CynovexWebService>(); }
-        }
-
-        /// <summary>
-        /// A new account with setup done (and the sample watch on it when withWatch), logged in
-        /// on the login screen: the home screen.
-        /// </summary>
-        private static HomeViewModel ToHome(bool withWatch)
-        {
-            if (!(ScreenViewModel is LoginViewModel))
-            {
-                ((BaseViewModel)ScreenViewModel).LogoutCommand.Execute();
-            }
-            foreach (var sheet in Window.Sheets)
-            {
-                Window.EndSheet(sheet);
-            }
-            var login = Screen<LoginViewModel>();
-            string email = "home" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
-            var web = new CynovexWebService();
-            Assert.True(web.SignUpAsync("Ann", email, Password).Result.Success);
-            Assert.True(web.VerifyAccountAsync(email, TestEnvironment.LastPin(email)).Result.Success);
-            Assert.True(web.SaveProfileAsync(new WebUserProfile { IsSetupDone = true }).Result.Success);
-            if (withWatch)
-            {
-                Assert.True(web.RegisterWatchAsync(WatchId, "Ann's watch", "M087", "1.12.27").Result.Success);
-            }
-            login.Email = email;
-            login.Password = Password;
-            Click(Window.ContentViewController, "loginButton");
-            return Screen<HomeViewModel>();
-        }
-
         private static void Plug(int productId)
         {
             Assert.True(DeviceNotifier.Plug(productId).Wait(TimeSpan.FromSeconds(30)));
@@ -351,16 +308,6 @@ namespace Cynovex.Tests
         private static void Unplug()
         {
             Assert.True(DeviceNotifier.Unplug().Wait(TimeSpan.FromSeconds(30)));
-        }
-
-        private static void Select(HomeViewModel home, string title)
-        {
-            home.TableSelectionCommand.Execute(home.TabsItemSource.First(t => t.Title == title));
-        }
-
-        private static NSView RightPane()
-        {
-            return ((HomeSplitViewController)Window.ContentViewController).GetCurrentView();
         }
 
         private static List<string> MenuTitles(bool withAction = false)
@@ -387,16 +334,6 @@ namespace Cynovex.Tests
             TestEnvironment.Delegate.DidActivateNotification(NSUserNotificationCenter.DefaultUserNotificationCenter, notification);
         }
 
-        private static void DismissAlerts()
-        {
-            var open = (List<NSAlert>)typeof(NSAlert).GetField("Open", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            var answer = typeof(NSAlert).GetMethod("Answer", BindingFlags.Instance | BindingFlags.NonPublic);
-            foreach (var alert in open.ToList())
-            {
-                answer.Invoke(alert, new object[] { "0" });
-            }
-        }
-
         /// <summary>The informative texts of the alert sheets on screen.</summary>
         private static List<string> Alerts()
         {
@@ -405,82 +342,6 @@ namespace Cynovex.Tests
             {
                 return open.Select(a => a.InformativeText).ToList();
             }
-        }
-
-        private static object ScreenViewModel
-        {
-            get { return (Window.ContentViewController as IMvxMacView)?.ViewModel; }
-        }
-
-        private static T Screen<T>() where T : class
-        {
-            T found = null;
-            Until(() => (found = ScreenViewModel as T) != null, typeof(T).Name);
-            return found;
-        }
-
-        private static T Sheet<T>() where T : NSWindowController
-        {
-            T found = null;
-            Until(() => (found = Window.Sheets.Select(s => s.WindowController).OfType<T>().FirstOrDefault()) != null, typeof(T).Name);
-            return found;
-        }
-
-        private static void Until(Func<bool> condition, string what)
-        {
-            var end = DateTime.UtcNow.AddSeconds(30);
-            while (true)
-            {
-                try
-                {
-                    if (condition())
-                    {
-                        return;
-                    }
-                }
-                catch (InvalidOperationException)
-                {
-                }
-                catch (NullReferenceException)
-                {
-                }
-                Assert.True(DateTime.UtcNow < end, "timed out waiting for " + what);
-                Thread.Sleep(20);
-            }
-        }
-
-        private static T Outlet<T>(object owner, string name)
-        {
-            for (var type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                var property = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (property != null)
-                {
-                    return (T)property.GetValue(owner);
-                }
-            }
-            throw new ArgumentException("no outlet " + name);
-        }
-
-        private static void Click(object owner, string button)
-        {
-            Outlet<NSButton>(owner, button).PerformClick(null);
-        }
-
-        private static string Printed(Action act)
-        {
-            var before = Console.Out;
-            var printed = new StringWriter();
-            Console.SetOut(printed);
-            try
-            {
-                act();
-            }
-            finally
-            {
-                Console.SetOut(before);
-            }
-            return printed.ToString();
         }
     }
 }

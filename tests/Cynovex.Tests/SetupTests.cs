@@ -25,20 +25,9 @@ namespace Cynovex.Tests
     /// own view models and buttons, the watch's settings file and the server's profile.
     /// </summary>
     [Collection("Program")]
-    public class SetupTests : IDisposable
+    public class SetupTests : ProgramTest
     {
-        private const string Password = "Secret123";
-        private readonly byte[] sampleSettings;
-
-        public SetupTests()
-        {
-            sampleSettings = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "sample", "SYSTEM", "m087.set"));
-        }
-
-        private static NSWindow Window
-        {
-            get { return TestEnvironment.Delegate._window; }
-        }
+        private readonly byte[] sampleSettings = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "sample", "SYSTEM", "m087.set"));
 
         private static string WatchFile(string name)
         {
@@ -306,65 +295,12 @@ namespace Cynovex.Tests
             Assert.False(tall.IsNext);
         }
 
-        public void Dispose()
-        {
-            foreach (var sheet in Window.Sheets)
-            {
-                Window.EndSheet(sheet);
-            }
-            if (ScreenViewModel is BaseViewModel screen && !(screen is LoginViewModel))
-            {
-                screen.LogoutCommand.Execute();
-                Screen<LoginViewModel>();
-            }
-            UnplugWatches();
-            File.WriteAllBytes(WatchFile("m087.set"), sampleSettings);
-            File.Delete(WatchFile("TIME.bin"));
-            Mvx.Resolve<ISettingsFileManager>().ReadSettingsBinary(sampleSettings, sampleSettings.Length);
-        }
-
-        /// <summary>A new account, signed up through the account screens; the setup's first page is up.</summary>
-        private static string SignUp()
-        {
-            string email = "fts" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
-            UnplugWatches();
-            if (ScreenViewModel is BaseViewModel screen && !(screen is LoginViewModel))
-            {
-                screen.LogoutCommand.Execute();
-            }
-            Screen<LoginViewModel>();
-            EndSheets();
-            Click("signupButton");
-            Click("acceptButton");
-            var signUp = Screen<SignUpViewModel>();
-            signUp.Username = "Ann";
-            signUp.Email = email;
-            signUp.Password = Password;
-            signUp.ConfirmPassword = Password;
-            Click("signUpButton");
-            var pinSheet = Sheet<PINVerificationWindowController>();
-            Outlet<NSTextField>(pinSheet, "pinText").StringValue = TestEnvironment.LastPin(email);
-            Outlet<NSButton>(pinSheet, "btnVerify").PerformClick(null);
-            Screen<LanguageViewModel>();
-            return email;
-        }
-
         /// <summary>The sample watch with these settings, plugged in alone.</summary>
         private static void PlugWatch(byte[] settings)
         {
             UnplugWatches();
             File.WriteAllBytes(WatchFile("m087.set"), settings);
-            DeviceNotifier.Plug(55052).Wait();
-            Until(() => Mvx.Resolve<IDeviceManagerService>().GetWatchConnected()?.SettingsFile != null, "watch registered");
-        }
-
-        private static void UnplugWatches()
-        {
-            var devices = Mvx.Resolve<IDeviceManagerService>();
-            for (int i = 0; i < 8 && devices.getWatchPluggedInList().Count > 0; i++)
-            {
-                DeviceNotifier.Unplug().Wait();
-            }
+            PlugWatch();
         }
 
         /// <summary>The page of that view model, shown as the chain shows it.</summary>
@@ -372,102 +308,6 @@ namespace Cynovex.Tests
         {
             Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest { ViewModelType = typeof(T), ParameterValues = new Dictionary<string, string>() });
             return Screen<T>();
-        }
-
-        private static object ScreenViewModel
-        {
-            get { return (Window.ContentViewController as IMvxMacView)?.ViewModel; }
-        }
-
-        private static T Screen<T>() where T : class
-        {
-            T found = null;
-            Until(() => (found = ScreenViewModel as T) != null, typeof(T).Name);
-            return found;
-        }
-
-        private static T Sheet<T>() where T : NSWindowController
-        {
-            T found = null;
-            Until(() => (found = Window.Sheets.Select(s => s.WindowController).OfType<T>().FirstOrDefault()) != null, typeof(T).Name);
-            return found;
-        }
-
-        private static void EndSheets()
-        {
-            foreach (var sheet in Window.Sheets)
-            {
-                Window.EndSheet(sheet);
-            }
-        }
-
-        private static void Until(Func<bool> condition, string what, int seconds = 20)
-        {
-            var end = DateTime.UtcNow.AddSeconds(seconds);
-            while (!Holds(condition))
-            {
-                if (DateTime.UtcNow > end)
-                {
-                    throw new TimeoutException("waited for " + what);
-                }
-                Thread.Sleep(50);
-            }
-        }
-
-        /// <summary>The condition, false while the screen is changing under it.</summary>
-        private static bool Holds(Func<bool> condition)
-        {
-            try
-            {
-                return condition();
-            }
-            catch (Exception ex) when (ex is NullReferenceException || ex is InvalidOperationException)
-            {
-                return false;
-            }
-        }
-
-        private static T Outlet<T>(object owner, string name)
-        {
-            for (var type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                var property = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (property != null)
-                {
-                    return (T)property.GetValue(owner);
-                }
-            }
-            throw new ArgumentException("no outlet " + name);
-        }
-
-        /// <summary>Clicks the button of the page on screen once it is enabled.</summary>
-        private static void Click(string name)
-        {
-            NSButton button = null;
-            Until(() => (button = Outlet<NSButton>(Window.ContentViewController, name)).Enabled, name + " enabled");
-            button.PerformClick(null);
-        }
-
-        private static string Toast(BaseViewModel viewModel, Action act)
-        {
-            string message = null;
-            PropertyChangedEventHandler handler = (sender, e) =>
-            {
-                if (e.PropertyName == nameof(BaseViewModel.ToastMessage))
-                {
-                    message = viewModel.ToastMessage;
-                }
-            };
-            viewModel.PropertyChanged += handler;
-            try
-            {
-                act();
-            }
-            finally
-            {
-                viewModel.PropertyChanged -= handler;
-            }
-            return message;
         }
     }
 }

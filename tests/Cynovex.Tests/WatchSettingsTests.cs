@@ -24,29 +24,11 @@ namespace Cynovex.Tests
     /// up on the server; then the pages' rules.
     /// </summary>
     [Collection("Program")]
-    public class WatchSettingsTests : IDisposable
+    public class WatchSettingsTests : ProgramTest
     {
-        private const string Password = "Secret123";
-        private const string WatchId = "CX0417";
         private static readonly string SettingsPath = Path.Combine(TestEnvironment.WatchFolder, "SYSTEM", "m087.set");
         private static readonly string TimePath = Path.Combine(TestEnvironment.WatchFolder, "SYSTEM", "TIME.bin");
-        private readonly byte[] sample = File.ReadAllBytes(SettingsPath);
-        private readonly CynovexWebService web = new CynovexWebService();
-
-        public WatchSettingsTests()
-        {
-            SettingsManagerValueSetter.isPropertyChanged = false;
-        }
-
-        public void Dispose()
-        {
-            while (Mvx.Resolve<IDeviceManagerService>().getWatchPluggedInList().Count > 0 && DeviceNotifier.Unplug().Wait(TimeSpan.FromSeconds(30)))
-            {
-            }
-            SettingsManagerValueSetter.isPropertyChanged = false;
-            File.WriteAllBytes(SettingsPath, sample);
-            File.Delete(TimePath);
-        }
+        private readonly byte[] sample = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "sample", "SYSTEM", "m087.set"));
 
         [Fact]
         public void TreeListsTheWatchSettingsAndALanguageChangeReachesTheWatchAndTheServer()
@@ -65,7 +47,7 @@ namespace Cynovex.Tests
             LeavePage();
 
             Assert.Equal(2, Saved().Get_settings_globalflags_languageindex());
-            Until(() => File.ReadAllBytes(SettingsPath).SequenceEqual(web.RestoreWatchSettingsAsync(WatchId).Result.Data ?? new byte[0]), "the server backup");
+            Until(() => File.ReadAllBytes(SettingsPath).SequenceEqual(Web.RestoreWatchSettingsAsync(WatchId).Result.Data ?? new byte[0]), "the server backup");
 
             tree = Tree();
             tree.TableSelectionCommand.Execute(tree.SettingsItemSource.First(r => r.Title == AppResources.Run));
@@ -234,7 +216,7 @@ namespace Cynovex.Tests
             Assert.Equal(3, saved.Get_settings_globalflags_languageindex());
             Assert.Equal(300000, saved.Get_settings_timer_time());
             Assert.Equal(WatchId, System.Text.Encoding.ASCII.GetString(saved.Get_settings_version_id(), 0, 6));
-            Until(() => File.ReadAllBytes(SettingsPath).SequenceEqual(web.RestoreWatchSettingsAsync(WatchId).Result.Data ?? new byte[0]), "the server backup");
+            Until(() => File.ReadAllBytes(SettingsPath).SequenceEqual(Web.RestoreWatchSettingsAsync(WatchId).Result.Data ?? new byte[0]), "the server backup");
         }
 
         [Fact]
@@ -252,67 +234,50 @@ namespace Cynovex.Tests
 
         // ---- the user's acts and what the window shows ----
 
-        private static NSWindow Window
-        {
-            get { return TestEnvironment.Delegate._window; }
-        }
-
         /// <summary>
         /// A new account with setup done and the sample watch on it (and another watch with a
         /// settings backup when asked), logged in, the watch plugged, the Watch Settings tab open.
         /// </summary>
         private WatchSettingsDynamicViewModel ToWatchSettings(string other = null, string otherModel = null)
         {
-            if (!(ScreenViewModel is LoginViewModel))
+            SignedIn("Sam", true, web =>
             {
-                ((BaseViewModel)ScreenViewModel).LogoutCommand.Execute();
-            }
-            foreach (var sheet in Window.Sheets)
-            {
-                Window.EndSheet(sheet);
-            }
-            var login = Screen<LoginViewModel>();
-            string email = "settings" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
-            Assert.True(web.SignUpAsync("Sam", email, Password).Result.Success);
-            Assert.True(web.VerifyAccountAsync(email, TestEnvironment.LastPin(email)).Result.Success);
-            Assert.True(web.SaveProfileAsync(new WebUserProfile { IsSetupDone = true }).Result.Success);
-            Assert.True(web.RegisterWatchAsync(WatchId, "Sam's watch", "M087", "1.12.27").Result.Success);
-            if (other != null)
-            {
-                Assert.True(web.RegisterWatchAsync(other, "Old watch", otherModel, "1.12.27").Result.Success);
-                var backup = (byte[])sample.Clone();
-                Array.Copy(System.Text.Encoding.ASCII.GetBytes(other), 0, backup, 56, 6);
-                backup[122] = (byte)(backup[122] & ~0x1F | 3);
-                BitConverter.GetBytes(300000).CopyTo(backup, 172);
-                Assert.True(web.BackupWatchSettingsAsync(other, backup).Result.Success);
-            }
-            login.Email = email;
-            login.Password = Password;
-            Click(Window.ContentViewController, "loginButton");
-            Screen<HomeViewModel>();
-            Assert.True(DeviceNotifier.Plug(55052).Wait(TimeSpan.FromSeconds(30)));
-            Until(() => Mvx.Resolve<IDeviceManagerService>().GetWatchConnected()?.SettingsFile != null && BaseViewModel.CurrentSelectedWatch?.WatchUniqueId == WatchId, "the plugged watch");
+                if (other != null)
+                {
+                    Assert.True(web.RegisterWatchAsync(other, "Old watch", otherModel, "1.12.27").Result.Success);
+                    var backup = (byte[])sample.Clone();
+                    Array.Copy(System.Text.Encoding.ASCII.GetBytes(other), 0, backup, 56, 6);
+                    backup[122] = (byte)(backup[122] & ~0x1F | 3);
+                    BitConverter.GetBytes(300000).CopyTo(backup, 172);
+                    Assert.True(web.BackupWatchSettingsAsync(other, backup).Result.Success);
+                }
+            });
+            PlugWatch();
+            Until(() => BaseViewModel.CurrentSelectedWatch?.WatchUniqueId == WatchId, "the plugged watch");
             return Tree();
         }
 
         /// <summary>The Watch Settings tab of the home screen: the root of the settings tree.</summary>
         private static WatchSettingsDynamicViewModel Tree()
         {
-            var home = Screen<HomeViewModel>();
-            home.TableSelectionCommand.Execute(home.TabsItemSource.First(t => t.Title == AppResources.Watch_Settings));
+            Select(Screen<HomeViewModel>(), AppResources.Watch_Settings);
             return Page<WatchSettingsDynamicViewModel>(t => t.Profile < 0);
         }
 
         /// <summary>The tree's row with this title, and the page it leads to.</summary>
         private T Open<T>(string title) where T : BaseViewModel
         {
-            var tree = ScreenViewModel is HomeViewModel ? ScreenPage() as WatchSettingsDynamicViewModel : null;
+            var left = ScreenViewModel is HomeViewModel ? ScreenPage() as BaseViewModel : null;
+            var tree = left as WatchSettingsDynamicViewModel;
             if (tree == null)
             {
                 tree = ScreenViewModel is HomeViewModel && Mvx.Resolve<IDeviceManagerService>().GetWatchConnected() != null ? Tree() : ToWatchSettings();
             }
             tree.TableSelectionCommand.Execute(tree.SettingsItemSource.First(r => r.Title == title && r.CellType == SettingsCellType.Arrow));
-            return Page<T>();
+            var page = Page<T>();
+            // The page left saves its edits in the background; the next edits come after.
+            Until(() => left == null || !left.IsBusy, "the save of the page left");
+            return page;
         }
 
         /// <summary>The restore sheet's list once the account's watches reached this computer.</summary>
@@ -329,9 +294,9 @@ namespace Cynovex.Tests
         private static void LeavePage()
         {
             var before = File.ReadAllBytes(SettingsPath);
-            var home = Screen<HomeViewModel>();
-            home.TableSelectionCommand.Execute(home.TabsItemSource.First(t => t.Title == AppResources.Fitness_Sites));
-            Until(() => !File.ReadAllBytes(SettingsPath).SequenceEqual(before), "the save to the watch");
+            var page = (BaseViewModel)ScreenPage();
+            Select(Screen<HomeViewModel>(), AppResources.Fitness_Sites);
+            Until(() => !File.ReadAllBytes(SettingsPath).SequenceEqual(before) && !page.IsBusy, "the save to the watch");
         }
 
         /// <summary>The watch's settings file as a new SettingsFileManager reads it.</summary>
@@ -348,42 +313,9 @@ namespace Cynovex.Tests
             row.SelectionCommand.Execute(row);
         }
 
-        private static string Toast(BaseViewModel viewModel, Action act)
-        {
-            string toast = null;
-            System.ComponentModel.PropertyChangedEventHandler handler = (s, e) =>
-            {
-                if (e.PropertyName == "ToastMessage")
-                {
-                    toast = viewModel.ToastMessage;
-                }
-            };
-            viewModel.PropertyChanged += handler;
-            try
-            {
-                act();
-            }
-            finally
-            {
-                viewModel.PropertyChanged -= handler;
-            }
-            var open = (System.Collections.Generic.List<NSAlert>)typeof(NSAlert).GetField("Open", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            var answer = typeof(NSAlert).GetMethod("Answer", BindingFlags.Instance | BindingFlags.NonPublic);
-            foreach (var alert in open.ToList())
-            {
-                answer.Invoke(alert, new object[] { "0" });
-            }
-            return toast;
-        }
-
         private static NSTableView Table()
         {
             return Outlet<NSTableView>(Controller(RightPane()), "settingsTableView");
-        }
-
-        private static NSView RightPane()
-        {
-            return ((HomeSplitViewController)Window.ContentViewController).GetCurrentView();
         }
 
         private static NSViewController Controller(NSView view)
@@ -401,59 +333,6 @@ namespace Cynovex.Tests
             T found = null;
             Until(() => (found = ScreenPage() as T) != null && (which == null || which(found)), typeof(T).Name);
             return found;
-        }
-
-        private static object ScreenViewModel
-        {
-            get { return (Window.ContentViewController as IMvxMacView)?.ViewModel; }
-        }
-
-        private static T Screen<T>() where T : class
-        {
-            T found = null;
-            Until(() => (found = ScreenViewModel as T) != null, typeof(T).Name);
-            return found;
-        }
-
-        private static void Until(Func<bool> condition, string what)
-        {
-            var end = DateTime.UtcNow.AddSeconds(30);
-            while (true)
-            {
-                try
-                {
-                    if (condition())
-                    {
-                        return;
-                    }
-                }
-                catch (InvalidOperationException)
-                {
-                }
-                catch (NullReferenceException)
-                {
-                }
-                Assert.True(DateTime.UtcNow < end, "timed out waiting for " + what);
-                Thread.Sleep(20);
-            }
-        }
-
-        private static T Outlet<T>(object owner, string name)
-        {
-            for (var type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                var property = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (property != null)
-                {
-                    return (T)property.GetValue(owner);
-                }
-            }
-            throw new ArgumentException("no outlet " + name);
-        }
-
-        private static void Click(object owner, string button)
-        {
-            Outlet<NSButton>(owner, button).PerformClick(null);
         }
     }
 }

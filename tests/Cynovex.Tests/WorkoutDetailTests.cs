@@ -29,10 +29,9 @@ namespace Cynovex.Tests
     /// swim read into the database of a signed-in user, opened from the workouts list.
     /// </summary>
     [Collection("Program")]
-    public class WorkoutDetailTests : IDisposable
+    public class WorkoutDetailTests : ProgramTest
     {
         private const string RunFile = "14073000.FIT", BikeFile = "15090500.FIT", SwimFile = "17181000.FIT";
-        private readonly IDBManagerService db = Mvx.Resolve<IDBManagerService>();
         private readonly DBUsers user;
         private readonly DBWatches watch;
 
@@ -40,28 +39,10 @@ namespace Cynovex.Tests
         {
             string id = Guid.NewGuid().ToString("N").Substring(0, 8);
             user = new DBUsers { UserID = "detail" + id, UserName = "Dee", Email = "dee" + id + "@example.com", IsLoggedIn = true, IsSetupDone = true, Units = (int)UserInfo.Unit.Metric };
-            db.SaveUser(user);
+            DB.SaveUser(user);
             watch = new DBWatches { UserID = user.UserID, WatchUniqueId = "DT" + id, WatchName = "Dee's watch" };
-            db.SaveWatch(watch);
+            DB.SaveWatch(watch);
             BaseViewModel.CurrentSelectedWatch = watch;
-        }
-
-        public void Dispose()
-        {
-            foreach (var sheet in Window.Sheets)
-            {
-                Window.EndSheet(sheet);
-            }
-            UnplugWatches();
-            BaseViewModel.CurrentSelectedWatch = null;
-            db.LogoutCurrentUser();
-            Mvx.Resolve<MvvmCross.Core.Views.IMvxViewDispatcher>().ShowViewModel(new MvvmCross.Core.ViewModels.MvxViewModelRequest { ViewModelType = typeof(LoginViewModel), ParameterValues = new Dictionary<string, string> { { "Logout", "true" } } });
-            Screen<LoginViewModel>();
-        }
-
-        private static NSWindow Window
-        {
-            get { return TestEnvironment.Delegate._window; }
         }
 
         [Fact]
@@ -256,7 +237,7 @@ namespace Cynovex.Tests
             Assert.Equal(AppResources.meters, metric.ElevationUnits);
 
             user.Units = (int)UserInfo.Unit.Imperial;
-            db.SaveUser(user);
+            DB.SaveUser(user);
             var imperial = Detail(activity);
             Assert.Equal(Pace(1609.344 / speed), imperial.AveragePace);
             Assert.Equal((speed * 3600 / 1609.344).ToString("0.0", CultureInfo.InvariantCulture), imperial.AverageSpeed);
@@ -268,7 +249,7 @@ namespace Cynovex.Tests
             user.Units = (int)UserInfo.Unit.UserDefined;
             user.CustomSpeedUnit = (int)UserInfo.Unit.Metric;
             user.CustomElevationUnit = (int)UserInfo.Unit.Imperial;
-            db.SaveUser(user);
+            DB.SaveUser(user);
             var custom = Detail(activity);
             Assert.Equal(AppResources.km_per_hour, custom.SpeedUnits);
             Assert.Equal(AppResources.feet, custom.ElevationUnits);
@@ -355,7 +336,7 @@ namespace Cynovex.Tests
                 Distance = session.TotalDistance,
                 Calories = session.TotalCalories
             };
-            Assert.True(db.InsertWorkout(workout));
+            Assert.True(DB.InsertWorkout(workout));
             return workout.LocalID;
         }
 
@@ -377,92 +358,14 @@ namespace Cynovex.Tests
             return detail;
         }
 
-        private static void PlugWatch()
-        {
-            UnplugWatches();
-            DeviceNotifier.Plug(55052).Wait();
-            Until(() => Mvx.Resolve<IDeviceManagerService>().GetWatchConnected()?.SettingsFile != null, "watch registered");
-        }
-
-        private static void UnplugWatches()
-        {
-            var devices = Mvx.Resolve<IDeviceManagerService>();
-            for (int i = 0; i < 8 && devices.getWatchPluggedInList().Count > 0; i++)
-            {
-                DeviceNotifier.Unplug().Wait();
-            }
-        }
-
         private static void Show<T>(Dictionary<string, string> parameters)
         {
             Mvx.Resolve<MvvmCross.Core.Views.IMvxViewDispatcher>().ShowViewModel(new MvvmCross.Core.ViewModels.MvxViewModelRequest { ViewModelType = typeof(T), ParameterValues = parameters });
         }
 
-        private static T Screen<T>() where T : class
-        {
-            T found = null;
-            Until(() => (found = (Window.ContentViewController as IMvxMacView)?.ViewModel as T) != null, typeof(T).Name);
-            return found;
-        }
-
-        private static T Sheet<T>() where T : NSWindowController
-        {
-            T found = null;
-            Until(() => (found = Window.Sheets.Select(s => s.WindowController).OfType<T>().FirstOrDefault()) != null, typeof(T).Name);
-            return found;
-        }
-
         private static Axis Axis(PlotModel model, AxisPosition position)
         {
             return model.Axes.Single(a => a.Position == position);
-        }
-
-        private static void Until(Func<bool> condition, string what)
-        {
-            var end = DateTime.UtcNow.AddSeconds(20);
-            while (!condition())
-            {
-                if (DateTime.UtcNow > end)
-                {
-                    throw new TimeoutException("waited for " + what);
-                }
-                Thread.Sleep(50);
-            }
-        }
-
-        private static T Outlet<T>(object owner, string name)
-        {
-            for (var type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                var property = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (property != null)
-                {
-                    return (T)property.GetValue(owner);
-                }
-            }
-            throw new ArgumentException("no outlet " + name);
-        }
-
-        private static string Toast(BaseViewModel viewModel, Action act)
-        {
-            string message = null;
-            PropertyChangedEventHandler handler = (sender, e) =>
-            {
-                if (e.PropertyName == nameof(BaseViewModel.ToastMessage))
-                {
-                    message = viewModel.ToastMessage;
-                }
-            };
-            viewModel.PropertyChanged += handler;
-            try
-            {
-                act();
-            }
-            finally
-            {
-                viewModel.PropertyChanged -= handler;
-            }
-            return message;
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Cynovex.Tests
     /// shows for a profile and what its edits write into the image, and the unit and range rules.
     /// </summary>
     [Collection("Program")]
-    public class WorkoutSettingsTests : IDisposable
+    public class WorkoutSettingsTests : ProgramTest
     {
         private readonly ISettingsFileManager settings;
 
@@ -37,13 +37,6 @@ namespace Cynovex.Tests
             settings.ReadSettingsBinary(sample, sample.Length);
             // Pending edits: the pages keep this image rather than reload a plugged watch's file.
             SettingsManagerValueSetter.isPropertyChanged = true;
-        }
-
-        public void Dispose()
-        {
-            var sample = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "sample", "SYSTEM", "m087.set"));
-            settings.ReadSettingsBinary(sample, sample.Length);
-            SettingsManagerValueSetter.isPropertyChanged = false;
         }
 
         /// <summary>The page as the settings tree opens it for this profile.</summary>
@@ -271,44 +264,19 @@ namespace Cynovex.Tests
         public void EditsOnThePageReachTheWatchsSettingsFileWhenThePageIsLeft()
         {
             string file = Path.Combine(TestEnvironment.WatchFolder, "SYSTEM", "m087.set");
-            byte[] before = File.ReadAllBytes(file);
-            var window = TestEnvironment.Delegate._window;
-            var db = Mvx.Resolve<IDBManagerService>();
             var user = new DBUsers { UserID = "ws" + Guid.NewGuid().ToString("N").Substring(0, 8), UserName = "Wes", IsLoggedIn = true, IsSetupDone = true };
-            db.SaveUser(user);
-            db.SaveWatch(new DBWatches { UserID = user.UserID, WatchUniqueId = "CX0417", WatchName = "Wes's watch" });
-            try
-            {
-                Assert.True(DeviceNotifier.Plug(55052).Wait(TimeSpan.FromSeconds(30)));
-                Until(() => Mvx.Resolve<IDeviceManagerService>().GetWatchConnected()?.SettingsFile != null);
-                SettingsManagerValueSetter.isPropertyChanged = false;
-                Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(SwimWorkoutsViewModel), new Dictionary<string, string> { { "profile", "2" } }));
-                Until(() => window.ContentViewController is SwimWorkoutsViewController);
-                var page = (SwimWorkoutsViewController)window.ContentViewController;
-                var minutes = (NSTextField)typeof(SwimWorkoutsViewController).GetProperty("timeMinutesDataTextField", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
-                typeof(NSTextField).GetMethod("Type", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(minutes, new object[] { "35" });
-                ((SwimWorkoutsViewModel)page.ViewModel).BackCommand.Execute();
-                Until(() => BitConverter.ToInt32(File.ReadAllBytes(file), 180 + 160 * 2 + 43) == 2100000);
-                Assert.False(SettingsManagerValueSetter.isPropertyChanged);
-            }
-            finally
-            {
-                DeviceNotifier.Unplug().Wait(TimeSpan.FromSeconds(30));
-                db.LogoutCurrentUser();
-                Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(LoginViewModel), new Dictionary<string, string> { { "Logout", "true" } }));
-                Until(() => window.ContentViewController is LoginViewController);
-                File.WriteAllBytes(file, before);
-            }
-        }
-
-        private static void Until(Func<bool> condition)
-        {
-            var end = DateTime.UtcNow.AddSeconds(20);
-            while (!condition())
-            {
-                Assert.True(DateTime.UtcNow < end, "timed out");
-                Thread.Sleep(50);
-            }
+            DB.SaveUser(user);
+            DB.SaveWatch(new DBWatches { UserID = user.UserID, WatchUniqueId = WatchId, WatchName = "Wes's watch" });
+            PlugWatch();
+            SettingsManagerValueSetter.isPropertyChanged = false;
+            Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(SwimWorkoutsViewModel), new Dictionary<string, string> { { "profile", "2" } }));
+            Until(() => Window.ContentViewController is SwimWorkoutsViewController, "the swim page");
+            var page = (SwimWorkoutsViewController)Window.ContentViewController;
+            var minutes = Outlet<NSTextField>(page, "timeMinutesDataTextField");
+            typeof(NSTextField).GetMethod("Type", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(minutes, new object[] { "35" });
+            ((SwimWorkoutsViewModel)page.ViewModel).BackCommand.Execute();
+            Until(() => BitConverter.ToInt32(File.ReadAllBytes(file), 180 + 160 * 2 + 43) == 2100000, "the save");
+            Assert.False(SettingsManagerValueSetter.isPropertyChanged);
         }
     }
 }

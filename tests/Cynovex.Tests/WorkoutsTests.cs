@@ -26,17 +26,8 @@ namespace Cynovex.Tests
     /// the watch's files.
     /// </summary>
     [Collection("Program")]
-    public class WorkoutsTests
+    public class WorkoutsTests : ProgramTest
     {
-        private static NSWindow Window
-        {
-            get { return TestEnvironment.Delegate._window; }
-        }
-
-        private static IDBManagerService DB
-        {
-            get { return Mvx.Resolve<IDBManagerService>(); }
-        }
 
         [Fact]
         public async Task SyncReadsTheWatchOnceUploadsItAndListsItInTheUsersUnits()
@@ -261,26 +252,16 @@ namespace Cynovex.Tests
         /// </summary>
         private static DBWatches SignedInWithWatch(UserInfo.Unit units)
         {
-            foreach (var sheet in Window.Sheets)
-            {
-                Window.EndSheet(sheet);
-            }
             var web = Mvx.Resolve<CynovexWebService>();
-            string email = "workouts" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
-            Assert.True(web.SignUpAsync("Workout Runner", email, "Secret123").Result.Success);
+            string email = NewEmail();
+            Assert.True(web.SignUpAsync("Workout Runner", email, Password).Result.Success);
             var profile = web.VerifyAccountAsync(email, TestEnvironment.LastPin(email)).Result;
             Assert.True(profile.Success);
             DB.SaveUser(new DBUsers { UserID = profile.Data.UserId, UserName = profile.Data.UserName, Email = email, AuthToken = CynovexWebService.AuthToken, Units = (int)units, TimeFormat = (int)UserInfo.TimeFormat.TwentyFourHour, IsSetupDone = true, IsLoggedIn = true });
-            TIConstants.IsUserUnAuthorized = false;
             WorkoutsViewModel.WorkoutsSortIndex = WorkoutsViewModel.SortNewest;
             WorkoutsViewModel.ShownSports = null;
-            var devices = Mvx.Resolve<IDeviceManagerService>();
-            if (devices.GetWatchConnected() == null)
-            {
-                DeviceNotifier.Plug(55052).Wait();
-                Until(() => devices.GetWatchConnected() != null, "the watch");
-            }
-            string id = devices.GetWatchConnected().WatchUniquID;
+            PlugWatch();
+            string id = Mvx.Resolve<IDeviceManagerService>().GetWatchConnected().WatchUniquID;
             Assert.True(web.RegisterWatchAsync(id, "My watch", "M087", "1.12.27").Result.Success);
             var watch = new DBWatches { WatchUniqueId = id, WatchName = "My watch" };
             DB.SaveWatch(watch);
@@ -300,29 +281,9 @@ namespace Cynovex.Tests
             return vm;
         }
 
-        private static T Outlet<T>(object owner, string name)
-        {
-            for (var type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                var property = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (property != null)
-                {
-                    return (T)property.GetValue(owner);
-                }
-            }
-            throw new ArgumentException("no outlet " + name);
-        }
-
         private static List<WebWorkout> Cloud(DBWatches watch)
         {
             return Mvx.Resolve<CynovexWebService>().GetWorkoutsAsync(watch.WatchUniqueId).Result.Data;
-        }
-
-        private static T Sheet<T>() where T : NSWindowController
-        {
-            T found = null;
-            Until(() => (found = Window.Sheets.Select(s => s.WindowController).OfType<T>().FirstOrDefault()) != null, typeof(T).Name);
-            return found;
         }
 
         /// <summary>The texts of a sheet's outlets.</summary>
@@ -338,19 +299,6 @@ namespace Cynovex.Tests
                 }
             }
             return string.Join("\n", texts);
-        }
-
-        private static void Until(Func<bool> condition, string what)
-        {
-            for (int i = 0; i < 300; i++)
-            {
-                if (condition())
-                {
-                    return;
-                }
-                Thread.Sleep(50);
-            }
-            throw new TimeoutException("waited for " + what);
         }
     }
 }

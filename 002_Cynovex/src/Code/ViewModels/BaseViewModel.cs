@@ -138,6 +138,43 @@ namespace Cynovex.Code.ViewModels
         }
 
         /// <summary>
+        /// A form's server call: shows the check's message if there is one; else, one call at a
+        /// time under the spinner, hands a success to onSuccess. A failure that onFailure does not
+        /// take (null or false) shows the server's message, or no internet when none answered.
+        /// </summary>
+        protected async void CallWebService<T>(string message, Func<Task<WebServiceResult<T>>> call, Action<T> onSuccess, Func<WebServiceResult<T>, bool> onFailure = null)
+        {
+            if (message != null)
+            {
+                ToastMessage = message;
+                return;
+            }
+            if (IsBusy)
+            {
+                return;
+            }
+            try
+            {
+                IsBusy = true;
+                var result = await call();
+                IsBusy = false;
+                if (result.Success)
+                {
+                    onSuccess(result.Data);
+                }
+                else if (onFailure == null || !onFailure(result))
+                {
+                    ToastMessage = result.StatusCode == 0 ? AppResources.No_internet : result.Message;
+                }
+            }
+            catch (Exception ex)
+            {
+                IsBusy = false;
+                Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
+            }
+        }
+
+        /// <summary>
         /// Signs the user out on the server and here, and returns to the login screen.
         /// </summary>
         protected async void Logout()

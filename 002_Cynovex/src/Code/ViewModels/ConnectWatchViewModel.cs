@@ -46,13 +46,9 @@ namespace Cynovex.Code.ViewModels
                 {
                     Next<KeepWatchSettingsViewModel>();
                 }
-                else if (await NewWatchViewModel.HasOtherWatchesAsync(WebService))
-                {
-                    Next<NewWatchViewModel>();
-                }
                 else
                 {
-                    Next<NameWatchViewModel>();
+                    await NextForNewWatchAsync();
                 }
             }
             catch (Exception ex)

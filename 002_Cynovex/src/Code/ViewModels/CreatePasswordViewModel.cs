@@ -1,7 +1,6 @@
-using System;
+using System.Threading.Tasks;
 using Cynovex.Code.Model.ServiceAccessLayer;
 using MvvmCross.Core.ViewModels;
-using MvvmCross.Platform;
 
 namespace Cynovex.Code.ViewModels
 {
@@ -68,49 +67,18 @@ namespace Cynovex.Code.ViewModels
             get { return new MvxCommand(() => ShowViewModel<CreatePasswordViewModel>(new { DismissPopup = "true" })); }
         }
 
-        private async void Submit()
+        private void Submit()
         {
-            string message = IsSignUpFlow && string.IsNullOrEmpty(CurrentPasswordText) ? AppResources.password_empty : SignUpViewModel.CheckPassword(Password1Text, Password2Text, EnablePasswordPolicy);
-            if (message != null)
-            {
-                ToastMessage = message;
-                return;
-            }
-            if (IsBusy)
-            {
-                return;
-            }
-            try
-            {
-                IsBusy = true;
-                WebServiceResult<string> result;
-                if (IsSignUpFlow)
-                {
-                    result = await WebService.ChangePasswordAsync(CurrentPasswordText, Password1Text);
-                }
-                else
-                {
-                    var reset = await WebService.ResetPasswordAsync(email, otp, Password1Text);
-                    // The reset answers a session, but nobody is signed in here until the user
-                    // logs in with the new password.
-                    CynovexWebService.AuthToken = null;
-                    result = new WebServiceResult<string> { Success = reset.Success, StatusCode = reset.StatusCode, Message = reset.Message };
-                }
-                IsBusy = false;
-                if (result.Success)
-                {
-                    ShowViewModel<PasswordSuccessViewModel>(new { popup = "PasswordSuccess", ViewTitle = "password_changed" });
-                }
-                else
-                {
-                    ToastMessage = result.StatusCode == 0 ? AppResources.No_internet : result.Message;
-                }
-            }
-            catch (Exception ex)
-            {
-                IsBusy = false;
-                Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
-            }
+            CallWebService<string>(IsSignUpFlow && string.IsNullOrEmpty(CurrentPasswordText) ? AppResources.password_empty : SignUpViewModel.CheckPassword(Password1Text, Password2Text, EnablePasswordPolicy), IsSignUpFlow ? () => WebService.ChangePasswordAsync(CurrentPasswordText, Password1Text) : ResetPasswordAsync, data => ShowViewModel<PasswordSuccessViewModel>(new { popup = "PasswordSuccess", ViewTitle = "password_changed" }));
+        }
+
+        private async Task<WebServiceResult<string>> ResetPasswordAsync()
+        {
+            var reset = await WebService.ResetPasswordAsync(email, otp, Password1Text);
+            // The reset answers a session, but nobody is signed in here until the user logs in
+            // with the new password.
+            CynovexWebService.AuthToken = null;
+            return new WebServiceResult<string> { Success = reset.Success, StatusCode = reset.StatusCode, Message = reset.Message };
         }
     }
 }

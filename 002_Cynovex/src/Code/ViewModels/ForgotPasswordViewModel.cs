@@ -1,6 +1,4 @@
-using System;
 using MvvmCross.Core.ViewModels;
-using MvvmCross.Platform;
 
 namespace Cynovex.Code.ViewModels
 {
@@ -43,37 +41,9 @@ namespace Cynovex.Code.ViewModels
             get { return new MvxCommand(() => ShowViewModel<ForgotPasswordViewModel>(new { DismissPopup = "true" })); }
         }
 
-        private async void ResetPassword()
+        private void ResetPassword()
         {
-            string message = SignUpViewModel.CheckEmail(EmailID);
-            if (message != null)
-            {
-                ToastMessage = message;
-                return;
-            }
-            if (IsBusy)
-            {
-                return;
-            }
-            try
-            {
-                IsBusy = true;
-                var result = await WebService.ForgotPasswordAsync(EmailID.Trim());
-                IsBusy = false;
-                if (result.Success)
-                {
-                    ShowViewModel<PINVerificationViewModel>(new { popup = "PINVerificationView", Email = EmailID.Trim(), isForgotPassword = 1 });
-                }
-                else
-                {
-                    ToastMessage = result.StatusCode == 0 ? AppResources.No_internet : result.Message;
-                }
-            }
-            catch (Exception ex)
-            {
-                IsBusy = false;
-                Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
-            }
+            CallWebService(SignUpViewModel.CheckEmail(EmailID), () => WebService.ForgotPasswordAsync(EmailID.Trim()), data => ShowViewModel<PINVerificationViewModel>(new { popup = "PINVerificationView", Email = EmailID.Trim(), isForgotPassword = 1 }));
         }
     }
 }

@@ -66,14 +66,7 @@ namespace Cynovex.Code.ViewModels
                     int language = Item.LanguageIndex;
                     CurrentUserInfo = null;
                     Item.LanguageIndex = language;
-                    if (await NewWatchViewModel.HasOtherWatchesAsync(WebService))
-                    {
-                        Next<NewWatchViewModel>();
-                    }
-                    else
-                    {
-                        Next<NameWatchViewModel>();
-                    }
+                    await NextForNewWatchAsync();
                 }
             }
             catch (Exception ex)

@@ -3,7 +3,6 @@ using Cynovex.Code.Model.DataLayer;
 using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.DataAccessLayer;
 using MvvmCross.Core.ViewModels;
-using MvvmCross.Platform;
 
 namespace Cynovex.Code.ViewModels
 {
@@ -83,58 +82,27 @@ namespace Cynovex.Code.ViewModels
             ShowViewModel<ForgotPasswordViewModel>(new { popup = "ForgotPasswordView" });
         }
 
-        private async void LogIn()
+        private void LogIn()
         {
-            string message = SignUpViewModel.CheckEmail(Email) ?? (string.IsNullOrEmpty(Password) ? AppResources.password_empty : null);
-            if (message != null)
+            CallWebService(SignUpViewModel.CheckEmail(Email) ?? (string.IsNullOrEmpty(Password) ? AppResources.password_empty : null), () => WebService.LogInAsync(Email.Trim(), Password), profile => ShowViewModel(SaveSignedInUser(DBManager, profile)), result =>
             {
-                ToastMessage = message;
-                return;
-            }
-            if (IsBusy)
-            {
-                return;
-            }
-            try
-            {
-                IsBusy = true;
-                var result = await WebService.LogInAsync(Email.Trim(), Password);
-                IsBusy = false;
-                if (result.Success)
+                if (result.StatusCode != 403)
                 {
-                    var user = SaveSignedInUser(DBManager, result.Data);
-                    if (user.IsSetupDone)
-                    {
-                        ShowViewModel<HomeViewModel>();
-                    }
-                    else
-                    {
-                        ShowViewModel<WelcomeViewModel>();
-                    }
+                    return false;
                 }
-                else if (result.StatusCode == 403)
-                {
-                    // Signed up but the e-mailed PIN was never entered: it is asked for again.
-                    ClearUnauthorizedSession();
-                    ShowViewModel<PINVerificationViewModel>(new { popup = "PINVerificationView", Email = Email.Trim(), isForgotPassword = 0 });
-                }
-                else
-                {
-                    ToastMessage = result.StatusCode == 0 ? AppResources.No_internet : result.Message;
-                }
-            }
-            catch (Exception ex)
-            {
-                IsBusy = false;
-                Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
-            }
+                // Signed up but the e-mailed PIN was never entered: it is asked for again.
+                ClearUnauthorizedSession();
+                ShowViewModel<PINVerificationViewModel>(new { popup = "PINVerificationView", Email = Email.Trim(), isForgotPassword = 0 });
+                return true;
+            });
         }
 
         /// <summary>
         /// Makes the signed-in account the current user of this computer, with the session token
-        /// (CynovexWebService.AuthToken) and the profile the server keeps.
+        /// (CynovexWebService.AuthToken) and the profile the server keeps; answers the screen to go
+        /// on to: home once the setup is done, else the setup chain.
         /// </summary>
-        internal static DBUsers SaveSignedInUser(IDBManagerService db, WebUserProfile profile)
+        internal static Type SaveSignedInUser(IDBManagerService db, WebUserProfile profile)
         {
             var user = db.GetUserByID(profile.UserId) ?? new DBUsers { UserID = profile.UserId };
             user.UserName = profile.UserName;
@@ -153,7 +121,7 @@ namespace Cynovex.Code.ViewModels
             user.IsLoggedIn = true;
             db.SaveUser(user);
             ClearUnauthorizedSession();
-            return user;
+            return user.IsSetupDone ? typeof(HomeViewModel) : typeof(WelcomeViewModel);
         }
     }
 }

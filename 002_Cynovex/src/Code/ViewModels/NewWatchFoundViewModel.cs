@@ -24,16 +24,7 @@ namespace Cynovex.Code.ViewModels
             {
                 var deviceManager = Mvx.Resolve<IDeviceManagerService>();
                 var connected = deviceManager.GetWatchConnected();
-                var items = new ObservableCollection<WatchSelectModelItem>();
-                foreach (var watch in deviceManager.getWatchPluggedInList().Where(w => DBManager.GetWatchByWatchID(w.WatchUniquID) == null))
-                {
-                    items.Add(new WatchSelectModelItem { Title = watch.WatchName, WatchUniqueId = watch.WatchUniquID, CellIndex = items.Count, IsSelected = watch == connected });
-                }
-                if (items.Count > 0 && !items.Any(i => i.IsSelected))
-                {
-                    items[0].IsSelected = true;
-                }
-                WatchesItemSource = items;
+                WatchesItemSource = WatchSelectModelItem.List(deviceManager.getWatchPluggedInList().Where(w => DBManager.GetWatchByWatchID(w.WatchUniquID) == null).Select(w => (w.WatchName, w.WatchUniquID, w == connected)));
             }
             catch (Exception ex)
             {

@@ -105,11 +105,6 @@ namespace Cynovex.Code.ViewModels
             return result.Data.Where(w => w.HasSettingsBackup && (watch == null || w.UniqueId != watch.WatchUniquID)).ToList();
         }
 
-        public static async Task<bool> HasOtherWatchesAsync(CynovexWebService webService)
-        {
-            return (await GetOtherWatchesAsync(webService)).Count > 0;
-        }
-
         protected override async void Go()
         {
             if (!IsNext || IsBusy)

@@ -1,7 +1,5 @@
-using System;
 using System.Linq;
 using MvvmCross.Core.ViewModels;
-using MvvmCross.Platform;
 
 namespace Cynovex.Code.ViewModels
 {
@@ -72,56 +70,17 @@ namespace Cynovex.Code.ViewModels
             return pin != null && pin.Length == 6 && pin.All(char.IsDigit);
         }
 
-        private async void Verify()
+        private void Verify()
         {
-            if (!IsWellFormedPin(Otp))
+            string message = IsWellFormedPin(Otp) ? null : AppResources.invalid_pin;
+            string pin = Otp?.Trim();
+            if (isForgotPassword)
             {
-                ToastMessage = AppResources.invalid_pin;
-                return;
+                CallWebService(message, () => WebService.VerifyPasswordPinAsync(email, pin), data => ShowViewModel<CreatePasswordViewModel>(new { popup = "CreatePasswordView", Email = email, OTP = pin }));
             }
-            if (IsBusy)
+            else
             {
-                return;
-            }
-            try
-            {
-                IsBusy = true;
-                string pin = Otp.Trim();
-                if (isForgotPassword)
-                {
-                    var result = await WebService.VerifyPasswordPinAsync(email, pin);
-                    IsBusy = false;
-                    if (result.Success)
-                    {
-                        ShowViewModel<CreatePasswordViewModel>(new { popup = "CreatePasswordView", Email = email, OTP = pin });
-                        return;
-                    }
-                    ToastMessage = result.StatusCode == 0 ? AppResources.No_internet : result.Message;
-                }
-                else
-                {
-                    var result = await WebService.VerifyAccountAsync(email, pin);
-                    IsBusy = false;
-                    if (result.Success)
-                    {
-                        var user = LoginViewModel.SaveSignedInUser(DBManager, result.Data);
-                        if (user.IsSetupDone)
-                        {
-                            ShowViewModel<HomeViewModel>();
-                        }
-                        else
-                        {
-                            ShowViewModel<WelcomeViewModel>();
-                        }
-                        return;
-                    }
-                    ToastMessage = result.StatusCode == 0 ? AppResources.No_internet : result.Message;
-                }
-            }
-            catch (Exception ex)
-            {
-                IsBusy = false;
-                Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
+                CallWebService(message, () => WebService.VerifyAccountAsync(email, pin), profile => ShowViewModel(LoginViewModel.SaveSignedInUser(DBManager, profile)));
             }
         }
     }

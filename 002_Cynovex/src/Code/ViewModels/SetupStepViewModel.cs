@@ -94,6 +94,22 @@ namespace Cynovex.Code.ViewModels
             ShowViewModel<TViewModel>();
         }
 
+        /// <summary>
+        /// On to taking the settings of another of the user's watches when the server keeps any,
+        /// else to naming the watch.
+        /// </summary>
+        protected async Task NextForNewWatchAsync()
+        {
+            if ((await NewWatchViewModel.GetOtherWatchesAsync(WebService)).Count > 0)
+            {
+                Next<NewWatchViewModel>();
+            }
+            else
+            {
+                Next<NameWatchViewModel>();
+            }
+        }
+
         protected virtual void Back()
         {
             if (history.Count > 0)

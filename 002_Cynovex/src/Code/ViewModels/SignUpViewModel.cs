@@ -1,8 +1,6 @@
-using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using MvvmCross.Core.ViewModels;
-using MvvmCross.Platform;
 
 namespace Cynovex.Code.ViewModels
 {
@@ -88,40 +86,18 @@ namespace Cynovex.Code.ViewModels
             return password == confirmPassword ? null : AppResources.password_mismatch;
         }
 
-        private async void SignUp()
+        private void SignUp()
         {
-            string message = string.IsNullOrWhiteSpace(Username) ? AppResources.enter_username : CheckEmail(Email) ?? CheckPassword(Password, ConfirmPassword, EnablePasswordPolicy);
-            if (message != null)
+            CallWebService(string.IsNullOrWhiteSpace(Username) ? AppResources.enter_username : CheckEmail(Email) ?? CheckPassword(Password, ConfirmPassword, EnablePasswordPolicy), () =>
             {
-                ToastMessage = message;
-                return;
-            }
-            if (IsBusy)
-            {
-                return;
-            }
-            try
-            {
-                IsBusy = true;
                 LoginViewModel.ClearUnauthorizedSession();
                 ShowViewModel<SignUpStatusViewModel>(new { popup = "SignUpStatusView" });
-                var result = await WebService.SignUpAsync(Username.Trim(), Email.Trim(), Password);
-                IsBusy = false;
-                if (result.Success)
-                {
-                    ShowViewModel<PINVerificationViewModel>(new { popup = "PINVerificationView", Email = Email.Trim(), isForgotPassword = 0 });
-                }
-                else
-                {
-                    ShowViewModel<SignUpStatusViewModel>(new { DismissPopup = "true" });
-                    ToastMessage = result.StatusCode == 0 ? AppResources.No_internet : result.Message;
-                }
-            }
-            catch (Exception ex)
+                return WebService.SignUpAsync(Username.Trim(), Email.Trim(), Password);
+            }, data => ShowViewModel<PINVerificationViewModel>(new { popup = "PINVerificationView", Email = Email.Trim(), isForgotPassword = 0 }), result =>
             {
-                IsBusy = false;
-                Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
-            }
+                ShowViewModel<SignUpStatusViewModel>(new { DismissPopup = "true" });
+                return false;
+            });
         }
     }
 }

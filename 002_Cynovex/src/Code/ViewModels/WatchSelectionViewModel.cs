@@ -66,17 +66,7 @@ namespace Cynovex.Code.ViewModels
                 var deviceManager = Mvx.Resolve<IDeviceManagerService>();
                 var connected = deviceManager.GetWatchConnected();
                 var selectedId = WatchesItemSource?.FirstOrDefault(w => w.IsSelected)?.WatchUniqueId ?? connected?.WatchUniquID;
-                var items = new ObservableCollection<WatchSelectModelItem>();
-                foreach (var watch in deviceManager.getWatchPluggedInList())
-                {
-                    var dbWatch = DBManager.GetWatchByWatchID(watch.WatchUniquID);
-                    items.Add(new WatchSelectModelItem { Title = dbWatch?.WatchName ?? watch.WatchName, WatchUniqueId = watch.WatchUniquID, CellIndex = items.Count, IsSelected = watch.WatchUniquID == selectedId });
-                }
-                if (items.Count > 0 && !items.Any(i => i.IsSelected))
-                {
-                    items[0].IsSelected = true;
-                }
-                WatchesItemSource = items;
+                WatchesItemSource = WatchSelectModelItem.List(deviceManager.getWatchPluggedInList().Select(w => (DBManager.GetWatchByWatchID(w.WatchUniquID)?.WatchName ?? w.WatchName, w.WatchUniquID, w.WatchUniquID == selectedId)));
             }
             catch (Exception ex)
             {

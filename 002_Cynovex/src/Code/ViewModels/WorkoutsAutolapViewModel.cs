@@ -10,7 +10,7 @@ namespace Cynovex.Code.ViewModels
     /// </summary>
     public class WorkoutsAutolapViewModel : WorkoutSettingsViewModel
     {
-        private string viewName, hours, minutes, seconds, distance, distanceUnits, lapCompletionTitle;
+        private string distance, distanceUnits, lapCompletionTitle;
         private bool isVisible, isDropdownVisible;
         private int autolapSelectedIndex, timeOrDistancePickerIndex;
 
@@ -39,10 +39,6 @@ namespace Cynovex.Code.ViewModels
             get { return new[] { AppResources.distance, AppResources.time }; }
         }
 
-        public string ViewName { get { return viewName; } set { SetProperty(ref viewName, value); } }
-        public string Hours { get { return hours; } set { SetProperty(ref hours, value); } }
-        public string Minutes { get { return minutes; } set { SetProperty(ref minutes, value); } }
-        public string Seconds { get { return seconds; } set { SetProperty(ref seconds, value); } }
         public string Distance { get { return distance; } set { SetProperty(ref distance, value); } }
         public string DistanceUnits { get { return distanceUnits; } set { SetProperty(ref distanceUnits, value); } }
         public string LapCompletionTitle { get { return lapCompletionTitle; } set { SetProperty(ref lapCompletionTitle, value); } }
@@ -64,10 +60,7 @@ namespace Cynovex.Code.ViewModels
             LapCompletionTitle = IsDropdownVisible ? AppResources.Lap_Completion_Goal : "";
             DistanceUnits = DistanceUnitsLabel;
             Distance = FormatDistance(s.Get_settings_workoutProfiles_handsFree_autoLapDistance(p), MetricDistance);
-            var time = SplitTime(s.Get_settings_workoutProfiles_handsFree_autoLapTime(p));
-            Hours = time[0];
-            Minutes = time[1];
-            Seconds = time[2];
+            ShowTime(s.Get_settings_workoutProfiles_handsFree_autoLapTime(p));
         }
 
         /// <summary>

@@ -242,19 +242,7 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
         /// <summary>The name the workout rows show (and pick their icon by).</summary>
         public static string GetSportName(int sport)
         {
-            switch (sport)
-            {
-                case FitSession.SportRunning:
-                    return AppResources.Run;
-                case FitSession.SportCycling:
-                    return AppResources.Bike;
-                case FitSession.SportSwimming:
-                    return AppResources.Swim;
-                case FitSession.SportMultisport:
-                    return AppResources.multisport;
-                default:
-                    return AppResources.other;
-            }
+            return Code.ViewModels.WatchSettingsDynamicViewModel.ProfileName((int)Code.ViewModels.WorkoutsViewModel.GetProfile(sport));
         }
     }
 }

@@ -20,16 +20,7 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings
             Title = AppResources.remove_watch;
             try
             {
-                var items = new ObservableCollection<WatchSelectModelItem>();
-                foreach (var watch in DBManager.GetWatches())
-                {
-                    items.Add(new WatchSelectModelItem { Title = watch.WatchName, WatchUniqueId = watch.WatchUniqueId, CellIndex = items.Count, IsSelected = watch.WatchUniqueId == CurrentSelectedWatch?.WatchUniqueId });
-                }
-                if (items.Count > 0 && !items.Any(i => i.IsSelected))
-                {
-                    items[0].IsSelected = true;
-                }
-                WatchesItemSource = items;
+                WatchesItemSource = WatchSelectModelItem.List(DBManager.GetWatches().Select(w => (w.WatchName, w.WatchUniqueId, w.WatchUniqueId == CurrentSelectedWatch?.WatchUniqueId)));
             }
             catch (Exception ex)
             {

@@ -12,7 +12,6 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings
     {
         public const int AutoLapTag = 1, TrainingPagesTag = 2;
 
-        private string viewName, hours, minutes, seconds;
         private int selectedIndex, isOutAndBackForTime;
 
         public SwimWorkoutsViewModel()
@@ -35,10 +34,6 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings
             get { return OnOffPickerData; }
         }
 
-        public string ViewName { get { return viewName; } set { SetProperty(ref viewName, value); } }
-        public string Hours { get { return hours; } set { SetProperty(ref hours, value); } }
-        public string Minutes { get { return minutes; } set { SetProperty(ref minutes, value); } }
-        public string Seconds { get { return seconds; } set { SetProperty(ref seconds, value); } }
         public int SelectedIndex { get { return selectedIndex; } set { SetProperty(ref selectedIndex, value); } }
         public int IsOutAndBackForTime { get { return isOutAndBackForTime; } set { SetProperty(ref isOutAndBackForTime, value); } }
 
@@ -54,10 +49,7 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings
             ViewName = ProfileName;
             SelectedIndex = s.Get_settings_workoutProfiles_alert_targetTime_timeAlertEN(p) == 1 ? 1 : 0;
             IsOutAndBackForTime = s.Get_settings_workoutProfiles_alert_targetTime_outbackEN(p) == 1 ? 1 : 0;
-            var time = SplitTime(s.Get_settings_workoutProfiles_alert_targetTime_time(p));
-            Hours = time[0];
-            Minutes = time[1];
-            Seconds = time[2];
+            ShowTime(s.Get_settings_workoutProfiles_alert_targetTime_time(p));
         }
 
         /// <summary>

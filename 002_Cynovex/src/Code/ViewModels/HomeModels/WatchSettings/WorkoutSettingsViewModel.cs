@@ -22,7 +22,16 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings
 
         private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
+        private string viewName, hours, minutes, seconds;
+
         public int Profile { get; private set; }
+
+        public string ViewName { get { return viewName; } set { SetProperty(ref viewName, value); } }
+
+        /// <summary>The time field (hours, minutes, seconds) of the pages with one time to edit.</summary>
+        public string Hours { get { return hours; } set { SetProperty(ref hours, value); } }
+        public string Minutes { get { return minutes; } set { SetProperty(ref minutes, value); } }
+        public string Seconds { get { return seconds; } set { SetProperty(ref seconds, value); } }
 
         protected WorkoutProfile WorkoutProfile
         {
@@ -140,6 +149,17 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings
         {
             string text = string.Join(":", (hours ?? "").Trim(), (minutes ?? "").Trim(), (seconds ?? "").Trim());
             return Save(text, string.Join(":", SplitTime(get())), (string t, out int v) => TryParseTime(hours, minutes, seconds, out v), set, "00:00:00", MaxHours + ":59:59");
+        }
+
+        /// <summary>
+        /// Shows ms in the time field.
+        /// </summary>
+        protected void ShowTime(int milliseconds)
+        {
+            var time = SplitTime(milliseconds);
+            Hours = time[0];
+            Minutes = time[1];
+            Seconds = time[2];
         }
 
         protected bool SaveDistance(string text, bool metric, Func<int> get, Action<int> set)

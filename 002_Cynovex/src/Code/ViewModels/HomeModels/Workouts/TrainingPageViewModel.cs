@@ -29,7 +29,6 @@ namespace Cynovex.Code.ViewModels.HomeModels.Workouts
             new[] { DisplayPageLineItem.Calories, DisplayPageLineItem.Elevation, DisplayPageLineItem.Ascent, DisplayPageLineItem.Descent }
         };
 
-        private string viewName;
         private bool onOffHide;
         private int linesSelectedIndex, onOffIndex, editLineSelectedIndex;
         private ObservableCollection<TrainingPageModelItem> lineItemsItemSource = new ObservableCollection<TrainingPageModelItem>();
@@ -60,7 +59,6 @@ namespace Cynovex.Code.ViewModels.HomeModels.Workouts
         }
 
         public IEnumerable<string> EditLinesSource { get { return editLinesSource; } set { SetProperty(ref editLinesSource, value); } }
-        public string ViewName { get { return viewName; } set { SetProperty(ref viewName, value); } }
         public bool OnOffHide { get { return onOffHide; } set { SetProperty(ref onOffHide, value); } }
         public int LinesSelectedIndex { get { return linesSelectedIndex; } set { SetProperty(ref linesSelectedIndex, value); } }
         public int OnOffIndex { get { return onOffIndex; } set { SetProperty(ref onOffIndex, value); } }
