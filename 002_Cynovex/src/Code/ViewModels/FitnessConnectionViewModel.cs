@@ -40,13 +40,14 @@ namespace Cynovex.Code.ViewModels
             }
             isConnecting = true;
             string error = string.Format(AppResources.fitness_connection_failed, FitApplication?.AppName);
+            string userID = DBManager.GetCurrentUser()?.UserID;
             try
             {
                 if (!string.IsNullOrEmpty(code) && FitApplication != null)
                 {
                     IsBusy = true;
                     var result = await WebService.GetFitnessAccessTokenAsync(FitApplication.TokenURL, FitApplication.ClientId, FitApplication.ClientSecret, code);
-                    if (result.Success && !string.IsNullOrEmpty(result.Data))
+                    if (result.Success && !string.IsNullOrEmpty(result.Data) && DBManager.GetCurrentUser()?.UserID == userID)
                     {
                         DBManager.SaveUserApplication(new DBUserApplications
                         {
@@ -69,6 +70,11 @@ namespace Cynovex.Code.ViewModels
                 Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
             }
             IsBusy = false;
+            if (userID == null || DBManager.GetCurrentUser()?.UserID != userID)
+            {
+                // The sign-in outlived its user's session (logged out meanwhile): nothing to show.
+                return;
+            }
             // Showing the sites screen again closes this sheet and shows the new state.
             ShowViewModel<ThirdPartyFitnessViewModel>();
             if (error != null)
