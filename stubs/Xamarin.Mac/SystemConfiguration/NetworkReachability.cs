@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Mac SystemConfiguration: reachable iff a TCP connection to the host:port of Info.plist's SERVER_URL succeeds within 1 s.
+// Stand-in for Xamarin.Mac SystemConfiguration: reachable iff a TCP connection to the host:port of Info.plist's SERVER_URL succeeds (a stopped server refuses at once; the wait only covers a busy machine).
 using System;
 using System.Net.Sockets;
 using System.Threading;
@@ -30,7 +30,7 @@ namespace SystemConfiguration
             try
             {
                 using var tcp = new TcpClient();
-                return tcp.ConnectAsync(uri.Host, uri.Port).Wait(1000) && tcp.Connected ? NetworkReachabilityFlags.Reachable : 0;
+                return tcp.ConnectAsync(uri.Host, uri.Port).Wait(5000) && tcp.Connected ? NetworkReachabilityFlags.Reachable : 0;
             }
             catch (Exception)
             {
