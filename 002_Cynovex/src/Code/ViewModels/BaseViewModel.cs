@@ -16,7 +16,6 @@ namespace Cynovex.Code.ViewModels
     /// </summary>
     public class BaseViewModel : MvxViewModel
     {
-        private static DBWatches currentSelectedWatch;
         private MvxSubscriptionToken firmwareUpdatedToken;
         private bool isBusy;
         private string toastMessage;
@@ -26,11 +25,7 @@ namespace Cynovex.Code.ViewModels
         /// The watch whose workouts and settings the home screens show; the connected watch unless
         /// the user picks another from the watch list.
         /// </summary>
-        public static DBWatches CurrentSelectedWatch
-        {
-            get { return currentSelectedWatch; }
-            set { currentSelectedWatch = value; }
-        }
+        public static DBWatches CurrentSelectedWatch { get; set; }
 
         public bool IsBusy
         {
