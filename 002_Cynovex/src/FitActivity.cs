@@ -10,8 +10,6 @@ namespace Cynovex
     /// </summary>
     public class FitActivity
     {
-        public const byte FileTypeActivity = 4;
-
         public FitActivity()
         {
             Sessions = new List<FitSession>();

@@ -6,14 +6,11 @@ namespace Cynovex
     /// </summary>
     public class FitSession : FitLap
     {
-        public const byte SportGeneric = 0;
         public const byte SportRunning = 1;
         public const byte SportCycling = 2;
         public const byte SportTransition = 3;
         public const byte SportSwimming = 5;
         public const byte SportMultisport = 18;
-        public const byte SubSportLapSwimming = 17;
-        public const byte SubSportOpenWater = 18;
 
         public byte SubSport { get; set; }
         public int NumLaps { get; set; }

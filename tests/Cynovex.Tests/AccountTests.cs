@@ -17,8 +17,9 @@ using Xunit;
 namespace Cynovex.Tests
 {
     /// <summary>
-    /// The account jobs (A1-A13) from the login screen on, against the server stand-in: the
-    /// screens' own view models and the sheets' window controllers, clicked as a user does.
+    /// Signing up, in and out and the password jobs from the login screen on, against the server
+    /// stand-in: the screens' own view models and the sheets' window controllers, clicked as a user
+    /// does.
     /// </summary>
     [Collection("Program")]
     public class AccountTests : ProgramTest

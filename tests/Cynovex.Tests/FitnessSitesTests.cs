@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Cynovex.Code.Model.DataLayer;
 using Cynovex.Code.ViewModels;
@@ -13,8 +14,9 @@ using Xunit;
 namespace Cynovex.Tests
 {
     /// <summary>
-    /// Fitness sites (E1-E3, N12): the sign-in sheet against the server stand-in's OAuth pages,
-    /// the links it stores, and ThirdPartyUploadService sending flagged workouts to the sites.
+    /// Fitness sites and their auto-upload: the sign-in sheet against the server stand-in's OAuth
+    /// pages, the links it stores, and ThirdPartyUploadService sending flagged workouts to the
+    /// sites.
     /// </summary>
     [Collection("Program")]
     public class FitnessSitesTests : ProgramTest
@@ -119,29 +121,33 @@ namespace Cynovex.Tests
         public void AFailedUploadKeepsTheWorkoutQueuedAndOfflineNothingIsSent()
         {
             SignedInWithWatch();
+            Connect("Mapmyfitness");
+            var service = Mvx.Resolve<IThirdPartyUploadService>();
+            var running = service.GetType().GetField("isUploadInProgress", BindingFlags.Instance | BindingFlags.NonPublic);
+            Until(() => !(bool)running.GetValue(service), "the upload started by connecting");
             DB.SaveUserApplication(new DBUserApplications { AppName = "Runkeeper", AppAccessToken = "expired", IsConnected = true, IsAutoUpload = true });
             var workout = FlaggedWorkout();
-            int runkeeper = Uploads("runkeeper");
+            int runkeeper = Uploads("runkeeper"), mapMyFitness = Uploads("mapmyfitness");
 
             var network = Mvx.Resolve<INetworkService>();
             Mvx.RegisterSingleton<INetworkService>(new Offline());
             try
             {
-                Mvx.Resolve<IThirdPartyUploadService>().DoJob();
+                service.DoJob();
             }
             finally
             {
                 Mvx.RegisterSingleton<INetworkService>(network);
             }
-            Thread.Sleep(1000);
-            Assert.True(Reload(workout).NeedToUploadToThirdPartySites);
+            Assert.False((bool)running.GetValue(service));
 
-            Mvx.Resolve<IThirdPartyUploadService>().DoJob();
-            Thread.Sleep(2000);
+            service.DoJob();
+            Until(() => Reload(workout).IsUploadedToMapMyFitness, "the upload to the good site");
             workout = Reload(workout);
             Assert.True(workout.NeedToUploadToThirdPartySites);
             Assert.False(workout.IsUploadedToRunkeeper);
             Assert.Equal(runkeeper, Uploads("runkeeper"));
+            Assert.Equal(mapMyFitness + 1, Uploads("mapmyfitness"));
         }
 
         /// <summary>Connect on the sites screen, then the sign-in sheet's web page, to the end.</summary>

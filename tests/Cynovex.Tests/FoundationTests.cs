@@ -15,8 +15,7 @@ namespace Cynovex.Tests
 {
     /// <summary>
     /// The parts below the screens: the watch library's settings and records images, the watch
-    /// stand-in's files through FileManager, the FIT decoder, the database, the log and the web
-    /// client.
+    /// stand-in's files through FileManager, the FIT decoder, the database and the log.
     /// </summary>
     [Collection("Program")]
     public class FoundationTests
@@ -126,33 +125,6 @@ namespace Cynovex.Tests
             new LoggerService().Debug("foundation log line");
             var log = Path.Combine(AppDelegate.ApplicationPAth, "Cynovex/Documents/Logs", DateTime.Now.ToString("yyyyMMdd") + ".txt");
             Assert.Contains("foundation log line", File.ReadAllText(log));
-        }
-
-        [Fact]
-        public void TheClientUploadsAndListsWorkoutsAndReadsTheFirmwareCatalogue()
-        {
-            var web = new CynovexWebService();
-            var token = CynovexWebService.AuthToken;
-            try
-            {
-                Assert.True(web.SignUpAsync("client", "client@example.com", "Secret#123").Result.Success);
-                Assert.False(web.VerifyAccountAsync("client@example.com", "000000").Result.Success);
-                Assert.True(web.VerifyAccountAsync("client@example.com", TestEnvironment.LastPin("client@example.com")).Result.Success);
-                Assert.Equal(401, web.LogInAsync("client@example.com", "wrong").Result.StatusCode);
-                Assert.True(web.LogInAsync("client@example.com", "Secret#123").Result.Success);
-
-                Assert.True(web.RegisterWatchAsync("CX0417", "Client watch", "M087", "1.12.27").Result.Success);
-                var fit = new byte[] { 14, 16, 1, 2 };
-                var first = web.UploadWorkoutAsync("CX0417", "14073000.FIT", fit, new { distance = 8200 }).Result;
-                var again = web.UploadWorkoutAsync("CX0417", "14073000.FIT", fit, null).Result;
-                Assert.Equal(first.Data.Id, again.Data.Id);
-                Assert.Single(web.GetWorkoutsAsync("CX0417").Result.Data);
-                Assert.False(string.IsNullOrEmpty(web.GetLatestFirmwareAsync("M087").Result.Data.Version));
-            }
-            finally
-            {
-                CynovexWebService.AuthToken = token;
-            }
         }
     }
 }

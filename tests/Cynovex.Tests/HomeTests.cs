@@ -22,8 +22,9 @@ using Xunit;
 namespace Cynovex.Tests
 {
     /// <summary>
-    /// Home and the watch connection (C1-C6, G1-G5, N1-N3, N6, N7): the sample watch plugged in
-    /// through AppDelegate's USB handler, the home screen's view model and the watch sheets.
+    /// Home, the watch plug, the watch pop-ups, status-bar menu and notifications: the sample watch
+    /// plugged in through AppDelegate's USB handler, the home screen's view model and the watch
+    /// sheets.
     /// </summary>
     [Collection("Program")]
     public class HomeTests : ProgramTest

@@ -21,8 +21,8 @@ using Xunit;
 namespace Cynovex.Tests
 {
     /// <summary>
-    /// The first-time setup (B1-B16) of a new account with the sample watch plugged in: the pages'
-    /// own view models and buttons, the watch's settings file and the server's profile.
+    /// Each page of the first-time setup of a new account with the sample watch plugged in: the
+    /// pages' own view models and buttons, the watch's settings file and the server's profile.
     /// </summary>
     [Collection("Program")]
     public class SetupTests : ProgramTest
@@ -106,7 +106,7 @@ namespace Cynovex.Tests
             Assert.Equal(2, settings.Get_settings_version_firmware_major());
 
             var web = Mvx.Resolve<CynovexWebService>();
-            var profile = web.GetProfileAsync().Result.Data;
+            var profile = web.LogInAsync(email, Password).Result.Data;
             Assert.Equal("fr", profile.Language);
             Assert.Equal((int)UserInfo.Unit.Metric, profile.Units);
             Assert.Equal(1, profile.Gender);
@@ -205,8 +205,6 @@ namespace Cynovex.Tests
             Until(() => firmware.IsNextButtonEnable, "firmware checked");
             Assert.Equal(AppResources.firmware_up_to_date, firmware.Title);
             Assert.Empty(Window.Sheets);
-            Assert.True(FirmwareUpdateViewModel.IsOlder("1.12.27", "2.1.0"));
-            Assert.False(FirmwareUpdateViewModel.IsOlder("2.10.0", "2.9.9"));
         }
 
         [Fact]

@@ -25,7 +25,7 @@ using Xunit;
 namespace Cynovex.Tests
 {
     /// <summary>
-    /// Updates, desktop-app settings and About (H1-H3, I1, I2, N4, N8-N10): the updates sheet
+    /// Updates, cloud-sync apps, desktop-app settings, About and launch at login: the updates sheet
     /// against the server's catalogue and feed, the firmware sent to the sample watch, and the
     /// platform side of each job.
     /// </summary>

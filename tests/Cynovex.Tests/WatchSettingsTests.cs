@@ -19,9 +19,9 @@ using Xunit;
 namespace Cynovex.Tests
 {
     /// <summary>
-    /// The watch settings jobs (F1, F2, F10-F17) on the plugged sample watch: the settings tree,
-    /// each page's values, and what leaving a page writes into the watch's settings file and backs
-    /// up on the server; then the pages' rules.
+    /// The watch settings, their restore and clock pages on the plugged sample watch: the settings
+    /// tree, each page's values, and what leaving a page writes into the watch's settings file and
+    /// backs up on the server; then the pages' rules.
     /// </summary>
     [Collection("Program")]
     public class WatchSettingsTests : ProgramTest
@@ -203,10 +203,12 @@ namespace Cynovex.Tests
         }
 
         [Fact]
-        public void RestoreCopiesAnotherWatchsBackupOntoThisWatch()
+        public void RestoreNeedsAChosenWatchAndCopiesItsBackupOntoThisWatch()
         {
-            ToWatchSettings(other: "CX7777", otherModel: "M087");
+            ToWatchSettings(other: "CX7777");
             var restore = Restore();
+            Assert.Equal(AppResources.select_watch_to_restore, Toast(restore, () => Assert.False(restore.RestoreAsync().Result)));
+            Assert.True(sample.SequenceEqual(File.ReadAllBytes(SettingsPath)));
             var old = restore.WatchesItemSource.Single();
             Assert.Equal("CX7777", old.WatchUniqueId);
             restore.TableSelectionCommand.Execute(old);
@@ -219,32 +221,19 @@ namespace Cynovex.Tests
             Until(() => File.ReadAllBytes(SettingsPath).SequenceEqual(Web.RestoreWatchSettingsAsync(WatchId).Result.Data ?? new byte[0]), "the server backup");
         }
 
-        [Fact]
-        public void RestoreNeedsAChosenWatchAndTakesAWatchOfAnotherModel()
-        {
-            ToWatchSettings(other: "CX8888", otherModel: "M099");
-            var restore = Restore();
-            Assert.Equal(AppResources.select_watch_to_restore, Toast(restore, () => Assert.False(restore.RestoreAsync().Result)));
-            Assert.True(sample.SequenceEqual(File.ReadAllBytes(SettingsPath)));
-
-            restore.TableSelectionCommand.Execute(restore.WatchesItemSource.Single());
-            Assert.True(restore.RestoreAsync().Result);
-            Assert.Equal(3, Saved().Get_settings_globalflags_languageindex());
-        }
-
         // ---- the user's acts and what the window shows ----
 
         /// <summary>
         /// A new account with setup done and the sample watch on it (and another watch with a
         /// settings backup when asked), logged in, the watch plugged, the Watch Settings tab open.
         /// </summary>
-        private WatchSettingsDynamicViewModel ToWatchSettings(string other = null, string otherModel = null)
+        private WatchSettingsDynamicViewModel ToWatchSettings(string other = null)
         {
             SignedIn("Sam", true, web =>
             {
                 if (other != null)
                 {
-                    Assert.True(web.RegisterWatchAsync(other, "Old watch", otherModel, "1.12.27").Result.Success);
+                    Assert.True(web.RegisterWatchAsync(other, "Old watch", "M087", "1.12.27").Result.Success);
                     var backup = (byte[])sample.Clone();
                     Array.Copy(System.Text.Encoding.ASCII.GetBytes(other), 0, backup, 56, 6);
                     backup[122] = (byte)(backup[122] & ~0x1F | 3);

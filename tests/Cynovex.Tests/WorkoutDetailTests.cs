@@ -25,8 +25,9 @@ using Xunit;
 namespace Cynovex.Tests
 {
     /// <summary>
-    /// One workout in depth, comparison and records (D7-D13): the sample watch's run, bike and pool
-    /// swim read into the database of a signed-in user, opened from the workouts list.
+    /// One workout in depth with its charts and map, comparison and records: the sample watch's
+    /// run, bike and pool swim read into the database of a signed-in user, opened from the workouts
+    /// list.
     /// </summary>
     [Collection("Program")]
     public class WorkoutDetailTests : ProgramTest

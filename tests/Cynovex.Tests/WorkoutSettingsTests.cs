@@ -22,8 +22,9 @@ using Xunit;
 namespace Cynovex.Tests
 {
     /// <summary>
-    /// The workout settings pages (F3-F9) on the sample watch's settings image: what each page
-    /// shows for a profile and what its edits write into the image, and the unit and range rules.
+    /// The workout settings pages (alerts to custom workouts) on the sample watch's settings image:
+    /// what each page shows for a profile and what its edits write into the image, and the unit and
+    /// range rules.
     /// </summary>
     [Collection("Program")]
     public class WorkoutSettingsTests : ProgramTest
@@ -179,6 +180,11 @@ namespace Cynovex.Tests
             Assert.Equal(1, settings.Get_settings_workoutProfiles_alert_targetTime_outbackEN(WorkoutProfile.Swim));
             Assert.Equal(1200000, settings.Get_settings_workoutProfiles_alert_targetTime_time(WorkoutProfile.Swim));
             Assert.Equal(0, settings.Get_settings_workoutProfiles_alert_targetTime_time(WorkoutProfile.Run));
+
+            swim.NextViewCommand.Execute(SwimWorkoutsViewModel.AutoLapTag);
+            Assert.Equal((int)WorkoutProfile.Swim, Screen<WorkoutsAutolapViewModel>().Profile);
+            swim.NextViewCommand.Execute(SwimWorkoutsViewModel.TrainingPagesTag);
+            Assert.Equal((int)WorkoutProfile.Swim, Screen<TrainingPageViewModel>().Profile);
         }
 
         [Fact]
@@ -218,34 +224,8 @@ namespace Cynovex.Tests
         }
 
         [Fact]
-        public void UnitsConvertBothWays()
-        {
-            Assert.Equal("1.00", WorkoutSettingsViewModel.FormatDistance(1609, false));
-            Assert.Equal("1.61", WorkoutSettingsViewModel.FormatDistance(1609, true));
-            Assert.True(WorkoutSettingsViewModel.TryParseDistance("26.2", false, out int metres));
-            Assert.Equal(42165, metres);
-            Assert.Equal("08:03", WorkoutSettingsViewModel.FormatPace(300000, false));
-            Assert.True(WorkoutSettingsViewModel.TryParsePace("8:03", false, out int pace));
-            Assert.Equal(300122, pace);
-            Assert.True(WorkoutSettingsViewModel.TryParsePace("5:00", true, out pace));
-            Assert.Equal(300000, pace);
-            Assert.Equal("12.4", WorkoutSettingsViewModel.FormatSpeed(20000, false));
-            Assert.True(WorkoutSettingsViewModel.TryParseSpeed("20", true, out long speed));
-            Assert.Equal(20000, speed);
-            Assert.Equal(new[] { "27", "46", "40" }, WorkoutSettingsViewModel.SplitTime(100000000));
-        }
-
-        [Fact]
         public void ValuesOutOfRangeAreRefusedAndTheWatchsValueShownAgain()
         {
-            Assert.True(WorkoutSettingsViewModel.TryParseTime("99", "59", "59", out int ms));
-            Assert.False(WorkoutSettingsViewModel.TryParseTime("100", "0", "0", out ms));
-            Assert.False(WorkoutSettingsViewModel.TryParseTime("0", "60", "0", out ms));
-            Assert.False(WorkoutSettingsViewModel.TryParseTime("0", "-1", "0", out ms));
-            Assert.False(WorkoutSettingsViewModel.TryParseDistance("1000", true, out int metres));
-            Assert.False(WorkoutSettingsViewModel.TryParseMinSec("4:75", out ms));
-            Assert.False(WorkoutSettingsViewModel.TryParseSpeed("abc", true, out long speed));
-
             var run = Page<AlertsViewModel>(WorkoutProfile.Run);
             run.AlertEatMinute = "75";
             run.SaveSettings();

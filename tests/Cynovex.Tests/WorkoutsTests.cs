@@ -21,9 +21,9 @@ using Xunit;
 namespace Cynovex.Tests
 {
     /// <summary>
-    /// The workouts jobs (D1-D6) with the sample watch plugged and the server stand-in: the
-    /// workouts screen's view model, the sheets the presenter opens for it, TIUnsyncedUploader and
-    /// the watch's files.
+    /// The workouts list and its selection, sort, filter, upload and delete, with the sample watch
+    /// plugged and the server stand-in: the workouts screen's view model, the sheets the presenter
+    /// opens for it, TIUnsyncedUploader and the watch's files.
     /// </summary>
     [Collection("Program")]
     public class WorkoutsTests : ProgramTest
@@ -45,8 +45,6 @@ namespace Cynovex.Tests
             Assert.Equal(3, Cloud(watch).Count);
 
             await vm.SyncWorkouts();
-            Assert.Equal(0, Mvx.Resolve<ITIUnsyncedUploaderService>().ReadWatchWorkouts(watch));
-            Assert.Equal(0, await Mvx.Resolve<ITIUnsyncedUploaderService>().DownloadCloudWorkoutsAsync(watch));
             Assert.Equal(3, DB.GetWorkouts(watch.LocalID).Count);
             Assert.Equal(3, Cloud(watch).Count);
 
@@ -61,13 +59,14 @@ namespace Cynovex.Tests
         public async Task WorkoutsComeBackFromTheCloudAfterTheDatabaseIsEmptied()
         {
             var watch = SignedInWithWatch(UserInfo.Unit.Metric);
-            WorkoutsScreen(watch);
+            var vm = WorkoutsScreen(watch);
+            UnplugWatches();
             foreach (var workout in DB.GetWorkouts(watch.LocalID))
             {
                 DB.DeleteWorkout(workout);
             }
 
-            Assert.Equal(3, await Mvx.Resolve<ITIUnsyncedUploaderService>().DownloadCloudWorkoutsAsync(watch));
+            await vm.SyncWorkouts();
             var restored = DB.GetWorkouts(watch.LocalID);
             Assert.Equal(new[] { "8.20", "40.50", "1.00" }.OrderBy(d => d), restored.Select(w => (w.Distance / 1000).ToString("0.00")).OrderBy(d => d));
             Assert.All(restored, w => Assert.True(w.IsSynced && !string.IsNullOrEmpty(w.CloudID)));
@@ -99,14 +98,23 @@ namespace Cynovex.Tests
         [Fact]
         public void EachSortOrderOfThePicker()
         {
-            var vm = WorkoutsScreen(SignedInWithWatch(UserInfo.Unit.Metric));
+            var watch = SignedInWithWatch(UserInfo.Unit.Metric);
+            var vm = WorkoutsScreen(watch);
+            // Durations and calories in orders of their own, unlike the distances' (bike, run, swim).
+            var own = new Dictionary<string, int[]> { { AppResources.Swim, new[] { 3000, 500 } }, { AppResources.Bike, new[] { 1000, 900 } }, { AppResources.Run, new[] { 2000, 100 } } };
+            foreach (var workout in DB.GetWorkouts(watch.LocalID))
+            {
+                workout.Duration = own[workout.WorkoutName][0];
+                workout.Calories = own[workout.WorkoutName][1];
+                DB.Update(workout);
+            }
             var expected = new Dictionary<int, string[]>
             {
                 { WorkoutsViewModel.SortNewest, new[] { AppResources.Swim, AppResources.Bike, AppResources.Run } },
                 { WorkoutsViewModel.SortOldest, new[] { AppResources.Run, AppResources.Bike, AppResources.Swim } },
                 { WorkoutsViewModel.SortDistance, new[] { AppResources.Bike, AppResources.Run, AppResources.Swim } },
-                { WorkoutsViewModel.SortDuration, new[] { AppResources.Bike, AppResources.Run, AppResources.Swim } },
-                { WorkoutsViewModel.SortCalories, new[] { AppResources.Bike, AppResources.Run, AppResources.Swim } },
+                { WorkoutsViewModel.SortDuration, new[] { AppResources.Swim, AppResources.Run, AppResources.Bike } },
+                { WorkoutsViewModel.SortCalories, new[] { AppResources.Bike, AppResources.Swim, AppResources.Run } },
                 { WorkoutsViewModel.SortSport, new[] { AppResources.Run, AppResources.Bike, AppResources.Swim } }
             };
             Assert.Equal(expected.Count, vm.sortByPickerData.Count);

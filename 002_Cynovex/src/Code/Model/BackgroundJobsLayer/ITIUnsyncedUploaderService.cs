@@ -15,15 +15,6 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
         /// </summary>
         Task SyncAsync(DBWatches watch);
 
-        /// <summary>New workout files of the connected watch, parsed into the database; how many were added.</summary>
-        int ReadWatchWorkouts(DBWatches watch);
-
-        /// <summary>The watch's cloud workouts missing from the database, downloaded and parsed; how many were added.</summary>
-        Task<int> DownloadCloudWorkoutsAsync(DBWatches watch);
-
-        /// <summary>Uploads the watch's unsynced workouts (not those removed from the cloud by the user); how many were uploaded.</summary>
-        Task<int> UploadUnsyncedAsync(DBWatches watch);
-
         /// <summary>Uploads one workout and marks it synced.</summary>
         Task<bool> UploadWorkoutAsync(DBWatches watch, DBWorkouts workout);
 

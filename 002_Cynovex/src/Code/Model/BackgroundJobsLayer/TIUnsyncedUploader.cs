@@ -65,7 +65,7 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
             Mvx.Resolve<IThirdPartyUploadService>().DoJob();
         }
 
-        public int ReadWatchWorkouts(DBWatches watch)
+        int ReadWatchWorkouts(DBWatches watch)
         {
             int added = 0;
             try
@@ -90,7 +90,7 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
             return added;
         }
 
-        public async Task<int> DownloadCloudWorkoutsAsync(DBWatches watch)
+        async Task<int> DownloadCloudWorkoutsAsync(DBWatches watch)
         {
             int added = 0;
             try
@@ -118,7 +118,7 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
         }
 
         /// <summary>How many were uploaded, or -1 when one failed.</summary>
-        public async Task<int> UploadUnsyncedAsync(DBWatches watch)
+        async Task<int> UploadUnsyncedAsync(DBWatches watch)
         {
             int uploaded = 0;
             bool failed = false;

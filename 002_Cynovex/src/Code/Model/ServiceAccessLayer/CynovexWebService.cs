@@ -70,11 +70,6 @@ namespace Cynovex.Code.Model.ServiceAccessLayer
             return Send<string>(HttpMethod.Put, "/api/password", new { currentPassword, newPassword });
         }
 
-        public Task<WebServiceResult<WebUserProfile>> GetProfileAsync()
-        {
-            return Send<WebUserProfile>(HttpMethod.Get, "/api/profile");
-        }
-
         public Task<WebServiceResult<WebUserProfile>> SaveProfileAsync(WebUserProfile profile)
         {
             return Send<WebUserProfile>(HttpMethod.Put, "/api/profile", profile);
