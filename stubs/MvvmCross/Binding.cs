@@ -187,12 +187,6 @@ namespace MvvmCross.Binding.BindingContext
             return this;
         }
 
-        public MvxFluentBindingDescription<TTarget> To(string sourcePropertyPath)
-        {
-            SourcePath = sourcePropertyPath;
-            return this;
-        }
-
         public MvxFluentBindingDescription<TTarget> To<TSource>(Expression<Func<TSource, object>> sourceProperty)
         {
             SourcePath = PathOf(sourceProperty);
@@ -546,37 +540,18 @@ namespace MvvmCross.Binding.BindingContext
             }
         }
 
-        // A button bound to a command is disabled while the command can't execute.
+        // A button bound to a command that can't execute is disabled.
         void UpdateCommand(ICommand command)
         {
             if (_command == command)
             {
                 return;
             }
-            if (_command != null)
-            {
-                _command.CanExecuteChanged -= OnCanExecuteChanged;
-            }
             _command = command;
-            if (_command != null && _targetOwner is NSButton && _targetEvent.Name == "Activated")
+            if (_command != null && _targetOwner is NSButton && _targetEvent.Name == "Activated" && !_command.CanExecute(CommandParameter))
             {
-                _command.CanExecuteChanged += OnCanExecuteChanged;
-                if (!_command.CanExecute(CommandParameter))
-                {
-                    ((NSButton)_targetOwner).Enabled = false;
-                }
+                ((NSButton)_targetOwner).Enabled = false;
             }
-        }
-
-        void OnCanExecuteChanged(object sender, EventArgs e)
-        {
-            MvxMainThread.Run(() =>
-            {
-                if (_command != null)
-                {
-                    ((NSButton)_targetOwner).Enabled = _command.CanExecute(CommandParameter);
-                }
-            });
         }
 
         void UpdateSource(object targetValue)
@@ -610,7 +585,6 @@ namespace MvvmCross.Binding.BindingContext
             }
             _unhook.Clear();
             _unhookSource.Clear();
-            UpdateCommand(null);
         }
     }
 }

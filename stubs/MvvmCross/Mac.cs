@@ -58,7 +58,6 @@ namespace MvvmCross.Mac.Views
     public interface IMvxMacView
     {
         IMvxViewModel ViewModel { get; set; }
-        MvxViewModelRequest Request { get; set; }
     }
 
     public interface IMvxMacViewCreator
@@ -109,8 +108,6 @@ namespace MvvmCross.Mac.Views
 
         public IMvxBindingContext BindingContext { get; set; }
 
-        public MvxViewModelRequest Request { get; set; }
-
         public object DataContext
         {
             get { return BindingContext.DataContext; }
@@ -122,15 +119,6 @@ namespace MvvmCross.Mac.Views
         {
             get { return DataContext as IMvxViewModel; }
             set { DataContext = value; }
-        }
-
-        public override void ViewDidLoad()
-        {
-            base.ViewDidLoad();
-            if (ViewModel == null && Request != null)
-            {
-                ViewModel = MvxMacViewsContainer.LoadViewModel(Request);
-            }
         }
     }
 
@@ -182,7 +170,7 @@ namespace MvvmCross.Mac.Views
             }
         }
 
-        public static IMvxViewModel LoadViewModel(MvxViewModelRequest request)
+        static IMvxViewModel LoadViewModel(MvxViewModelRequest request)
         {
             var viewModel = (IMvxViewModel)Mvx.IocConstruct(request.ViewModelType);
             var values = request.ParameterValues ?? new Dictionary<string, string>();
@@ -227,7 +215,6 @@ namespace MvvmCross.Mac.Views
                 throw new InvalidOperationException("No view found for " + request.ViewModelType.Name);
             }
             var view = (IMvxMacView)Activator.CreateInstance(viewType);
-            view.Request = request;
             view.ViewModel = viewModel;
             return view;
         }
@@ -243,10 +230,6 @@ namespace MvvmCross.Mac.Views.Presenters
     public abstract class MvxBaseMacViewPresenter : IMvxMacViewPresenter
     {
         public virtual void Show(MvxViewModelRequest request)
-        {
-        }
-
-        public virtual void ChangePresentation(MvxPresentationHint hint)
         {
         }
     }
@@ -324,11 +307,6 @@ namespace MvvmCross.Mac.Platform
         public bool ShowViewModel(MvxViewModelRequest request)
         {
             return RequestMainThreadAction(() => _presenter.Show(request));
-        }
-
-        public bool ChangePresentation(MvxPresentationHint hint)
-        {
-            return RequestMainThreadAction(() => _presenter.ChangePresentation(hint));
         }
     }
 

@@ -1,48 +1,28 @@
 // Stand-in for MvvmCross 4.4 Messenger plugin (MvvmCross.Plugins.Messenger): a message hub.
-// A Weak subscription lives as long as its token; a Strong one until it is unsubscribed.
+// A subscription lives as long as its token (MvvmCross's default, weak reference).
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Threading.Tasks;
 using MvvmCross.Platform.Core;
 
 namespace MvvmCross.Plugins.Messenger
 {
-    public enum MvxReference
-    {
-        Weak,
-        Strong
-    }
-
     public abstract class MvxMessage
     {
         protected MvxMessage(object sender)
         {
-            if (sender == null)
-            {
-                throw new ArgumentNullException(nameof(sender));
-            }
-            Sender = sender;
         }
-
-        public object Sender { get; private set; }
     }
 
     public sealed class MvxSubscriptionToken : IDisposable
     {
         internal readonly Action<object> Deliver;
         internal readonly MvxMessengerHub Hub;
-        internal readonly Type MessageType;
 
-        internal MvxSubscriptionToken(MvxMessengerHub hub, Type messageType, Action<object> deliver)
+        internal MvxSubscriptionToken(MvxMessengerHub hub, Action<object> deliver)
         {
             Hub = hub;
-            MessageType = messageType;
             Deliver = deliver;
-            Id = Guid.NewGuid();
         }
-
-        public Guid Id { get; private set; }
 
         public void Dispose()
         {
@@ -52,46 +32,39 @@ namespace MvvmCross.Plugins.Messenger
 
     public interface IMvxMessenger
     {
-        MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null) where TMessage : MvxMessage;
-        MvxSubscriptionToken SubscribeOnMainThread<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null) where TMessage : MvxMessage;
-        MvxSubscriptionToken SubscribeOnThreadPoolThread<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null) where TMessage : MvxMessage;
+        MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction) where TMessage : MvxMessage;
+        MvxSubscriptionToken SubscribeOnMainThread<TMessage>(Action<TMessage> deliveryAction) where TMessage : MvxMessage;
         void Unsubscribe<TMessage>(MvxSubscriptionToken mvxSubscriptionId) where TMessage : MvxMessage;
-        bool HasSubscriptionsFor<TMessage>() where TMessage : MvxMessage;
         void Publish<TMessage>(TMessage message) where TMessage : MvxMessage;
     }
 
     public class MvxMessengerHub : IMvxMessenger
     {
-        // Per subscription: a weak reference to the token (Weak) or the token itself (Strong).
-        readonly List<(Type type, WeakReference<MvxSubscriptionToken> weak, MvxSubscriptionToken strong)> _subscriptions = new List<(Type, WeakReference<MvxSubscriptionToken>, MvxSubscriptionToken)>();
+        // Per subscription: its message type and a weak reference to its token.
+        readonly List<(Type type, WeakReference<MvxSubscriptionToken> weak)> _subscriptions = new List<(Type, WeakReference<MvxSubscriptionToken>)>();
 
-        MvxSubscriptionToken Add<TMessage>(Action<TMessage> action, MvxReference reference, Action<Action> runner) where TMessage : MvxMessage
+        MvxSubscriptionToken Add<TMessage>(Action<TMessage> action, Action<Action> runner) where TMessage : MvxMessage
         {
             if (action == null)
             {
                 throw new ArgumentNullException(nameof(action));
             }
-            var token = new MvxSubscriptionToken(this, typeof(TMessage), m => runner(() => action((TMessage)m)));
+            var token = new MvxSubscriptionToken(this, m => runner(() => action((TMessage)m)));
             lock (_subscriptions)
             {
-                _subscriptions.Add((typeof(TMessage), new WeakReference<MvxSubscriptionToken>(token), reference == MvxReference.Strong ? token : null));
+                _subscriptions.Add((typeof(TMessage), new WeakReference<MvxSubscriptionToken>(token)));
             }
             return token;
         }
 
-        public MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null) where TMessage : MvxMessage
+        public MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction) where TMessage : MvxMessage
         {
-            return Add(deliveryAction, reference, a => a());
+            return Add(deliveryAction, a => a());
         }
 
-        public MvxSubscriptionToken SubscribeOnMainThread<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null) where TMessage : MvxMessage
+        public MvxSubscriptionToken SubscribeOnMainThread<TMessage>(Action<TMessage> deliveryAction) where TMessage : MvxMessage
         {
-            return Add(deliveryAction, reference, MvxMainThread.Run);
-        }
-
-        public MvxSubscriptionToken SubscribeOnThreadPoolThread<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null) where TMessage : MvxMessage
-        {
-            return Add(deliveryAction, reference, a => Task.Run(a));
+            return Add(deliveryAction, MvxMainThread.Run);
         }
 
         public void Unsubscribe<TMessage>(MvxSubscriptionToken mvxSubscriptionId) where TMessage : MvxMessage
@@ -122,11 +95,6 @@ namespace MvvmCross.Plugins.Messenger
                 }
             }
             return live;
-        }
-
-        public bool HasSubscriptionsFor<TMessage>() where TMessage : MvxMessage
-        {
-            return Live(typeof(TMessage)).Count > 0;
         }
 
         public void Publish<TMessage>(TMessage message) where TMessage : MvxMessage

@@ -38,16 +38,6 @@ namespace MvvmCross.Platform
             Register(typeof(TInterface), () => service);
         }
 
-        public static void RegisterType<TInterface, TType>() where TInterface : class where TType : class, TInterface
-        {
-            Register(typeof(TInterface), () => IocConstruct(typeof(TType)));
-        }
-
-        public static void RegisterType<TInterface>(Func<TInterface> constructor) where TInterface : class
-        {
-            Register(typeof(TInterface), () => constructor());
-        }
-
         public static bool CanResolve<TService>() where TService : class
         {
             return CanResolve(typeof(TService));

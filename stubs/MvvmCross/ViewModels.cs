@@ -54,9 +54,6 @@ namespace MvvmCross.Platform.Platform
 
     public interface IMvxTrace
     {
-        void Trace(MvxTraceLevel level, string tag, Func<string> message);
-        void Trace(MvxTraceLevel level, string tag, string message);
-        void Trace(MvxTraceLevel level, string tag, string message, params object[] args);
     }
 }
 
@@ -160,17 +157,12 @@ namespace MvvmCross.Platform.Converters
 
 namespace MvvmCross.Core.ViewModels
 {
-    public interface IMvxNotifyPropertyChanged : INotifyPropertyChanged
-    {
-        void RaisePropertyChanged(string whichProperty);
-    }
-
-    public interface IMvxViewModel : IMvxNotifyPropertyChanged
+    public interface IMvxViewModel : INotifyPropertyChanged
     {
         void Start();
     }
 
-    public abstract class MvxNotifyPropertyChanged : IMvxNotifyPropertyChanged
+    public abstract class MvxNotifyPropertyChanged : INotifyPropertyChanged
     {
         // Raised on the caller's thread.
         public event PropertyChangedEventHandler PropertyChanged;
@@ -189,11 +181,6 @@ namespace MvvmCross.Core.ViewModels
         public virtual void RaisePropertyChanged(PropertyChangedEventArgs changedArgs)
         {
             PropertyChanged?.Invoke(this, changedArgs);
-        }
-
-        public void RaiseAllPropertiesChanged()
-        {
-            RaisePropertyChanged(new PropertyChangedEventArgs(string.Empty));
         }
 
         protected bool SetProperty<T>(ref T storage, T value, [CallerMemberName] string propertyName = null)
@@ -227,12 +214,6 @@ namespace MvvmCross.Core.ViewModels
             IMvxViewDispatcher dispatcher;
             return Mvx.TryResolve(out dispatcher) && dispatcher.ShowViewModel(new MvxViewModelRequest(viewModelType, MvxViewModelRequest.ToDictionary(parameterValuesObject)));
         }
-
-        protected bool ChangePresentation(MvxPresentationHint hint)
-        {
-            IMvxViewDispatcher dispatcher;
-            return Mvx.TryResolve(out dispatcher) && dispatcher.ChangePresentation(hint);
-        }
     }
 
     public abstract class MvxViewModel : MvxNavigatingObject, IMvxViewModel
@@ -240,11 +221,6 @@ namespace MvvmCross.Core.ViewModels
         // Called by the view loader after the constructor and any public Init(...).
         public virtual void Start()
         {
-        }
-
-        protected bool Close(IMvxViewModel viewModel)
-        {
-            return ChangePresentation(new MvxClosePresentationHint(viewModel));
         }
     }
 
@@ -283,20 +259,6 @@ namespace MvvmCross.Core.ViewModels
         }
     }
 
-    public class MvxPresentationHint
-    {
-    }
-
-    public class MvxClosePresentationHint : MvxPresentationHint
-    {
-        public MvxClosePresentationHint(IMvxViewModel viewModelToClose)
-        {
-            ViewModelToClose = viewModelToClose;
-        }
-
-        public IMvxViewModel ViewModelToClose { get; private set; }
-    }
-
     [AttributeUsage(AttributeTargets.Class)]
     public class MvxViewForAttribute : Attribute
     {
@@ -310,9 +272,7 @@ namespace MvvmCross.Core.ViewModels
 
     public interface IMvxCommand : ICommand
     {
-        void RaiseCanExecuteChanged();
         void Execute();
-        bool CanExecute();
     }
 
     public class MvxCommand : IMvxCommand
@@ -333,11 +293,6 @@ namespace MvvmCross.Core.ViewModels
             return _canExecute == null || _canExecute();
         }
 
-        public bool CanExecute()
-        {
-            return CanExecute(null);
-        }
-
         public void Execute(object parameter)
         {
             if (CanExecute(parameter))
@@ -349,11 +304,6 @@ namespace MvvmCross.Core.ViewModels
         public void Execute()
         {
             Execute(null);
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -380,11 +330,6 @@ namespace MvvmCross.Core.ViewModels
             return _canExecute == null || _canExecute(Cast(parameter));
         }
 
-        public bool CanExecute()
-        {
-            return CanExecute(null);
-        }
-
         public void Execute(object parameter)
         {
             if (CanExecute(parameter))
@@ -397,24 +342,11 @@ namespace MvvmCross.Core.ViewModels
         {
             Execute(null);
         }
-
-        public void RaiseCanExecuteChanged()
-        {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
-        }
     }
 
     public interface IMvxAppStart
     {
         void Start(object hint = null);
-    }
-
-    public class MvxAppStart<TViewModel> : MvxNavigatingObject, IMvxAppStart where TViewModel : IMvxViewModel
-    {
-        public void Start(object hint = null)
-        {
-            ShowViewModel<TViewModel>();
-        }
     }
 
     public interface IMvxApplication
@@ -432,16 +364,6 @@ namespace MvvmCross.Core.ViewModels
         {
             Mvx.RegisterSingleton(appStart);
         }
-
-        protected void RegisterAppStart<TViewModel>() where TViewModel : IMvxViewModel
-        {
-            Mvx.RegisterSingleton<IMvxAppStart>(new MvxAppStart<TViewModel>());
-        }
-
-        protected void RegisterCustomAppStart<TMvxAppStart>() where TMvxAppStart : class, IMvxAppStart
-        {
-            Mvx.RegisterSingleton<IMvxAppStart>(() => Mvx.IocConstruct<TMvxAppStart>());
-        }
     }
 }
 
@@ -452,12 +374,10 @@ namespace MvvmCross.Core.Views
     public interface IMvxViewPresenter
     {
         void Show(MvxViewModelRequest request);
-        void ChangePresentation(MvxPresentationHint hint);
     }
 
     public interface IMvxViewDispatcher : IMvxMainThreadDispatcher
     {
         bool ShowViewModel(MvxViewModelRequest request);
-        bool ChangePresentation(MvxPresentationHint hint);
     }
 }

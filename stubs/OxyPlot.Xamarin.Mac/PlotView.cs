@@ -1,4 +1,4 @@
-// Stand-in for OxyPlot.Xamarin.Mac: the PlotView that hosts a (served OxyPlot.Core) PlotModel.
+// Stand-in for OxyPlot.Xamarin.Mac: the PlotView that hosts a PlotModel of the NuGet package OxyPlot.Core 2.2.0.
 // Nothing is drawn; InvalidatePlot updates the model's axes and series as a redraw would.
 using AppKit;
 using OxyPlot;

@@ -1,4 +1,4 @@
-// Stand-in for SQLite.Net-PCL: SQLite.Net.SQLiteConnection, handing on to the served package sqlite-net-pcl
+// Stand-in for SQLite.Net-PCL: SQLite.Net.SQLiteConnection, handing on to the NuGet package sqlite-net-pcl 1.11.285
 // (SQLite.SQLiteConnection). Entities use sqlite-net-pcl's own attributes (SQLite.PrimaryKeyAttribute, ...).
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,10 @@
 // Stand-in for the Cynovex cloud server that Cynovex Connect calls (Info.plist SERVER_URL and SUFeedURL)
 // and for the fitness sites it links workouts to (Runkeeper, MapMyFitness, Strava): accounts with PINs
 // "e-mailed" as console lines, the user's profile, watches with settings backups, workouts, the firmware
-// catalogue and files, the desktop app's update feed and file, the GPS ephemeris file, and each fitness
-// site's OAuth sign-in, token exchange and upload API. The API is listed in /tmp/server-api.md.
-// Options: --urls (default http://127.0.0.1:5080), --data FILE (state kept in that JSON file),
-// --firmware 2.1.0 or MODEL=VER,... (env CYNOVEX_FIRMWARE), --app-version 1.1.0 (env CYNOVEX_APP_VERSION),
-// --token-minutes N (lifetime of a sign-in token, default 30 days).
+// catalogue and files, the desktop app's update feed, the GPS ephemeris file, and each fitness site's
+// OAuth 2 sign-in, token exchange and upload API: the routes the program calls, nothing else.
+// Options: --urls (default http://127.0.0.1:5080), --data FILE (state kept in that JSON file). The
+// firmware catalogue (M087 2.1.0) and the app version (1.1.0) are ServerState's; a sign-in lasts 30 days.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,15 +30,8 @@ builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
 var app = builder.Build();
 
 string dataFile = app.Configuration["data"];
-var state = ServerState.Load(dataFile);
-foreach (var part in (app.Configuration["firmware"] ?? Environment.GetEnvironmentVariable("CYNOVEX_FIRMWARE") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
-{
-    var kv = part.Split('=');
-    state.Firmware[kv.Length > 1 ? kv[0].Trim().ToUpperInvariant() : "M087"] = kv[kv.Length - 1].Trim();
-}
-state.AppVersion = app.Configuration["app-version"] ?? Environment.GetEnvironmentVariable("CYNOVEX_APP_VERSION") ?? state.AppVersion;
-double tokenMinutes = double.TryParse(app.Configuration["token-minutes"], out var tm) ? tm : 30 * 24 * 60;
-var gate = new object();
+var state = ServerState.Current = ServerState.Load(dataFile);
+var gate = state; // the lock of every change; tests that read or set the state in-process take it too
 // The fitness sites: key (in paths) -> AppName, client id; the client secret is "<client id>-secret".
 var sites = new Dictionary<string, (string Name, string ClientId)>
 {
@@ -87,39 +79,6 @@ async Task<JsonObject> Body(HttpRequest r)
     }
 }
 
-// Query, form or JSON body fields and the pairs of an "Authorization: OAuth ..." header (OAuth calls).
-async Task<Dictionary<string, string>> Params(HttpRequest r)
-{
-    var d = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-    foreach (var q in r.Query)
-    {
-        d[q.Key] = q.Value;
-    }
-    if (r.HasFormContentType)
-    {
-        foreach (var f in await r.ReadFormAsync())
-        {
-            d[f.Key] = f.Value;
-        }
-    }
-    else if ((r.ContentType ?? "").Contains("json"))
-    {
-        foreach (var p in await Body(r))
-        {
-            d[p.Key] = p.Value?.ToString();
-        }
-    }
-    string h = r.Headers.Authorization.ToString();
-    if (h.StartsWith("OAuth ", StringComparison.OrdinalIgnoreCase))
-    {
-        foreach (var kv in h.Substring(6).Split(',').Select(x => x.Split('=', 2)).Where(x => x.Length == 2))
-        {
-            d[kv[0].Trim()] = Uri.UnescapeDataString(kv[1].Trim().Trim('"'));
-        }
-    }
-    return d;
-}
-
 // The signed-in user of a call (its bearer token), or the 401 answer.
 (Account, IResult) Authorize(HttpRequest r)
 {
@@ -154,7 +113,7 @@ JsonObject Profile(Account a)
 IResult SignIn(Account a, string message)
 {
     string token = NewToken();
-    var s = new Session { Email = a.Email.ToLowerInvariant(), Expires = DateTime.UtcNow.AddMinutes(tokenMinutes) };
+    var s = new Session { Email = a.Email.ToLowerInvariant(), Expires = DateTime.UtcNow.AddDays(30) };
     state.Sessions[token] = s;
     Save();
     return Results.Json(new { message, token, expiresAt = s.Expires, user = Profile(a) });
@@ -227,8 +186,6 @@ byte[] MakeFile(string header, int size)
 string FirmwareName(string model) => model + "_" + state.Firmware[model] + ".bin";
 byte[] FirmwareFile(string model) => MakeFile("CYNOVEX FIRMWARE " + state.Firmware[model] + "\nmodel=" + model, 4096);
 object FirmwareJson(string model, HttpRequest r) => new { model, version = state.Firmware[model], releaseNotes = "Cynovex " + model + " firmware " + state.Firmware[model], fileName = FirmwareName(model), url = Base(r) + "/firmware/" + FirmwareName(model), size = 4096 };
-string AppFileName() => "CynovexConnect-" + state.AppVersion + ".zip";
-byte[] AppFile() => MakeFile("CYNOVEX CONNECT UPDATE " + state.AppVersion, 2048);
 
 // ---------------------------------------------------------------- accounts
 app.MapPost("/api/accounts", async (HttpRequest r) =>
@@ -329,8 +286,6 @@ app.MapPut("/api/password", (HttpRequest r) => AsUserWithBody(r, (a, b) =>
 }));
 
 // ---------------------------------------------------------------- profile and settings
-app.MapGet("/api/profile", (HttpRequest r) => AsUser(r, a => Results.Json(Profile(a))));
-
 app.MapPut("/api/profile", (HttpRequest r) => AsUserWithBody(r, (a, b) =>
 {
     foreach (var p in b)
@@ -367,8 +322,6 @@ app.MapPost("/api/watches", (HttpRequest r) => AsUserWithBody(r, (a, b) =>
     }
     return SetWatch(w, b, isNew ? 201 : 200);
 }));
-
-app.MapGet("/api/watches/{id}", (HttpRequest r, string id) => OnWatch(r, id, (a, w) => Results.Json(WatchJson(w))));
 
 app.MapPut("/api/watches/{id}", async (HttpRequest r, string id) =>
 {
@@ -470,14 +423,6 @@ app.MapDelete("/api/workouts/{id:int}", (HttpRequest r, int id) => OnWorkout(r, 
 }));
 
 // ---------------------------------------------------------------- firmware, app update, GPS ephemeris
-app.MapGet("/api/firmware", (HttpRequest r) =>
-{
-    lock (gate)
-    {
-        return Results.Json(state.Firmware.Keys.Select(m => FirmwareJson(m, r)));
-    }
-});
-
 app.MapGet("/api/firmware/{model}", (HttpRequest r, string model) =>
 {
     lock (gate)
@@ -486,29 +431,6 @@ app.MapGet("/api/firmware/{model}", (HttpRequest r, string model) =>
         return m == null ? Error(404, "No firmware for the model " + model + ".") : Results.Json(FirmwareJson(m, r));
     }
 });
-
-// Publishes a release: the body's {version} (a version like the example) is handed to publish, which answers.
-async Task<IResult> Publish(HttpRequest r, string example, Func<string, IResult> publish)
-{
-    string version = Str(await Body(r), "version");
-    lock (gate)
-    {
-        if (!Version.TryParse(version ?? "", out _))
-        {
-            return Error(400, "A version like " + example + " is needed.");
-        }
-        var answer = publish(version);
-        Save();
-        return answer;
-    }
-}
-
-// Publishes a firmware release: {version} becomes the model's catalogue version (as --firmware does at start).
-app.MapPut("/api/firmware/{model}", (HttpRequest r, string model) => Publish(r, "2.1.0", version =>
-{
-    state.Firmware[model.ToUpperInvariant()] = version;
-    return Results.Json(FirmwareJson(model.ToUpperInvariant(), r));
-}));
 
 app.MapGet("/firmware/{file}", (string file) =>
 {
@@ -523,31 +445,15 @@ app.MapGet("/appcast.xml", (HttpRequest r) =>
 {
     lock (gate)
     {
-        string v = state.AppVersion, url = Base(r) + "/updates/" + AppFileName();
+        string v = state.AppVersion;
         string xml = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n"
             + "<rss version=\"2.0\" xmlns:sparkle=\"http://www.andymatuschak.org/xml-namespaces/sparkle\">\n"
             + "  <channel>\n    <title>Cynovex Connect</title>\n    <item>\n"
             + "      <title>Cynovex Connect " + v + "</title>\n"
             + "      <sparkle:version>" + v + "</sparkle:version>\n"
             + "      <sparkle:shortVersionString>" + v + "</sparkle:shortVersionString>\n"
-            + "      <enclosure url=\"" + url + "\" sparkle:version=\"" + v + "\" sparkle:shortVersionString=\"" + v + "\" length=\"" + AppFile().Length + "\" type=\"application/octet-stream\"/>\n"
             + "    </item>\n  </channel>\n</rss>\n";
         return Results.Content(xml, "application/rss+xml");
-    }
-});
-
-// Publishes a desktop-app release: {version} becomes the appcast's version (as --app-version does at start).
-app.MapPut("/appcast.xml", (HttpRequest r) => Publish(r, "1.1.0", version =>
-{
-    state.AppVersion = version;
-    return Results.Json(new { version });
-}));
-
-app.MapGet("/updates/{file}", (string file) =>
-{
-    lock (gate)
-    {
-        return string.Equals(file, AppFileName(), StringComparison.OrdinalIgnoreCase) ? Results.File(AppFile(), "application/octet-stream", AppFileName()) : Error(404, "No update file " + file + ".");
     }
 });
 
@@ -567,18 +473,6 @@ app.MapGet("/oauth/{site}/authorize", (HttpRequest r, string site) =>
         {
             return Error(404, "No fitness site " + site + ".");
         }
-        string requestToken = r.Query["oauth_token"];
-        if (!string.IsNullOrEmpty(requestToken))
-        {
-            if (!state.SiteGrants.TryGetValue(requestToken, out var g) || g.Kind != "request" || g.Site != key)
-            {
-                return Error(400, "The request token is not known.");
-            }
-            g.Verifier = NewToken().Substring(0, 16);
-            Save();
-            string cb = string.IsNullOrEmpty(g.Callback) || g.Callback == "oob" ? Base(r) + "/oauth/" + key + "/done" : g.Callback;
-            return Results.Redirect(cb + (cb.Contains('?') ? "&" : "?") + "oauth_token=" + requestToken + "&oauth_verifier=" + g.Verifier);
-        }
         if (r.Query["client_id"] != s.ClientId)
         {
             return Error(400, "The client_id is not known to " + s.Name + ".");
@@ -597,7 +491,7 @@ app.MapGet("/oauth/{site}/done", () => Results.Content("<html><body><h1>Authoriz
 
 app.MapPost("/oauth/{site}/token", async (HttpRequest r, string site) =>
 {
-    var p = await Params(r);
+    var p = r.HasFormContentType ? await r.ReadFormAsync() : FormCollection.Empty;
     string key = site.ToLowerInvariant();
     lock (gate)
     {
@@ -605,11 +499,11 @@ app.MapPost("/oauth/{site}/token", async (HttpRequest r, string site) =>
         {
             return Error(404, "No fitness site " + site + ".");
         }
-        if (p.GetValueOrDefault("client_id") != s.ClientId || p.GetValueOrDefault("client_secret") != s.ClientId + "-secret")
+        if (p["client_id"] != s.ClientId || p["client_secret"] != s.ClientId + "-secret")
         {
             return Results.Json(new { message = "The client id or secret is not correct.", error = "invalid_client" }, statusCode: 401);
         }
-        string code = p.GetValueOrDefault("code") ?? "";
+        string code = p["code"].ToString();
         if (!state.SiteGrants.TryGetValue(code, out var g) || g.Kind != "code" || g.Site != key)
         {
             return Results.Json(new { message = "The authorization code is not valid.", error = "invalid_grant" }, statusCode: 400);
@@ -622,60 +516,16 @@ app.MapPost("/oauth/{site}/token", async (HttpRequest r, string site) =>
     }
 });
 
-// OAuth 1.0a: request token (oauth_consumer_key, oauth_callback) and access token (oauth_token, oauth_verifier).
-app.MapPost("/oauth/{site}/request_token", async (HttpRequest r, string site) =>
-{
-    var p = await Params(r);
-    string key = site.ToLowerInvariant();
-    lock (gate)
-    {
-        if (!sites.TryGetValue(key, out var s) || p.GetValueOrDefault("oauth_consumer_key") != s.ClientId)
-        {
-            return Error(401, "The consumer key is not known.");
-        }
-        string token = NewToken(), secret = NewToken();
-        state.SiteGrants[token] = new SiteGrant { Kind = "request", Site = key, Secret = secret, Callback = p.GetValueOrDefault("oauth_callback") };
-        Save();
-        return Results.Text("oauth_token=" + token + "&oauth_token_secret=" + secret + "&oauth_callback_confirmed=true", "application/x-www-form-urlencoded");
-    }
-});
-
-app.MapPost("/oauth/{site}/access_token", async (HttpRequest r, string site) =>
-{
-    var p = await Params(r);
-    string key = site.ToLowerInvariant(), requestToken = p.GetValueOrDefault("oauth_token") ?? "";
-    lock (gate)
-    {
-        if (!state.SiteGrants.TryGetValue(requestToken, out var g) || g.Kind != "request" || g.Site != key || g.Verifier == null || g.Verifier != p.GetValueOrDefault("oauth_verifier"))
-        {
-            return Error(401, "The request token or verifier is not valid.");
-        }
-        state.SiteGrants.Remove(requestToken);
-        string token = NewToken(), secret = NewToken();
-        state.SiteGrants[token] = new SiteGrant { Kind = "access", Site = key, Secret = secret };
-        Save();
-        return Results.Text("oauth_token=" + token + "&oauth_token_secret=" + secret, "application/x-www-form-urlencoded");
-    }
-});
-
-// A site's access token: "Authorization: Bearer T" (OAuth 2) or "Authorization: OAuth oauth_token=T,..." (1.0a).
+// A site's access token: "Authorization: Bearer T".
 bool SiteAuthorized(HttpRequest r, string key)
 {
-    string h = r.Headers.Authorization.ToString(), token = null;
-    if (h.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
-    {
-        token = h.Substring(7).Trim();
-    }
-    else if (h.StartsWith("OAuth ", StringComparison.OrdinalIgnoreCase))
-    {
-        token = h.Substring(6).Split(',').Select(x => x.Split('=', 2)).Where(x => x.Length == 2 && x[0].Trim() == "oauth_token").Select(x => x[1].Trim().Trim('"')).FirstOrDefault();
-    }
-    return token != null && state.SiteGrants.TryGetValue(token, out var g) && g.Kind == "access" && g.Site == key;
+    string h = r.Headers.Authorization.ToString();
+    return h.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) && state.SiteGrants.TryGetValue(h.Substring(7).Trim(), out var g) && g.Kind == "access" && g.Site == key;
 }
 
-SiteUpload AddUpload(string site, HttpRequest r, string fileName, byte[] data, JsonNode body)
+SiteUpload AddUpload(string site, byte[] data)
 {
-    var u = new SiteUpload { Id = state.NextId++, Site = site, ReceivedAt = DateTime.UtcNow, ContentType = r.ContentType, FileName = fileName, Size = data.Length, Sha256 = Hash(data), Body = body };
+    var u = new SiteUpload { Id = state.NextId++, Site = site, Sha256 = Hash(data) };
     state.SiteUploads.Add(u);
     Save();
     return u;
@@ -704,7 +554,7 @@ async Task<IResult> JsonUpload(HttpRequest r, string key, string name, Func<IRes
             return Error(401, "The " + name + " access token is not valid.");
         }
         var body = ParseJson(data);
-        return check() ?? (body == null ? Error(400, "The body is not JSON.") : answer(AddUpload(key, r, null, data, body)));
+        return check() ?? (body == null ? Error(400, "The body is not JSON.") : answer(AddUpload(key, data)));
     }
 }
 
@@ -717,8 +567,8 @@ app.MapPost("/sites/mapmyfitness/upload", (HttpRequest r) => JsonUpload(r, "mapm
     u => Results.Json(new { id = u.Id, message = "The workout was created." }, statusCode: 201)));
 
 // Strava answers always carry "error" (null on success; "... duplicate of activity N" for a file it holds).
-// Served at /sites/strava/upload and at TIConstants.strava_api (/strava/uploads).
-Func<HttpRequest, Task<IResult>> stravaUpload = async (HttpRequest r) =>
+// Served at TIConstants.strava_api (/strava/uploads).
+app.MapPost("/strava/uploads", async (HttpRequest r) =>
 {
     IFormFile file = r.HasFormContentType ? (await r.ReadFormAsync()).Files["file"] : null;
     byte[] data = null;
@@ -744,18 +594,8 @@ Func<HttpRequest, Task<IResult>> stravaUpload = async (HttpRequest r) =>
         {
             return Results.Json(new { id = dup.Id, message = "Duplicate", error = file.FileName + " duplicate of activity " + dup.Id, status = "There was an error processing your activity." }, statusCode: 409);
         }
-        var up = AddUpload("strava", r, file.FileName, data, null);
+        var up = AddUpload("strava", data);
         return Results.Json(new { id = up.Id, id_str = up.Id.ToString(), external_id = file.FileName, error = (string)null, status = "Your activity is still being processed.", activity_id = (int?)null }, statusCode: 201);
-    }
-};
-app.MapPost("/sites/strava/upload", stravaUpload);
-app.MapPost("/strava/uploads", stravaUpload);
-
-app.MapGet("/sites/{site}/uploads", (string site) =>
-{
-    lock (gate)
-    {
-        return Results.Json(state.SiteUploads.Where(u => u.Site == site.ToLowerInvariant()));
     }
 });
 

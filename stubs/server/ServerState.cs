@@ -10,6 +10,9 @@ namespace CynovexServer
 {
     public class ServerState
     {
+        /// <summary>The state the running server serves (tests read and set it in the server's process).</summary>
+        public static ServerState Current { get; set; }
+
         public Dictionary<string, Account> Accounts { get; set; } = new Dictionary<string, Account>();
         public Dictionary<string, Session> Sessions { get; set; } = new Dictionary<string, Session>();
         public List<Workout> Workouts { get; set; } = new List<Workout>();
@@ -81,26 +84,18 @@ namespace CynovexServer
     }
 
     /// <summary>
-    /// A fitness-site grant: an authorization code, an OAuth 1.0a request token or an access token.
+    /// A fitness-site grant: an authorization code or an access token.
     /// </summary>
     public class SiteGrant
     {
         public string Kind { get; set; }
         public string Site { get; set; }
-        public string Secret { get; set; }
-        public string Verifier { get; set; }
-        public string Callback { get; set; }
     }
 
     public class SiteUpload
     {
         public int Id { get; set; }
         public string Site { get; set; }
-        public DateTime ReceivedAt { get; set; }
-        public string ContentType { get; set; }
-        public string FileName { get; set; }
-        public int Size { get; set; }
         public string Sha256 { get; set; }
-        public JsonNode Body { get; set; }
     }
 }

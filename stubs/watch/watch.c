@@ -2,7 +2,7 @@
    as "__Internal". A watch is a folder standing for its storage; CYNOVEX_WATCH names it (several
    folders separated by ':' are several watches). watch_stub_plug/unplug attach and detach them, as
    the USB cable would; a device answers only while attached and while its folder exists.
-   SYSTEM/identity.txt holds the watch's identity (key=value lines: storage_id, serial, capacity).
+   SYSTEM/identity.txt holds the watch's identity (key=value lines: storage_id, capacity).
    File ids are a hash of the file's path in the folder; files are found by path, else by name alone.
    A file sent to "UPDATE" is firmware ("CYNOVEX FIRMWARE major.minor.build" first line): its
    version is taken into SYSTEM/m087.set, as the watch does when it restarts. Layout: stubs/watch. */
@@ -73,7 +73,7 @@ static int ident(int w, const char *key, char *out, int n)
         if (!strncmp(line, key, k) && line[k] == '=')
         {
             line[strcspn(line, "\r\n")] = 0;
-            snprintf(out, n, "%s", line + k + 1);
+            snprintf(out, n, "%.*s", n - 1, line + k + 1);
             found = 1;
         }
     if (f)
@@ -81,12 +81,11 @@ static int ident(int w, const char *key, char *out, int n)
     return found;
 }
 
-static unsigned long long walk(const char *root, const char *rel)
+static void walk(const char *root, const char *rel)
 {
     char p[PATH_MAX], r[256];
     snprintf(p, sizeof p, "%s/%s", root, rel);
     DIR *d = opendir(p);
-    unsigned long long sum = 0;
     struct dirent *e;
     struct stat st;
     while (d && (e = readdir(d)))
@@ -97,31 +96,25 @@ static unsigned long long walk(const char *root, const char *rel)
             || snprintf(p, sizeof p, "%s/%s", root, r) >= (int)sizeof p || stat(p, &st))
             continue;
         if (S_ISDIR(st.st_mode))
-            sum += walk(root, r);
-        else
-        {
-            sum += st.st_size;
-            if (nfiles < MAXF)
-                strcpy(files[nfiles++], r);
-        }
+            walk(root, r);
+        else if (nfiles < MAXF)
+            strcpy(files[nfiles++], r);
     }
     if (d)
         closedir(d);
-    return sum;
 }
 
 static int cmp(const void *a, const void *b) { return strcmp(a, b); }
 
-/* Lists the open device's files (sorted paths relative to its folder); returns the bytes used. */
-static unsigned long long scan(void)
+/* Lists the open device's files (sorted paths relative to its folder). */
+static void scan(void)
 {
     nfiles = 0;
     int w = dev();
     if (w < 0)
-        return 0;
-    unsigned long long used = walk(dirs[w], "");
+        return;
+    walk(dirs[w], "");
     qsort(files, nfiles, sizeof files[0], cmp);
-    return used;
 }
 
 static int fid(const char *rel)
@@ -137,12 +130,6 @@ static const char *base(const char *p)
 {
     const char *b = strrchr(p, '/');
     return b ? b + 1 : p;
-}
-
-static int isfit(const char *p)
-{
-    size_t n = strlen(p);
-    return n > 4 && !strcasecmp(p + n - 4, ".FIT");
 }
 
 /* Index in files[] of the file at path (leading '/' optional), else of the first of that name. */
@@ -235,15 +222,6 @@ int getDevice(const char *devid)
     return 0;
 }
 
-int isDeviceByIdConnected(const char *devid)
-{
-    char id[16];
-    for (int i = 0; i < natt; i++)
-        if (alive(att[i]) && ident(att[i], "storage_id", id, sizeof id) && devid && !strcmp(id, devid))
-            return 1;
-    return 0;
-}
-
 int getNumberOfDevices(void)
 {
     int n = 0;
@@ -267,26 +245,6 @@ int LetGoDevice(void)
     return 1;
 }
 
-int LetGoDeviceWithReset(void) { return LetGoDevice(); }
-
-unsigned long long getMaxSize(void)
-{
-    char v[32];
-    return dev() >= 0 && ident(cur, "capacity", v, sizeof v) ? strtoull(v, NULL, 10) : 0;
-}
-
-unsigned long long getFreesize(void)
-{
-    unsigned long long max = getMaxSize(), used = scan();
-    return used < max ? max - used : 0;
-}
-
-int getSerialNumber(void)
-{
-    char v[32];
-    return dev() >= 0 && ident(cur, "serial", v, sizeof v) ? atoi(v) : -1;
-}
-
 unsigned int getBusNumber(void) { return 20; }
 
 int getDevNum(void) { return cur >= 0 ? 3 + cur : -1; }
@@ -300,34 +258,6 @@ int getStorageID(void *value)
     memset(value, ' ', 6);
     memcpy(value, id, strlen(id) < 6 ? strlen(id) : 6);
     return 1;
-}
-
-int getFilesList(void)
-{
-    scan();
-    return dev() >= 0 ? nfiles : -1;
-}
-
-/* Fills arr (sized by the caller to getFilesList()) with the ids of the *.FIT files. */
-int getFitFilesIds(int *arr)
-{
-    int n = 0;
-    scan();
-    for (int i = 0; i < nfiles; i++)
-        if (isfit(files[i]))
-            arr[n++] = fid(files[i]);
-    return dev() >= 0 ? n : -1;
-}
-
-/* Writes "/FOLDER/.../NAME" (the form getIDForFile takes) into buffer (capacity >= 256). */
-int getFileName(char *buffer, int fileid)
-{
-    scan();
-    int i = byid(fileid);
-    if (i < 0)
-        return -1;
-    sprintf(buffer, "/%s", files[i]);
-    return (int)strlen(buffer);
 }
 
 int getIDForFile(const char *to)
@@ -422,28 +352,4 @@ int deleteMtpFile(const char *to_path)
         return -1;
     full(p, i);
     return remove(p) ? -1 : 1;
-}
-
-/* name: "NAME.FIT", "/WORKOUT/FOLDER/NAME.FIT" or the program's "FOLDER-NAME.FIT". */
-int deleteFitFileByName(const char *name)
-{
-    char p[PATH_MAX], dashed[256];
-    scan();
-    while (name && *name == '/')
-        name++;
-    for (int i = 0; name && i < nfiles; i++)
-    {
-        const char *b = base(files[i]), *parent = files[i];
-        int plen = (int)(b - files[i]) - 1;
-        for (const char *s = files[i]; s < b - 1; s++)
-            if (*s == '/')
-                parent = s + 1;
-        int n = snprintf(dashed, sizeof dashed, "%.*s-%s", plen > 0 ? (int)(b - 1 - parent) : 0, parent, b);
-        if (isfit(files[i]) && n < (int)sizeof dashed && (!strcasecmp(b, name) || !strcasecmp(files[i], name) || !strcasecmp(dashed, name)))
-        {
-            full(p, i);
-            return remove(p) ? -1 : 1;
-        }
-    }
-    return -1;
 }

@@ -105,14 +105,13 @@ namespace Cynovex.Tests
             Assert.Equal(1, settings.Get_settings_globalflags_timeformat());
             Assert.Equal(2, settings.Get_settings_version_firmware_major());
 
-            var web = Mvx.Resolve<CynovexWebService>();
-            var profile = web.GetProfileAsync().Result.Data;
+            var profile = Newtonsoft.Json.JsonConvert.DeserializeObject<WebUserProfile>(CynovexServer.ServerState.Current.Accounts[email].Profile.ToJsonString());
             Assert.Equal("fr", profile.Language);
             Assert.Equal((int)UserInfo.Unit.Metric, profile.Units);
             Assert.Equal(1, profile.Gender);
             Assert.Equal(182, profile.Height);
             Assert.True(profile.IsSetupDone);
-            Assert.Contains(web.GetWatchesAsync().Result.Data, w => w.Name == "Ann's watch" && w.HasSettingsBackup);
+            Assert.Contains(Web.GetWatchesAsync().Result.Data, w => w.Name == "Ann's watch" && w.HasSettingsBackup);
             Assert.True(Mvx.Resolve<IDBManagerService>().GetCurrentUser().IsSetupDone);
             Assert.False(TIConstants.isFTSInProgress);
         }

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Mac AppKit: the one screen of this machine (1440x900).
+// Stand-in for Xamarin.Mac AppKit: one screen, the main one, of 1440x900 points.
 using CoreGraphics;
 using Foundation;
 
