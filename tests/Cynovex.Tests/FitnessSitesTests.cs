@@ -79,9 +79,12 @@ namespace Cynovex.Tests
             }
 
             var site = new ThirdPartyFitnessViewModel().FitnessSitesItemSource.Single(i => i.AppName == "Mapmyfitness");
-            site.SelectionCommand.Execute(site);
-            var sheet = Sheet<FitnessConnectionWindowController>();
-            ((FitnessConnectionViewModel)sheet.baseViewModel).CancelCommand.Execute();
+            // The user's Cancel comes before the sign-in page answers: both on the main thread.
+            Window.InvokeOnMainThread(() =>
+            {
+                site.SelectionCommand.Execute(site);
+                Click(Window.Sheets.Select(s => s.WindowController).OfType<FitnessConnectionWindowController>().Single(), "cancelButton");
+            });
             Until(() => Window.Sheets.Length == 0, "the sheet to close");
             Assert.Null(DB.GetUserApplicationByName("Mapmyfitness"));
         }
