@@ -253,6 +253,14 @@ namespace CynoVex.Mac
                 {
                     _dayPicker.SelectItem(currentViewModel.DayIndex);
                 }
+                else if (e.PropertyName.Equals("MonthIndex"))
+                {
+                    _monthPicker.SelectItem(currentViewModel.MonthIndex);
+                }
+                else if (e.PropertyName.Equals("YearIndex"))
+                {
+                    _yearPicker.SelectItem(currentViewModel.YearIndex);
+                }
                 else if (e.PropertyName.Equals("PickerDay"))
                 {
                     // After the day list is rebuilt no selection is applied here; the view model

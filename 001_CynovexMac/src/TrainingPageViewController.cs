@@ -192,6 +192,7 @@ namespace CynoVex.Mac
                 if (e.PropertyName.Equals("LinesSelectedIndex"))
                 {
                     tableHeightConstraint.Constant = (nfloat)((currentVieModel.LinesSelectedIndex + 1) * 42);
+                    _linesPicker.SelectItem(currentVieModel.LinesSelectedIndex);
 
                     // The edit-lines choices depend on the line count, so the picker is rebuilt
                     // whenever the count changes.

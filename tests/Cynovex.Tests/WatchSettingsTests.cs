@@ -62,10 +62,17 @@ namespace Cynovex.Tests
         {
             var clock = Open<ClockSettingsDateTimeViewModel>(AppResources.time_date);
             Assert.False(clock.IsMeridianVisible);
+            var month = Outlet<NSComboBox>(Controller(RightPane()), "_monthPicker");
+            var year = Outlet<NSComboBox>(Controller(RightPane()), "_yearPicker");
+            month.SelectItem(DateTime.Now.Month % 12);
+            month.PerformClick(null);
+            year.SelectItem(DateTime.Now.Year - ClockSettingsDateTimeViewModel.FirstYear + 1);
+            year.PerformClick(null);
             clock.SyncDataTimeWithPCCommand.Execute();
             var now = DateTime.Now;
             var sent = File.ReadAllBytes(TimePath);
             Assert.Equal(new[] { now.Month, now.Day, now.Year, now.Hour }, new[] { sent[0], sent[1], sent[2] << 8 | sent[3], sent[4] });
+            Until(() => month.StringValue == clock.PickerMonth.ElementAt(now.Month - 1) && year.StringValue == now.Year.ToString(), "the synced date shown");
 
             clock.TimeFormatCommand.Execute((nint)0);
             LeavePage();
@@ -170,7 +177,12 @@ namespace Cynovex.Tests
             var birth = profile.SettingsItemSource[0];
             Assert.Equal(new[] { "June", "21", "1985" }, new[] { birth.SubTitle, birth.SubTitle1, birth.SubTitle2 });
             Assert.Equal("178 " + AppResources.cm, profile.SettingsItemSource[1].SubTitle);
-            birth.SelectionCommand.Execute(DateTime.Today.AddDays(1));
+            var birthYear = Outlet<NSComboBox>(Table().GetView(0, 0, true), "thirdPickerView");
+            birthYear.SelectItem(birthYear.Count - 1);
+            birthYear.PerformClick(null);
+            Assert.Equal(AppResources.invalid_birthdate, Toast(profile, () => birth.SelectionCommand.Execute(DateTime.Today.AddDays(1))));
+            Assert.Equal(new DateTime(1985, 6, 21), Mvx.Resolve<ISettingsFileManager>().Get_settings_user_birthDate());
+            Until(() => Outlet<NSComboBox>(Table().GetView(0, 0, true), "thirdPickerView").StringValue == "1985", "the stored birth date shown again");
             birth.SelectionCommand.Execute(new DateTime(1990, 3, 15));
             Choose(profile.SettingsItemSource[1], "170 " + AppResources.cm);
             Choose(profile.SettingsItemSource[2], "80 " + AppResources.kg);

@@ -203,8 +203,10 @@ namespace Cynovex.Tests
         [Fact]
         public void RecordsWithoutAWatchTellTheWatchIsNotConnected()
         {
-            var records = Mvx.IocConstruct<RecordsViewModel>();
-            Assert.Equal(AppResources.watch_not_connected, Toast(records, () => records.Start()));
+            Workouts().WorkoutRecordsCommand.Execute(null);
+            var records = Screen<RecordsViewModel>();
+            var open = (List<NSAlert>)typeof(NSAlert).GetField("Open", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Until(() => { lock (open) { return open.Any(a => a.InformativeText == AppResources.watch_not_connected); } }, "the alert");
             Assert.Empty(records.RunRecordsItemSource);
         }
 

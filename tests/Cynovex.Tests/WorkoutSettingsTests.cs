@@ -184,14 +184,18 @@ namespace Cynovex.Tests
         [Fact]
         public void TrainingPagesChooseWhetherAPageIsOnItsLinesAndWhatEachLineShows()
         {
-            var run = Page<TrainingPageViewModel>(WorkoutProfile.Run);
+            Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(TrainingPageViewModel), new Dictionary<string, string> { { "profile", "0" } }));
+            Until(() => Window.ContentViewController is TrainingPageViewController, "the training pages");
+            var page = (TrainingPageViewController)Window.ContentViewController;
+            var run = (TrainingPageViewModel)page.ViewModel;
+            var lines = Outlet<NSComboBox>(page, "_linesPicker");
             Assert.True(run.OnOffHide);
             Assert.Equal(2, run.LinesSelectedIndex);
             Assert.Contains(AppResources.training_page_1, run.ViewName);
             Assert.Equal(string.Format(AppResources.line_number, 2) + ": " + AppResources.distance, run.LineItemsItemSource[1].Title);
 
-            run.LinesSelectedIndex = 3;
-            run.SetLines();
+            lines.SelectItem(3);
+            lines.PerformClick(null);
             run.SelectLineItem(3);
             run.SelectedCommand.Execute(run.TrainingPageItemSource.First(i => i.Index == (int)DisplayPageLineItem.TimeOfDay && i.CellType == SettingsCellType.Text));
             Assert.Equal(4, settings.Get_settings_workoutProfiles_display_pages_flags(WorkoutProfile.Run, DisplayPageIndex.Page1).NumberOfLines);
@@ -201,6 +205,7 @@ namespace Cynovex.Tests
             run.SelectedCommand.Execute(run.TrainingPageItemSource.First(i => i.CellType == SettingsCellType.Arrow && i.Index == 3));
             Assert.False(run.OnOffHide);
             Assert.Equal(0, run.OnOffIndex);
+            Until(() => lines.StringValue == "1", "the page's line count");
             run.OnOffIndex = 1;
             run.SetOnOff();
             Assert.True(settings.Get_settings_workoutProfiles_display_pages_flags(WorkoutProfile.Run, DisplayPageIndex.Page4).Enabled);

@@ -50,10 +50,11 @@ namespace Cynovex.Tests
             Assert.Equal(3, DB.GetWorkouts(watch.LocalID).Count);
             Assert.Equal(3, Cloud(watch).Count);
 
-            var user = DB.GetCurrentUser();
-            user.Units = (int)UserInfo.Unit.Imperial;
-            DB.SaveUser(user);
-            Mvx.Resolve<IMvxMessenger>().Publish(new UnitsChangeMessage(this));
+            var tree = Mvx.IocConstruct<WatchSettingsDynamicViewModel>();
+            tree.Start();
+            var units = tree.SettingsItemSource.First(r => r.Title == AppResources.units);
+            units.PickerSelectionIndex = 0;
+            units.SelectionCommand.Execute(units);
             Assert.Equal(new[] { "0.62 mi", "25.17 mi", "5.10 mi" }, vm.WorkoutsItemSourceMac.Select(r => r.Distance));
         }
 

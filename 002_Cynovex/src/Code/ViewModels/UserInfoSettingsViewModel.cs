@@ -19,6 +19,7 @@ namespace Cynovex.Code.ViewModels
         private readonly List<int> heights = new List<int>();
         private readonly List<int> weights = new List<int>();
         private SettingsModelItem birthDateRow;
+        private DateTime storedBirthDate;
 
         public UserInfoSettingsViewModel()
         {
@@ -27,7 +28,7 @@ namespace Cynovex.Code.ViewModels
             try
             {
                 var settings = WatchSettingsDynamicViewModel.LoadWatchSettings();
-                var birthDate = settings.Get_settings_user_birthDate();
+                var birthDate = storedBirthDate = settings.Get_settings_user_birthDate();
                 birthDateRow = new SettingsModelItem
                 {
                     CellType = SettingsCellType.DOBPicker,
@@ -101,16 +102,21 @@ namespace Cynovex.Code.ViewModels
         }
 
         /// <summary>
-        /// A birth date after today is refused.
+        /// A birth date after today is refused as the setup's birthday page does, and the date the
+        /// watch holds is taken and shown again (also over a date the pickers made on the way).
         /// </summary>
         private void SetBirthDate(DateTime date)
         {
-            if (date.Date > DateTime.Today)
-            {
-                return;
-            }
             try
             {
+                if (date.Date > DateTime.Today)
+                {
+                    ToastMessage = AppResources.invalid_birthdate;
+                    Mvx.Resolve<ISettingsFileManager>().Set_settings_user_birthDate(storedBirthDate);
+                    ShowBirthDate(storedBirthDate);
+                    RaisePropertyChanged(() => SettingsItemSource);
+                    return;
+                }
                 Mvx.Resolve<ISettingsFileManager>().Set_settings_user_birthDate(date);
                 ShowBirthDate(date);
                 SettingsManagerValueSetter.isPropertyChanged = true;

@@ -9,6 +9,7 @@ using Cynovex.Code.Utility;
 using Cynovex.Code.ViewModels.HomeModels.WatchSettings;
 using Cynovex.Code.ViewModels.HomeModels.WatchSettings.Clock;
 using Cynovex.Code.ViewModels.HomeModels.Workouts;
+using Cynovex.Code.ViewModels.LaunchModels;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
@@ -221,7 +222,8 @@ namespace Cynovex.Code.ViewModels
 
         /// <summary>
         /// Imperial or metric for every unit of the watch, the user's height and weight included
-        /// (their values stay the same, only the units they are shown in change).
+        /// (their values stay the same, only the units they are shown in change), and for the
+        /// user's workouts here.
         /// </summary>
         private void SetUnits(int index)
         {
@@ -237,6 +239,12 @@ namespace Cynovex.Code.ViewModels
                 settings.Set_settings_user_flags_Height_Units(units);
                 settings.Set_settings_user_flags_Weight_Units(units);
                 SettingsManagerValueSetter.isPropertyChanged = true;
+                var user = DBManager.GetCurrentUser();
+                if (user != null)
+                {
+                    user.Units = index == 1 ? (int)UserInfo.Unit.Metric : (int)UserInfo.Unit.Imperial;
+                    DBManager.SaveUser(user);
+                }
                 IMvxMessenger messenger;
                 if (Mvx.TryResolve(out messenger))
                 {

@@ -43,7 +43,7 @@ namespace Cynovex.Code.ViewModels.HomeModels.Workouts
                 if (Mvx.Resolve<IDeviceManagerService>().GetWatchConnected() == null || fileManager.ReadFileFromMTP(WatchFolders.SYSTEM, RecordsFileName) == null
                     || records.ReadRecordsFromFile(Path.Combine(fileManager.MTPDirectory(), RecordsFileName)) != 0)
                 {
-                    ToastMessage = AppResources.watch_not_connected;
+                    ShowAlert(AppResources.watch_not_connected);
                     return;
                 }
                 string units = Mvx.Resolve<ISettingsFileManager>().Get_settings_globalflags_distanceunits() == (int)SystemUnits.SYSTEM_UNITS_STANDARD ? AppResources.mi : AppResources.km;
