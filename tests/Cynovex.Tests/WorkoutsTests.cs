@@ -54,6 +54,7 @@ namespace Cynovex.Tests
             units.PickerSelectionIndex = 0;
             units.SelectionCommand.Execute(units);
             Assert.Equal(new[] { "0.62 mi", "25.17 mi", "5.10 mi" }, vm.WorkoutsItemSourceMac.Select(r => r.Distance));
+            Until(() => Web.LogInAsync(DB.GetCurrentUser().Email, Password).Result.Data.Units == (int)UserInfo.Unit.Imperial, "the profile's units");
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using System.Windows.Input;
+using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.Code.Models;
 using Cynovex.Code.Utility;
 using Cynovex.Code.ViewModels.HomeModels.WatchSettings;
@@ -223,7 +224,7 @@ namespace Cynovex.Code.ViewModels
         /// <summary>
         /// Imperial or metric for every unit of the watch, the user's height and weight included
         /// (their values stay the same, only the units they are shown in change), and for the
-        /// user's workouts here.
+        /// user's workouts here and in the profile.
         /// </summary>
         private void SetUnits(int index)
         {
@@ -244,6 +245,7 @@ namespace Cynovex.Code.ViewModels
                 {
                     user.Units = index == 1 ? (int)UserInfo.Unit.Metric : (int)UserInfo.Unit.Imperial;
                     DBManager.SaveUser(user);
+                    WebService.SaveProfileAsync(new WebUserProfile { Units = user.Units });
                 }
                 IMvxMessenger messenger;
                 if (Mvx.TryResolve(out messenger))
