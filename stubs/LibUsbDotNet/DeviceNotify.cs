@@ -1,5 +1,5 @@
 // Stand-in for LibUsbDotNet: the USB device notifier. The console's "plug"/"unplug" attach or detach the watch stand-in and raise the arrival/removal here.
-// It also knows which watch folders (CYNOVEX_WATCH) are on the bus, for the host commands of the Foundation stand-in (NSTask).
+// It also knows which watch folders (CYNOVEX_WATCH) are on the bus, for the host commands of the Foundation stand-in (NSTask), and mounts and unmounts their volumes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -91,6 +91,7 @@ namespace LibUsbDotNet.DeviceNotify
                 if (index >= 0)
                     plugged.Add(index);
             }
+            Volume(index, true);
             return Raise(new Args(EventType.DeviceArrival, device));
         }
 
@@ -98,6 +99,7 @@ namespace LibUsbDotNet.DeviceNotify
         public static Task Unplug()
         {
             int index = Native(watch_stub_unplug);
+            Volume(index, false);
             Info device;
             lock (attached)
             {
@@ -116,6 +118,13 @@ namespace LibUsbDotNet.DeviceNotify
             lock (attached)
                 return plugged.Where(i => i < folders.Length && Directory.Exists(folders[i]))
                     .Select(i => new KeyValuePair<int, string>(i, folders[i])).ToList();
+        }
+
+        /// <summary>A plugged watch's storage is a volume mounted on its folder.</summary>
+        static void Volume(int index, bool mount)
+        {
+            foreach (var watch in PluggedFolders().Where(w => w.Key == index))
+                Foundation.WatchVolume.Mount(watch.Value, mount);
         }
 
         static int Native(Func<int> call)

@@ -257,11 +257,8 @@ namespace MvvmCross.Mac.Views.Presenters
     {
         public MvxMacViewPresenter(NSApplicationDelegate applicationDelegate, NSWindow window)
         {
-            ApplicationDelegate = applicationDelegate;
             Window = window;
         }
-
-        protected NSApplicationDelegate ApplicationDelegate { get; private set; }
 
         protected NSWindow Window { get; private set; }
 
@@ -366,11 +363,8 @@ namespace MvvmCross.Mac.Platform
 
         protected MvxMacSetup(MvxApplicationDelegate applicationDelegate, IMvxMacViewPresenter presenter)
         {
-            ApplicationDelegate = applicationDelegate;
             _presenter = presenter;
         }
-
-        protected MvxApplicationDelegate ApplicationDelegate { get; private set; }
 
         protected override void InitializePlatformServices()
         {

@@ -152,13 +152,18 @@ namespace Cynovex.Tests
         }
 
         [Fact]
-        public void EjectReleasesTheConnectedWatch()
+        public void EjectOrUnmountingItsVolumeReleasesTheConnectedWatch()
         {
             var home = SignedIn("Ann", true);
             Plug(55052);
             try
             {
                 Until(() => home.IsWatchConnected, "the watch on home");
+                AppDelegate.runCommand("diskutil unmount '" + TestEnvironment.WatchFolder + "'");
+                Until(() => !home.IsWatchConnected, "the watch gone with its volume");
+                Unplug();
+                Plug(55052);
+                Until(() => home.IsWatchConnected, "the watch on home again");
                 string printed = Printed(() => home.EjectWatchCommand.Execute());
                 Assert.Contains("diskutil unmount '" + TestEnvironment.WatchFolder + "'", printed);
                 Assert.False(home.IsWatchConnected);

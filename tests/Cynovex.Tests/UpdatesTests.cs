@@ -232,21 +232,27 @@ namespace Cynovex.Tests
         }
 
         [Fact]
-        public void CloudDrivesSheetQuitsTheDrivesAndReturnsToTheUpdates()
+        public void CloudDrivesSheetClosesTheRunningDrivesForTheUpdateAndStartsThemAfter()
         {
             SignedInWithWatch();
-            var launches = new List<bool>();
-            var token = Mvx.Resolve<IMvxMessenger>().Subscribe<LaunchDrivesMessage>(m => launches.Add(m.isLaunch));
-            var drives = new CloudDrivesPopUpViewModel(false);
-            drives.OKCommand.Execute(null);
-            Assert.Equal(new[] { false }, launches);
-            Assert.True(CloudDrivesPopUpViewModel.AreDrivesClosed);
-            Sheet<UpdatesWindowController>();
-
-            CloudDrivesPopUpViewModel.RelaunchDrives(this);
-            Assert.Equal(new[] { false, true }, launches);
-            Assert.False(CloudDrivesPopUpViewModel.AreDrivesClosed);
-            token.Dispose();
+            NSWorkspace.SharedWorkspace.LaunchApp("com.getdropbox.dropbox", NSWorkspaceLaunchOptions.Async, null, IntPtr.Zero);
+            Func<bool> dropboxRuns = () => NSWorkspace.SharedWorkspace.RunningApplications.Any(a => a.BundleIdentifier == "com.getdropbox.dropbox");
+            try
+            {
+                Click(OpenUpdates(), "download1");
+                var drives = Sheet<CloudDrivesPopUpWindowController>();
+                Assert.Equal("Dropbox", Outlet<NSTextField>(drives, "DrivesList1Label").StringValue);
+                Click(drives, "Okbutton");
+                Assert.False(dropboxRuns());
+                Click(Sheet<UpdatesWindowController>(), "download1");
+                Until(dropboxRuns, "Dropbox started after the update", 90);
+                Assert.False(CloudDrivesPopUpViewModel.AreDrivesClosed);
+            }
+            finally
+            {
+                CloudDrivesPopUpViewModel.AreDrivesClosed = false;
+                Array.ForEach(NSWorkspace.SharedWorkspace.RunningApplications, a => a.Terminate());
+            }
         }
 
         private static UpdatesWindowController OpenUpdates()

@@ -13,9 +13,7 @@ namespace AppKit
     {
         internal readonly List<NSObject> Items = new List<NSObject>();
 
-        public NSComboBox() { }
         protected internal NSComboBox(IntPtr handle) : base(handle) { }
-        public NSComboBox(NSCoder coder) : base(coder) { }
 
         public nint Count => Items.Count;
         public nint SelectedIndex { get; private set; } = -1;
@@ -46,16 +44,13 @@ namespace AppKit
         public bool IsSeparatorItem { get; private set; }
         public string Title { get; set; } = string.Empty;
         public NSAttributedString AttributedTitle { get => new NSAttributedString(Title); set => Title = value?.Value; }
-        public NSMenu Menu { get; internal set; }
 
         /// <summary>An item without an action is shown greyed.</summary>
         internal bool HasAction => handler != null;
         internal void Activate() => handler?.Invoke(this, EventArgs.Empty);
     }
 
-    public interface INSMenuDelegate { }
-
-    public class NSMenuDelegate : NSObject, INSMenuDelegate
+    public class NSMenuDelegate : NSObject
     {
         public NSMenuDelegate() { }
         public virtual void NeedsUpdate(NSMenu menu) { }
@@ -66,8 +61,8 @@ namespace AppKit
     {
         internal readonly List<NSMenuItem> Items = new List<NSMenuItem>();
         public NSMenu() { }
-        public INSMenuDelegate Delegate { get; set; }
-        public void AddItem(NSMenuItem newItem) { Items.Add(newItem); newItem.Menu = this; }
+        public NSMenuDelegate Delegate { get; set; }
+        public void AddItem(NSMenuItem newItem) => Items.Add(newItem);
         public void RemoveAllItems() => Items.Clear();
     }
 
@@ -75,9 +70,7 @@ namespace AppKit
     {
         nint selected = -1;
 
-        public NSPopUpButton() { }
         protected internal NSPopUpButton(IntPtr handle) : base(handle) { }
-        public NSPopUpButton(NSCoder coder) : base(coder) { }
 
         public NSMenu Menu { get; } = new NSMenu();
         public nint ItemCount => Menu.Items.Count;
@@ -97,13 +90,12 @@ namespace AppKit
         public void SelectItem(string title) => selected = Menu.Items.FindIndex(i => i.Title?.Trim() == title?.Trim());
     }
 
-    public enum NSProgressIndicatorStyle : ulong { Bar = 0, Spinning = 1 }
+    public enum NSProgressIndicatorStyle : ulong { Spinning = 1 }
 
-    public enum NSControlSize : ulong { Regular = 0, Small = 1, Mini = 2 }
+    public enum NSControlSize : ulong { Regular = 0 }
 
     public class NSProgressIndicator : NSView
     {
-        public NSProgressIndicator() { }
         public NSProgressIndicator(CGRect frameRect) : base(frameRect) { }
         protected internal NSProgressIndicator(IntPtr handle) : base(handle) { }
         public double DoubleValue { get; set; }
@@ -115,7 +107,7 @@ namespace AppKit
         public void StopAnimation(NSObject sender) => Animating = false;
     }
 
-    public enum NSStatusItemLength : long { Variable = -1, Square = -2 }
+    public enum NSStatusItemLength : long { Square = -2 }
 
     public class NSStatusItem : NSObject
     {
@@ -186,7 +178,13 @@ namespace AppKit
     public class NSRunningApplication : NSObject
     {
         public string BundleIdentifier { get; internal set; }
-        public bool Terminate() => true;
+
+        public bool Terminate()
+        {
+            Console.WriteLine("[terminate] " + BundleIdentifier);
+            lock (NSWorkspace.Running)
+                return NSWorkspace.Running.Remove(this);
+        }
     }
 
     [Flags]
@@ -198,7 +196,15 @@ namespace AppKit
         public static NSString DidMountNotification { get; } = new NSString("NSWorkspaceDidMountNotification");
         public static NSString DidUnmountNotification { get; } = new NSString("NSWorkspaceDidUnmountNotification");
         public NSNotificationCenter NotificationCenter { get; } = new NSNotificationCenter();
-        public NSRunningApplication[] RunningApplications => Array.Empty<NSRunningApplication>();
+
+        /// <summary>The other applications running: the bundle ids listed in CYNOVEX_APPS (comma-separated).</summary>
+        internal static readonly List<NSRunningApplication> Running = (Environment.GetEnvironmentVariable("CYNOVEX_APPS") ?? "")
+            .Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(id => new NSRunningApplication { BundleIdentifier = id }).ToList();
+
+        public NSRunningApplication[] RunningApplications
+        {
+            get { lock (Running) return Running.ToArray(); }
+        }
 
         public bool OpenUrl(NSUrl url)
         {
@@ -209,6 +215,9 @@ namespace AppKit
         public bool LaunchApp(string bundleIdentifier, NSWorkspaceLaunchOptions options, NSAppleEventDescriptor descriptor, IntPtr identifier)
         {
             Console.WriteLine("[launch] " + bundleIdentifier);
+            lock (Running)
+                if (!Running.Exists(a => a.BundleIdentifier == bundleIdentifier))
+                    Running.Add(new NSRunningApplication { BundleIdentifier = bundleIdentifier });
             return true;
         }
     }

@@ -6,9 +6,7 @@ using Foundation;
 
 namespace AppKit
 {
-    public interface INSApplicationDelegate { }
-
-    public class NSApplicationDelegate : NSObject, INSApplicationDelegate
+    public class NSApplicationDelegate : NSObject
     {
         public NSApplicationDelegate() { }
         protected internal NSApplicationDelegate(IntPtr handle) : base(handle) { }

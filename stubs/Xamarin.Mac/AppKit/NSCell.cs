@@ -21,13 +21,7 @@ namespace AppKit
         public virtual void SelectWithFrame(CGRect aRect, NSView inView, NSText editor, NSObject delegateObject, nint selStart, nint selLength) { }
     }
 
-    public class NSActionCell : NSCell
-    {
-        public NSActionCell() { }
-        protected internal NSActionCell(IntPtr handle) : base(handle) { }
-    }
-
-    public class NSTextFieldCell : NSActionCell
+    public class NSTextFieldCell : NSCell
     {
         public NSTextFieldCell() { }
         protected internal NSTextFieldCell(IntPtr handle) : base(handle) { }
@@ -39,9 +33,9 @@ namespace AppKit
         protected internal NSSecureTextFieldCell(IntPtr handle) : base(handle) { }
     }
 
-    public enum NSImageScale : ulong { ProportionallyDown = 0, AxesIndependently = 1, None = 2, ProportionallyUpOrDown = 3 }
+    public enum NSImageScale : ulong { ProportionallyDown = 0, ProportionallyUpOrDown = 3 }
 
-    public class NSButtonCell : NSActionCell
+    public class NSButtonCell : NSCell
     {
         public NSButtonCell() { }
         protected internal NSButtonCell(IntPtr handle) : base(handle) { }
@@ -70,14 +64,11 @@ namespace AppKit
         public static NSColor Clear => new NSColor(0, 0, 0, 0);
         public static NSColor ControlHighlight => new NSColor(0.9f, 0.9f, 0.9f, 1);
         public CGColor CGColor => new CGColor(r, g, b, a);
-        public override string ToString() => CGColor.ToString();
     }
 
-    public class NSImageRep : NSObject { }
+    public enum NSBitmapImageFileType : ulong { Png = 4 }
 
-    public enum NSBitmapImageFileType : ulong { Tiff, Bmp, Gif, Jpeg, Png, Jpeg2000 }
-
-    public class NSBitmapImageRep : NSImageRep
+    public class NSBitmapImageRep : NSObject
     {
         public NSData RepresentationUsingTypeProperties(NSBitmapImageFileType storageType, NSDictionary properties) => NSData.FromArray(Array.Empty<byte>());
     }
@@ -94,18 +85,15 @@ namespace AppKit
     public class NSFont : NSObject
     {
         public nfloat PointSize { get; private set; }
-        public bool Bold { get; private set; }
         public static NSFont SystemFontOfSize(nfloat fontSize) => new NSFont { PointSize = fontSize };
-        public static NSFont BoldSystemFontOfSize(nfloat fontSize) => new NSFont { PointSize = fontSize, Bold = true };
+        public static NSFont BoldSystemFontOfSize(nfloat fontSize) => new NSFont { PointSize = fontSize };
         public CGRect BoundingRectForFont => new CGRect(0, 0, PointSize, PointSize * 1.2f);
     }
 
-    public class NSParagraphStyle : NSObject
+    public class NSMutableParagraphStyle : NSObject
     {
         public NSTextAlignment Alignment { get; set; }
     }
-
-    public class NSMutableParagraphStyle : NSParagraphStyle { }
 
     public static class NSStringAttributeKey
     {
@@ -119,9 +107,7 @@ namespace Foundation
 {
     public struct NSRange
     {
-        public NSRange(nint start, nint len) { Location = start; Length = len; }
-        public nint Location;
-        public nint Length;
+        public NSRange(nint start, nint len) { }
     }
 
     public class NSAttributedString : NSObject

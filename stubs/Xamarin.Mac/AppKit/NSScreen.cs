@@ -8,7 +8,6 @@ namespace AppKit
     {
         public static NSScreen MainScreen { get; } = new NSScreen();
         public static NSScreen[] Screens => new[] { MainScreen };
-        public CGRect Frame => new CGRect(0, 0, 1440, 900);
         public CGRect VisibleFrame => new CGRect(0, 0, 1440, 877);
     }
 }

@@ -8,11 +8,10 @@ using nfloat = System.Runtime.InteropServices.NFloat;
 
 namespace AppKit
 {
-    public enum NSTableViewSelectionHighlightStyle : long { None = -1, Regular = 0, SourceList = 1 }
+    public enum NSTableViewSelectionHighlightStyle : long { None = -1 }
 
     public class NSTableColumn : NSObject
     {
-        public NSTableColumn() { }
         public NSTableColumn(string identifier) { Identifier = identifier; }
         public string Identifier { get; set; }
         public nfloat Width { get; set; }
@@ -38,7 +37,6 @@ namespace AppKit
         public NSTableCellView() { }
         protected internal NSTableCellView(IntPtr handle) : base(handle) { }
         public NSTableCellView(NSCoder coder) : base(coder) { }
-        public string Identifier { get; set; }
     }
 
     public class NSTableView : NSControl
@@ -48,9 +46,7 @@ namespace AppKit
         readonly Dictionary<(nint column, nint row), NSView> cells = new Dictionary<(nint, nint), NSView>();
         NSTableViewSource source;
 
-        public NSTableView() { }
         protected internal NSTableView(IntPtr handle) : base(handle) { }
-        public NSTableView(NSCoder coder) : base(coder) { }
 
         public NSColor BackgroundColor { get; set; }
         public NSTableViewSelectionHighlightStyle SelectionHighlightStyle { get; set; }
@@ -71,10 +67,7 @@ namespace AppKit
         public NSView MakeView(string identifier, NSObject owner)
         {
             var name = nibs.TryGetValue(identifier ?? string.Empty, out var nib) ? nib.Name : identifier;
-            var view = NibLoader.FindRegistered(name) != null ? (NSView)NibLoader.Load(name, owner, typeof(NSView)) : new NSTableCellView();
-            if (view is NSTableCellView cell)
-                cell.Identifier = identifier;
-            return view;
+            return NibLoader.FindRegistered(name) != null ? (NSView)NibLoader.Load(name, owner, typeof(NSView)) : new NSTableCellView();
         }
 
         public nint RowCount => source?.GetRowCount(this) ?? 0;

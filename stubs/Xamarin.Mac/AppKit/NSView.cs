@@ -133,14 +133,13 @@ namespace AppKit
     {
         public NSScrollView() { }
         protected internal NSScrollView(IntPtr handle) : base(handle) { }
-        public NSScrollView(NSCoder coder) : base(coder) { }
         public NSEdgeInsets ContentInsets { get; set; }
     }
 
     public struct NSEdgeInsets
     {
-        public NSEdgeInsets(nfloat top, nfloat left, nfloat bottom, nfloat right) { Top = top; Left = left; Bottom = bottom; Right = right; }
-        public nfloat Top, Left, Bottom, Right;
+        public NSEdgeInsets(nfloat top, nfloat left, nfloat bottom, nfloat right) { Bottom = bottom; }
+        public nfloat Bottom;
     }
 
     public class NSControl : NSView
@@ -148,15 +147,13 @@ namespace AppKit
         string stringValue = string.Empty;
 
         public NSControl() { }
-        public NSControl(CGRect frameRect) : base(frameRect) { }
         protected internal NSControl(IntPtr handle) : base(handle) { }
-        public NSControl(NSCoder coder) : base(coder) { }
 
         public virtual bool Enabled { get; set; } = true;
         public virtual string StringValue { get => stringValue; set => stringValue = value ?? string.Empty; }
         public NSAttributedString AttributedStringValue { get => new NSAttributedString(StringValue); set => StringValue = value?.Value; }
         public NSTextAlignment Alignment { get; set; }
-        public NSFormatter Formatter { get; set; }
+        public NSNumberFormatter Formatter { get; set; }
         public event EventHandler Activated;
 
         /// <summary>Raises Activated as a click or Return would.</summary>
@@ -167,9 +164,7 @@ namespace AppKit
     {
         NSTextFieldCell cell;
         public NSTextField() { }
-        public NSTextField(CGRect frameRect) : base(frameRect) { }
         protected internal NSTextField(IntPtr handle) : base(handle) { }
-        public NSTextField(NSCoder coder) : base(coder) { }
 
         public NSTextFieldCell Cell { get => cell ??= new NSTextFieldCell(); set => cell = value; }
         public bool Editable { get; set; } = true;
@@ -187,17 +182,15 @@ namespace AppKit
         }
     }
 
-    public enum NSCellStateValue : long { Mixed = -1, Off = 0, On = 1 }
+    public enum NSCellStateValue : long { Off = 0, On = 1 }
 
-    public enum NSCellImagePosition : ulong { NoImage, ImageOnly, ImageLeft, ImageRight, ImageBelow, ImageAbove, ImageOverlaps }
+    public enum NSCellImagePosition : ulong { ImageAbove = 5 }
 
     public class NSButton : NSControl
     {
         NSButtonCell cell;
         public NSButton() { }
-        public NSButton(CGRect frameRect) : base(frameRect) { }
         protected internal NSButton(IntPtr handle) : base(handle) { }
-        public NSButton(NSCoder coder) : base(coder) { }
 
         public NSButtonCell Cell { get => cell ??= new NSButtonCell { ControlView = this }; set => cell = value; }
         public virtual string Title { get; set; } = string.Empty;
@@ -210,7 +203,6 @@ namespace AppKit
 
     public class NSImageView : NSControl
     {
-        public NSImageView() { }
         protected internal NSImageView(IntPtr handle) : base(handle) { }
         public NSImage Image { get; set; }
     }
@@ -228,5 +220,5 @@ namespace AppKit
     [Flags]
     public enum NSTrackingAreaOptions : ulong { MouseEnteredAndExited = 1, ActiveInKeyWindow = 32 }
 
-    public enum NSTextAlignment : ulong { Left = 0, Right = 1, Center = 2, Justified = 3, Natural = 4 }
+    public enum NSTextAlignment : ulong { Center = 2 }
 }

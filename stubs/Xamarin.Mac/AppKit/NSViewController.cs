@@ -26,7 +26,7 @@ namespace AppKit
             {
                 if (view == null)
                 {
-                    LoadView();
+                    NibLoader.Load(NibName, this, typeof(NSView), root => View = (NSView)root);
                     ViewDidLoad();
                 }
                 return view;
@@ -39,7 +39,6 @@ namespace AppKit
             }
         }
 
-        public virtual void LoadView() => NibLoader.Load(NibName, this, typeof(NSView), root => View = (NSView)root);
         public virtual void ViewDidLoad() { }
         public virtual void ViewWillAppear() { }
         public virtual void ViewDidAppear() { }
@@ -51,9 +50,9 @@ namespace AppKit
     public interface INSWindowDelegate { }
 
     [Flags]
-    public enum NSWindowStyle : ulong { Borderless = 0, Titled = 1, Closable = 2, Miniaturizable = 4, Resizable = 8, UnifiedTitleAndToolbar = 4096 }
+    public enum NSWindowStyle : ulong { Titled = 1, Closable = 2, Miniaturizable = 4, Resizable = 8, UnifiedTitleAndToolbar = 4096 }
 
-    public enum NSBackingStore : ulong { Retained = 0, Nonretained = 1, Buffered = 2 }
+    public enum NSBackingStore : ulong { Buffered = 2 }
 
     public class NSWindow : NSResponder
     {
@@ -78,7 +77,6 @@ namespace AppKit
         public bool ReleasedWhenClosed { get; set; }
         public NSWindowStyle StyleMask { get; set; }
         public string Title { get; set; } = string.Empty;
-        internal NSResponder FirstResponder { get; private set; }
         internal bool IsVisible { get; set; }
         public NSWindow[] Sheets => SheetList.Select(s => s.sheet).ToArray();
 
@@ -130,7 +128,7 @@ namespace AppKit
         }
 
         public void SetFrame(CGRect frameRect, bool display) => Frame = frameRect;
-        public bool MakeFirstResponder(NSResponder aResponder) { FirstResponder = aResponder; return true; }
+        public bool MakeFirstResponder(NSResponder aResponder) => true;
         public void UpdateConstraintsIfNeeded() { }
 
         public void MakeKeyAndOrderFront(NSObject sender)
@@ -183,9 +181,7 @@ namespace AppKit
     {
         NSWindow window;
 
-        public NSWindowController() { }
         public NSWindowController(string windowNibName) { WindowNibName = windowNibName; }
-        public NSWindowController(NSWindow window) { Window = window; }
         protected internal NSWindowController(IntPtr handle) : base(handle) { }
         public NSWindowController(NSCoder coder) : base(coder) { }
 

@@ -21,14 +21,12 @@ namespace AppKit
             public bool Hidden;
         }
 
-        static volatile bool quit;
-
         /// <summary>Runs the main queue on this thread while a reader thread feeds it commands; returns on quit or end of input.</summary>
         internal static void Run()
         {
             var reader = new Thread(ReadCommands) { IsBackground = true, Name = "console" };
             reader.Start();
-            MainQueue.Run(() => quit, DateTime.MaxValue);
+            MainQueue.Run(() => false, DateTime.MaxValue);
         }
 
         static void ReadCommands()
@@ -131,11 +129,17 @@ namespace AppKit
                 {
                     sb.AppendLine("sheet " + (sheet.WindowController?.GetType().Name ?? sheet.GetType().Name));
                     WriteWindow(sheet, sb, entries, seen);
+                    WriteAlerts(a => a.SheetWindow == sheet, sb);
                 }
-                foreach (var a in NSAlert.Open.Where(a => a.SheetWindow == w || a.SheetWindow == null || !a.SheetWindow.IsVisible))
-                    sb.AppendLine("alert \"" + a.MessageText + "\" " + Quote(a.InformativeText) + "  " + string.Join(" ", a.ButtonTitles.Select(b => "[" + b + "]")));
+                WriteAlerts(a => a.SheetWindow == w || a.SheetWindow == null || !a.SheetWindow.IsVisible, sb);
             }
             return sb.ToString();
+        }
+
+        static void WriteAlerts(Func<NSAlert, bool> on, StringBuilder sb)
+        {
+            foreach (var a in NSAlert.Open.Where(on))
+                sb.AppendLine("alert \"" + a.MessageText + "\" " + Quote(a.InformativeText) + "  " + string.Join(" ", a.ButtonTitles.Select(b => "[" + b + "]")));
         }
 
         static void WriteWindow(NSWindow w, StringBuilder sb, List<Entry> entries, HashSet<object> seen)
@@ -391,7 +395,7 @@ namespace AppKit
                 return;
             }
             var menu = item.Menu;
-            (menu.Delegate as NSMenuDelegate)?.NeedsUpdate(menu);
+            menu.Delegate?.NeedsUpdate(menu);
             if (title.Length == 0)
             {
                 foreach (var i in menu.Items)

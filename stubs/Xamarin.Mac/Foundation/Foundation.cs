@@ -12,7 +12,6 @@ namespace Foundation
     public class NSString : NSObject
     {
         readonly string value;
-        public NSString() : this(string.Empty) { }
         public NSString(string str) { value = str ?? string.Empty; }
         public static implicit operator string(NSString s) => s?.value;
         public static NSString FromData(NSData data, NSStringEncoding encoding) => new NSString(System.Text.Encoding.UTF8.GetString(data.ToArray()));
@@ -49,14 +48,13 @@ namespace Foundation
 
     public class NSNotification : NSObject
     {
-        public NSNotification() { }
         internal NSNotification(NSString name, NSObject obj, NSDictionary userInfo) { Name = name; Object = obj; UserInfo = userInfo; }
         public NSString Name { get; }
         public NSObject Object { get; }
         public NSDictionary UserInfo { get; }
     }
 
-    /// <summary>Keeps observers; nothing here posts the workspace's mount notifications.</summary>
+    /// <summary>Keeps observers; the workspace's mount notifications reach them on the main thread.</summary>
     public class NSNotificationCenter : NSObject
     {
         readonly List<(NSString name, Action<NSNotification> notify)> observers = new List<(NSString, Action<NSNotification>)>();
@@ -65,6 +63,12 @@ namespace Foundation
         {
             observers.Add((aName, notify));
             return new NSObject();
+        }
+
+        internal void Post(NSNotification notification)
+        {
+            foreach (var o in observers.Where(o => o.name.Equals(notification.Name)).ToList())
+                MainQueue.Post(() => o.notify(notification), 0);
         }
     }
 

@@ -71,8 +71,6 @@ namespace Foundation
 
         public void InvokeOnMainThread(Action action) => MainQueue.Invoke(action);
 
-        public void BeginInvokeOnMainThread(Action action) => MainQueue.Post(action, 0);
-
         public void PerformSelector(Selector selector, NSObject withObject, double afterDelay)
         {
             var method = GetType().GetMethod(ToMethodName(selector.Name));
@@ -85,8 +83,6 @@ namespace Foundation
             var name = selector.Split(':')[0];
             return char.ToUpperInvariant(name[0]) + name.Substring(1);
         }
-
-        public override string ToString() => base.ToString();
     }
 
     /// <summary>The run loop of NSApplication.Main: a queue of actions run on the thread that called Main.</summary>

@@ -11,7 +11,7 @@ namespace Foundation
     public enum NSSearchPathDirectory : ulong { LibraryDirectory = 5, DocumentDirectory = 9, ApplicationSupportDirectory = 14 }
 
     [Flags]
-    public enum NSSearchPathDomain : ulong { None = 0, User = 1 }
+    public enum NSSearchPathDomain : ulong { User = 1 }
 
     public class NSUrl : NSObject
     {
@@ -98,11 +98,9 @@ namespace Foundation
         public void DeleteCookie(NSHttpCookie cookie) => List.Remove(cookie);
     }
 
-    public enum NSNumberFormatterStyle : ulong { None = 0, Decimal = 1 }
+    public enum NSNumberFormatterStyle : ulong { Decimal = 1 }
 
-    public class NSFormatter : NSObject { }
-
-    public class NSNumberFormatter : NSFormatter
+    public class NSNumberFormatter : NSObject
     {
         public NSNumberFormatterStyle NumberStyle { get; set; }
     }
@@ -121,10 +119,11 @@ namespace Foundation
     }
 
     /// <summary>
-    /// Host programs of the Mac (launchctl, osascript, diskutil...) don't run here: the task prints
-    /// "[task] path args" and ends with no output. The two that look at the USB bus answer from the
+    /// Host programs of the Mac (launchctl, osascript...) don't run here: the task prints
+    /// "[task] path args" and ends with no output. The ones that look at the USB bus answer from the
     /// plugged watches (LibUsbDotNet stand-in): `system_profiler SPUSBDataType` lists each watch's
-    /// serial number (its storage id) and BSD name disk&lt;4+i&gt;, `mount` mounts disk&lt;4+i&gt; on its folder.
+    /// serial number (its storage id) and BSD name disk&lt;4+i&gt;, `mount` lists disk&lt;4+i&gt; mounted on
+    /// its folder, `diskutil unmount PATH` unmounts it.
     /// </summary>
     public class NSTask : NSObject
     {
@@ -144,9 +143,11 @@ namespace Foundation
             }
             else if (command == "mount")
             {
-                foreach (var watch in LibUsbDotNet.DeviceNotify.DeviceNotifier.PluggedFolders())
+                foreach (var watch in LibUsbDotNet.DeviceNotify.DeviceNotifier.PluggedFolders().Where(w => WatchVolume.Mounted.Contains(w.Value)))
                     output += "/dev/disk" + (4 + watch.Key) + " on " + watch.Value + " (msdos, local, nodev, nosuid, noowners)\n";
             }
+            else if (command.StartsWith("diskutil unmount "))
+                WatchVolume.Mount(command.Substring(17).Trim('\'').Replace("'\\''", "'"), false);
             if (StandardOutput is NSPipe pipe)
                 pipe.ReadHandle.Output = System.Text.Encoding.UTF8.GetBytes(output);
         }
@@ -155,6 +156,20 @@ namespace Foundation
     /// <summary>A plugged watch's folder seen as its USB volume.</summary>
     internal static class WatchVolume
     {
+        internal static readonly HashSet<string> Mounted = new HashSet<string>();
+
+        /// <summary>Mounts or unmounts the volume on folder; the workspace then posts DidMount or DidUnmount with NSDevicePath, as AppKit does.</summary>
+        internal static void Mount(string folder, bool mount)
+        {
+            lock (Mounted)
+                if (!(mount ? Mounted.Add(folder) : Mounted.Remove(folder)))
+                    return;
+            var info = new NSDictionary();
+            info.Items[new NSString("NSDevicePath")] = new NSString(folder);
+            var workspace = AppKit.NSWorkspace.SharedWorkspace;
+            workspace.NotificationCenter.Post(new NSNotification(mount ? AppKit.NSWorkspace.DidMountNotification : AppKit.NSWorkspace.DidUnmountNotification, workspace, info));
+        }
+
         internal static string Identity(string folder, string key)
         {
             var file = Path.Combine(folder, "SYSTEM", "identity.txt");
@@ -177,7 +192,7 @@ namespace Foundation
         }
     }
 
-    public enum NSUserNotificationActivationType : long { None = 0, ContentsClicked = 1, ActionButtonClicked = 2 }
+    public enum NSUserNotificationActivationType : long { ContentsClicked = 1, ActionButtonClicked = 2 }
 
     public interface INSUserNotificationCenterDelegate { }
 

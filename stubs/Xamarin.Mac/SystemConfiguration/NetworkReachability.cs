@@ -8,11 +8,9 @@ using Foundation;
 namespace SystemConfiguration
 {
     [Flags]
-    public enum NetworkReachabilityFlags : uint { TransientConnection = 1, Reachable = 2, ConnectionRequired = 4 }
+    public enum NetworkReachabilityFlags : uint { Reachable = 2 }
 
-    public enum StatusCode { OK = 0 }
-
-    public class NetworkReachability : IDisposable
+    public class NetworkReachability
     {
         public delegate void Notification(NetworkReachabilityFlags flags);
 
@@ -44,14 +42,10 @@ namespace SystemConfiguration
             return true;
         }
 
-        public StatusCode SetNotification(Notification callback)
-        {
-            this.callback = callback;
-            return StatusCode.OK;
-        }
+        public void SetNotification(Notification callback) => this.callback = callback;
 
         /// <summary>Polls every 3 s and calls back on the main queue when reachability changes.</summary>
-        public bool Schedule(CFRunLoop runLoop, string mode)
+        public void Schedule(CFRunLoop runLoop, string mode)
         {
             last = Probe();
             timer ??= new Timer(_ =>
@@ -63,9 +57,6 @@ namespace SystemConfiguration
                     MainQueue.Post(() => callback?.Invoke(now), 0);
                 }
             }, null, 3000, 3000);
-            return true;
         }
-
-        public void Dispose() => timer?.Dispose();
     }
 }

@@ -79,9 +79,7 @@ namespace WebKit
 
     public class WebView : NSView
     {
-        public WebView() { MainFrame = new WebFrame(this); }
         protected internal WebView(IntPtr handle) : base(handle) { MainFrame = new WebFrame(this); }
-        public WebView(NSCoder coder) : this(IntPtr.Zero) { }
 
         public IWebFrameLoadDelegate FrameLoadDelegate { get; set; }
         public WebFrame MainFrame { get; }
