@@ -240,11 +240,8 @@ namespace MvvmCross.Mac.Views.Presenters
     {
         public MvxMacViewPresenter(NSApplicationDelegate applicationDelegate, NSWindow window)
         {
-            ApplicationDelegate = applicationDelegate;
             Window = window;
         }
-
-        protected NSApplicationDelegate ApplicationDelegate { get; private set; }
 
         protected NSWindow Window { get; private set; }
 
@@ -344,11 +341,8 @@ namespace MvvmCross.Mac.Platform
 
         protected MvxMacSetup(MvxApplicationDelegate applicationDelegate, IMvxMacViewPresenter presenter)
         {
-            ApplicationDelegate = applicationDelegate;
             _presenter = presenter;
         }
-
-        protected MvxApplicationDelegate ApplicationDelegate { get; private set; }
 
         protected override void InitializePlatformServices()
         {
