@@ -614,6 +614,7 @@ namespace CynoVex.Mac
                 {
                     if (!File.Exists(fileURL))
                     {
+                        Directory.CreateDirectory(Path.GetDirectoryName(fileURL));
                         File.Copy(filePath2, fileURL, true);
                         runCommand("launchctl load ~/Library/LaunchAgents/com.beltarix.cynovex.plist");
                     }

@@ -251,6 +251,10 @@ namespace CynoVex.Mac
                         nSItem.AttributedTitle = title;
                         btnWatchesList.Menu.AddItem(nSItem);
                     }
+                    if (HomeViewModel.CurrentSelectedWatch != null)
+                    {
+                        btnWatchesList.SelectItem(HomeViewModel.CurrentSelectedWatch.WatchName?.Trim());
+                    }
                 }
 
                 else if (e.PropertyName.Equals("IndexOfConnectedWatch"))

@@ -125,6 +125,7 @@ namespace CynoVex.Mac
 		/// </summary>
 		public void EnableLogoutView(bool isEnable)
 		{
+			DisableLogOutButton = !isEnable;
 			if (logoutButton != null && logoutLabel != null) {
 				logoutButton.Enabled=this.logoutLabel.Enabled = isEnable ;
 				if (!isEnable) {

@@ -93,11 +93,13 @@ namespace Cynovex
         /// <summary>
         /// One watch is connected at once. With several plugged in, the user picks one in the
         /// watch selection sheet when showWatchSelection is set; otherwise the connected watch
-        /// stays, or the first one is taken.
+        /// stays, or the first one is taken. A watch that stays is opened again, since the newly
+        /// plugged one was opened to be read.
         /// </summary>
         public void SelectDeviceFromPluggedIn(bool showWatchSelection = true)
         {
             List<PluggedInWatch> watches = getWatchPluggedInList();
+            bool stays = connectedWatch != null && watches.Contains(connectedWatch);
             if (watches.Count == 0)
             {
                 connectedWatch = null;
@@ -108,11 +110,15 @@ namespace Cynovex
             }
             else if (showWatchSelection && TXUtilities.Instance.IsUserLoggedIn())
             {
+                if (stays)
+                {
+                    Connect(connectedWatch);
+                }
                 ShowPopup("WatchSelectionView");
             }
-            else if (connectedWatch == null || !watches.Contains(connectedWatch))
+            else
             {
-                Connect(watches[0]);
+                Connect(stays ? connectedWatch : watches[0]);
             }
             Publish();
         }

@@ -127,7 +127,10 @@ namespace Cynovex
             }
         }
 
-        private static int CompareVersions(string a, string b)
+        /// <summary>
+        /// Dotted versions compared number by number: "1.12.27" is before "2.1.0".
+        /// </summary>
+        public static int CompareVersions(string a, string b)
         {
             var pa = a.Split('.');
             var pb = b.Split('.');

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using AppKit;
 using Foundation;
@@ -14,6 +15,8 @@ using Cynovex.DataAccessLayer;
 using Cynovex.Utility.Messages;
 using CynoVex.Mac;
 using LibUsbDotNet.DeviceNotify;
+using MvvmCross.Core.ViewModels;
+using MvvmCross.Core.Views;
 using MvvmCross.Mac.Views;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
@@ -60,6 +63,42 @@ namespace Cynovex.Tests
             Until(() => !home.IsWatchConnected, "the watch gone");
             Assert.Empty(Devices.getWatchPluggedInList());
             Assert.DoesNotContain(AppResources.Connected_Watch, MenuTitles());
+        }
+
+        [Fact]
+        public void AWatchPluggedBeforeLoginIsTakenWhenHomeStarts()
+        {
+            ToLogin();
+            Plug(55052);
+            try
+            {
+                var home = SignedIn("Ann", true);
+                Until(() => home.IsWatchConnected && home.BatteryStatus == "78%", "the watch on home");
+                Assert.Contains(AppResources.Connected_Watch, MenuTitles());
+            }
+            finally
+            {
+                Unplug();
+            }
+        }
+
+        [Fact]
+        public void APlugBringsTheClosedWindowForwardOnANewInstall()
+        {
+            SignedIn("Ann", true);
+            Mvx.Resolve<ISQLite>().GetConnection().Execute("DELETE FROM DBPCSettings");
+            var visible = typeof(NSWindow).GetProperty("IsVisible", BindingFlags.Instance | BindingFlags.NonPublic);
+            Window.Close();
+            try
+            {
+                Plug(55052);
+                Assert.True((bool)visible.GetValue(Window));
+            }
+            finally
+            {
+                Window.MakeKeyAndOrderFront(null);
+                Unplug();
+            }
         }
 
         [Fact]
@@ -120,8 +159,17 @@ namespace Cynovex.Tests
         }
 
         [Fact]
-        public void SecondWatchBringsTheSelectionSheetAndConnectSwitchesTheConnectedWatch()
+        public void SecondWatchBringsTheSelectionSheetConnectSwitchesAndCancelKeepsTheConnectedWatch()
         {
+            // The second watch's settings: another identity, the latest firmware.
+            var settings = Mvx.Resolve<ISettingsFileManager>();
+            var second = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "sample", "SYSTEM", "m087.set"));
+            Encoding.ASCII.GetBytes("CX0999").CopyTo(second, Encoding.ASCII.GetString(second).IndexOf(WatchId));
+            settings.ReadSettingsBinary(second, second.Length);
+            settings.Set_settings_version_firmware_major(2);
+            settings.Set_settings_version_firmware_minor(1);
+            settings.Set_settings_version_firmware_build(0);
+            second = settings.GetSettingsBinary();
             var home = SignedIn("Ann", true);
             Assert.True(Web.RegisterWatchAsync("CX0999", "Bob's watch", "M087", "1.12.27").Result.Success);
             home.RefreshWatchStatus(true);
@@ -130,7 +178,7 @@ namespace Cynovex.Tests
             try
             {
                 Until(() => home.IsWatchConnected, "the first watch");
-                Devices.addToWatchPluggedInList(new PluggedInWatch("CX0999", "CX0999", "Cynovex Ironman-CX0999", "112", "314") { BatteryPercentage = "50", RelatedUSBPath = "/nowhere" });
+                Devices.addToWatchPluggedInList(new PluggedInWatch("CX0999", "CX0999", "Cynovex Ironman-CX0999", "21", "314") { BatteryPercentage = "50", RelatedUSBPath = "/nowhere", SettingsFile = second });
                 Devices.SelectDeviceFromPluggedIn();
                 var sheet = Sheet<WatchSelectWindowController>();
                 var selection = (WatchSelectionViewModel)sheet.baseViewModel;
@@ -143,10 +191,72 @@ namespace Cynovex.Tests
 
                 home.WatchSelectionCommand.Execute(home.ListofWatch.First(w => w.WatchUniqueId == WatchId));
                 Until(() => Devices.GetWatchConnected().WatchUniquID == WatchId && home.BatteryStatus == "78%", "back on the first watch");
+
+                // The second watch plugged again: its arrival opened it (here: no device) and read its settings.
+                settings.ReadSettingsBinary(second, second.Length);
+                MtpBindings.LetGoDevice();
+                Devices.SelectDeviceFromPluggedIn();
+                Click(Sheet<WatchSelectWindowController>(), "btnCancel");
+                Until(() => Window.Sheets.Length == 0, "the sheet closed");
+                Assert.Equal(WatchId, MtpBindings.GetStorageID());
+                TXUtilities.Instance.ShowUpdatesView(false);
+                Assert.False(((UpdatesViewModel)Sheet<UpdatesWindowController>().baseViewModel).IsFirmwareUptoDate);
             }
             finally
             {
                 Devices.removeWatchFromPluggedInList(new PluggedInWatch("CX0999", "", "", "", "-1"));
+                Unplug();
+            }
+        }
+
+        [Fact]
+        public void TheWatchListShowsTheChosenWatchThoughItIsNotPlugged()
+        {
+            var home = SignedIn("Ann", true);
+            Assert.True(Web.RegisterWatchAsync("CX0999", "Bob's watch", "M087", "1.12.27").Result.Success);
+            Plug(55052);
+            try
+            {
+                home.RefreshWatchStatus(true);
+                Until(() => home.ListofWatch.Count == 2 && home.IsWatchConnected, "both watches listed");
+                int rebuilt = 0;
+                home.PropertyChanged += (sender, e) => rebuilt += e.PropertyName == nameof(HomeViewModel.ListofWatch) ? 1 : 0;
+                var list = Outlet<NSPopUpButton>(Window.ContentViewController, "btnWatchesList");
+                list.SelectItem("Bob's watch");
+                list.PerformClick(null);
+                Until(() => rebuilt > 0, "the watch list shown again");
+                Assert.Equal("Bob's watch", list.TitleOfSelectedItem);
+            }
+            finally
+            {
+                Unplug();
+            }
+        }
+
+        [Fact]
+        public void TheHomeScreenAfterTheReadyPageAloneTellsOfNewFirmware()
+        {
+            var first = SignedIn("Ann", true);
+            // The Ready page of a new watch's setup, in the home screen's right pane.
+            Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest { ViewModelType = typeof(ReadyViewModel), ParameterValues = new Dictionary<string, string>() });
+            var controller = typeof(NSView).GetField("ViewController", BindingFlags.Instance | BindingFlags.NonPublic);
+            ReadyViewController ready = null;
+            Until(() => (ready = controller.GetValue(RightPane()) as ReadyViewController) != null && Outlet<NSButton>(ready, "btnNext").Enabled, "the Ready page");
+            Click(ready, "btnNext");
+            HomeViewModel second = null;
+            Until(() => (second = ScreenViewModel as HomeViewModel) != null && second != first, "the new home screen");
+            var delivered = (List<NSUserNotification>)typeof(NSUserNotificationCenter).GetField("Delivered", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(NSUserNotificationCenter.DefaultUserNotificationCenter);
+            Func<int> updates = () => delivered.ToList().Count(n => n.InformativeText == AppResources.UpdatesAvailable);
+            int before = updates();
+            Plug(55052);
+            try
+            {
+                Until(() => first.IsWatchConnected && second.IsWatchConnected, "both home screens on the watch");
+                Window.InvokeOnMainThread(() => { });
+                Assert.Equal(before + 1, updates());
+            }
+            finally
+            {
                 Unplug();
             }
         }

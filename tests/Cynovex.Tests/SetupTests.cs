@@ -205,8 +205,9 @@ namespace Cynovex.Tests
             Until(() => firmware.IsNextButtonEnable, "firmware checked");
             Assert.Equal(AppResources.firmware_up_to_date, firmware.Title);
             Assert.Empty(Window.Sheets);
-            Assert.True(FirmwareUpdateViewModel.IsOlder("1.12.27", "2.1.0"));
-            Assert.False(FirmwareUpdateViewModel.IsOlder("2.10.0", "2.9.9"));
+            // A display cycle lays the page out: its title strip loads its own nib then.
+            typeof(NSView).GetMethod("LayoutTree", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Window.ContentView, null);
+            Assert.True(Outlet<NSButton>(Outlet<LaunchSetupTitleView>(Window.ContentViewController, "launchSetupTitleView"), "logoutButton").Enabled);
         }
 
         [Fact]

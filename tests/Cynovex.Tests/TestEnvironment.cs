@@ -64,6 +64,7 @@ namespace Cynovex.Tests
                 Environment.SetEnvironmentVariable("CYNOVEX_WATCH", WatchFolder);
                 setenv("CYNOVEX_WATCH", WatchFolder, 1);
                 AppDelegate.ApplicationPAth = AppFolder;
+                Environment.SetEnvironmentVariable("HOME", Directory.CreateDirectory(Path.Combine(root, "home")).FullName);
 
                 ServerUrl = StartServer();
                 var plist = Path.Combine(AppContext.BaseDirectory, "Resources", "Info.plist");

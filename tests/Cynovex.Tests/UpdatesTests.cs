@@ -36,6 +36,7 @@ namespace Cynovex.Tests
         public void UpdateNowInstallsTheServersFirmwareAndTheWatchThenReportsIt()
         {
             SignedInWithWatch();
+            var home = Screen<HomeViewModel>();
             var sheet = OpenUpdates();
             var updates = (UpdatesViewModel)sheet.baseViewModel;
             Assert.False(updates.IsFirmwareUptoDate);
@@ -43,7 +44,9 @@ namespace Cynovex.Tests
 
             Click(sheet, "download1");
             Assert.True(updates.ShowUpdatingView);
+            Until(() => home.IsUpdatesInProgress && home.IsFirmwareButtonEnable == 0, "home's header updating", 10);
             Until(() => updates.ShowStatusView, "the update's result", 90);
+            Until(() => !home.IsUpdatesInProgress && home.IsFirmwareButtonEnable == 1, "home's header after the update");
 
             Assert.True(updates.IsUpdateSuccess);
             Assert.Equal(string.Format(AppResources.firmware_update_success, "2.1.0"), updates.StatusInfo);
@@ -123,6 +126,8 @@ namespace Cynovex.Tests
             SignedInWithWatch();
             EndSheets();
             UpdatesViewModel.ListenForRestoreWatch();
+            // An update that just ended still blocks the removal for a moment.
+            Until(() => !AppDelegate.disableRemove, "the removal unblocked");
             DeviceNotifier.Unplug().Wait();
             DeviceNotifier.Plug(55044).Wait();
             Assert.False(string.IsNullOrEmpty(TIConstants.RestoreModeWatchID));
@@ -140,6 +145,8 @@ namespace Cynovex.Tests
             Until(() => Mvx.Resolve<IDeviceManagerService>().GetWatchConnected()?.FirmwareVersion == "21", "the watch back with firmware 2.1");
             Assert.Equal("", TIConstants.RestoreModeWatchID);
             Assert.Equal("", TXUtilities.Instance.RestoreWatchMode);
+            Until(() => DB.GetWatchByWatchID(WatchId).FirmwareVersion == "2.1.0", "the new version stored");
+            Assert.Equal("2.1.0", Web.GetWatchesAsync().Result.Data.Single(w => w.UniqueId == WatchId).FirmwareVersion);
         }
 
         [Fact]
@@ -184,31 +191,22 @@ namespace Cynovex.Tests
         public void PCSettingsTogglesAreStoredAndInstallOrRemoveTheLaunchAgent()
         {
             SignedInWithWatch();
-            string home = Environment.GetEnvironmentVariable("HOME");
-            string fakeHome = Path.Combine(TestEnvironment.AppFolder, "home");
-            string agent = Path.Combine(fakeHome, "Library", "LaunchAgents", "com.beltarix.cynovex.plist");
-            Directory.CreateDirectory(Path.GetDirectoryName(agent));
-            Environment.SetEnvironmentVariable("HOME", fakeHome);
-            try
-            {
-                var onPlugin = new PCSettingsViewModel().SettingsItemSource.First(i => i.Title == AppResources.launch_on_watch_connect);
-                onPlugin.IsSelected = false;
-                onPlugin.SelectionCommand.Execute();
-                Assert.False(File.Exists(agent));
-                Assert.False(Mvx.Resolve<IDBManagerService>().GetCurrentPCSettings().AutoLaunchWhenWatchConnected);
+            string agent = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Library", "LaunchAgents", "com.beltarix.cynovex.plist");
+            var onPlugin = new PCSettingsViewModel().SettingsItemSource.First(i => i.Title == AppResources.launch_on_watch_connect);
+            onPlugin.IsSelected = false;
+            onPlugin.SelectionCommand.Execute();
+            Assert.False(File.Exists(agent));
+            Assert.False(Mvx.Resolve<IDBManagerService>().GetCurrentPCSettings().AutoLaunchWhenWatchConnected);
+            // A new account's Library has no LaunchAgents folder.
+            Directory.Delete(Path.GetDirectoryName(agent), true);
 
-                onPlugin = new PCSettingsViewModel().SettingsItemSource.First(i => i.Title == AppResources.launch_on_watch_connect);
-                Assert.False(onPlugin.IsSelected);
-                onPlugin.IsSelected = true;
-                onPlugin.SelectionCommand.Execute();
-                Assert.True(File.Exists(agent));
-                Assert.Contains("<string>com.beltarix.cynovex</string>", File.ReadAllText(agent));
-                Assert.True(Mvx.Resolve<IDBManagerService>().GetCurrentPCSettings().AutoLaunchWhenWatchConnected);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("HOME", home);
-            }
+            onPlugin = new PCSettingsViewModel().SettingsItemSource.First(i => i.Title == AppResources.launch_on_watch_connect);
+            Assert.False(onPlugin.IsSelected);
+            onPlugin.IsSelected = true;
+            onPlugin.SelectionCommand.Execute();
+            Assert.True(File.Exists(agent));
+            Assert.Contains("<string>com.beltarix.cynovex</string>", File.ReadAllText(agent));
+            Assert.True(Mvx.Resolve<IDBManagerService>().GetCurrentPCSettings().AutoLaunchWhenWatchConnected);
         }
 
         [Fact]

@@ -297,10 +297,13 @@ namespace Cynovex.DataAccessLayer
             Run(db => db.Execute("DELETE FROM DBUserApplications WHERE AppName = ? COLLATE NOCASE AND UserID = " + CurrentUserID, appName));
         }
 
-        /// <summary>The stored PC settings, or null before they are first saved.</summary>
+        /// <summary>
+        /// The stored PC settings; before they are first saved, their defaults (open the app when
+        /// a watch is connected, the system's language).
+        /// </summary>
         public DBPCSettings GetCurrentPCSettings()
         {
-            return Run(db => db.Find<DBPCSettings>(1));
+            return Run(db => db.Find<DBPCSettings>(1)) ?? new DBPCSettings { AutoLaunchWhenWatchConnected = true, Language = Mvx.Resolve<ICynovexHelpService>().GetOSDefaultLanguage() };
         }
 
         public void SavePCSettings(DBPCSettings settings)

@@ -93,8 +93,7 @@ namespace Cynovex.Code.ViewModels
                 var dbWatch = watch == null ? null : DBManager.GetWatchByWatchID(watch.WatchUniquID);
                 if (message.IsSuccess && dbWatch != null)
                 {
-                    var settings = Mvx.Resolve<ISettingsFileManager>();
-                    dbWatch.FirmwareVersion = settings.Get_settings_version_firmware_major() + "." + settings.Get_settings_version_firmware_minor() + "." + settings.Get_settings_version_firmware_build();
+                    dbWatch.FirmwareVersion = WatchFirmwareVersion();
                     DBManager.SaveWatch(dbWatch);
                 }
                 if (!string.IsNullOrEmpty(message.Message))
@@ -106,6 +105,31 @@ namespace Cynovex.Code.ViewModels
             {
                 Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
             }
+        }
+
+        /// <summary>
+        /// The connected watch's firmware version as its settings image says, "major.minor.build".
+        /// </summary>
+        public static string WatchFirmwareVersion()
+        {
+            var settings = WatchSettingsDynamicViewModel.LoadWatchSettings();
+            return settings.Get_settings_version_firmware_major() + "." + settings.Get_settings_version_firmware_minor() + "." + settings.Get_settings_version_firmware_build();
+        }
+
+        /// <summary>
+        /// Stores the firmware version the watch reports on its row here and on the server.
+        /// </summary>
+        protected async Task<string> RecordWatchFirmwareAsync(PluggedInWatch watch)
+        {
+            string version = WatchFirmwareVersion();
+            await WebService.UpdateWatchAsync(watch.WatchUniquID, null, version);
+            var dbWatch = DBManager.GetWatchByWatchID(watch.WatchUniquID);
+            if (dbWatch != null)
+            {
+                dbWatch.FirmwareVersion = version;
+                DBManager.SaveWatch(dbWatch);
+            }
+            return version;
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Cynovex.Code.Messages;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
@@ -45,25 +44,6 @@ namespace Cynovex.Code.ViewModels
             set { SetProperty(ref isUpdateSuccess, value); }
         }
 
-        /// <summary>
-        /// "1.12.27" is older than "2.1.0": versions compare number by number.
-        /// </summary>
-        public static bool IsOlder(string version, string latest)
-        {
-            var a = (version ?? "").Split('.').Select(p => int.TryParse(p, out int n) ? n : 0).ToArray();
-            var b = (latest ?? "").Split('.').Select(p => int.TryParse(p, out int n) ? n : 0).ToArray();
-            for (int i = 0; i < Math.Max(a.Length, b.Length); i++)
-            {
-                int x = i < a.Length ? a[i] : 0;
-                int y = i < b.Length ? b[i] : 0;
-                if (x != y)
-                {
-                    return x < y;
-                }
-            }
-            return false;
-        }
-
         public async void CheckFirmwareUpdates()
         {
             if (updateToken != null)
@@ -78,7 +58,7 @@ namespace Cynovex.Code.ViewModels
             {
                 var result = await WebService.GetLatestFirmwareAsync(WatchModel);
                 string version = WatchFirmwareVersion();
-                if (result.Success && result.Data != null && IsOlder(version, result.Data.Version))
+                if (result.Success && result.Data != null && TXUtilities.CompareVersions(version, result.Data.Version) < 0)
                 {
                     Title = AppResources.firmware_updating;
                     updateToken = Mvx.Resolve<IMvxMessenger>().Subscribe<FirmwareUpdateStatusMessage>(OnUpdateStatus);

@@ -190,9 +190,41 @@ namespace Cynovex.Code.ViewModels
             SubscribeFirmwareUpdatedMessage();
             NetworkStatusViewModel.ListenForNetworkChanges();
             UpdatesViewModel.ListenForRestoreWatch();
+            LoadWatchesPluggedBeforeLogin();
             RefreshWatchStatus(true);
             // The first section opens once the home screen hosts the right pane.
             Task.Run(() => ShowViewModel<WorkoutsViewModel>());
+        }
+
+        /// <summary>
+        /// Watches plugged in before the user signed in (or before the program started) were
+        /// never taken on arrival: they are read now.
+        /// </summary>
+        private static void LoadWatchesPluggedBeforeLogin()
+        {
+            var devices = Mvx.Resolve<IDeviceManagerService>();
+            if (devices.getWatchPluggedInList().Count > 0)
+            {
+                return;
+            }
+            var help = Mvx.Resolve<ICynovexHelpService>();
+            if (help.WatchesLoadedAtLaunch())
+            {
+                devices.SelectDeviceFromPluggedIn(false);
+            }
+            else
+            {
+                help.deviceMountedAtLaunch();
+            }
+        }
+
+        /// <summary>
+        /// The home screen on show reads the watches and the update state again; an update tells
+        /// it when it starts and ends.
+        /// </summary>
+        public static void RefreshCurrent()
+        {
+            current?.RefreshWatchStatus();
         }
 
         private ObservableCollection<HomeTabsModelItem> CreateTabs()
@@ -346,6 +378,12 @@ namespace Cynovex.Code.ViewModels
                     await RefreshWatchListFromServer();
                     unknown = connected != null && DBManager.GetWatchByWatchID(connected.WatchUniquID) == null;
                 }
+                // The watch's firmware as it reports it (new after a restore-mode reinstall).
+                var dbWatch = connected == null ? null : DBManager.GetWatchByWatchID(connected.WatchUniquID);
+                if (newlyConnected && dbWatch != null && dbWatch.FirmwareVersion != WatchFirmwareVersion())
+                {
+                    await RecordWatchFirmwareAsync(connected);
+                }
                 bool firmwareNewer = await IsFirmwareNewer(connected);
                 InvokeOnMainThread(() => ShowWatchStatus(connected, newlyConnected, newlyConnected && unknown, firmwareNewer));
             }
@@ -386,7 +424,7 @@ namespace Cynovex.Code.ViewModels
             {
                 ShowViewModel<NewWatchFoundViewModel>(new { popup = "NewWatchFoundView" });
             }
-            else if (firmwareNewer && connected.WatchUniquID != updateNotifiedWatchId)
+            else if (firmwareNewer && connected.WatchUniquID != updateNotifiedWatchId && current == this)
             {
                 updateNotifiedWatchId = connected.WatchUniquID;
                 Mvx.Resolve<ICynovexHelpService>().DisplayNotification(AppResources.UpdatesAvailable, AppResources.update);
@@ -415,15 +453,8 @@ namespace Cynovex.Code.ViewModels
                     return false;
                 }
                 var model = DBManager.GetWatchByWatchID(connected.WatchUniquID)?.WatchModel;
-                var result = await WebService.GetLatestFirmwareAsync(string.IsNullOrEmpty(model) ? "M087" : model);
-                Version latest;
-                if (!result.Success || result.Data == null || !Version.TryParse(result.Data.Version, out latest))
-                {
-                    return false;
-                }
-                var settings = Mvx.Resolve<ISettingsFileManager>();
-                var installed = new Version(settings.Get_settings_version_firmware_major(), settings.Get_settings_version_firmware_minor(), settings.Get_settings_version_firmware_build());
-                return latest > installed;
+                var result = await WebService.GetLatestFirmwareAsync(string.IsNullOrEmpty(model) ? SetupStepViewModel.WatchModel : model);
+                return result.Success && result.Data != null && TXUtilities.CompareVersions(result.Data.Version, WatchFirmwareVersion()) > 0;
             }
             catch (Exception ex)
             {

@@ -22,7 +22,7 @@ namespace Cynovex.Code.ViewModels
         public PCSettingsViewModel()
         {
             Title = AppResources.PC_Settings;
-            settings = DBManager.GetCurrentPCSettings() ?? new DBPCSettings { AutoLaunchWhenWatchConnected = true, Language = Mvx.Resolve<ICynovexHelpService>().GetOSDefaultLanguage() };
+            settings = DBManager.GetCurrentPCSettings();
             launchOnPlugin = new SettingsModelItem { CellType = SettingsCellType.Switch, Title = AppResources.launch_on_watch_connect, IsSelected = settings.AutoLaunchWhenWatchConnected };
             launchOnPlugin.SelectionCommand = new MvxCommand(Save);
             launchOnStart = new SettingsModelItem { CellType = SettingsCellType.Switch, Title = AppResources.launch_at_login, IsSelected = settings.AutoLaunchWhenComputerStarts };

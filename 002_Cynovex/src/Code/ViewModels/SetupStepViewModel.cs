@@ -128,15 +128,6 @@ namespace Cynovex.Code.ViewModels
             get { return Mvx.Resolve<ISettingsFileManager>(); }
         }
 
-        /// <summary>
-        /// The firmware version of the loaded settings image, as "major.minor.build".
-        /// </summary>
-        protected static string WatchFirmwareVersion()
-        {
-            var s = Settings;
-            return s.Get_settings_version_firmware_major() + "." + s.Get_settings_version_firmware_minor() + "." + s.Get_settings_version_firmware_build();
-        }
-
         protected static bool IsImperialHeight(UserInfo info)
         {
             var unit = info.UserUnits == UserInfo.Unit.UserDefined ? info.SpeedUnits : info.UserUnits;

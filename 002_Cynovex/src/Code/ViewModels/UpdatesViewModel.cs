@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Cynovex.Code.Messages;
@@ -186,13 +187,12 @@ namespace Cynovex.Code.ViewModels
             if (watch != null || IsRestoreMode)
             {
                 var model = watch == null ? null : DBManager.GetWatchByWatchID(watch.WatchUniquID)?.WatchModel;
-                var result = Task.Run(() => WebService.GetLatestFirmwareAsync(string.IsNullOrEmpty(model) ? "M087" : model)).Result;
-                Version latest;
-                if (result.Success && result.Data != null && Version.TryParse(result.Data.Version, out latest))
+                var result = Task.Run(() => WebService.GetLatestFirmwareAsync(string.IsNullOrEmpty(model) ? SetupStepViewModel.WatchModel : model)).Result;
+                if (result.Success && result.Data != null)
                 {
                     latestFirmware = result.Data;
-                    CynovexIronmanGPSWatchTitle = string.Format(AppResources.version_available, AppResources.CynoVex_Ironman, latest);
-                    IsFirmwareUptoDate = !IsRestoreMode && latest <= InstalledFirmware();
+                    CynovexIronmanGPSWatchTitle = string.Format(AppResources.version_available, AppResources.CynoVex_Ironman, latestFirmware.Version);
+                    IsFirmwareUptoDate = !IsRestoreMode && TXUtilities.CompareVersions(latestFirmware.Version, WatchFirmwareVersion()) <= 0;
                 }
             }
             var help = Mvx.Resolve<ICynovexHelpService>();
@@ -214,12 +214,6 @@ namespace Cynovex.Code.ViewModels
             {
                 ShowMainView = true;
             }
-        }
-
-        private static Version InstalledFirmware()
-        {
-            var settings = Mvx.Resolve<ISettingsFileManager>();
-            return new Version(settings.Get_settings_version_firmware_major(), settings.Get_settings_version_firmware_minor(), settings.Get_settings_version_firmware_build());
         }
 
         private void ShowResult(bool success, string message)
@@ -265,6 +259,7 @@ namespace Cynovex.Code.ViewModels
                 TIConstants.IsUpdateInProgress = true;
                 TIConstants.isFWUpdateInProgress = true;
                 TIConstants.isFWUpdateStarted = true;
+                HomeViewModel.RefreshCurrent();
                 firmwareUpdateStarted = true;
                 UpdateProgress = 0;
                 UpdatesProgressStatus = AppResources.downloading_firmware;
@@ -321,6 +316,7 @@ namespace Cynovex.Code.ViewModels
             TIConstants.IsUpdateInProgress = false;
             TIConstants.isFWUpdateInProgress = false;
             TIConstants.isFWUpdateStarted = false;
+            HomeViewModel.RefreshCurrent();
             UpdateProgress = 100;
             UpdatesProgressStatus = string.Empty;
             Title = AppResources.update;
@@ -332,7 +328,7 @@ namespace Cynovex.Code.ViewModels
         /// The version the watch reports after its restart, stored on the watch's row here and on
         /// the server.
         /// </summary>
-        private Version ReadWatchFirmware(IFileManager fileManager, PluggedInWatch watch)
+        private string ReadWatchFirmware(IFileManager fileManager, PluggedInWatch watch)
         {
             var bytes = fileManager.GetSettingsFileByteArray();
             if (bytes != null)
@@ -343,18 +339,12 @@ namespace Cynovex.Code.ViewModels
                     watch.SettingsFile = bytes;
                 }
             }
-            var version = InstalledFirmware();
-            if (watch != null)
+            if (watch == null)
             {
-                watch.FirmwareVersion = version.Major + "" + version.Minor;
-                Task.Run(() => WebService.UpdateWatchAsync(watch.WatchUniquID, null, version.ToString())).Wait();
-                var dbWatch = DBManager.GetWatchByWatchID(watch.WatchUniquID);
-                if (dbWatch != null)
-                {
-                    dbWatch.FirmwareVersion = version.ToString();
-                    DBManager.SaveWatch(dbWatch);
-                }
+                return WatchFirmwareVersion();
             }
+            var version = Task.Run(() => RecordWatchFirmwareAsync(watch)).Result;
+            watch.FirmwareVersion = string.Concat(version.Split('.').Take(2));
             return version;
         }
     }

@@ -107,7 +107,7 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings
                 {
                     var settings = Mvx.Resolve<ISettingsFileManager>();
                     BatterySubTitle = connected.BatteryPercentage + "%";
-                    FirmwareSubTitle = settings.Get_settings_version_firmware_major() + "." + settings.Get_settings_version_firmware_minor() + "." + settings.Get_settings_version_firmware_build();
+                    FirmwareSubTitle = WatchFirmwareVersion();
                     GPSSubTitle = settings.Get_settings_version_location_GPSMajor() + "." + settings.Get_settings_version_location_GPSMinor() + "." + settings.Get_settings_version_location_GPSBuild();
                     XlinkSubTitle = settings.Get_settings_version_location_HostMajor() + "." + settings.Get_settings_version_location_HostMinor() + "." + settings.Get_settings_version_location_HostBuild();
                     DateTime ephemeris = settings.Get_settings_version_ephemeris_date();
