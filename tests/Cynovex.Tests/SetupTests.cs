@@ -204,6 +204,9 @@ namespace Cynovex.Tests
             Until(() => firmware.IsNextButtonEnable, "firmware checked");
             Assert.Equal(AppResources.firmware_up_to_date, firmware.Title);
             Assert.Empty(Window.Sheets);
+            // A display cycle lays the page out: its title strip loads its own nib then.
+            typeof(NSView).GetMethod("LayoutTree", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Window.ContentView, null);
+            Assert.True(Outlet<NSButton>(Outlet<LaunchSetupTitleView>(Window.ContentViewController, "launchSetupTitleView"), "logoutButton").Enabled);
         }
 
         [Fact]
