@@ -1,16 +1,12 @@
 using System;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Threading;
 using AppKit;
 using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.Code.ViewModels;
-using Cynovex.DataAccessLayer;
 using CynoVex.Mac;
-using MvvmCross.Mac.Views;
 using MvvmCross.Platform;
 using Xunit;
 
@@ -29,16 +25,16 @@ namespace Cynovex.Tests
         {
             string email = NewEmail();
             ToLogin();
-            Click(Window.ContentViewController, "signupButton");
+            Click("signupButton");
             Screen<AgreementViewModel>();
-            Click(Window.ContentViewController, "acceptButton");
+            Click("acceptButton");
             var signUp = Screen<SignUpViewModel>();
             Assert.True(signUp.EnablePasswordPolicy);
             signUp.Username = "Ann Runner";
             signUp.Email = email;
             signUp.Password = Password;
             signUp.ConfirmPassword = Password;
-            Click(Window.ContentViewController, "signUpButton");
+            Click("signUpButton");
 
             var pinSheet = Sheet<PINVerificationWindowController>();
             Assert.False(Outlet<NSButton>(pinSheet, "btnVerify").Enabled);
@@ -47,24 +43,13 @@ namespace Cynovex.Tests
             Click(pinSheet, "btnVerify");
 
             Screen<LanguageViewModel>();
-            var user = Mvx.Resolve<IDBManagerService>().GetCurrentUser();
+            var user = DB.GetCurrentUser();
             Assert.Equal(email, user.Email);
             Assert.Equal("Ann Runner", user.UserName);
             Assert.False(user.IsSetupDone);
             Assert.Equal(CynovexWebService.AuthToken, user.AuthToken);
             Assert.True(TIConstants.isFTSInProgress);
             Assert.Empty(Window.Sheets);
-        }
-
-        [Fact]
-        public void LogOutReturnsToLoginAndForgetsTheSession()
-        {
-            SignUp(NewEmail());
-            ((BaseViewModel)ScreenViewModel).LogoutCommand.Execute();
-
-            Screen<LoginViewModel>();
-            Assert.Null(Mvx.Resolve<IDBManagerService>().GetCurrentUser());
-            Assert.Null(CynovexWebService.AuthToken);
         }
 
         [Fact]
@@ -76,27 +61,36 @@ namespace Cynovex.Tests
             var login = ToLogin();
             login.Email = email;
             login.Password = Password;
-            Click(Window.ContentViewController, "loginButton");
+            Click("loginButton");
             Screen<LanguageViewModel>();
 
-            Assert.True(Mvx.Resolve<CynovexWebService>().SaveProfileAsync(new WebUserProfile { IsSetupDone = true }).Result.Success);
+            Assert.True(Web.SaveProfileAsync(new WebUserProfile { IsSetupDone = true }).Result.Success);
             login = ToLogin();
             login.Email = email;
             login.Password = Password;
-            Click(Window.ContentViewController, "loginButton");
+            Click("loginButton");
             Screen<HomeViewModel>();
-            Assert.True(Mvx.Resolve<IDBManagerService>().GetCurrentUser().IsSetupDone);
+            Assert.True(DB.GetCurrentUser().IsSetupDone);
         }
 
         [Fact]
-        public void ForgotPasswordResetsItWithTheMailedPinAndTheNewPasswordLogsIn()
+        public void ForgotPasswordShowsTheServersErrorForAnUnknownAddressCancelsAndResetsAKnownOneWithTheMailedPin()
         {
             string email = NewEmail();
             SignUp(email);
             ToLogin();
-            Click(Window.ContentViewController, "forgotPwdButton");
+            Click("forgotPwdButton");
 
             var forgot = Sheet<ForgotPasswordWindowController>();
+            var address = Outlet<NSTextField>(forgot, "emailTextField");
+            address.StringValue = NewEmail();
+            Assert.Equal("No account has this e-mail address.", Toast(forgot.baseViewModel, () => Click(forgot, "resetButton")));
+            address.StringValue = "";
+            Assert.Equal(AppResources.enter_email, Toast(forgot.baseViewModel, () => Click(forgot, "resetButton")));
+            Click(forgot, "cancelButton");
+            Assert.Empty(Window.Sheets);
+            Click("forgotPwdButton");
+            forgot = Sheet<ForgotPasswordWindowController>();
             Outlet<NSTextField>(forgot, "emailTextField").StringValue = email;
             Click(forgot, "resetButton");
             var pinSheet = Sheet<PINVerificationWindowController>();
@@ -113,14 +107,14 @@ namespace Cynovex.Tests
             Assert.Equal(AppResources.password_changed, Outlet<NSTextField>(result, "titleLabel").StringValue);
             Click(result, "okButton");
             Assert.Empty(Window.Sheets);
-            Assert.Null(Mvx.Resolve<IDBManagerService>().GetCurrentUser());
+            Assert.Null(DB.GetCurrentUser());
 
             var login = Screen<LoginViewModel>();
             login.Email = email;
             login.Password = Password;
-            Assert.Equal("The password is not correct.", Toast(login, () => Click(Window.ContentViewController, "loginButton")));
+            Assert.Equal("The password is not correct.", Toast(login, () => Click("loginButton")));
             login.Password = "NewSecret456";
-            Click(Window.ContentViewController, "loginButton");
+            Click("loginButton");
             Screen<LanguageViewModel>();
         }
 
@@ -128,12 +122,12 @@ namespace Cynovex.Tests
         public void AgreementLinksOpenTheServersLegalPagesAndBackAndCancelReturnToLogin()
         {
             ToLogin();
-            Click(Window.ContentViewController, "signupButton");
+            Click("signupButton");
             var agreement = Screen<AgreementViewModel>();
             string printed = Printed(() =>
             {
-                Click(Window.ContentViewController, "privacyPolicyButton");
-                Click(Window.ContentViewController, "licenseButton");
+                Click("privacyPolicyButton");
+                Click("licenseButton");
             });
             Assert.Contains("[open] " + TestEnvironment.ServerUrl + "/legal/privacy", printed);
             Assert.Contains("[open] " + TestEnvironment.ServerUrl + "/legal/eula", printed);
@@ -143,23 +137,25 @@ namespace Cynovex.Tests
                 Assert.Contains("License Agreement", client.GetStringAsync(AgreementViewModel.LicenseURL).Result);
             }
 
-            Click(Window.ContentViewController, "backButton");
+            Click("backButton");
             Screen<LoginViewModel>();
-            Click(Window.ContentViewController, "signupButton");
+            Click("signupButton");
             Screen<AgreementViewModel>();
-            Click(Window.ContentViewController, "acceptButton");
+            Click("acceptButton");
             Screen<SignUpViewModel>();
-            Click(Window.ContentViewController, "cancelButton");
+            Click("cancelButton");
             Screen<LoginViewModel>();
         }
 
         [Fact]
-        public void SignUpShowsTheMessageOfEachBrokenRuleAndSendsNothing()
+        public void SignUpShowsTheMessageOfEachBrokenRuleAndTheServersErrorForAnAddressThatHasAnAccountAndSendsNothing()
         {
-            string email = NewEmail();
+            string email = NewEmail(), taken = NewEmail();
+            Assert.True(Web.SignUpAsync("Ann", taken, Password).Result.Success);
+            Assert.True(Web.VerifyAccountAsync(taken, TestEnvironment.LastPin(taken)).Result.Success);
             ToLogin();
-            Click(Window.ContentViewController, "signupButton");
-            Click(Window.ContentViewController, "acceptButton");
+            Click("signupButton");
+            Click("acceptButton");
             var signUp = Screen<SignUpViewModel>();
             Func<string, string, string, string, string> attempt = (name, mail, password, confirm) =>
             {
@@ -167,7 +163,7 @@ namespace Cynovex.Tests
                 signUp.Email = mail;
                 signUp.Password = password;
                 signUp.ConfirmPassword = confirm;
-                return Toast(signUp, () => Click(Window.ContentViewController, "signUpButton"));
+                return Toast(signUp, () => Click("signUpButton"));
             };
 
             Assert.Equal(AppResources.enter_username, attempt(" ", email, Password, Password));
@@ -179,25 +175,8 @@ namespace Cynovex.Tests
             Assert.Equal(AppResources.password_policy, attempt("Ann", email, "alllowercase1", "alllowercase1"));
             Assert.Equal(AppResources.password_policy, attempt("Ann", email, "NoDigitsHere", "NoDigitsHere"));
             Assert.Equal(AppResources.password_mismatch, attempt("Ann", email, Password, Password + "x"));
+            Assert.Equal("An account with this e-mail address already exists.", attempt("Ann", taken, Password, Password));
             Assert.Null(TestEnvironment.LastPin(email));
-            Assert.Empty(Window.Sheets);
-        }
-
-        [Fact]
-        public void SignUpWithAnAddressThatHasAnAccountShowsTheServersErrorWithoutASheet()
-        {
-            string email = NewEmail();
-            SignUp(email);
-            ToLogin();
-            Click(Window.ContentViewController, "signupButton");
-            Click(Window.ContentViewController, "acceptButton");
-            var signUp = Screen<SignUpViewModel>();
-            signUp.Username = "Ann";
-            signUp.Email = email;
-            signUp.Password = Password;
-            signUp.ConfirmPassword = Password;
-
-            Assert.Equal("An account with this e-mail address already exists.", Toast(signUp, () => Click(Window.ContentViewController, "signUpButton")));
             Assert.Empty(Window.Sheets);
         }
 
@@ -218,7 +197,7 @@ namespace Cynovex.Tests
             pinText.StringValue = mailed == "000000" ? "111111" : "000000";
             Assert.Equal("The PIN is not correct.", Toast(pin, () => Click(pinSheet, "btnVerify")));
             Assert.Same(pinSheet, Sheet<PINVerificationWindowController>());
-            Assert.Null(Mvx.Resolve<IDBManagerService>().GetCurrentUser());
+            Assert.Null(DB.GetCurrentUser());
         }
 
         [Fact]
@@ -232,34 +211,20 @@ namespace Cynovex.Tests
             var login = ToLogin();
             login.Email = NewEmail();
             login.Password = Password;
-            Assert.Equal("No account has this e-mail address.", Toast(login, () => Click(Window.ContentViewController, "loginButton")));
+            Assert.Equal("No account has this e-mail address.", Toast(login, () => Click("loginButton")));
             login.Email = email;
             login.Password = "Wrong1234";
-            Assert.Equal("The password is not correct.", Toast(login, () => Click(Window.ContentViewController, "loginButton")));
+            Assert.Equal("The password is not correct.", Toast(login, () => Click("loginButton")));
             login.Email = "ann@";
-            Assert.Equal(AppResources.invalid_email, Toast(login, () => Click(Window.ContentViewController, "loginButton")));
+            Assert.Equal(AppResources.invalid_email, Toast(login, () => Click("loginButton")));
 
             login.Email = email;
             login.Password = Password;
-            Click(Window.ContentViewController, "loginButton");
+            Click("loginButton");
             var pinSheet = Sheet<PINVerificationWindowController>();
             Outlet<NSTextField>(pinSheet, "pinText").StringValue = TestEnvironment.LastPin(email);
             Click(pinSheet, "btnVerify");
             Screen<LanguageViewModel>();
-        }
-
-        [Fact]
-        public void ForgotPasswordShowsTheServersErrorForAnUnknownAddress()
-        {
-            ToLogin();
-            Click(Window.ContentViewController, "forgotPwdButton");
-            var forgot = Sheet<ForgotPasswordWindowController>();
-            Outlet<NSTextField>(forgot, "emailTextField").StringValue = NewEmail();
-            Assert.Equal("No account has this e-mail address.", Toast(forgot.baseViewModel, () => Click(forgot, "resetButton")));
-            Outlet<NSTextField>(forgot, "emailTextField").StringValue = "";
-            Assert.Equal(AppResources.enter_email, Toast(forgot.baseViewModel, () => Click(forgot, "resetButton")));
-            Click(forgot, "cancelButton");
-            Assert.Empty(Window.Sheets);
         }
     }
 }

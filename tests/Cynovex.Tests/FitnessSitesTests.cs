@@ -1,11 +1,9 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Cynovex.Code.Model.DataLayer;
 using Cynovex.Code.ViewModels;
-using Cynovex.DataAccessLayer;
 using CynoVex.Mac;
 using MvvmCross.Platform;
 using Newtonsoft.Json;

@@ -5,7 +5,6 @@ using CynoVex;
 using CynoVex.Mac;
 using CynoVex.Code.Utility;
 using Cynovex.Code.Model.DataLayer;
-using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.DataAccessLayer;
 using LibUsbDotNet.DeviceNotify;
 using MvvmCross.Platform;
@@ -79,6 +78,7 @@ namespace Cynovex.Tests
 
                 var run = new TIFitParser().Parse(File.ReadAllBytes(Directory.GetFiles(TestEnvironment.WatchFolder, "14073000.FIT", SearchOption.AllDirectories).Single()));
                 Assert.Equal(8200, run.Sessions[0].TotalDistance, 0);
+                Assert.Equal(new DateTime(2017, 5, 14, 11, 30, 0, DateTimeKind.Utc), run.Sessions[0].StartTime);
                 Assert.Equal(9, run.Laps.Count);
                 Assert.Equal(run.Sessions[0].TotalDistance, run.Laps.Sum(l => l.TotalDistance), 0);
                 Assert.Contains(run.Records, r => r.Latitude != null);

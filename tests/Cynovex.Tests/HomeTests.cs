@@ -5,21 +5,17 @@ using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Text;
-using System.Threading;
 using AppKit;
 using Foundation;
 using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.Code.ViewModels;
 using Cynovex.Code.ViewModels.HomeModels.WatchSettings;
 using Cynovex.DataAccessLayer;
-using Cynovex.Utility.Messages;
 using CynoVex.Mac;
-using LibUsbDotNet.DeviceNotify;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Core.Views;
 using MvvmCross.Mac.Views;
 using MvvmCross.Platform;
-using MvvmCross.Plugins.Messenger;
 using Xunit;
 
 namespace Cynovex.Tests
@@ -32,35 +28,24 @@ namespace Cynovex.Tests
     [Collection("Program")]
     public class HomeTests : ProgramTest
     {
-        private static IDeviceManagerService Devices
-        {
-            get { return Mvx.Resolve<IDeviceManagerService>(); }
-        }
-
         [Fact]
         public void PluggedWatchShowsOnHomeAndInTheStatusMenuUntilUnplugged()
         {
             var home = SignedIn("Ann", true);
             Assert.Contains(AppResources.Settings, MenuTitles(withAction: true));
             Plug(55052);
-            try
-            {
-                Until(() => home.IsWatchConnected, "the watch on home");
-                var watch = Devices.GetWatchConnected();
-                Assert.Equal(WatchId, watch.WatchUniquID);
-                Assert.Equal(TestEnvironment.WatchFolder, watch.RelatedUSBPath);
-                Assert.Equal("112", watch.FirmwareVersion);
-                Assert.Equal("78%", home.BatteryStatus);
-                Assert.EndsWith(" MB free of 128.0 MB", home.Storage);
-                Assert.Equal(0, home.IndexOfConnectedWatch);
-                Assert.Equal("Ann's watch", home.ListofWatch.Single().WatchName);
-                var menu = MenuTitles();
-                Assert.Equal("Ann's watch", menu[menu.IndexOf(AppResources.Connected_Watch) + 1]);
-            }
-            finally
-            {
-                Unplug();
-            }
+            Until(() => home.IsWatchConnected, "the watch on home");
+            var watch = Devices.GetWatchConnected();
+            Assert.Equal(WatchId, watch.WatchUniquID);
+            Assert.Equal(TestEnvironment.WatchFolder, watch.RelatedUSBPath);
+            Assert.Equal("112", watch.FirmwareVersion);
+            Assert.Equal("78%", home.BatteryStatus);
+            Assert.EndsWith(" MB free of 128.0 MB", home.Storage);
+            Assert.Equal(0, home.IndexOfConnectedWatch);
+            Assert.Equal("Ann's watch", home.ListofWatch.Single().WatchName);
+            var menu = MenuTitles();
+            Assert.Equal("Ann's watch", menu[menu.IndexOf(AppResources.Connected_Watch) + 1]);
+            Unplug();
             Until(() => !home.IsWatchConnected, "the watch gone");
             Assert.Empty(Devices.getWatchPluggedInList());
             Assert.DoesNotContain(AppResources.Connected_Watch, MenuTitles());
@@ -71,16 +56,9 @@ namespace Cynovex.Tests
         {
             ToLogin();
             Plug(55052);
-            try
-            {
-                var home = SignedIn("Ann", true);
-                Until(() => home.IsWatchConnected && home.BatteryStatus == "78%", "the watch on home");
-                Assert.Contains(AppResources.Connected_Watch, MenuTitles());
-            }
-            finally
-            {
-                Unplug();
-            }
+            var home = SignedIn("Ann", true);
+            Until(() => home.IsWatchConnected && home.BatteryStatus == "78%", "the watch on home");
+            Assert.Contains(AppResources.Connected_Watch, MenuTitles());
         }
 
         [Fact]
@@ -98,7 +76,6 @@ namespace Cynovex.Tests
             finally
             {
                 Window.MakeKeyAndOrderFront(null);
-                Unplug();
             }
         }
 
@@ -114,7 +91,7 @@ namespace Cynovex.Tests
             Assert.IsType<AboutView>(RightPane());
             Select(home, AppResources.Watch_Settings);
             Assert.IsType<AboutView>(RightPane());
-            Assert.Contains(AppResources.watch_not_connected, Alerts());
+            Assert.Contains(Alerts(), a => a.InformativeText == AppResources.watch_not_connected);
             DismissAlerts();
 
             string printed = Printed(() => Select(home, AppResources.Help));
@@ -125,7 +102,8 @@ namespace Cynovex.Tests
             }
             Select(home, AppResources.logout);
             Screen<LoginViewModel>();
-            Assert.Null(Mvx.Resolve<IDBManagerService>().GetCurrentUser());
+            Assert.Null(DB.GetCurrentUser());
+            Assert.Null(CynovexWebService.AuthToken);
         }
 
         [Fact]
@@ -144,19 +122,12 @@ namespace Cynovex.Tests
         {
             SignedIn("Ann", false);
             Plug(55052);
-            try
-            {
-                var sheet = Sheet<NewWatchFoundWindowController>();
-                var found = (NewWatchFoundViewModel)sheet.baseViewModel;
-                Assert.Equal("Cynovex Ironman-" + WatchId, found.WatchesItemSource.Single().Title);
-                Click(sheet, "btnConnect");
-                Until(() => RightPane() is NewWatchView || ScreenViewModel is NewWatchViewModel, "the new watch setup");
-                Assert.Equal(WatchId, Devices.GetWatchConnected().WatchUniquID);
-            }
-            finally
-            {
-                Unplug();
-            }
+            var sheet = Sheet<NewWatchFoundWindowController>();
+            var found = (NewWatchFoundViewModel)sheet.baseViewModel;
+            Assert.Equal("Cynovex Ironman-" + WatchId, found.WatchesItemSource.Single().Title);
+            Click(sheet, "btnConnect");
+            Until(() => RightPane() is NewWatchView || ScreenViewModel is NewWatchViewModel, "the new watch setup");
+            Assert.Equal(WatchId, Devices.GetWatchConnected().WatchUniquID);
         }
 
         [Fact]
@@ -164,7 +135,7 @@ namespace Cynovex.Tests
         {
             // The second watch's settings: another identity, the latest firmware.
             var settings = Mvx.Resolve<ISettingsFileManager>();
-            var second = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "sample", "SYSTEM", "m087.set"));
+            var second = File.ReadAllBytes(Path.Combine(Sample, "SYSTEM", "m087.set"));
             Encoding.ASCII.GetBytes("CX0999").CopyTo(second, Encoding.ASCII.GetString(second).IndexOf(WatchId));
             settings.ReadSettingsBinary(second, second.Length);
             settings.Set_settings_version_firmware_major(2);
@@ -206,7 +177,6 @@ namespace Cynovex.Tests
             finally
             {
                 Devices.removeWatchFromPluggedInList(new PluggedInWatch("CX0999", "", "", "", "-1"));
-                Unplug();
             }
         }
 
@@ -216,22 +186,15 @@ namespace Cynovex.Tests
             var home = SignedIn("Ann", true);
             Assert.True(Web.RegisterWatchAsync("CX0999", "Bob's watch", "M087", "1.12.27").Result.Success);
             Plug(55052);
-            try
-            {
-                home.RefreshWatchStatus(true);
-                Until(() => home.ListofWatch.Count == 2 && home.IsWatchConnected, "both watches listed");
-                int rebuilt = 0;
-                home.PropertyChanged += (sender, e) => rebuilt += e.PropertyName == nameof(HomeViewModel.ListofWatch) ? 1 : 0;
-                var list = Outlet<NSPopUpButton>(Window.ContentViewController, "btnWatchesList");
-                list.SelectItem("Bob's watch");
-                list.PerformClick(null);
-                Until(() => rebuilt > 0, "the watch list shown again");
-                Assert.Equal("Bob's watch", list.TitleOfSelectedItem);
-            }
-            finally
-            {
-                Unplug();
-            }
+            home.RefreshWatchStatus(true);
+            Until(() => home.ListofWatch.Count == 2 && home.IsWatchConnected, "both watches listed");
+            int rebuilt = 0;
+            home.PropertyChanged += (sender, e) => rebuilt += e.PropertyName == nameof(HomeViewModel.ListofWatch) ? 1 : 0;
+            var list = Outlet<NSPopUpButton>(Window.ContentViewController, "btnWatchesList");
+            list.SelectItem("Bob's watch");
+            list.PerformClick(null);
+            Until(() => rebuilt > 0, "the watch list shown again");
+            Assert.Equal("Bob's watch", list.TitleOfSelectedItem);
         }
 
         [Fact]
@@ -239,10 +202,9 @@ namespace Cynovex.Tests
         {
             var first = SignedIn("Ann", true);
             // The Ready page of a new watch's setup, in the home screen's right pane.
-            Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest { ViewModelType = typeof(ReadyViewModel), ParameterValues = new Dictionary<string, string>() });
-            var controller = typeof(NSView).GetField("ViewController", BindingFlags.Instance | BindingFlags.NonPublic);
+            Show(typeof(ReadyViewModel));
             ReadyViewController ready = null;
-            Until(() => (ready = controller.GetValue(RightPane()) as ReadyViewController) != null && Outlet<NSButton>(ready, "btnNext").Enabled, "the Ready page");
+            Until(() => (ready = Controller(RightPane()) as ReadyViewController) != null && Outlet<NSButton>(ready, "btnNext").Enabled, "the Ready page");
             Click(ready, "btnNext");
             HomeViewModel second = null;
             Until(() => (second = ScreenViewModel as HomeViewModel) != null && second != first, "the new home screen");
@@ -250,16 +212,9 @@ namespace Cynovex.Tests
             Func<int> updates = () => delivered.ToList().Count(n => n.InformativeText == AppResources.UpdatesAvailable);
             int before = updates();
             Plug(55052);
-            try
-            {
-                Until(() => first.IsWatchConnected && second.IsWatchConnected, "both home screens on the watch");
-                Window.InvokeOnMainThread(() => { });
-                Assert.Equal(before + 1, updates());
-            }
-            finally
-            {
-                Unplug();
-            }
+            Until(() => first.IsWatchConnected && second.IsWatchConnected, "both home screens on the watch");
+            Window.InvokeOnMainThread(() => { });
+            Assert.Equal(before + 1, updates());
         }
 
         [Fact]
@@ -267,23 +222,16 @@ namespace Cynovex.Tests
         {
             var home = SignedIn("Ann", true);
             Plug(55052);
-            try
-            {
-                Until(() => home.IsWatchConnected, "the watch on home");
-                AppDelegate.runCommand("diskutil unmount '" + TestEnvironment.WatchFolder + "'");
-                Until(() => !home.IsWatchConnected, "the watch gone with its volume");
-                Unplug();
-                Plug(55052);
-                Until(() => home.IsWatchConnected, "the watch on home again");
-                string printed = Printed(() => home.EjectWatchCommand.Execute());
-                Assert.Contains("diskutil unmount '" + TestEnvironment.WatchFolder + "'", printed);
-                Assert.False(home.IsWatchConnected);
-                Assert.Null(Devices.GetWatchConnected());
-            }
-            finally
-            {
-                Unplug();
-            }
+            Until(() => home.IsWatchConnected, "the watch on home");
+            AppDelegate.runCommand("diskutil unmount '" + TestEnvironment.WatchFolder + "'");
+            Until(() => !home.IsWatchConnected, "the watch gone with its volume");
+            Unplug();
+            Plug(55052);
+            Until(() => home.IsWatchConnected, "the watch on home again");
+            string printed = Printed(() => home.EjectWatchCommand.Execute());
+            Assert.Contains("diskutil unmount '" + TestEnvironment.WatchFolder + "'", printed);
+            Assert.False(home.IsWatchConnected);
+            Assert.Null(Devices.GetWatchConnected());
         }
 
         [Fact]
@@ -300,7 +248,7 @@ namespace Cynovex.Tests
             var remove = (RemoveWatchViewModel)sheet.baseViewModel;
             Assert.Contains("Ann's watch", remove.SubTitle);
             Click(sheet, "btnRemove");
-            Until(() => Mvx.Resolve<IDBManagerService>().GetWatchByWatchID(WatchId) == null, "the watch deleted");
+            Until(() => DB.GetWatchByWatchID(WatchId) == null, "the watch deleted");
             Assert.Empty(Web.GetWatchesAsync().Result.Data);
             Until(() => home.ListofWatch.Count == 0, "home's list emptied");
             Assert.Null(HomeViewModel.CurrentSelectedWatch);
@@ -311,28 +259,21 @@ namespace Cynovex.Tests
         {
             var home = SignedIn("Ann", true);
             Plug(55052);
-            try
-            {
-                Until(() => home.IsWatchConnected, "the watch on home");
-                var about = new AboutWatchViewModel();
-                Assert.Equal("78%", about.BatterySubTitle);
-                Assert.Equal("1.12.27", about.FirmwareSubTitle);
-                Assert.Equal("3.1.4", about.GPSSubTitle);
-                Assert.Equal("CX04175B219E0733D04A8C16F2B7E90A", about.DeviceIDSubTitle.TrimEnd('\0'));
-                about.NickNameSubTitle = "Trail watch";
-                about.NickNameChangedCommnad.Execute();
-                Until(() => Mvx.Resolve<IDBManagerService>().GetWatchByWatchID(WatchId).WatchName == "Trail watch", "the new name stored");
-                Assert.Equal("Trail watch", Web.GetWatchesAsync().Result.Data.Single().Name);
-                Until(() => home.ListofWatch.Single().WatchName == "Trail watch", "home's list renamed");
+            Until(() => home.IsWatchConnected, "the watch on home");
+            var about = new AboutWatchViewModel();
+            Assert.Equal("78%", about.BatterySubTitle);
+            Assert.Equal("1.12.27", about.FirmwareSubTitle);
+            Assert.Equal("3.1.4", about.GPSSubTitle);
+            Assert.Equal("CX04175B219E0733D04A8C16F2B7E90A", about.DeviceIDSubTitle.TrimEnd('\0'));
+            about.NickNameSubTitle = "Trail watch";
+            about.NickNameChangedCommnad.Execute();
+            Until(() => DB.GetWatchByWatchID(WatchId).WatchName == "Trail watch", "the new name stored");
+            Assert.Equal("Trail watch", Web.GetWatchesAsync().Result.Data.Single().Name);
+            Until(() => home.ListofWatch.Single().WatchName == "Trail watch", "home's list renamed");
 
-                about.NickNameSubTitle = " ";
-                about.NickNameChangedCommnad.Execute();
-                Assert.Equal("Trail watch", about.NickNameSubTitle);
-            }
-            finally
-            {
-                Unplug();
-            }
+            about.NickNameSubTitle = " ";
+            about.NickNameChangedCommnad.Execute();
+            Assert.Equal("Trail watch", about.NickNameSubTitle);
         }
 
         [Fact]
@@ -341,45 +282,24 @@ namespace Cynovex.Tests
             SignedIn("Ann", false);
             var open = new NSUserNotification { ActionButtonTitle = AppResources.open, InformativeText = "GPS" };
             Activate(open);
-            Assert.Contains(AppResources.gps_performance_update, Alerts());
+            Assert.Contains(Alerts(), a => a.InformativeText == AppResources.gps_performance_update);
             DismissAlerts();
 
             var update = new NSUserNotification { ActionButtonTitle = AppResources.update, InformativeText = AppResources.timexconnect_app_update_available };
             Activate(update);
             Sheet<UpdatesWindowController>();
-            foreach (var sheet in Window.Sheets)
-            {
-                Window.EndSheet(sheet);
-            }
         }
 
         // ---- the USB arrival's other branches ----
 
         [Fact]
-        public void RestoreModeWatchIsRecordedAndAnnouncedButNotRegistered()
+        public void AnUnknownProductIsIgnoredAndAnArrivalDuringAnUpdateWithTwoDevicesIsRefusedWithANotification()
         {
             SignedIn("Ann", true);
-            var messages = new List<RestoreWatchPluggedInMessage>();
-            var token = Mvx.Resolve<IMvxMessenger>().Subscribe<RestoreWatchPluggedInMessage>(messages.Add);
-            Plug(55044);
-            try
-            {
-                Assert.Equal(WatchId, TIConstants.RestoreModeWatchID);
-                Assert.Single(messages);
-                Assert.Empty(Devices.getWatchPluggedInList());
-            }
-            finally
-            {
-                Unplug();
-                TIConstants.RestoreModeWatchID = "";
-                TXUtilities.Instance.RestoreWatchMode = string.Empty;
-            }
-        }
-
-        [Fact]
-        public void ArrivalDuringAnUpdateWithTwoDevicesIsRefusedWithANotification()
-        {
-            SignedIn("Ann", true);
+            Plug(1234);
+            Assert.Empty(Devices.getWatchPluggedInList());
+            Assert.False(AppDelegate.devicelist.ContainsKey("usbdev20.3"));
+            Unplug();
             TIConstants.IsUpdateInProgress = true;
             AppDelegate.devicelist["usbdev20.90"] = "A";
             AppDelegate.devicelist["usbdev20.91"] = "B";
@@ -398,33 +318,7 @@ namespace Cynovex.Tests
             }
         }
 
-        [Fact]
-        public void UnknownProductIdIsIgnored()
-        {
-            SignedIn("Ann", true);
-            Plug(1234);
-            try
-            {
-                Assert.Empty(Devices.getWatchPluggedInList());
-                Assert.False(AppDelegate.devicelist.ContainsKey("usbdev20.3"));
-            }
-            finally
-            {
-                Unplug();
-            }
-        }
-
         // ---- the user's acts and what the window shows ----
-
-        private static void Plug(int productId)
-        {
-            Assert.True(DeviceNotifier.Plug(productId).Wait(TimeSpan.FromSeconds(30)));
-        }
-
-        private static void Unplug()
-        {
-            Assert.True(DeviceNotifier.Unplug().Wait(TimeSpan.FromSeconds(30)));
-        }
 
         private static List<string> MenuTitles(bool withAction = false)
         {
@@ -448,16 +342,6 @@ namespace Cynovex.Tests
         {
             typeof(NSUserNotification).GetProperty("ActivationType").SetValue(notification, NSUserNotificationActivationType.ActionButtonClicked);
             TestEnvironment.Delegate.DidActivateNotification(NSUserNotificationCenter.DefaultUserNotificationCenter, notification);
-        }
-
-        /// <summary>The informative texts of the alert sheets on screen.</summary>
-        private static List<string> Alerts()
-        {
-            var open = (List<NSAlert>)typeof(NSAlert).GetField("Open", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            lock (open)
-            {
-                return open.Select(a => a.InformativeText).ToList();
-            }
         }
     }
 }

@@ -1,19 +1,12 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
-using System.Linq;
 using System.Reflection;
-using System.Threading;
 using AppKit;
-using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.Code.ViewModels;
 using Cynovex.Code.ViewModels.LaunchModels;
-using Cynovex.DataAccessLayer;
 using CynoVex.Mac;
-using LibUsbDotNet.DeviceNotify;
 using MvvmCross.Core.ViewModels;
-using MvvmCross.Core.Views;
 using MvvmCross.Mac.Views;
 using MvvmCross.Platform;
 using Xunit;
@@ -27,7 +20,7 @@ namespace Cynovex.Tests
     [Collection("Program")]
     public class SetupTests : ProgramTest
     {
-        private readonly byte[] sampleSettings = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "sample", "SYSTEM", "m087.set"));
+        private readonly byte[] sampleSettings = File.ReadAllBytes(Path.Combine(Sample, "SYSTEM", "m087.set"));
 
         private static string WatchFile(string name)
         {
@@ -49,7 +42,6 @@ namespace Cynovex.Tests
             Until(() => connect.IsWatchConnected, "watch connected");
             Click("btnNext");
 
-            Screen<NameWatchViewModel>();
             Screen<NameWatchViewModel>().WatchName = "Ann's watch";
             Click("_btnNext");
 
@@ -112,7 +104,7 @@ namespace Cynovex.Tests
             Assert.Equal(182, profile.Height);
             Assert.True(profile.IsSetupDone);
             Assert.Contains(Web.GetWatchesAsync().Result.Data, w => w.Name == "Ann's watch" && w.HasSettingsBackup);
-            Assert.True(Mvx.Resolve<IDBManagerService>().GetCurrentUser().IsSetupDone);
+            Assert.True(DB.GetCurrentUser().IsSetupDone);
             Assert.False(TIConstants.isFTSInProgress);
         }
 
@@ -168,9 +160,8 @@ namespace Cynovex.Tests
             settings.ReadSettingsBinary(sampleSettings, sampleSettings.Length);
             settings.Set_settings_globalflags_languageindex(3);
             settings.Set_settings_globalflags_timeformat(1);
-            var web = Mvx.Resolve<CynovexWebService>();
-            Assert.True(web.RegisterWatchAsync("BK0001", "Bike watch", SetupStepViewModel.WatchModel, "1.12.27").Result.Success);
-            Assert.True(web.BackupWatchSettingsAsync("BK0001", settings.GetSettingsBinary()).Result.Success);
+            Assert.True(Web.RegisterWatchAsync("BK0001", "Bike watch", SetupStepViewModel.WatchModel, "1.12.27").Result.Success);
+            Assert.True(Web.BackupWatchSettingsAsync("BK0001", settings.GetSettingsBinary()).Result.Success);
             Click("btnNext");
             PlugWatch(sampleSettings);
             Until(() => Screen<ConnectWatchViewModel>().IsWatchConnected, "watch connected");
@@ -306,7 +297,7 @@ namespace Cynovex.Tests
         /// <summary>The page of that view model, shown as the chain shows it.</summary>
         private static T Show<T>() where T : class, IMvxViewModel
         {
-            Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest { ViewModelType = typeof(T), ParameterValues = new Dictionary<string, string>() });
+            Show(typeof(T));
             return Screen<T>();
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -10,9 +9,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using AppKit;
-using Cynovex;
 using CynoVex.Mac;
-using MvvmCross.Platform;
 using Xunit;
 
 namespace Cynovex.Tests
@@ -119,7 +116,7 @@ namespace Cynovex.Tests
             throw new InvalidOperationException("the server stand-in did not start");
         }
 
-        private static void CopyFolder(string from, string to)
+        public static void CopyFolder(string from, string to)
         {
             foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
             {

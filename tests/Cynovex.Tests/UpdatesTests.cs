@@ -3,20 +3,16 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Reflection;
 using System.Text;
 using System.Threading;
 using AppKit;
-using Cynovex.Code.Messages;
 using Cynovex.Code.Model.BackgroundJobsLayer;
 using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.Code.ViewModels;
 using Cynovex.Code.ViewModels.HomeModels;
-using Cynovex.DataAccessLayer;
 using Cynovex.Utility.Messages;
 using CynoVex.Mac;
-using LibUsbDotNet.DeviceNotify;
 using MvvmCross.Mac.Views;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
@@ -33,14 +29,17 @@ namespace Cynovex.Tests
     public class UpdatesTests : ProgramTest
     {
         [Fact]
-        public void UpdateNowInstallsTheServersFirmwareAndTheWatchThenReportsIt()
+        public void UpdateNowIsRefusedWhileAnotherUpdateRunsElseInstallsTheServersFirmwareAndTheWatchThenReportsIt()
         {
             SignedInWithWatch();
             var home = Screen<HomeViewModel>();
             var sheet = OpenUpdates();
             var updates = (UpdatesViewModel)sheet.baseViewModel;
             Assert.False(updates.IsFirmwareUptoDate);
+            TIConstants.IsUpdateInProgress = true;
+            Assert.Equal(AppResources.updates_in_Progress, Toast(updates, () => Click(sheet, "download1")));
             Assert.True(updates.ShowMainView);
+            TIConstants.IsUpdateInProgress = false;
 
             Click(sheet, "download1");
             Assert.True(updates.ShowUpdatingView);
@@ -51,9 +50,9 @@ namespace Cynovex.Tests
             Assert.True(updates.IsUpdateSuccess);
             Assert.Equal(string.Format(AppResources.firmware_update_success, "2.1.0"), updates.StatusInfo);
             Assert.False(TIConstants.IsUpdateInProgress);
-            Assert.Equal("2.1.0", Mvx.Resolve<CynovexWebService>().GetWatchesAsync().Result.Data.Single(w => w.UniqueId == WatchId).FirmwareVersion);
-            Until(() => Mvx.Resolve<IDBManagerService>().GetWatchByWatchID(WatchId).FirmwareVersion == "2.1.0", "the watch's new version stored");
-            Assert.Equal("21", Mvx.Resolve<IDeviceManagerService>().GetWatchConnected().FirmwareVersion);
+            Assert.Equal("2.1.0", Web.GetWatchesAsync().Result.Data.Single(w => w.UniqueId == WatchId).FirmwareVersion);
+            Until(() => DB.GetWatchByWatchID(WatchId).FirmwareVersion == "2.1.0", "the watch's new version stored");
+            Assert.Equal("21", Devices.GetWatchConnected().FirmwareVersion);
             Assert.Equal(2, Mvx.Resolve<ISettingsFileManager>().Get_settings_version_firmware_major());
             Click(sheet, "OkButton");
             Assert.Empty(Window.Sheets);
@@ -104,33 +103,20 @@ namespace Cynovex.Tests
         }
 
         [Fact]
-        public void UpdateNowIsRefusedWhileAnotherUpdateRuns()
-        {
-            SignedInWithWatch();
-            var sheet = OpenUpdates();
-            TIConstants.IsUpdateInProgress = true;
-            try
-            {
-                Assert.Equal(AppResources.updates_in_Progress, Toast(sheet.baseViewModel, () => Click(sheet, "download1")));
-                Assert.True(((UpdatesViewModel)sheet.baseViewModel).ShowMainView);
-            }
-            finally
-            {
-                TIConstants.IsUpdateInProgress = false;
-            }
-        }
-
-        [Fact]
-        public void ARestoreModeWatchGetsTheUpdatesSheetAndComesBackWithTheNewFirmware()
+        public void ARestoreModeWatchIsAnnouncedNotRegisteredGetsTheUpdatesSheetAndComesBackWithTheNewFirmware()
         {
             SignedInWithWatch();
             EndSheets();
             UpdatesViewModel.ListenForRestoreWatch();
             // An update that just ended still blocks the removal for a moment.
             Until(() => !AppDelegate.disableRemove, "the removal unblocked");
-            DeviceNotifier.Unplug().Wait();
-            DeviceNotifier.Plug(55044).Wait();
-            Assert.False(string.IsNullOrEmpty(TIConstants.RestoreModeWatchID));
+            var announced = new List<RestoreWatchPluggedInMessage>();
+            var token = Mvx.Resolve<IMvxMessenger>().Subscribe<RestoreWatchPluggedInMessage>(announced.Add);
+            Unplug();
+            Plug(55044);
+            Assert.Equal(WatchId, TIConstants.RestoreModeWatchID);
+            Assert.Single(announced);
+            Assert.Empty(Devices.getWatchPluggedInList());
             var sheet = Sheet<UpdatesWindowController>();
             var updates = (UpdatesViewModel)sheet.baseViewModel;
             Assert.False(updates.IsFirmwareUptoDate);
@@ -140,9 +126,9 @@ namespace Cynovex.Tests
             Assert.True(updates.IsUpdateSuccess);
             Assert.Equal(AppResources.restore_mode_update_done, updates.StatusInfo);
 
-            DeviceNotifier.Unplug().Wait();
-            DeviceNotifier.Plug(55052).Wait();
-            Until(() => Mvx.Resolve<IDeviceManagerService>().GetWatchConnected()?.FirmwareVersion == "21", "the watch back with firmware 2.1");
+            Unplug();
+            Plug(55052);
+            Until(() => Devices.GetWatchConnected()?.FirmwareVersion == "21", "the watch back with firmware 2.1");
             Assert.Equal("", TIConstants.RestoreModeWatchID);
             Assert.Equal("", TXUtilities.Instance.RestoreWatchMode);
             Until(() => DB.GetWatchByWatchID(WatchId).FirmwareVersion == "2.1.0", "the new version stored");
@@ -196,7 +182,7 @@ namespace Cynovex.Tests
             onPlugin.IsSelected = false;
             onPlugin.SelectionCommand.Execute();
             Assert.False(File.Exists(agent));
-            Assert.False(Mvx.Resolve<IDBManagerService>().GetCurrentPCSettings().AutoLaunchWhenWatchConnected);
+            Assert.False(DB.GetCurrentPCSettings().AutoLaunchWhenWatchConnected);
             // A new account's Library has no LaunchAgents folder.
             Directory.Delete(Path.GetDirectoryName(agent), true);
 
@@ -206,18 +192,17 @@ namespace Cynovex.Tests
             onPlugin.SelectionCommand.Execute();
             Assert.True(File.Exists(agent));
             Assert.Contains("<string>com.beltarix.cynovex</string>", File.ReadAllText(agent));
-            Assert.True(Mvx.Resolve<IDBManagerService>().GetCurrentPCSettings().AutoLaunchWhenWatchConnected);
+            Assert.True(DB.GetCurrentPCSettings().AutoLaunchWhenWatchConnected);
         }
 
         [Fact]
         public void AboutShowsTheVersionsAndTheWatchsLastSync()
         {
             SignedInWithWatch();
-            var db = Mvx.Resolve<IDBManagerService>();
-            var watch = db.GetWatchByWatchID(WatchId);
+            var watch = DB.GetWatchByWatchID(WatchId);
             var synced = new DateTime(2024, 5, 14, 9, 30, 0, DateTimeKind.Utc);
             watch.LastSyncTime = synced;
-            db.SaveWatch(watch);
+            DB.SaveWatch(watch);
 
             var about = new AboutViewModel();
             about.GetWatchLastSyncTime().Wait();
@@ -225,7 +210,7 @@ namespace Cynovex.Tests
             Assert.Equal(TIConstants.APP_VERSION, rows[AppResources.app_version]);
             Assert.Equal(watch.FirmwareVersion, rows[AppResources.firmware_version]);
             // A sync the plug started may have finished meanwhile and stored its own time.
-            var stored = db.GetWatchByWatchID(WatchId).LastSyncTime ?? synced;
+            var stored = DB.GetWatchByWatchID(WatchId).LastSyncTime ?? synced;
             Assert.Contains(rows[AppResources.last_sync], new[] { synced.ToLocalTime().ToString("g"), stored.ToLocalTime().ToString("g") });
         }
 

@@ -1,16 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using AppKit;
-using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.Code.Utility;
 using Cynovex.Code.ViewModels;
 using Cynovex.Code.ViewModels.HomeModels.WatchSettings;
 using Cynovex.Code.ViewModels.HomeModels.WatchSettings.Clock;
 using CynoVex;
-using CynoVex.Mac;
 using LibUsbDotNet.DeviceNotify;
 using MvvmCross.Mac.Views;
 using MvvmCross.Platform;
@@ -28,7 +25,7 @@ namespace Cynovex.Tests
     {
         private static readonly string SettingsPath = Path.Combine(TestEnvironment.WatchFolder, "SYSTEM", "m087.set");
         private static readonly string TimePath = Path.Combine(TestEnvironment.WatchFolder, "SYSTEM", "TIME.bin");
-        private readonly byte[] sample = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "sample", "SYSTEM", "m087.set"));
+        private readonly byte[] sample = File.ReadAllBytes(Path.Combine(Sample, "SYSTEM", "m087.set"));
 
         [Fact]
         public void TreeListsTheWatchSettingsAndALanguageChangeReachesTheWatchAndTheServer()
@@ -117,8 +114,8 @@ namespace Cynovex.Tests
             Assert.True(alarms.EnableAlarm2);
             LeavePage();
 
-            Assert.Equal(1, Saved().Get_settings_alarms_enableFlag(1));
             var saved = Saved();
+            Assert.Equal(1, saved.Get_settings_alarms_enableFlag(1));
             Assert.Equal(new TimeSpan(5, 40, 0), saved.Get_settings_alarms_time(1).TimeOfDay);
             Assert.Equal(0b1001000, saved.Get_settings_alarms_DOWMask(1));
             Assert.Equal(2, saved.Get_settings_alarms_feedBack(1));
@@ -134,10 +131,10 @@ namespace Cynovex.Tests
 
             alarms.Repeat1SelectedIndex = AlarmViewModel.RepeatDaily;
             Assert.True(alarms.RepeatCustom00 && alarms.RepeatCustom06);
-            Assert.Equal(AlarmViewModel.AllDays, Mvx.Resolve<ISettingsFileManager>().Get_settings_alarms_DOWMask(0));
+            var settings = Mvx.Resolve<ISettingsFileManager>();
+            Assert.Equal(AlarmViewModel.AllDays, settings.Get_settings_alarms_DOWMask(0));
             alarms.Repeat1SelectedIndex = AlarmViewModel.RepeatOnce;
             Assert.False(alarms.RepeatCustom01);
-            var settings = Mvx.Resolve<ISettingsFileManager>();
             Assert.Equal(0, settings.Get_settings_alarms_DOWMask(0));
             var next = DateTime.Today.Add(new TimeSpan(6, 15, 0)) > DateTime.Now ? DateTime.Today : DateTime.Today.AddDays(1);
             Assert.Equal(next, settings.Get_settings_alarms_date(0));
@@ -166,8 +163,9 @@ namespace Cynovex.Tests
             timer.FeedbackSelected = AppResources.beep;
             timer.SaveCommand.Execute();
             LeavePage();
-            Assert.Equal(3900000, Saved().Get_settings_timer_time());
-            Assert.Equal(new[] { 1, 0 }, new[] { (int)Saved().Get_settings_timer_repeat(), Saved().Get_settings_timer_feedBack() });
+            var saved = Saved();
+            Assert.Equal(3900000, saved.Get_settings_timer_time());
+            Assert.Equal(new[] { 1, 0 }, new[] { (int)saved.Get_settings_timer_repeat(), saved.Get_settings_timer_feedBack() });
         }
 
         [Fact]
@@ -192,8 +190,8 @@ namespace Cynovex.Tests
             gender.Gender = 1;
             LeavePage();
 
-            Assert.Equal(Gender.Female, Saved().Get_settings_user_flags_gender());
             var saved = Saved();
+            Assert.Equal(Gender.Female, saved.Get_settings_user_flags_gender());
             Assert.Equal(new DateTime(1990, 3, 15), saved.Get_settings_user_birthDate());
             Assert.Equal(new[] { 170, 80 }, new[] { saved.Get_settings_user_height(), saved.Get_settings_user_weight() });
         }
@@ -210,8 +208,9 @@ namespace Cynovex.Tests
             scroll.AutoScrollSpeedIndex = 3;
             scroll.SaveSettings();
             LeavePage();
-            Assert.Equal(1, Saved().Get_settings_workoutProfiles_display_flags_autoScrollEN((int)WorkoutProfile.Bike));
-            Assert.Equal(3, Saved().Get_settings_workoutProfiles_display_flags_autoScrollSpeed((int)WorkoutProfile.Bike));
+            var saved = Saved();
+            Assert.Equal(1, saved.Get_settings_workoutProfiles_display_flags_autoScrollEN((int)WorkoutProfile.Bike));
+            Assert.Equal(3, saved.Get_settings_workoutProfiles_display_flags_autoScrollSpeed((int)WorkoutProfile.Bike));
         }
 
         [Fact]
@@ -272,7 +271,7 @@ namespace Cynovex.Tests
             var tree = left as WatchSettingsDynamicViewModel;
             if (tree == null)
             {
-                tree = ScreenViewModel is HomeViewModel && Mvx.Resolve<IDeviceManagerService>().GetWatchConnected() != null ? Tree() : ToWatchSettings();
+                tree = ScreenViewModel is HomeViewModel && Devices.GetWatchConnected() != null ? Tree() : ToWatchSettings();
             }
             tree.TableSelectionCommand.Execute(tree.SettingsItemSource.First(r => r.Title == title && r.CellType == SettingsCellType.Arrow));
             var page = Page<T>();
@@ -317,11 +316,6 @@ namespace Cynovex.Tests
         private static NSTableView Table()
         {
             return Outlet<NSTableView>(Controller(RightPane()), "settingsTableView");
-        }
-
-        private static NSViewController Controller(NSView view)
-        {
-            return view == null ? null : (NSViewController)typeof(NSView).GetField("ViewController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
         }
 
         private static object ScreenPage()

@@ -1,20 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using AppKit;
-using Cynovex.Code.DataModels;
 using Cynovex.Code.Model.DataLayer;
 using Cynovex.Code.ViewModels;
 using Cynovex.Code.ViewModels.HomeModels.Workouts;
 using Cynovex.Code.ViewModels.LaunchModels;
-using Cynovex.DataAccessLayer;
 using CynoVex.Mac;
-using LibUsbDotNet.DeviceNotify;
 using MvvmCross.Mac.Views;
 using MvvmCross.Platform;
 using OxyPlot;
@@ -47,9 +42,10 @@ namespace Cynovex.Tests
         }
 
         [Fact]
-        public void AWorkoutRowOpensItsDetailWithTheValuesOfItsFitFile()
+        public void AWorkoutRowOpensItsDetailWithTheValuesOfItsFitFileAndTheRouteWrittenForTheMapPage()
         {
-            var run = Parse(RunFile).Sessions[0];
+            var activity = Parse(RunFile);
+            var run = activity.Sessions[0];
             var detail = Open(AddWorkout(RunFile));
 
             Assert.True(detail.IsDataAvailable);
@@ -64,6 +60,16 @@ namespace Cynovex.Tests
             Assert.IsType<WorkoutsShareViewController>(screen);
             Until(() => Outlet<NSTextField>(screen, "lblTotalDistance").StringValue == "8.20", "distance shown");
             Assert.Equal(detail.WorkoutItem.AveragePace, Outlet<NSTextField>(screen, "lblAveragePace").StringValue);
+
+            string maps = Path.Combine(TestEnvironment.AppFolder, "Cynovex", "Documents", "Maps");
+            Assert.True(File.Exists(Path.Combine(maps, "index.html")));
+            Assert.True(File.Exists(Path.Combine(maps, "map_green.png")));
+            var route = Newtonsoft.Json.JsonConvert.DeserializeObject<List<PositionsWriterHtml>>(File.ReadAllText(Path.Combine(maps, "WorkoutMapData.JSON")));
+            Assert.Equal(activity.Records.Count, route.Count);
+            Assert.Equal(activity.Records[0].Latitude.Value, double.Parse(route[0].Latitude, CultureInfo.InvariantCulture), 5);
+            Assert.StartsWith(activity.Records[0].Latitude.Value.ToString("F4", CultureInfo.InvariantCulture) + ", ", detail.MapsFromLocation);
+            Assert.Equal(TimeSpan.FromSeconds(Math.Round(run.TotalTimerTime)).Minutes.ToString(CultureInfo.InvariantCulture), detail.MapsMinutes);
+            Assert.Equal("8.20", detail.Distance);
         }
 
         [Fact]
@@ -89,23 +95,6 @@ namespace Cynovex.Tests
         }
 
         [Fact]
-        public void TheMapsTabHasTheRouteWrittenForTheMapPage()
-        {
-            var activity = Parse(RunFile);
-            Open(AddWorkout(RunFile));
-            string maps = Path.Combine(TestEnvironment.AppFolder, "Cynovex", "Documents", "Maps");
-            Assert.True(File.Exists(Path.Combine(maps, "index.html")));
-            Assert.True(File.Exists(Path.Combine(maps, "map_green.png")));
-            var route = Newtonsoft.Json.JsonConvert.DeserializeObject<List<PositionsWriterHtml>>(File.ReadAllText(Path.Combine(maps, "WorkoutMapData.JSON")));
-            Assert.Equal(activity.Records.Count, route.Count);
-            Assert.Equal(activity.Records[0].Latitude.Value, double.Parse(route[0].Latitude, CultureInfo.InvariantCulture), 5);
-            var detail = (WorkoutsShareViewModel)((IMvxMacView)Window.ContentViewController).ViewModel;
-            Assert.StartsWith(activity.Records[0].Latitude.Value.ToString("F4", CultureInfo.InvariantCulture) + ", ", detail.MapsFromLocation);
-            Assert.Equal(TimeSpan.FromSeconds(Math.Round(activity.Sessions[0].TotalTimerTime)).Minutes.ToString(CultureInfo.InvariantCulture), detail.MapsMinutes);
-            Assert.Equal("8.20", detail.Distance);
-        }
-
-        [Fact]
         public void TheShareButtonStaysHiddenAndShareShowsTheSnapshotSheet()
         {
             var detail = Open(AddWorkout(RunFile));
@@ -123,7 +112,7 @@ namespace Cynovex.Tests
         }
 
         [Fact]
-        public void CompareOffersOnlyWorkoutsOfTheChosenSportAndOpensTheirGraph()
+        public void CompareOffersOnlyWorkoutsOfTheChosenSportAndOpensTheirGraphWhichRedrawsOnTheChosenAxes()
         {
             int first = AddWorkout(RunFile), second = AddWorkout(RunFile, "052017-RUN2.FIT");
             AddWorkout(BikeFile);
@@ -157,14 +146,6 @@ namespace Cynovex.Tests
             Assert.Empty(Window.Sheets);
             Assert.Equal(AppResources.Run, graph.Workout1Title);
             Assert.Equal("8.20 " + AppResources.km, graph.Workout2Distance);
-        }
-
-        [Fact]
-        public void TheGraphShowsBothWorkoutsAndRedrawsOnTheChosenAxes()
-        {
-            int run = AddWorkout(RunFile), other = AddWorkout(RunFile, "052017-RUN2.FIT");
-            Show<WorkoutsCompareGraphViewModel>(new Dictionary<string, string> { { "workout1", run.ToString() }, { "workout2", other.ToString() } });
-            var graph = Screen<WorkoutsCompareGraphViewModel>();
             Assert.True(graph.IsDataAvailable);
             Assert.Equal(2, graph.PlotModel.Series.Count);
             Assert.Equal(AppResources.time, graph.CurrentXAxisTitle);
@@ -183,11 +164,17 @@ namespace Cynovex.Tests
         }
 
         [Fact]
-        public void RecordsShowTheWatchBestsInItsDistanceUnit()
+        public void RecordsShowTheWatchBestsInItsDistanceUnitAndWithoutAWatchTellItIsNotConnected()
         {
+            Workouts().WorkoutRecordsCommand.Execute(null);
+            Until(() => Alerts().Any(a => a.InformativeText == AppResources.watch_not_connected), "the alert");
+            Assert.Empty(Screen<RecordsViewModel>().RunRecordsItemSource);
+            DismissAlerts();
+
             PlugWatch();
             Workouts().WorkoutRecordsCommand.Execute(null);
-            var records = Screen<RecordsViewModel>();
+            RecordsViewModel records = null;
+            Until(() => (records = Screen<RecordsViewModel>()).RunRecordsItemSource.Any(), "the watch's records");
             Assert.IsType<RecordsViewController>(Window.ContentViewController);
             var run = records.RunRecordsItemSource.ToList();
             var best5k = run.Single(r => r.Title == AppResources.best_5k);
@@ -199,16 +186,6 @@ namespace Cynovex.Tests
             Assert.Equal("21.10 " + AppResources.km, run.Single(r => r.Title == AppResources.farthest_run).SubTitle);
             Assert.Equal("62.40 " + AppResources.km, records.BikeRecordsItemSource.Single(r => r.Title == AppResources.farthest_ride).SubTitle);
             Assert.Equal("601 " + AppResources.km, records.TotalRecordsItemSource.Single(r => r.Title == AppResources.overall_distance).SubTitle);
-        }
-
-        [Fact]
-        public void RecordsWithoutAWatchTellTheWatchIsNotConnected()
-        {
-            Workouts().WorkoutRecordsCommand.Execute(null);
-            var records = Screen<RecordsViewModel>();
-            var open = (List<NSAlert>)typeof(NSAlert).GetField("Open", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            Until(() => { lock (open) { return open.Any(a => a.InformativeText == AppResources.watch_not_connected); } }, "the alert");
-            Assert.Empty(records.RunRecordsItemSource);
         }
 
         [Fact]
@@ -313,7 +290,7 @@ namespace Cynovex.Tests
 
         private static FitActivity Parse(string file)
         {
-            return Mvx.Resolve<ITiFitParserService>().Parse(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "sample", "WORKOUT", "052017", file)));
+            return Mvx.Resolve<ITiFitParserService>().Parse(File.ReadAllBytes(Path.Combine(Sample, "WORKOUT", "052017", file)));
         }
 
         private static WorkOutModelItem Detail(FitActivity activity)
@@ -331,7 +308,7 @@ namespace Cynovex.Tests
             {
                 WatchLocalID = watch.LocalID,
                 FileName = name ?? "052017-" + file,
-                WorkoutFile = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "sample", "WORKOUT", "052017", file)),
+                WorkoutFile = File.ReadAllBytes(Path.Combine(Sample, "WORKOUT", "052017", file)),
                 Sport = session.Sport,
                 WorkoutName = Code.Model.BackgroundJobsLayer.TIUnsyncedUploader.GetSportName(session.Sport),
                 StartTime = DateTime.SpecifyKind(session.StartTime, DateTimeKind.Utc),
@@ -359,11 +336,6 @@ namespace Cynovex.Tests
             WorkoutsShareViewModel detail = null;
             Until(() => (detail = Screen<WorkoutsShareViewModel>()).WorkoutItem.Workout?.LocalID == workoutLocalID, "detail of the workout");
             return detail;
-        }
-
-        private static void Show<T>(Dictionary<string, string> parameters)
-        {
-            Mvx.Resolve<MvvmCross.Core.Views.IMvxViewDispatcher>().ShowViewModel(new MvvmCross.Core.ViewModels.MvxViewModelRequest { ViewModelType = typeof(T), ParameterValues = parameters });
         }
 
         private static Axis Axis(PlotModel model, AxisPosition position)

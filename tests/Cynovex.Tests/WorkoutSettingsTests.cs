@@ -3,17 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using AppKit;
-using Cynovex.Code.DataModels;
 using Cynovex.Code.Model.DataLayer;
 using Cynovex.Code.Utility;
 using Cynovex.Code.ViewModels;
 using Cynovex.Code.ViewModels.HomeModels.WatchSettings;
 using Cynovex.Code.ViewModels.HomeModels.Workouts;
-using Cynovex.DataAccessLayer;
 using CynoVex.Mac;
-using LibUsbDotNet.DeviceNotify;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Core.Views;
 using MvvmCross.Platform;
@@ -29,14 +25,11 @@ namespace Cynovex.Tests
     [Collection("Program")]
     public class WorkoutSettingsTests : ProgramTest
     {
-        private readonly ISettingsFileManager settings;
+        private readonly ISettingsFileManager settings = Mvx.Resolve<ISettingsFileManager>();
 
         public WorkoutSettingsTests()
         {
-            settings = Mvx.Resolve<ISettingsFileManager>();
-            var sample = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "sample", "SYSTEM", "m087.set"));
-            settings.ReadSettingsBinary(sample, sample.Length);
-            // Pending edits: the pages keep this image rather than reload a plugged watch's file.
+            // The sample watch's settings image (Reset), with pending edits: the pages keep this image rather than reload a plugged watch's file.
             SettingsManagerValueSetter.isPropertyChanged = true;
         }
 
@@ -190,7 +183,7 @@ namespace Cynovex.Tests
         [Fact]
         public void TrainingPagesChooseWhetherAPageIsOnItsLinesAndWhatEachLineShows()
         {
-            Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(TrainingPageViewModel), new Dictionary<string, string> { { "profile", "0" } }));
+            Show(typeof(TrainingPageViewModel), new Dictionary<string, string> { { "profile", "0" } });
             Until(() => Window.ContentViewController is TrainingPageViewController, "the training pages");
             var page = (TrainingPageViewController)Window.ContentViewController;
             var run = (TrainingPageViewModel)page.ViewModel;
@@ -254,7 +247,7 @@ namespace Cynovex.Tests
             DB.SaveWatch(new DBWatches { UserID = user.UserID, WatchUniqueId = WatchId, WatchName = "Wes's watch" });
             PlugWatch();
             SettingsManagerValueSetter.isPropertyChanged = false;
-            Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(SwimWorkoutsViewModel), new Dictionary<string, string> { { "profile", "2" } }));
+            Show(typeof(SwimWorkoutsViewModel), new Dictionary<string, string> { { "profile", "2" } });
             Until(() => Window.ContentViewController is SwimWorkoutsViewController, "the swim page");
             var page = (SwimWorkoutsViewController)Window.ContentViewController;
             var minutes = Outlet<NSTextField>(page, "timeMinutesDataTextField");

@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using AppKit;
@@ -11,11 +9,8 @@ using Cynovex.Code.Model.DataLayer;
 using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.Code.ViewModels;
 using Cynovex.Code.ViewModels.LaunchModels;
-using Cynovex.DataAccessLayer;
 using CynoVex.Mac;
-using LibUsbDotNet.DeviceNotify;
 using MvvmCross.Platform;
-using MvvmCross.Plugins.Messenger;
 using Xunit;
 
 namespace Cynovex.Tests
@@ -28,11 +23,10 @@ namespace Cynovex.Tests
     [Collection("Program")]
     public class WorkoutsTests : ProgramTest
     {
-
         [Fact]
         public async Task SyncReadsTheWatchOnceUploadsItAndListsItInTheUsersUnits()
         {
-            var watch = SignedInWithWatch(UserInfo.Unit.Metric);
+            var watch = MetricUserWithWatch();
             var vm = WorkoutsScreen(watch);
 
             var rows = vm.WorkoutsItemSourceMac;
@@ -60,7 +54,7 @@ namespace Cynovex.Tests
         [Fact]
         public async Task WorkoutsComeBackFromTheCloudAfterTheDatabaseIsEmptied()
         {
-            var watch = SignedInWithWatch(UserInfo.Unit.Metric);
+            var watch = MetricUserWithWatch();
             var vm = WorkoutsScreen(watch);
             UnplugWatches();
             foreach (var workout in DB.GetWorkouts(watch.LocalID))
@@ -78,7 +72,7 @@ namespace Cynovex.Tests
         [Fact]
         public void SelectOneOrAllAndNothingSelectedOpensNoSheet()
         {
-            var vm = WorkoutsScreen(SignedInWithWatch(UserInfo.Unit.Metric));
+            var vm = WorkoutsScreen(MetricUserWithWatch());
             Assert.False(vm.IsUploadButtonEnable);
             vm.UploadWorkoutsCommand.Execute(null);
             vm.DeleteWorkoutCommand.Execute(null);
@@ -100,7 +94,7 @@ namespace Cynovex.Tests
         [Fact]
         public void EachSortOrderOfThePicker()
         {
-            var watch = SignedInWithWatch(UserInfo.Unit.Metric);
+            var watch = MetricUserWithWatch();
             var vm = WorkoutsScreen(watch);
             // Durations and calories in orders of their own, unlike the distances' (bike, run, swim).
             var own = new Dictionary<string, int[]> { { AppResources.Swim, new[] { 3000, 500 } }, { AppResources.Bike, new[] { 1000, 900 } }, { AppResources.Run, new[] { 2000, 100 } } };
@@ -138,7 +132,7 @@ namespace Cynovex.Tests
         [Fact]
         public void FilterSheetShowsTheCheckedSportsAndNeedsOne()
         {
-            var vm = WorkoutsScreen(SignedInWithWatch(UserInfo.Unit.Metric));
+            var vm = WorkoutsScreen(MetricUserWithWatch());
             try
             {
                 vm.WorkoutsFilterCommand.Execute(null);
@@ -184,7 +178,7 @@ namespace Cynovex.Tests
         [Fact]
         public async Task UploadSheetSendsTheCheckedWorkoutsAndShowsTheResult()
         {
-            var watch = SignedInWithWatch(UserInfo.Unit.Metric);
+            var watch = MetricUserWithWatch();
             var vm = WorkoutsScreen(watch);
             var run = vm.WorkoutsItemSourceMac.Single(r => r.WorkoutName == AppResources.Run);
             Assert.True(await Mvx.Resolve<ITIUnsyncedUploaderService>().DeleteCloudWorkoutAsync(run.Workout));
@@ -207,7 +201,7 @@ namespace Cynovex.Tests
 
             Outlet<NSButton>(uploadSheet, "btnUpload").PerformClick(null);
             var result = Sheet<PasswordSuccessWindowController>();
-            Assert.Contains(AppResources.upload_success, Printed(result));
+            Assert.Contains(AppResources.upload_success, Outlet<NSTextField>(result, "titleLabel").StringValue);
             Assert.Equal(1, runRow.IsAlreadyUploaded);
             Assert.Equal(3, Cloud(watch).Count);
             Assert.True(DB.GetWorkouts(watch.LocalID).All(w => w.IsSynced && !w.IsRemovedFromCloud));
@@ -217,7 +211,7 @@ namespace Cynovex.Tests
         [Fact]
         public async Task DeleteRemovesTheFileFromTheWatchAndTheWorkoutFromTheCloud()
         {
-            var watch = SignedInWithWatch(UserInfo.Unit.Metric);
+            var watch = MetricUserWithWatch();
             var vm = WorkoutsScreen(watch);
             string swimFile = Path.Combine(TestEnvironment.WatchFolder, "WORKOUT", "052017", "17181000.FIT");
             string bikeFile = Path.Combine(TestEnvironment.WatchFolder, "WORKOUT", "052017", "15090500.FIT");
@@ -251,28 +245,27 @@ namespace Cynovex.Tests
             {
                 foreach (var file in new[] { swimFile, bikeFile })
                 {
-                    File.Copy(Path.Combine(AppContext.BaseDirectory, "sample", "WORKOUT", "052017", Path.GetFileName(file)), file, true);
+                    File.Copy(Path.Combine(Sample, "WORKOUT", "052017", Path.GetFileName(file)), file, true);
                 }
             }
         }
 
         /// <summary>
-        /// A new account signed in with setup done and the given units, the sample watch registered to
+        /// A new account signed in with setup done and metric units, the sample watch registered to
         /// it (server and database) and plugged in.
         /// </summary>
-        private static DBWatches SignedInWithWatch(UserInfo.Unit units)
+        private static DBWatches MetricUserWithWatch()
         {
-            var web = Mvx.Resolve<CynovexWebService>();
             string email = NewEmail();
-            Assert.True(web.SignUpAsync("Workout Runner", email, Password).Result.Success);
-            var profile = web.VerifyAccountAsync(email, TestEnvironment.LastPin(email)).Result;
+            Assert.True(Web.SignUpAsync("Workout Runner", email, Password).Result.Success);
+            var profile = Web.VerifyAccountAsync(email, TestEnvironment.LastPin(email)).Result;
             Assert.True(profile.Success);
-            DB.SaveUser(new DBUsers { UserID = profile.Data.UserId, UserName = profile.Data.UserName, Email = email, AuthToken = CynovexWebService.AuthToken, Units = (int)units, TimeFormat = (int)UserInfo.TimeFormat.TwentyFourHour, IsSetupDone = true, IsLoggedIn = true });
+            DB.SaveUser(new DBUsers { UserID = profile.Data.UserId, UserName = profile.Data.UserName, Email = email, AuthToken = CynovexWebService.AuthToken, Units = (int)UserInfo.Unit.Metric, TimeFormat = (int)UserInfo.TimeFormat.TwentyFourHour, IsSetupDone = true, IsLoggedIn = true });
             WorkoutsViewModel.WorkoutsSortIndex = WorkoutsViewModel.SortNewest;
             WorkoutsViewModel.ShownSports = null;
             PlugWatch();
-            string id = Mvx.Resolve<IDeviceManagerService>().GetWatchConnected().WatchUniquID;
-            Assert.True(web.RegisterWatchAsync(id, "My watch", "M087", "1.12.27").Result.Success);
+            string id = Devices.GetWatchConnected().WatchUniquID;
+            Assert.True(Web.RegisterWatchAsync(id, "My watch", "M087", "1.12.27").Result.Success);
             var watch = new DBWatches { WatchUniqueId = id, WatchName = "My watch" };
             DB.SaveWatch(watch);
             watch = DB.GetWatchByWatchID(id);
@@ -293,22 +286,7 @@ namespace Cynovex.Tests
 
         private static List<WebWorkout> Cloud(DBWatches watch)
         {
-            return Mvx.Resolve<CynovexWebService>().GetWorkoutsAsync(watch.WatchUniqueId).Result.Data;
-        }
-
-        /// <summary>The texts of a sheet's outlets.</summary>
-        private static string Printed(NSWindowController owner)
-        {
-            var texts = new List<string>();
-            foreach (var property in owner.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                var value = property.GetIndexParameters().Length == 0 ? property.GetValue(owner) : null;
-                if (value is NSTextField field)
-                {
-                    texts.Add(field.StringValue);
-                }
-            }
-            return string.Join("\n", texts);
+            return Web.GetWorkoutsAsync(watch.WatchUniqueId).Result.Data;
         }
     }
 }
