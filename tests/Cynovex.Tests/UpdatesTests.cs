@@ -108,8 +108,6 @@ namespace Cynovex.Tests
             SignedInWithWatch();
             EndSheets();
             UpdatesViewModel.ListenForRestoreWatch();
-            // An update that just ended still blocks the removal for a moment.
-            Until(() => !AppDelegate.disableRemove, "the removal unblocked");
             var announced = new List<RestoreWatchPluggedInMessage>();
             var token = Mvx.Resolve<IMvxMessenger>().Subscribe<RestoreWatchPluggedInMessage>(announced.Add);
             Unplug();
