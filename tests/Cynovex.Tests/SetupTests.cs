@@ -243,10 +243,11 @@ namespace Cynovex.Tests
             birthdate.DOBSelectionChangeCommand.Execute();
             Assert.True(birthdate.IsNext);
             Assert.Equal(new DateTime(2020, 2, 29), birthdate.Item.BirthDate);
-            if (DateTime.Today.Month < 12)
+            if (DateTime.Today < new DateTime(DateTime.Today.Year, 12, 31))
             {
                 birthdate.YearIndex = DateTime.Today.Year - BirthdateViewModel.FirstBirthYear;
                 birthdate.MonthIndex = 11;
+                birthdate.DayIndex = 30;
                 Assert.Equal(AppResources.invalid_birthdate, Toast(birthdate, () => birthdate.DOBSelectionChangeCommand.Execute()));
             }
 
