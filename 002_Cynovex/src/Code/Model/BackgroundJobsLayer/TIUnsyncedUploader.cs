@@ -42,7 +42,7 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
                 if (CanReachCloud())
                 {
                     await DownloadCloudWorkoutsAsync(watch).ConfigureAwait(false);
-                    success = await UploadUnsyncedAsync(watch).ConfigureAwait(false) >= 0;
+                    success = await UploadUnsyncedAsync(watch).ConfigureAwait(false);
                     DBWatches stored = DBManager.GetWatchByWatchID(watch.WatchUniqueId);
                     if (stored != null)
                     {
@@ -65,21 +65,20 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
             Mvx.Resolve<IThirdPartyUploadService>().DoJob();
         }
 
-        int ReadWatchWorkouts(DBWatches watch)
+        void ReadWatchWorkouts(DBWatches watch)
         {
-            int added = 0;
             try
             {
                 PluggedInWatch connected = Mvx.Resolve<IDeviceManagerService>().GetWatchConnected();
                 if (connected == null || watch == null || connected.WatchUniquID != watch.WatchUniqueId)
                 {
-                    return 0;
+                    return;
                 }
                 foreach (FitFile file in Mvx.Resolve<IFileManager>().GetFitFiles())
                 {
-                    if (DBManager.GetWorkoutsByName(watch.LocalID, file.FileName).Count == 0 && AddWorkout(watch, file.FileName, file.BinaryData, null) != null)
+                    if (DBManager.GetWorkoutsByName(watch.LocalID, file.FileName).Count == 0)
                     {
-                        added++;
+                        AddWorkout(watch, file.FileName, file.BinaryData, null);
                     }
                 }
             }
@@ -87,26 +86,24 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
             {
                 Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
             }
-            return added;
         }
 
-        async Task<int> DownloadCloudWorkoutsAsync(DBWatches watch)
+        async Task DownloadCloudWorkoutsAsync(DBWatches watch)
         {
-            int added = 0;
             try
             {
                 WebServiceResult<List<WebWorkout>> result = await WebService.GetWorkoutsAsync(watch.WatchUniqueId).ConfigureAwait(false);
                 if (!result.Success || result.Data == null)
                 {
-                    return 0;
+                    return;
                 }
                 HashSet<string> known = new HashSet<string>(DBManager.GetWorkouts(watch.LocalID).Select(w => w.FileName), StringComparer.OrdinalIgnoreCase);
                 foreach (WebWorkout cloud in result.Data.Where(c => !known.Contains(c.FileName)))
                 {
                     WebServiceResult<byte[]> file = await WebService.DownloadWorkoutFileAsync(cloud.Id).ConfigureAwait(false);
-                    if (file.Success && AddWorkout(watch, cloud.FileName, file.Data, cloud.Id.ToString()) != null)
+                    if (file.Success)
                     {
-                        added++;
+                        AddWorkout(watch, cloud.FileName, file.Data, cloud.Id.ToString());
                     }
                 }
             }
@@ -114,26 +111,17 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
             {
                 Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
             }
-            return added;
         }
 
-        /// <summary>How many were uploaded, or -1 when one failed.</summary>
-        async Task<int> UploadUnsyncedAsync(DBWatches watch)
+        /// <summary>False when one of the uploads failed.</summary>
+        async Task<bool> UploadUnsyncedAsync(DBWatches watch)
         {
-            int uploaded = 0;
             bool failed = false;
             foreach (DBWorkouts workout in DBManager.GetWorkouts(watch.LocalID).Where(w => !w.IsSynced && !w.IsRemovedFromCloud))
             {
-                if (await UploadWorkoutAsync(watch, workout).ConfigureAwait(false))
-                {
-                    uploaded++;
-                }
-                else
-                {
-                    failed = true;
-                }
+                failed |= !await UploadWorkoutAsync(watch, workout).ConfigureAwait(false);
             }
-            return failed ? -1 : uploaded;
+            return !failed;
         }
 
         public async Task<bool> UploadWorkoutAsync(DBWatches watch, DBWorkouts workout)
