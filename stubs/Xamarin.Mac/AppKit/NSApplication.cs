@@ -46,7 +46,6 @@ namespace AppKit
             app.Active = true;
             app.Delegate?.DidBecomeActive(note);
             ScreenConsole.Run();
-            app.Terminate(app);
         }
 
         /// <summary>An inactive application that is brought forward becomes active, as a user's switch back to it.</summary>

@@ -21,12 +21,12 @@ namespace AppKit
             public bool Hidden;
         }
 
-        /// <summary>Runs the main queue on this thread while a reader thread feeds it commands; returns on quit or end of input.</summary>
+        /// <summary>Runs the main queue on this thread while a reader thread feeds it commands; on quit or end of input the application terminates.</summary>
         internal static void Run()
         {
             var reader = new Thread(ReadCommands) { IsBackground = true, Name = "console" };
             reader.Start();
-            MainQueue.Run(() => false, DateTime.MaxValue);
+            MainQueue.Run();
         }
 
         static void ReadCommands()

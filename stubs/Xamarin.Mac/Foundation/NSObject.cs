@@ -132,10 +132,10 @@ namespace Foundation
             }
         }
 
-        /// <summary>Runs due actions (on the main thread) until stop() is true, waiting at most until deadline.</summary>
-        internal static void Run(Func<bool> stop, DateTime deadline)
+        /// <summary>Runs due actions on this thread, the main thread, until the application terminates.</summary>
+        internal static void Run()
         {
-            while (!stop() && DateTime.UtcNow < deadline)
+            while (true)
             {
                 Action next = null;
                 lock (queue)
@@ -152,11 +152,11 @@ namespace Foundation
                     }
                     else
                     {
-                        var wait = deadline - now;
+                        var wait = TimeSpan.FromMilliseconds(50);
                         foreach (var q in queue)
                             if (q.due - now < wait)
                                 wait = q.due - now;
-                        Monitor.Wait(queue, wait < TimeSpan.Zero ? TimeSpan.Zero : wait < TimeSpan.FromMilliseconds(50) ? wait : TimeSpan.FromMilliseconds(50));
+                        Monitor.Wait(queue, wait < TimeSpan.Zero ? TimeSpan.Zero : wait);
                     }
                 }
                 if (next != null)
