@@ -31,9 +31,10 @@ namespace Cynovex
         public string RestoreWatchMode { get; set; } = string.Empty;
 
         /// <summary>
-        /// Whether the last ShowUpdatesView call was told that a new app version exists.
+        /// Whether a new app version exists, as the home screen checked on start or the last
+        /// ShowUpdatesView call was told.
         /// </summary>
-        public bool IsAppUpdateAvailable { get; private set; }
+        public bool IsAppUpdateAvailable { get; set; }
 
         private TXUtilities()
         {

@@ -118,7 +118,7 @@ namespace Cynovex.Tests
         }
 
         [Fact]
-        public void UnknownWatchBringsNewWatchFoundAndConnectStartsItsSetup()
+        public void UnknownWatchBringsNewWatchFoundConnectStartsItsSetupAndBackReturnsHome()
         {
             SignedIn("Ann", false);
             Plug(55052);
@@ -126,8 +126,13 @@ namespace Cynovex.Tests
             var found = (NewWatchFoundViewModel)sheet.baseViewModel;
             Assert.Equal("Cynovex Ironman-" + WatchId, found.WatchesItemSource.Single().Title);
             Click(sheet, "btnConnect");
-            Until(() => RightPane() is NewWatchView || ScreenViewModel is NewWatchViewModel, "the new watch setup");
+            Until(() => RightPane() is NewWatchView, "the new watch setup");
             Assert.Equal(WatchId, Devices.GetWatchConnected().WatchUniquID);
+            // Back on its first page: home again, still signed in.
+            var home = ScreenViewModel;
+            Click(Controller(RightPane()), "backButton");
+            Until(() => ScreenViewModel is HomeViewModel && ScreenViewModel != home, "home again");
+            Assert.NotNull(CynovexWebService.AuthToken);
         }
 
         [Fact]
@@ -208,8 +213,7 @@ namespace Cynovex.Tests
             Click(ready, "btnNext");
             HomeViewModel second = null;
             Until(() => (second = ScreenViewModel as HomeViewModel) != null && second != first, "the new home screen");
-            var delivered = (List<NSUserNotification>)typeof(NSUserNotificationCenter).GetField("Delivered", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(NSUserNotificationCenter.DefaultUserNotificationCenter);
-            Func<int> updates = () => delivered.ToList().Count(n => n.InformativeText == AppResources.UpdatesAvailable);
+            Func<int> updates = () => Notifications().Count(n => n.InformativeText == AppResources.UpdatesAvailable);
             int before = updates();
             Plug(55052);
             Until(() => first.IsWatchConnected && second.IsWatchConnected, "both home screens on the watch");
@@ -271,23 +275,26 @@ namespace Cynovex.Tests
             Assert.Equal("Trail watch", Web.GetWatchesAsync().Result.Data.Single().Name);
             Until(() => home.ListofWatch.Single().WatchName == "Trail watch", "home's list renamed");
 
-            about.NickNameSubTitle = " ";
-            about.NickNameChangedCommnad.Execute();
+            // Longer than the setup's name page allows: told, and the name kept.
+            about.NickNameSubTitle = new string('x', NameWatchViewModel.MaxNameLength + 1);
+            Assert.Equal(AppResources.watch_name_invalid, Toast(about, () => about.NickNameChangedCommnad.Execute()));
             Assert.Equal("Trail watch", about.NickNameSubTitle);
+            Assert.Equal("Trail watch", Web.GetWatchesAsync().Result.Data.Single().Name);
         }
 
         [Fact]
-        public void NotificationButtonsReachTheHomeViewModel()
+        public void ANewAppVersionIsNotifiedOnceAndItsUpdateButtonOpensTheUpdatesSheet()
         {
+            typeof(HomeViewModel).GetField("appUpdateNotified", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+            Func<List<NSUserNotification>> posted = () => Notifications().Where(n => n.InformativeText == AppResources.timexconnect_app_update_available).ToList();
+            int before = posted().Count;
             SignedIn("Ann", false);
-            var open = new NSUserNotification { ActionButtonTitle = AppResources.open, InformativeText = "GPS" };
-            Activate(open);
-            Assert.Contains(Alerts(), a => a.InformativeText == AppResources.gps_performance_update);
-            DismissAlerts();
-
-            var update = new NSUserNotification { ActionButtonTitle = AppResources.update, InformativeText = AppResources.timexconnect_app_update_available };
-            Activate(update);
-            Sheet<UpdatesWindowController>();
+            Until(() => posted().Count == before + 1, "the app update notification");
+            var next = SignedIn("Ann", false);
+            Until(() => next.IsFirmwareUpdateAvailable == 1, "the next home screen's update check");
+            Assert.Equal(before + 1, posted().Count);
+            Activate(posted().Last());
+            Assert.False(((UpdatesViewModel)Sheet<UpdatesWindowController>().baseViewModel).IsCynovexConnectUptoDate);
         }
 
         // ---- the USB arrival's other branches ----
@@ -338,10 +345,5 @@ namespace Cynovex.Tests
             typeof(NSMenuItem).GetMethod("Activate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item, null);
         }
 
-        private static void Activate(NSUserNotification notification)
-        {
-            typeof(NSUserNotification).GetProperty("ActivationType").SetValue(notification, NSUserNotificationActivationType.ActionButtonClicked);
-            TestEnvironment.Delegate.DidActivateNotification(NSUserNotificationCenter.DefaultUserNotificationCenter, notification);
-        }
     }
 }

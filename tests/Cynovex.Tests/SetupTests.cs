@@ -201,6 +201,22 @@ namespace Cynovex.Tests
         }
 
         [Fact]
+        public void CancelOnTheCloudDrivesSheetTellsTheFirmwarePageThatNoUpdateCame()
+        {
+            SignUp();
+            PlugWatch(sampleSettings);
+            WithDropboxRunning(() =>
+            {
+                var firmware = Show<FirmwareUpdateViewModel>();
+                Click(Sheet<UpdatesWindowController>(), "download1");
+                Click(Sheet<CloudDrivesPopUpWindowController>(), "cancelButton");
+                Until(() => firmware.IsNextButtonEnable, "Next enabled");
+                Assert.Equal(AppResources.firmware_update_failed, firmware.Title);
+                Assert.True(DropboxRuns());
+            });
+        }
+
+        [Fact]
         public void WhyDoWeNeedThisOpensTheInfoSheet()
         {
             SignUp();

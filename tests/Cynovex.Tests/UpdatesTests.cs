@@ -44,6 +44,11 @@ namespace Cynovex.Tests
             Click(sheet, "download1");
             Assert.True(updates.ShowUpdatingView);
             Until(() => home.IsUpdatesInProgress && home.IsFirmwareButtonEnable == 0, "home's header updating", 10);
+            // The sheet opened again meanwhile (the status menu's Check for Updates) follows the update.
+            sheet = OpenUpdates();
+            updates = (UpdatesViewModel)sheet.baseViewModel;
+            Assert.True(updates.ShowUpdatingView);
+            Assert.NotEmpty(updates.UpdatesProgressStatus);
             Until(() => updates.ShowStatusView, "the update's result", 90);
             Until(() => !home.IsUpdatesInProgress && home.IsFirmwareButtonEnable == 1, "home's header after the update");
 
@@ -169,6 +174,9 @@ namespace Cynovex.Tests
             TestEnvironment.Delegate.DidBecomeActive(null);
             Until(() => File.Exists(file) && new FileInfo(file).Length == 1024, "the ephemeris file on the watch");
             Assert.StartsWith("CYNOVEX EPHEMERIS " + DateTime.UtcNow.ToString("yyyy-MM-dd"), File.ReadAllText(file));
+            // Its notification's Open tells the user of the update.
+            Activate(Notifications().Last(n => n.ActionButtonTitle == AppResources.open));
+            Assert.Contains(Alerts(), a => a.InformativeText == AppResources.gps_performance_update);
         }
 
         [Fact]
@@ -213,27 +221,27 @@ namespace Cynovex.Tests
         }
 
         [Fact]
-        public void CloudDrivesSheetClosesTheRunningDrivesForTheUpdateAndStartsThemAfter()
+        public void CloudDrivesSheetClosesTheRunningDrivesForTheUpdateAndStartsThemAfterItOrWhenNoneCame()
         {
             SignedInWithWatch();
-            NSWorkspace.SharedWorkspace.LaunchApp("com.getdropbox.dropbox", NSWorkspaceLaunchOptions.Async, null, IntPtr.Zero);
-            Func<bool> dropboxRuns = () => NSWorkspace.SharedWorkspace.RunningApplications.Any(a => a.BundleIdentifier == "com.getdropbox.dropbox");
-            try
+            WithDropboxRunning(() =>
             {
                 Click(OpenUpdates(), "download1");
                 var drives = Sheet<CloudDrivesPopUpWindowController>();
                 Assert.Equal("Dropbox", Outlet<NSTextField>(drives, "DrivesList1Label").StringValue);
                 Click(drives, "Okbutton");
-                Assert.False(dropboxRuns());
+                Assert.False(DropboxRuns());
+                // Closing the updates sheet without an update starts it again.
+                Click(Sheet<UpdatesWindowController>(), "cancelAll");
+                Assert.True(DropboxRuns());
+
+                Click(OpenUpdates(), "download1");
+                Click(Sheet<CloudDrivesPopUpWindowController>(), "Okbutton");
                 Click(Sheet<UpdatesWindowController>(), "download1");
-                Until(dropboxRuns, "Dropbox started after the update", 90);
+                Assert.False(DropboxRuns());
+                Until(DropboxRuns, "Dropbox started after the update", 90);
                 Assert.False(CloudDrivesPopUpViewModel.AreDrivesClosed);
-            }
-            finally
-            {
-                CloudDrivesPopUpViewModel.AreDrivesClosed = false;
-                Array.ForEach(NSWorkspace.SharedWorkspace.RunningApplications, a => a.Terminate());
-            }
+            });
         }
 
         private static UpdatesWindowController OpenUpdates()

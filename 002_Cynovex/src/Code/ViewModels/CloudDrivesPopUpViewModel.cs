@@ -1,4 +1,5 @@
 using System.Windows.Input;
+using Cynovex.Code.Messages;
 using Cynovex.Utility.Messages;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
@@ -9,12 +10,15 @@ namespace Cynovex.Code.ViewModels
     /// <summary>
     /// Asks to close the running cloud-sync apps before a firmware update writes to the watch.
     /// OK quits them (AppDelegate.LaunchOrQuitDrives) and goes back to the updates sheet; the
-    /// update starts them again when it ends.
+    /// update starts them again when it ends, or the updates sheet when it closes without one.
     /// </summary>
     public class CloudDrivesPopUpViewModel : BaseViewModel
     {
+        private readonly bool isFromOnBoarding;
+
         public CloudDrivesPopUpViewModel(bool isFromOnBoarding)
         {
+            this.isFromOnBoarding = isFromOnBoarding;
             Title = AppResources.cloud_drives_title;
         }
 
@@ -45,7 +49,19 @@ namespace Cynovex.Code.ViewModels
 
         public ICommand cancelCommand
         {
-            get { return new MvxCommand(() => ShowViewModel<CloudDrivesPopUpViewModel>(new { DismissPopup = "true" })); }
+            get { return new MvxCommand(Cancel); }
+        }
+
+        /// <summary>
+        /// Closes the sheet with no update; the setup's firmware page is told that none came.
+        /// </summary>
+        private void Cancel()
+        {
+            ShowViewModel<CloudDrivesPopUpViewModel>(new { DismissPopup = "true" });
+            if (isFromOnBoarding)
+            {
+                Mvx.Resolve<IMvxMessenger>().Publish(new FirmwareUpdateStatusMessage(this, false, ""));
+            }
         }
 
         private void QuitDrives()

@@ -47,6 +47,7 @@ namespace Cynovex.Code.ViewModels
         private int selectedRowChanged = -1;
         private string lastConnectedWatchId;
         private string updateNotifiedWatchId;
+        private static bool appUpdateNotified;
 
         public HomeViewModel()
         {
@@ -191,6 +192,7 @@ namespace Cynovex.Code.ViewModels
             NetworkStatusViewModel.ListenForNetworkChanges();
             UpdatesViewModel.ListenForRestoreWatch();
             LoadWatchesPluggedBeforeLogin();
+            TXUtilities.Instance.IsAppUpdateAvailable = Mvx.Resolve<ICynovexHelpService>().IsPCAppUpdateAvailable();
             RefreshWatchStatus(true);
             // The first section opens once the home screen hosts the right pane.
             Task.Run(() => ShowViewModel<WorkoutsViewModel>());
@@ -363,7 +365,8 @@ namespace Cynovex.Code.ViewModels
         /// Reads the plugged-in watches again: the user's watch list (from the server too when
         /// syncWatchList is set or a watch not stored here connects), the connected watch's battery
         /// and storage, and the update state. A newly connected watch that is not on the account
-        /// brings the New watch found sheet; newer firmware for it a notification.
+        /// brings the New watch found sheet; newer firmware for it a notification, as a new app
+        /// version does once a run.
         /// </summary>
         public async void RefreshWatchStatus(bool syncWatchList = false)
         {
@@ -428,6 +431,11 @@ namespace Cynovex.Code.ViewModels
             {
                 updateNotifiedWatchId = connected.WatchUniquID;
                 Mvx.Resolve<ICynovexHelpService>().DisplayNotification(AppResources.UpdatesAvailable, AppResources.update);
+            }
+            if (TXUtilities.Instance.IsAppUpdateAvailable && !appUpdateNotified && current == this)
+            {
+                appUpdateNotified = true;
+                Mvx.Resolve<ICynovexHelpService>().DisplayNotification(AppResources.timexconnect_app_update_available, AppResources.update);
             }
         }
 

@@ -117,6 +117,10 @@ namespace Cynovex.Code.ViewModels
                 goingBack = true;
                 ShowViewModel(history.Pop());
             }
+            else if (DBManager.GetCurrentUser()?.IsSetupDone == true)
+            {
+                ShowViewModel<HomeViewModel>();
+            }
             else
             {
                 Logout();

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -22,6 +23,7 @@ namespace Cynovex.Code.ViewModels
     public class UpdatesViewModel : BaseViewModel
     {
         private static MvxSubscriptionToken restoreWatchToken;
+        private static UpdatesViewModel running;
         private WebFirmware latestFirmware;
         private string updatingInfo;
         private string updatingInfo1;
@@ -137,15 +139,20 @@ namespace Cynovex.Code.ViewModels
         }
 
         /// <summary>
-        /// Closes the sheet; the setup's firmware page, waiting for an update that was never
-        /// started, is told that none came.
+        /// Closes the sheet; with no update running, the cloud-sync apps closed for one start
+        /// again, and the setup's firmware page, waiting for an update that was never started, is
+        /// told that none came.
         /// </summary>
         private void CancelAll()
         {
             ShowViewModel<UpdatesViewModel>(new { DismissPopup = "true" });
-            if (isFromOnBoarding && !firmwareUpdateStarted)
+            if (!TIConstants.IsUpdateInProgress)
             {
-                Mvx.Resolve<IMvxMessenger>().Publish(new FirmwareUpdateStatusMessage(this, false, ""));
+                CloudDrivesPopUpViewModel.RelaunchDrives(this);
+                if (isFromOnBoarding && !firmwareUpdateStarted)
+                {
+                    Mvx.Resolve<IMvxMessenger>().Publish(new FirmwareUpdateStatusMessage(this, false, ""));
+                }
             }
         }
 
@@ -204,6 +211,7 @@ namespace Cynovex.Code.ViewModels
             if (TIConstants.IsUpdateInProgress)
             {
                 ShowUpdatingView = true;
+                FollowRunningUpdate();
             }
             else if (IsFirmwareUptoDate && IsCynovexConnectUptoDate)
             {
@@ -214,6 +222,32 @@ namespace Cynovex.Code.ViewModels
             {
                 ShowMainView = true;
             }
+        }
+
+        /// <summary>
+        /// A sheet opened while an update runs shows that update's progress and then its result.
+        /// </summary>
+        private void FollowRunningUpdate()
+        {
+            var update = running;
+            if (update == null)
+            {
+                return;
+            }
+            PropertyChangedEventHandler follow = null;
+            follow = (sender, e) =>
+            {
+                UpdateProgress = update.UpdateProgress;
+                UpdatesProgressStatus = update.UpdatesProgressStatus;
+                if (update.ShowStatusView)
+                {
+                    update.PropertyChanged -= follow;
+                    Title = update.Title;
+                    ShowResult(update.IsUpdateSuccess, update.StatusInfo);
+                }
+            };
+            update.PropertyChanged += follow;
+            follow(update, null);
         }
 
         private void ShowResult(bool success, string message)
@@ -256,6 +290,7 @@ namespace Cynovex.Code.ViewModels
                     ShowViewModel<CloudDrivesPopUpViewModel>(new { popup = "CloudDrivesPopUpView", IsFromOnBoarding = TIConstants.isFTSInProgress.ToString() });
                     return;
                 }
+                running = this;
                 TIConstants.IsUpdateInProgress = true;
                 TIConstants.isFWUpdateInProgress = true;
                 TIConstants.isFWUpdateStarted = true;

@@ -131,8 +131,8 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings
         }
 
         /// <summary>
-        /// A new non-empty name is saved on the server, then locally; a refused rename restores
-        /// the old name.
+        /// A new name, valid as on the setup's name page, is saved on the server, then locally; a
+        /// refused rename restores the old name.
         /// </summary>
         public async void RenameWatch()
         {
@@ -140,9 +140,15 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings
             {
                 var name = NickNameSubTitle?.Trim();
                 DBWatches watch = CurrentSelectedWatch == null ? null : DBManager.GetWatchByWatchID(CurrentSelectedWatch.WatchUniqueId);
-                if (watch == null || string.IsNullOrEmpty(name) || name == savedNickName)
+                if (watch == null || name == savedNickName)
                 {
                     NickNameSubTitle = savedNickName;
+                    return;
+                }
+                if (!NameWatchViewModel.IsValidName(name))
+                {
+                    NickNameSubTitle = savedNickName;
+                    ToastMessage = AppResources.watch_name_invalid;
                     return;
                 }
                 if (!Mvx.Resolve<INetworkService>().IsNetworkAvailable())

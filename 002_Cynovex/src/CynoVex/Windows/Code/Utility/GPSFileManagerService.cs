@@ -9,7 +9,8 @@ namespace CynoVex.Windows.Code.Utility
 {
     /// <summary>
     /// Keeps the watch's GPS assistance data current: fetches today's ephemeris file from the
-    /// server and sends it to the watch's GPS folder the way FileManager sends any file.
+    /// server and sends it to the watch's GPS folder the way FileManager sends any file, with a
+    /// notification that tells the user.
     /// </summary>
     public class GPSFileManagerService : IGPSFileManagerService
     {
@@ -30,6 +31,7 @@ namespace CynoVex.Windows.Code.Utility
                     Mvx.Resolve<ILoggerService>().Debug(GetType().Name + " ephemeris download: " + result.Message);
                     return false;
                 }
+                Mvx.Resolve<ICynovexHelpService>().DisplayNotification(AppResources.gps_performance_update, AppResources.open);
                 var fileManager = Mvx.Resolve<IFileManager>();
                 return fileManager.SaveDataToFile(Path.Combine(fileManager.ApplicationDirectory, EphemerisFileName), result.Data)
                     && fileManager.TransferFileToMTP(EphemerisFileName, EphemerisFolder);
