@@ -1,7 +1,7 @@
 namespace Cynovex
 {
     /// <summary>
-    /// Bit view of a profile's hands-free flags: bits 0-1 auto lap (0 off, 1 distance, 2 time), bit 2 auto stop/resume on.
+    /// Bit view of a profile's hands-free flags: bits 0-1 auto lap (0 off, 1 distance, 2 time); bit 2 (auto stop/resume on) is kept as it is.
     /// </summary>
     public class HandsFreeFlags
     {
@@ -11,12 +11,6 @@ namespace Cynovex
         {
             get { return FlagBits.Get(Register, 0, 2); }
             set { Register = (byte)FlagBits.Set(Register, 0, 2, value); }
-        }
-
-        public bool AutoStopResumeEN
-        {
-            get { return FlagBits.Get(Register, 2, 1) == 1; }
-            set { Register = (byte)FlagBits.Set(Register, 2, 1, value ? 1 : 0); }
         }
     }
 }

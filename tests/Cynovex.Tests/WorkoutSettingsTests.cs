@@ -123,7 +123,6 @@ namespace Cynovex.Tests
             bike.TextBoxTextEnteredCommnad.Execute();
             var flags = settings.Get_settings_workoutProfiles_handsFree_flags(WorkoutProfile.Bike);
             Assert.Equal(2, flags.AutoLapMode);
-            Assert.True(flags.AutoStopResumeEN);
             Assert.Equal(300000, settings.Get_settings_workoutProfiles_handsFree_autoLapTime(WorkoutProfile.Bike));
             Assert.True(bike.IsVisible);
 
