@@ -17,15 +17,9 @@ namespace Cynovex
             Records = new List<FitRecord>();
         }
 
-        /// <summary>file_id.type: 4 for an activity file.</summary>
-        public byte FileType { get; set; }
-        public ushort Manufacturer { get; set; }
-        public ushort Product { get; set; }
-        public uint SerialNumber { get; set; }
         public DateTime TimeCreated { get; set; }
         /// <summary>activity.type: Manual, or AutoMultiSport for a multisport workout.</summary>
         public Dynastream.Fit.Activity Type { get; set; }
-        public double TotalTimerTime { get; set; }
         public List<FitSession> Sessions { get; set; }
         public List<FitLap> Laps { get; set; }
         public List<FitRecord> Records { get; set; }

@@ -3,7 +3,7 @@ using System;
 namespace Cynovex
 {
     /// <summary>
-    /// One FIT lap message. Units: seconds, meters, kcal, meters per second, beats per minute; times
+    /// One FIT lap message. Units: seconds, meters, kcal, meters per second; times
     /// in UTC. A total the watch did not write is 0 (TIFitParser.FillSummary computes what it can).
     /// </summary>
     public class FitLap
@@ -19,26 +19,12 @@ namespace Cynovex
         public double MaxSpeed { get; set; }
         public double TotalAscent { get; set; }
         public double TotalDescent { get; set; }
-        public double AvgHeartRate { get; set; }
-        public double MaxHeartRate { get; set; }
         /// <summary>FIT sport: FitSession.SportRunning, SportCycling, SportTransition, SportSwimming...</summary>
         public byte Sport { get; set; }
 
         public DateTime EndTime
         {
             get { return Timestamp != default(DateTime) ? Timestamp : StartTime.AddSeconds(TotalElapsedTime); }
-        }
-
-        /// <summary>Seconds per kilometer at the average speed, 0 without speed.</summary>
-        public double AvgPace
-        {
-            get { return AvgSpeed > 0 ? 1000 / AvgSpeed : 0; }
-        }
-
-        /// <summary>Seconds per kilometer at the maximum speed, 0 without speed.</summary>
-        public double BestPace
-        {
-            get { return MaxSpeed > 0 ? 1000 / MaxSpeed : 0; }
         }
     }
 }

@@ -4,7 +4,7 @@ namespace Cynovex
 {
     /// <summary>
     /// One FIT record message (a sample of the workout). A value the watch did not record is null.
-    /// Units: degrees, meters, meters per second, beats and revolutions per minute; time in UTC.
+    /// Units: degrees, meters, meters per second; time in UTC.
     /// </summary>
     public class FitRecord
     {
@@ -14,7 +14,5 @@ namespace Cynovex
         public double? Distance { get; set; }
         public double? Speed { get; set; }
         public double? Altitude { get; set; }
-        public double? HeartRate { get; set; }
-        public double? Cadence { get; set; }
     }
 }

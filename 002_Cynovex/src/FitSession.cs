@@ -11,13 +11,5 @@ namespace Cynovex
         public const byte SportTransition = 3;
         public const byte SportSwimming = 5;
         public const byte SportMultisport = 18;
-
-        public byte SubSport { get; set; }
-        public int NumLaps { get; set; }
-
-        public bool IsTransition
-        {
-            get { return Sport == SportTransition; }
-        }
     }
 }

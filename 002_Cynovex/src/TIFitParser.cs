@@ -123,7 +123,7 @@ namespace Cynovex
         /// <summary>
         /// Fills what the sessions and laps lack from the records: start and end, elapsed and timer
         /// time, distance (from the records' distance), ascent and descent (from altitude), average
-        /// and maximum speed and heart rate, number of laps. A file with records but no session gets one session.
+        /// and maximum speed. A file with records but no session gets one session.
         /// </summary>
         public void FillSummary(FitActivity activity)
         {
@@ -187,17 +187,6 @@ namespace Cynovex
                 {
                     item.MaxSpeed = Math.Max(item.AvgSpeed, records.Select(r => r.Speed ?? 0).DefaultIfEmpty(0).Max());
                 }
-                List<double> heartRates = records.Where(r => r.HeartRate.HasValue).Select(r => r.HeartRate.Value).ToList();
-                if (item.AvgHeartRate == 0 && heartRates.Count > 0)
-                {
-                    item.AvgHeartRate = Math.Round(heartRates.Average());
-                    item.MaxHeartRate = Math.Max(item.MaxHeartRate, heartRates.Max());
-                }
-                FitSession asSession = item as FitSession;
-                if (asSession != null && asSession.NumLaps == 0)
-                {
-                    asSession.NumLaps = activity.GetLaps(asSession).Count;
-                }
             }
         }
 
@@ -221,21 +210,14 @@ namespace Cynovex
             switch (globalNumber)
             {
                 case MesgFileId:
-                    activity.FileType = (byte)(Get(fields, 0) ?? 0);
-                    activity.Manufacturer = (ushort)(Get(fields, 1) ?? 0);
-                    activity.Product = (ushort)(Get(fields, 2) ?? 0);
-                    activity.SerialNumber = (uint)(Get(fields, 3) ?? 0);
                     activity.TimeCreated = GetTime(fields, 4);
                     break;
                 case MesgActivity:
-                    activity.TotalTimerTime = Get(fields, 0, 1000) ?? 0;
                     activity.Type = (Dynastream.Fit.Activity)(byte)(Get(fields, 2) ?? 255);
                     break;
                 case MesgSession:
                     FitSession session = new FitSession();
                     FillLap(session, fields, 14, 22, 124, 5);
-                    session.SubSport = (byte)(Get(fields, 6) ?? 0);
-                    session.NumLaps = (int)(Get(fields, 26) ?? 0);
                     activity.Sessions.Add(session);
                     break;
                 case MesgLap:
@@ -251,8 +233,6 @@ namespace Cynovex
                         Latitude = latitude * DegreesPerSemicircle,
                         Longitude = longitude * DegreesPerSemicircle,
                         Altitude = Get(fields, 78, 5, 500) ?? Get(fields, 2, 5, 500),
-                        HeartRate = Get(fields, 3),
-                        Cadence = Get(fields, 4),
                         Distance = Get(fields, 5, 100),
                         Speed = Get(fields, 73, 1000) ?? Get(fields, 6, 1000)
                     });
@@ -262,7 +242,7 @@ namespace Cynovex
 
         /// <summary>
         /// Lap and session share start time (2), times (7, 8), distance (9) and calories (11); their
-        /// speed, heart rate, ascent, enhanced speed and sport fields sit at different numbers.
+        /// speed, ascent, enhanced speed and sport fields sit at different numbers.
         /// </summary>
         void FillLap(FitLap lap, Dictionary<byte, double> fields, byte avgSpeed, byte ascent, byte enhancedAvgSpeed, byte sport)
         {
@@ -274,8 +254,6 @@ namespace Cynovex
             lap.TotalCalories = Get(fields, 11) ?? 0;
             lap.AvgSpeed = Get(fields, enhancedAvgSpeed, 1000) ?? Get(fields, avgSpeed, 1000) ?? 0;
             lap.MaxSpeed = Get(fields, (byte)(enhancedAvgSpeed + 1), 1000) ?? Get(fields, (byte)(avgSpeed + 1), 1000) ?? 0;
-            lap.AvgHeartRate = Get(fields, (byte)(avgSpeed + 2)) ?? 0;
-            lap.MaxHeartRate = Get(fields, (byte)(avgSpeed + 3)) ?? 0;
             lap.TotalAscent = Get(fields, ascent) ?? 0;
             lap.TotalDescent = Get(fields, (byte)(ascent + 1)) ?? 0;
             lap.Sport = (byte)(Get(fields, sport) ?? 0);
