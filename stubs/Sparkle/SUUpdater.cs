@@ -32,11 +32,9 @@ namespace Sparkle
                 {
                     xml = client.GetStringAsync(feed).GetAwaiter().GetResult();
                 }
-                // sparkle:version (attribute of enclosure or element of item); shortVersionString if absent.
+                // sparkle:version, an element of the item.
                 var versions = XDocument.Parse(xml).Descendants("item").Select(item =>
-                    item.DescendantsAndSelf().SelectMany(e => e.Attributes()).Where(a => a.Name.LocalName == "version").Select(a => a.Value)
-                        .Concat(item.Descendants().Where(e => e.Name.LocalName == "version").Select(e => e.Value))
-                        .Concat(item.DescendantsAndSelf().SelectMany(e => e.Attributes()).Where(a => a.Name.LocalName == "shortVersionString").Select(a => a.Value))
+                    item.Descendants().Where(e => e.Name.LocalName == "version").Select(e => e.Value)
                         .FirstOrDefault()).Where(v => v != null).ToList();
                 var latest = versions.OrderBy(v => Version.TryParse(v, out var parsed) ? parsed : new Version()).LastOrDefault();
                 var current = Assembly.GetEntryAssembly()?.GetName().Version;

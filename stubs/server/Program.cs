@@ -126,8 +126,8 @@ void MailPin(Account a)
     Console.Out.Flush();
 }
 
-object WatchJson(WatchRecord w) => new { uniqueId = w.UniqueId, name = w.Name, model = w.Model, firmwareVersion = w.FirmwareVersion, registeredAt = w.RegisteredAt, hasSettingsBackup = w.SettingsBackup != null, backupAt = w.BackupAt };
-object WorkoutJson(Workout w, bool duplicate) => new { id = w.Id, watchUniqueId = w.WatchUniqueId, fileName = w.FileName, size = w.Data?.Length ?? 0, uploadedAt = w.UploadedAt, duplicate, summary = w.Summary };
+object WatchJson(WatchRecord w) => new { uniqueId = w.UniqueId, name = w.Name, model = w.Model, firmwareVersion = w.FirmwareVersion, hasSettingsBackup = w.SettingsBackup != null };
+object WorkoutJson(Workout w) => new { id = w.Id, fileName = w.FileName };
 WatchRecord FindWatch(Account a, string id) => a.Watches.FirstOrDefault(w => string.Equals(w.UniqueId, id?.Trim(), StringComparison.OrdinalIgnoreCase));
 
 // Runs work for the signed-in user of the call (under the state lock), else answers 401.
@@ -185,7 +185,7 @@ byte[] MakeFile(string header, int size)
 }
 string FirmwareName(string model) => model + "_" + state.Firmware[model] + ".bin";
 byte[] FirmwareFile(string model) => MakeFile("CYNOVEX FIRMWARE " + state.Firmware[model] + "\nmodel=" + model, 4096);
-object FirmwareJson(string model, HttpRequest r) => new { model, version = state.Firmware[model], releaseNotes = "Cynovex " + model + " firmware " + state.Firmware[model], fileName = FirmwareName(model), url = Base(r) + "/firmware/" + FirmwareName(model), size = 4096 };
+object FirmwareJson(string model, HttpRequest r) => new { version = state.Firmware[model], url = Base(r) + "/firmware/" + FirmwareName(model) };
 
 // ---------------------------------------------------------------- accounts
 app.MapPost("/api/accounts", async (HttpRequest r) =>
@@ -317,7 +317,7 @@ app.MapPost("/api/watches", (HttpRequest r) => AsUserWithBody(r, (a, b) =>
     bool isNew = w == null;
     if (isNew)
     {
-        w = new WatchRecord { UniqueId = id.Trim(), RegisteredAt = DateTime.UtcNow };
+        w = new WatchRecord { UniqueId = id.Trim() };
         a.Watches.Add(w);
     }
     return SetWatch(w, b, isNew ? 201 : 200);
@@ -340,17 +340,6 @@ app.MapDelete("/api/watches/{id}", (HttpRequest r, string id) => OnWatch(r, id, 
 app.MapPut("/api/watches/{id}/settings", async (HttpRequest r, string id) =>
 {
     byte[] data = await ReadBytes(r);
-    if ((r.ContentType ?? "").Contains("json"))
-    {
-        try
-        {
-            data = Convert.FromBase64String(Str(JsonNode.Parse(data) as JsonObject ?? new JsonObject(), "data") ?? "");
-        }
-        catch (Exception)
-        {
-            return Error(400, "The body needs \"data\": the settings file in base64.");
-        }
-    }
     return OnWatch(r, id, (a, w) =>
     {
         if (data.Length == 0)
@@ -358,9 +347,8 @@ app.MapPut("/api/watches/{id}/settings", async (HttpRequest r, string id) =>
             return Error(400, "The settings file is empty.");
         }
         w.SettingsBackup = data;
-        w.BackupAt = DateTime.UtcNow;
         Save();
-        return Results.Json(new { uniqueId = w.UniqueId, size = data.Length, backupAt = w.BackupAt });
+        return Results.Json(new { uniqueId = w.UniqueId, size = data.Length });
     });
 });
 
@@ -393,22 +381,17 @@ app.MapPost("/api/workouts", (HttpRequest r) => AsUserWithBody(r, (a, b) =>
     var old = state.Workouts.FirstOrDefault(o => o.Email == owner && o.WatchUniqueId == w.UniqueId && string.Equals(o.FileName, fileName, StringComparison.OrdinalIgnoreCase));
     if (old != null)
     {
-        return Results.Json(WorkoutJson(old, true));
+        return Results.Json(WorkoutJson(old));
     }
-    var summary = (JsonObject)(b["summary"] as JsonObject ?? new JsonObject()).DeepClone();
-    foreach (var p in b.Where(p => p.Key != "summary" && p.Key != "data" && p.Key != "watchUniqueId" && p.Key != "fileName"))
-    {
-        summary[p.Key] = p.Value?.DeepClone();
-    }
-    var wo = new Workout { Id = state.NextId++, Email = owner, WatchUniqueId = w.UniqueId, FileName = fileName, Data = data, Summary = summary, UploadedAt = DateTime.UtcNow };
+    var wo = new Workout { Id = state.NextId++, Email = owner, WatchUniqueId = w.UniqueId, FileName = fileName, Data = data };
     state.Workouts.Add(wo);
     Save();
-    return Results.Json(WorkoutJson(wo, false), statusCode: 201);
+    return Results.Json(WorkoutJson(wo), statusCode: 201);
 }));
 
 app.MapGet("/api/workouts", (HttpRequest r, string watch) => AsUser(r, a => Results.Json(state.Workouts
-    .Where(x => x.Email == a.Email.ToLowerInvariant() && (string.IsNullOrEmpty(watch) || string.Equals(x.WatchUniqueId, watch, StringComparison.OrdinalIgnoreCase)))
-    .Select(x => WorkoutJson(x, false)))));
+    .Where(x => x.Email == a.Email.ToLowerInvariant() && string.Equals(x.WatchUniqueId, watch, StringComparison.OrdinalIgnoreCase))
+    .Select(WorkoutJson))));
 
 IResult OnWorkout(HttpRequest r, int id, Func<Workout, IResult> work) => AsUser(r, a =>
     state.Workouts.FirstOrDefault(x => x.Id == id && x.Email == a.Email.ToLowerInvariant()) is Workout wo ? work(wo) : Error(404, "No workout " + id + "."));
@@ -457,10 +440,9 @@ app.MapGet("/appcast.xml", (HttpRequest r) =>
     }
 });
 
-app.MapGet("/gps/ephemeris", (string date) =>
+app.MapGet("/gps/ephemeris", () =>
 {
-    DateTime day = DateTime.TryParse(date, out var d) ? d.Date : DateTime.UtcNow.Date;
-    return Results.File(MakeFile("CYNOVEX EPHEMERIS " + day.ToString("yyyy-MM-dd") + "\nvalid-days=7", 1024), "application/octet-stream", "EPHEMERIS.BIN");
+    return Results.File(MakeFile("CYNOVEX EPHEMERIS " + DateTime.UtcNow.ToString("yyyy-MM-dd") + "\nvalid-days=7", 1024), "application/octet-stream", "EPHEMERIS.BIN");
 });
 
 // ---------------------------------------------------------------- fitness sites
@@ -480,10 +462,7 @@ app.MapGet("/oauth/{site}/authorize", (HttpRequest r, string site) =>
         string code = NewToken().Substring(0, 24);
         state.SiteGrants[code] = new SiteGrant { Kind = "code", Site = key };
         Save();
-        string redirect = r.Query["redirect_uri"].ToString();
-        redirect = string.IsNullOrEmpty(redirect) ? Base(r) + "/oauth/" + key + "/done" : redirect;
-        string st = r.Query["state"];
-        return Results.Redirect(redirect + (redirect.Contains('?') ? "&" : "?") + (string.IsNullOrEmpty(st) ? "" : "state=" + Uri.EscapeDataString(st) + "&") + "code=" + code);
+        return Results.Redirect(Base(r) + "/oauth/" + key + "/done?code=" + code);
     }
 });
 
@@ -582,20 +561,20 @@ app.MapPost("/strava/uploads", async (HttpRequest r) =>
     {
         if (!SiteAuthorized(r, "strava"))
         {
-            return Results.Json(new { message = "Authorization Error", error = "The Strava access token is not valid." }, statusCode: 401);
+            return Results.Json(new { error = "The Strava access token is not valid." }, statusCode: 401);
         }
         if (data == null || data.Length == 0)
         {
-            return Results.Json(new { message = "Bad Request", error = "A multipart \"file\" part is needed." }, statusCode: 400);
+            return Results.Json(new { error = "A multipart \"file\" part is needed." }, statusCode: 400);
         }
         string sha = Hash(data);
         var dup = state.SiteUploads.FirstOrDefault(u => u.Site == "strava" && u.Sha256 == sha);
         if (dup != null)
         {
-            return Results.Json(new { id = dup.Id, message = "Duplicate", error = file.FileName + " duplicate of activity " + dup.Id, status = "There was an error processing your activity." }, statusCode: 409);
+            return Results.Json(new { error = file.FileName + " duplicate of activity " + dup.Id }, statusCode: 409);
         }
-        var up = AddUpload("strava", data);
-        return Results.Json(new { id = up.Id, id_str = up.Id.ToString(), external_id = file.FileName, error = (string)null, status = "Your activity is still being processed.", activity_id = (int?)null }, statusCode: 201);
+        AddUpload("strava", data);
+        return Results.Json(new { error = (string)null }, statusCode: 201);
     }
 });
 

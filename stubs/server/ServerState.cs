@@ -67,9 +67,7 @@ namespace CynovexServer
         public string Name { get; set; }
         public string Model { get; set; }
         public string FirmwareVersion { get; set; }
-        public DateTime RegisteredAt { get; set; }
         public byte[] SettingsBackup { get; set; }
-        public DateTime? BackupAt { get; set; }
     }
 
     public class Workout
@@ -79,8 +77,6 @@ namespace CynovexServer
         public string WatchUniqueId { get; set; }
         public string FileName { get; set; }
         public byte[] Data { get; set; }
-        public JsonObject Summary { get; set; }
-        public DateTime UploadedAt { get; set; }
     }
 
     /// <summary>

@@ -322,17 +322,7 @@ namespace Cynovex.DataAccessLayer
 
         public void SaveFirmware(DBFirmware firmware)
         {
-            Run(db =>
-            {
-                if (firmware.LocalID == 0)
-                {
-                    db.Insert(firmware);
-                }
-                else
-                {
-                    db.Update(firmware);
-                }
-            });
+            Run(db => db.Insert(firmware));
         }
     }
 }

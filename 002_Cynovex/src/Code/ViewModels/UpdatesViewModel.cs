@@ -291,7 +291,7 @@ namespace Cynovex.Code.ViewModels
                 }
                 else
                 {
-                    DBManager.SaveFirmware(new DBFirmware { FirmwareVersion = latestFirmware.Version, FirmwareURI = latestFirmware.Url, ReleaseNotes = latestFirmware.ReleaseNotes, CheckedTime = DateTime.UtcNow });
+                    DBManager.SaveFirmware(new DBFirmware { FirmwareURI = latestFirmware.Url });
                     fileManager.SaveDataToFile(Path.Combine(fileManager.ApplicationDirectory, latestFirmware.Url.Substring(latestFirmware.Url.LastIndexOf('/') + 1)), file.Data);
                     UpdateProgress = 50;
                     UpdatesProgressStatus = AppResources.installing_firmware;

@@ -128,8 +128,7 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
         {
             try
             {
-                object summary = new { workout.WorkoutName, workout.Sport, workout.StartTime, workout.Duration, workout.Distance, workout.Calories, workout.Ascent, workout.Descent };
-                WebServiceResult<WebWorkout> result = await WebService.UploadWorkoutAsync(watch.WatchUniqueId, workout.FileName, workout.WorkoutFile, summary).ConfigureAwait(false);
+                WebServiceResult<WebWorkout> result = await WebService.UploadWorkoutAsync(watch.WatchUniqueId, workout.FileName, workout.WorkoutFile).ConfigureAwait(false);
                 if (!result.Success || result.Data == null)
                 {
                     Mvx.Resolve<ILoggerService>().Debug(GetType().Name + " upload " + workout.FileName + ": " + result.Message);
@@ -221,8 +220,7 @@ namespace Cynovex.Code.Model.BackgroundJobsLayer
                 WatchLocalID = watch.LocalID,
                 WorkoutLocalID = workout.LocalID,
                 IsParsed = true,
-                ActivityJson = JsonConvert.SerializeObject(activity),
-                RecordsJson = parser.GetRouteJson(activity.Records)
+                ActivityJson = JsonConvert.SerializeObject(activity)
             });
             return workout;
         }

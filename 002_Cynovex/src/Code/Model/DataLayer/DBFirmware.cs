@@ -1,4 +1,3 @@
-using System;
 using SQLite;
 
 namespace Cynovex.Code.Model.DataLayer
@@ -8,10 +7,6 @@ namespace Cynovex.Code.Model.DataLayer
     {
         [PrimaryKey, AutoIncrement]
         public int LocalID { get; set; }
-        public string FirmwareVersion { get; set; }
-        public string GPSVersion { get; set; }
         public string FirmwareURI { get; set; }
-        public string ReleaseNotes { get; set; }
-        public DateTime CheckedTime { get; set; }
     }
 }

@@ -4,7 +4,7 @@ namespace Cynovex.Code.Model.DataLayer
 {
     /// <summary>
     /// The decoded form of a DBWorkouts row: ActivityJson is the FitActivity serialized with
-    /// Json.NET, RecordsJson the route for the map (ITiFitParserService.GetRouteJson).
+    /// Json.NET.
     /// </summary>
     public class DBParsedWorkouts
     {
@@ -15,6 +15,5 @@ namespace Cynovex.Code.Model.DataLayer
         public int WorkoutLocalID { get; set; }
         public bool IsParsed { get; set; }
         public string ActivityJson { get; set; }
-        public string RecordsJson { get; set; }
     }
 }

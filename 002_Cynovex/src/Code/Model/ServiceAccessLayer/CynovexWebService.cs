@@ -112,18 +112,18 @@ namespace Cynovex.Code.Model.ServiceAccessLayer
         }
 
         /// <summary>
-        /// Uploads a FIT file of a registered watch with the summary fields (any object, stored as
-        /// JSON); a file name the watch already uploaded answers the stored workout with Duplicate.
+        /// Uploads a FIT file of a registered watch; a file name the watch already uploaded answers
+        /// the stored workout.
         /// </summary>
-        public Task<WebServiceResult<WebWorkout>> UploadWorkoutAsync(string watchUniqueId, string fileName, byte[] fitFile, object summary)
+        public Task<WebServiceResult<WebWorkout>> UploadWorkoutAsync(string watchUniqueId, string fileName, byte[] fitFile)
         {
-            return Send<WebWorkout>(HttpMethod.Post, "/api/workouts", new { watchUniqueId, fileName, data = Convert.ToBase64String(fitFile ?? new byte[0]), summary });
+            return Send<WebWorkout>(HttpMethod.Post, "/api/workouts", new { watchUniqueId, fileName, data = Convert.ToBase64String(fitFile ?? new byte[0]) });
         }
 
-        /// <summary>The user's workouts, of one watch if watchUniqueId is given.</summary>
-        public Task<WebServiceResult<List<WebWorkout>>> GetWorkoutsAsync(string watchUniqueId = null)
+        /// <summary>The user's workouts of one watch.</summary>
+        public Task<WebServiceResult<List<WebWorkout>>> GetWorkoutsAsync(string watchUniqueId)
         {
-            return Send<List<WebWorkout>>(HttpMethod.Get, "/api/workouts" + (string.IsNullOrEmpty(watchUniqueId) ? "" : "?watch=" + Uri.EscapeDataString(watchUniqueId)));
+            return Send<List<WebWorkout>>(HttpMethod.Get, "/api/workouts?watch=" + Uri.EscapeDataString(watchUniqueId));
         }
 
         public Task<WebServiceResult<byte[]>> DownloadWorkoutFileAsync(int workoutId)

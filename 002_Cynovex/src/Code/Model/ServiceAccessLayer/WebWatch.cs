@@ -1,5 +1,3 @@
-using System;
-
 namespace Cynovex.Code.Model.ServiceAccessLayer
 {
     /// <summary>
@@ -11,8 +9,6 @@ namespace Cynovex.Code.Model.ServiceAccessLayer
         public string Name { get; set; }
         public string Model { get; set; }
         public string FirmwareVersion { get; set; }
-        public DateTime RegisteredAt { get; set; }
         public bool HasSettingsBackup { get; set; }
-        public DateTime? BackupAt { get; set; }
     }
 }
