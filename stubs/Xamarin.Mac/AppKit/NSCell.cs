@@ -52,18 +52,16 @@ namespace AppKit
 
     public class NSColor : NSObject
     {
-        readonly nfloat r, g, b, a;
-        NSColor(nfloat r, nfloat g, nfloat b, nfloat a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public static NSColor FromDeviceRgba(nfloat red, nfloat green, nfloat blue, nfloat alpha) => new NSColor(red, green, blue, alpha);
-        public static NSColor White => new NSColor(1, 1, 1, 1);
-        public static NSColor Black => new NSColor(0, 0, 0, 1);
-        public static NSColor Gray => new NSColor(0.5f, 0.5f, 0.5f, 1);
-        public static NSColor LightGray => new NSColor(2 / 3f, 2 / 3f, 2 / 3f, 1);
-        public static NSColor Blue => new NSColor(0, 0, 1, 1);
-        public static NSColor Red => new NSColor(1, 0, 0, 1);
-        public static NSColor Clear => new NSColor(0, 0, 0, 0);
-        public static NSColor ControlHighlight => new NSColor(0.9f, 0.9f, 0.9f, 1);
-        public CGColor CGColor => new CGColor(r, g, b, a);
+        public static NSColor FromDeviceRgba(nfloat red, nfloat green, nfloat blue, nfloat alpha) => new NSColor();
+        public static NSColor White => new NSColor();
+        public static NSColor Black => new NSColor();
+        public static NSColor Gray => new NSColor();
+        public static NSColor LightGray => new NSColor();
+        public static NSColor Blue => new NSColor();
+        public static NSColor Red => new NSColor();
+        public static NSColor Clear => new NSColor();
+        public static NSColor ControlHighlight => new NSColor();
+        public CGColor CGColor => new CGColor();
     }
 
     public enum NSBitmapImageFileType : ulong { Png = 4 }

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Mac CoreGraphics: geometry structs and CGColor (a colour value, nothing drawn).
+// Stand-in for Xamarin.Mac CoreGraphics: geometry structs and CGColor (no colour value kept, nothing drawn).
 using nfloat = System.Runtime.InteropServices.NFloat;
 
 namespace CoreGraphics
@@ -24,10 +24,5 @@ namespace CoreGraphics
 
     public class CGColor
     {
-        public CGColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) { Red = red; Green = green; Blue = blue; Alpha = alpha; }
-        public nfloat Red { get; }
-        public nfloat Green { get; }
-        public nfloat Blue { get; }
-        public nfloat Alpha { get; }
     }
 }
