@@ -162,10 +162,10 @@ namespace CynoVex.Mac
                 // The route records are handed to the map page before it loads, so index.html can
                 // read them when it renders.
                 TIMapHtml.ReadHtml(((WorkoutsShareViewModel)ViewModel).WorkoutItem.RecordsJson);
-                // Path.Combine joins the scheme and the resource folder, and the page path is
-                // appended after it. Spaces are then escaped as %20 because NSUrl rejects a file
-                // URL that contains raw spaces.
-                NSUrl mapsFilePath = new NSUrl((Path.Combine("file://", Mvx.Resolve<ICynovexHelpService>().getResourceFolderPath()) + "/Maps/index.html").Replace(" ", "%20"));
+                // The scheme is joined to the resource folder, and the page path is appended
+                // after it. Spaces are then escaped as %20 because NSUrl rejects a file URL that
+                // contains raw spaces.
+                NSUrl mapsFilePath = new NSUrl(("file://" + Mvx.Resolve<ICynovexHelpService>().getResourceFolderPath() + "/Maps/index.html").Replace(" ", "%20"));
                 // The delegate is set before the request starts, so the finished-load callback can
                 // stop the spinner started earlier.
                 webView.FrameLoadDelegate = this;

@@ -3,10 +3,12 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using AppKit;
+using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.Code.Utility;
 using Cynovex.Code.ViewModels;
 using Cynovex.Code.ViewModels.HomeModels.WatchSettings;
 using Cynovex.Code.ViewModels.HomeModels.WatchSettings.Clock;
+using Cynovex.Code.ViewModels.LaunchModels;
 using CynoVex;
 using LibUsbDotNet.DeviceNotify;
 using MvvmCross.Mac.Views;
@@ -176,12 +178,14 @@ namespace Cynovex.Tests
             Assert.Equal(new[] { "June", "21", "1985" }, new[] { birth.SubTitle, birth.SubTitle1, birth.SubTitle2 });
             Assert.Equal("178 " + AppResources.cm, profile.SettingsItemSource[1].SubTitle);
             var birthYear = Outlet<NSComboBox>(Table().GetView(0, 0, true), "thirdPickerView");
-            birthYear.SelectItem(birthYear.Count - 1);
+            birthYear.SelectItem(1990 - (DateTime.Today.Year - 100));
             birthYear.PerformClick(null);
+            Assert.Equal(new DateTime(1990, 6, 21), Mvx.Resolve<ISettingsFileManager>().Get_settings_user_birthDate());
+            // A future date is refused: the date last stored stays and is shown again.
             Assert.Equal(AppResources.invalid_birthdate, Toast(profile, () => birth.SelectionCommand.Execute(DateTime.Today.AddDays(1))));
-            Assert.Equal(new DateTime(1985, 6, 21), Mvx.Resolve<ISettingsFileManager>().Get_settings_user_birthDate());
-            Until(() => Outlet<NSComboBox>(Table().GetView(0, 0, true), "thirdPickerView").StringValue == "1985", "the stored birth date shown again");
-            birth.SelectionCommand.Execute(new DateTime(1990, 3, 15));
+            Assert.Equal(new DateTime(1990, 6, 21), Mvx.Resolve<ISettingsFileManager>().Get_settings_user_birthDate());
+            Until(() => Outlet<NSComboBox>(Table().GetView(0, 0, true), "thirdPickerView").StringValue == "1990", "the stored birth date shown again");
+            birth.SelectionCommand.Execute(new DateTime(1991, 3, 15));
             Choose(profile.SettingsItemSource[1], "170 " + AppResources.cm);
             Choose(profile.SettingsItemSource[2], "80 " + AppResources.kg);
 
@@ -192,7 +196,7 @@ namespace Cynovex.Tests
 
             var saved = Saved();
             Assert.Equal(Gender.Female, saved.Get_settings_user_flags_gender());
-            Assert.Equal(new DateTime(1990, 3, 15), saved.Get_settings_user_birthDate());
+            Assert.Equal(new DateTime(1991, 3, 15), saved.Get_settings_user_birthDate());
             Assert.Equal(new[] { 170, 80 }, new[] { saved.Get_settings_user_height(), saved.Get_settings_user_weight() });
         }
 
@@ -223,6 +227,7 @@ namespace Cynovex.Tests
             var old = restore.WatchesItemSource.Single();
             Assert.Equal("CX7777", old.WatchUniqueId);
             restore.TableSelectionCommand.Execute(old);
+            Assert.Equal((int)UserInfo.Unit.Metric, DB.GetCurrentUser().Units);
             Assert.True(restore.RestoreAsync().Result);
 
             var saved = Saved();
@@ -230,6 +235,10 @@ namespace Cynovex.Tests
             Assert.Equal(300000, saved.Get_settings_timer_time());
             Assert.Equal(WatchId, System.Text.Encoding.ASCII.GetString(saved.Get_settings_version_id(), 0, 6));
             Until(() => File.ReadAllBytes(SettingsPath).SequenceEqual(Web.RestoreWatchSettingsAsync(WatchId).Result.Data ?? new byte[0]), "the server backup");
+            // The user's units follow the restored ones, here and in the profile.
+            Assert.Equal((int)SystemUnits.SYSTEM_UNITS_STANDARD, saved.Get_settings_globalflags_systemunits());
+            Assert.Equal((int)UserInfo.Unit.Imperial, DB.GetCurrentUser().Units);
+            Until(() => Web.LogInAsync(DB.GetCurrentUser().Email, Password).Result.Data.Units == (int)UserInfo.Unit.Imperial, "the profile's units");
         }
 
         // ---- the user's acts and what the window shows ----
@@ -244,10 +253,14 @@ namespace Cynovex.Tests
             {
                 if (other != null)
                 {
+                    Assert.True(web.SaveProfileAsync(new WebUserProfile { Units = (int)UserInfo.Unit.Metric }).Result.Success);
                     Assert.True(web.RegisterWatchAsync(other, "Old watch", "M087", "1.12.27").Result.Success);
                     var backup = (byte[])sample.Clone();
                     Array.Copy(System.Text.Encoding.ASCII.GetBytes(other), 0, backup, 56, 6);
                     backup[122] = (byte)(backup[122] & ~0x1F | 3);
+                    // Imperial: every unit field of the global flags 0.
+                    backup[120] = 0;
+                    backup[121] &= 0xFC;
                     BitConverter.GetBytes(300000).CopyTo(backup, 172);
                     Assert.True(web.BackupWatchSettingsAsync(other, backup).Result.Success);
                 }

@@ -64,6 +64,8 @@ namespace Cynovex.Tests
             string maps = Path.Combine(TestEnvironment.AppFolder, "Cynovex", "Documents", "Maps");
             Assert.True(File.Exists(Path.Combine(maps, "index.html")));
             Assert.True(File.Exists(Path.Combine(maps, "map_green.png")));
+            var web = Outlet<WebKit.WebView>(screen, "webView");
+            Until(() => web.MainFrameUrl == "file://" + Path.Combine(maps, "index.html").Replace(" ", "%20") && web.MainFrame.DataSource.Data.ToString() == File.ReadAllText(Path.Combine(maps, "index.html")), "the map page loaded");
             var route = Newtonsoft.Json.JsonConvert.DeserializeObject<List<PositionsWriterHtml>>(File.ReadAllText(Path.Combine(maps, "WorkoutMapData.JSON")));
             Assert.Equal(activity.Records.Count, route.Count);
             Assert.Equal(activity.Records[0].Latitude.Value, double.Parse(route[0].Latitude, CultureInfo.InvariantCulture), 5);

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Cynovex.Code.Messages;
 using Cynovex.Code.Model.DataLayer;
 using Cynovex.Code.Model.ServiceAccessLayer;
+using Cynovex.Code.ViewModels.LaunchModels;
 using Cynovex.DataAccessLayer;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
@@ -153,6 +154,26 @@ namespace Cynovex.Code.ViewModels
             catch (Exception ex)
             {
                 Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
+            }
+        }
+
+        /// <summary>
+        /// The user's units for the workouts, here and in the profile, follow the watch's system
+        /// units (metric, else imperial); the screens showing them are told.
+        /// </summary>
+        protected void SaveUserUnits(int systemUnits)
+        {
+            var user = DBManager.GetCurrentUser();
+            if (user != null)
+            {
+                user.Units = systemUnits == (int)SystemUnits.SYSTEM_UNITS_METRIC ? (int)UserInfo.Unit.Metric : (int)UserInfo.Unit.Imperial;
+                DBManager.SaveUser(user);
+                WebService.SaveProfileAsync(new WebUserProfile { Units = user.Units });
+            }
+            IMvxMessenger messenger;
+            if (Mvx.TryResolve(out messenger))
+            {
+                messenger.Publish(new UnitsChangeMessage(this));
             }
         }
 

@@ -102,8 +102,8 @@ namespace Cynovex.Code.ViewModels
         }
 
         /// <summary>
-        /// A birth date after today is refused as the setup's birthday page does, and the date the
-        /// watch holds is taken and shown again (also over a date the pickers made on the way).
+        /// A birth date after today is refused as the setup's birthday page does, and the date last
+        /// stored is taken and shown again (also over a date the pickers made on the way).
         /// </summary>
         private void SetBirthDate(DateTime date)
         {
@@ -118,6 +118,7 @@ namespace Cynovex.Code.ViewModels
                     return;
                 }
                 Mvx.Resolve<ISettingsFileManager>().Set_settings_user_birthDate(date);
+                storedBirthDate = date;
                 ShowBirthDate(date);
                 SettingsManagerValueSetter.isPropertyChanged = true;
             }

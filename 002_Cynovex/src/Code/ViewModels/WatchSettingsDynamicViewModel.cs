@@ -4,16 +4,13 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using System.Windows.Input;
-using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.Code.Models;
 using Cynovex.Code.Utility;
 using Cynovex.Code.ViewModels.HomeModels.WatchSettings;
 using Cynovex.Code.ViewModels.HomeModels.WatchSettings.Clock;
 using Cynovex.Code.ViewModels.HomeModels.Workouts;
-using Cynovex.Code.ViewModels.LaunchModels;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
-using MvvmCross.Plugins.Messenger;
 
 namespace Cynovex.Code.ViewModels
 {
@@ -240,18 +237,7 @@ namespace Cynovex.Code.ViewModels
                 settings.Set_settings_user_flags_Height_Units(units);
                 settings.Set_settings_user_flags_Weight_Units(units);
                 SettingsManagerValueSetter.isPropertyChanged = true;
-                var user = DBManager.GetCurrentUser();
-                if (user != null)
-                {
-                    user.Units = index == 1 ? (int)UserInfo.Unit.Metric : (int)UserInfo.Unit.Imperial;
-                    DBManager.SaveUser(user);
-                    WebService.SaveProfileAsync(new WebUserProfile { Units = user.Units });
-                }
-                IMvxMessenger messenger;
-                if (Mvx.TryResolve(out messenger))
-                {
-                    messenger.Publish(new UnitsChangeMessage(this));
-                }
+                SaveUserUnits((int)units);
             }
             catch (Exception ex)
             {

@@ -12,7 +12,7 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings
     /// <summary>
     /// Restore: the user's other watches; the settings backed up from the chosen one (on the
     /// server, else the copy kept here) are written onto the connected watch, which keeps its
-    /// own identity and versions.
+    /// own identity and versions; the user's units follow the restored ones.
     /// </summary>
     public class RestoreWatchListViewModel : BaseViewModel
     {
@@ -97,6 +97,7 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings
                     return false;
                 }
                 SettingsManagerValueSetter.isPropertyChanged = false;
+                SaveUserUnits(settings.Get_settings_globalflags_systemunits());
                 SyncWatchSettings();
                 return true;
             }
