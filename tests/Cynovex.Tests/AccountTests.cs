@@ -99,8 +99,15 @@ namespace Cynovex.Tests
 
             var create = Sheet<CreatePasswordWindowController>();
             Assert.False(((CreatePasswordViewModel)create.baseViewModel).IsSignUpFlow);
+            // The sheet shows the secure fields; Show password shows the plain ones with what was typed.
+            Assert.True(Outlet<NSTextField>(create, "password1Field").Hidden);
+            Assert.False(Outlet<NSTextField>(create, "password1TextField").Hidden);
             Outlet<NSTextField>(create, "password1TextField").StringValue = "NewSecret456";
             Outlet<NSTextField>(create, "password2TextField").StringValue = "NewSecret456";
+            var show = Outlet<NSButton>(create, "showPwdButton");
+            show.State = NSCellStateValue.On;
+            show.PerformClick(null);
+            Assert.False(Outlet<NSTextField>(create, "password2Field").Hidden);
             Click(create, "submitButton");
 
             var result = Sheet<PasswordSuccessWindowController>();

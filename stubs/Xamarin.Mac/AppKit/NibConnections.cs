@@ -1,5 +1,6 @@
-// Stand-in for the action connections and tags the missing nibs held: a button outlet of the owner that
-// a nib connected to one of the owner's [Action] methods sends it when clicked, with the tag the nib gave.
+// Stand-in for the action connections, tags and starting hidden state the missing nibs held: a button outlet
+// of the owner that a nib connected to one of the owner's [Action] methods sends it when clicked, with the
+// tag the nib gave; the outlets a nib started hidden start hidden.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -77,10 +78,18 @@ namespace AppKit
             { "ElevationOverDistanceButton", "GraphsView" },
         };
 
+        // outlets the nib started hidden (the create-password sheet's plain fields, shown by "Show password")
+        static readonly string[] hidden = { "currentPasswordField", "password1Field", "password2Field" };
+
         internal static void Connect(NSObject owner)
         {
             if (owner == null)
                 return;
+            foreach (var name in hidden)
+            {
+                if (Outlet(owner, name) is NSView view)
+                    view.Hidden = true;
+            }
             foreach (var tag in tags)
             {
                 if (Outlet(owner, tag.Key) is NSControl tagged)
