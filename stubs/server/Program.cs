@@ -389,7 +389,7 @@ app.MapPost("/api/workouts", (HttpRequest r) => AsUserWithBody(r, (a, b) =>
     return Results.Json(WorkoutJson(wo), statusCode: 201);
 }));
 
-app.MapGet("/api/workouts", (HttpRequest r, string watch) => AsUser(r, a => Results.Json(state.Workouts
+app.MapGet("/api/workouts", (HttpRequest r, string watch) => string.IsNullOrEmpty(watch) ? Error(400, "A watch is needed.") : AsUser(r, a => Results.Json(state.Workouts
     .Where(x => x.Email == a.Email.ToLowerInvariant() && string.Equals(x.WatchUniqueId, watch, StringComparison.OrdinalIgnoreCase))
     .Select(WorkoutJson))));
 

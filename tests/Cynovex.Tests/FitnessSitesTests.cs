@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using Cynovex.Code.Model.DataLayer;
 using Cynovex.Code.ViewModels;
 using CynoVex.Mac;
@@ -45,6 +44,8 @@ namespace Cynovex.Tests
             sites.TableSelectionCommand.Execute(sites.FitnessSitesItemSource[0]);
             var sheet = Sheet<FitnessConnectionWindowController>();
             Assert.Equal("Mapmyfitness", ((FitnessConnectionViewModel)sheet.baseViewModel).FitApplication.AppName);
+            // Cancelled, its sign-in does not go on into the next test's session.
+            Click(sheet, "cancelButton");
         }
 
         [Fact]
@@ -91,17 +92,16 @@ namespace Cynovex.Tests
         public void AutoUploadSendsFlaggedWorkoutsToEachConnectedSiteOnce()
         {
             SignedInWithWatch();
+            SyncsEnded();
             Connect("Strava");
             Connect("Mapmyfitness");
-            // Connecting starts an upload of what the watch sync queued; it ends before this one.
             var watch = DB.GetWatchByWatchID(WatchId);
-            Until(() => DB.GetWorkouts(watch.LocalID).All(w => !w.NeedToUploadToThirdPartySites), "the uploads started by connecting");
-            Thread.Sleep(500);
+            ConnectingUploadEnded();
             int runkeeper = Uploads("runkeeper"), mapMyFitness = Uploads("mapmyfitness");
 
             var workout = FlaggedWorkout();
             Mvx.Resolve<IThirdPartyUploadService>().DoJob();
-            Until(() => !Reload(workout).NeedToUploadToThirdPartySites, "the upload");
+            Until(() => !UploadRunning(), "the upload");
 
             workout = Reload(workout);
             Assert.True(workout.IsUploadedToStrava);
@@ -110,11 +110,10 @@ namespace Cynovex.Tests
             Assert.True(Uploads("mapmyfitness") > mapMyFitness);
             Assert.Equal(runkeeper, Uploads("runkeeper"));
 
-            Thread.Sleep(500);
             Assert.All(DB.GetWorkouts(watch.LocalID), w => Assert.False(w.NeedToUploadToThirdPartySites));
             mapMyFitness = Uploads("mapmyfitness");
             Mvx.Resolve<IThirdPartyUploadService>().DoJob();
-            Thread.Sleep(1500);
+            Until(() => !UploadRunning(), "the second run");
             Assert.Equal(mapMyFitness, Uploads("mapmyfitness"));
         }
 
@@ -122,10 +121,10 @@ namespace Cynovex.Tests
         public void AFailedUploadKeepsTheWorkoutQueuedAndOfflineNothingIsSent()
         {
             SignedInWithWatch();
+            SyncsEnded();
             Connect("Mapmyfitness");
             var service = Mvx.Resolve<IThirdPartyUploadService>();
-            var running = service.GetType().GetField("isUploadInProgress", BindingFlags.Instance | BindingFlags.NonPublic);
-            Until(() => !(bool)running.GetValue(service), "the upload started by connecting");
+            ConnectingUploadEnded();
             DB.SaveUserApplication(new DBUserApplications { AppName = "Runkeeper", AppAccessToken = "expired", IsConnected = true, IsAutoUpload = true });
             var workout = FlaggedWorkout();
             int runkeeper = Uploads("runkeeper"), mapMyFitness = Uploads("mapmyfitness");
@@ -140,7 +139,7 @@ namespace Cynovex.Tests
             {
                 Mvx.RegisterSingleton<INetworkService>(network);
             }
-            Assert.False((bool)running.GetValue(service));
+            Assert.False(UploadRunning());
 
             service.DoJob();
             Until(() => Reload(workout).IsUploadedToMapMyFitness, "the upload to the good site");
@@ -149,6 +148,20 @@ namespace Cynovex.Tests
             Assert.False(workout.IsUploadedToRunkeeper);
             Assert.Equal(runkeeper, Uploads("runkeeper"));
             Assert.Equal(mapMyFitness + 1, Uploads("mapmyfitness"));
+        }
+
+        /// <summary>Connecting starts an upload of what the watch sync queued (the sync ended first): it has ended.</summary>
+        private static void ConnectingUploadEnded()
+        {
+            var watch = DB.GetWatchByWatchID(WatchId);
+            Until(() => DB.GetWorkouts(watch.LocalID).All(w => !w.NeedToUploadToThirdPartySites) && !UploadRunning(), "the uploads started by connecting");
+        }
+
+        /// <summary>Whether the upload service is running an upload (DoJob sets it before it returns).</summary>
+        private static bool UploadRunning()
+        {
+            var service = Mvx.Resolve<IThirdPartyUploadService>();
+            return (bool)service.GetType().GetField("isUploadInProgress", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(service);
         }
 
         /// <summary>Connect on the sites screen, then the sign-in sheet's web page, to the end.</summary>

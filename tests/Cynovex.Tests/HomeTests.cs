@@ -173,7 +173,10 @@ namespace Cynovex.Tests
                 settings.ReadSettingsBinary(second, second.Length);
                 MtpBindings.LetGoDevice();
                 Devices.SelectDeviceFromPluggedIn();
-                Click(Sheet<WatchSelectWindowController>(), "btnCancel");
+                var again = Sheet<WatchSelectWindowController>();
+                // While the sheet is open the kept watch is the open device (a sync reads its workouts).
+                Assert.Equal(WatchId, MtpBindings.GetStorageID());
+                Click(again, "btnCancel");
                 Until(() => Window.Sheets.Length == 0, "the sheet closed");
                 Assert.Equal(WatchId, MtpBindings.GetStorageID());
                 TXUtilities.Instance.ShowUpdatesView(false);
@@ -216,8 +219,7 @@ namespace Cynovex.Tests
             Func<int> updates = () => Notifications().Count(n => n.InformativeText == AppResources.UpdatesAvailable);
             int before = updates();
             Plug(55052);
-            Until(() => first.IsWatchConnected && second.IsWatchConnected, "both home screens on the watch");
-            Window.InvokeOnMainThread(() => { });
+            Until(() => first.IsWatchConnected && second.IsWatchConnected && updates() > before, "both home screens on the watch, and the notification");
             Assert.Equal(before + 1, updates());
         }
 

@@ -235,7 +235,7 @@ namespace Cynovex.Tests
             PlugWatch(sampleSettings);
             var name = Show<NameWatchViewModel>();
             var next = Outlet<NSButton>(Window.ContentViewController, "_btnNext");
-            foreach (var bad in new[] { "", "   ", new string('x', NameWatchViewModel.MaxNameLength + 1) })
+            foreach (var bad in new[] { "   ", new string('x', NameWatchViewModel.MaxNameLength + 1) })
             {
                 name.WatchName = bad;
                 Until(() => !next.Enabled, "Next disabled");

@@ -67,8 +67,8 @@ namespace Cynovex.Tests
         public void AnUpToDateWatchAndAppShowNoUpdates()
         {
             SignedInWithWatch();
-            Publish("/api/firmware/M087", "1.12.27");
-            Publish("/appcast.xml", TIConstants.APP_VERSION);
+            Publish("M087", "1.12.27");
+            Publish(null, TIConstants.APP_VERSION);
             try
             {
                 var updates = (UpdatesViewModel)OpenUpdates().baseViewModel;
@@ -80,8 +80,8 @@ namespace Cynovex.Tests
             }
             finally
             {
-                Publish("/api/firmware/M087", "2.1.0");
-                Publish("/appcast.xml", "1.1.0");
+                Publish("M087", "2.1.0");
+                Publish(null, "1.1.0");
             }
         }
 
@@ -91,7 +91,7 @@ namespace Cynovex.Tests
             SignedInWithWatch();
             var sheet = OpenUpdates();
             var updates = (UpdatesViewModel)sheet.baseViewModel;
-            Publish("/api/firmware/M087", "2.2.0");
+            Publish("M087", "2.2.0");
             try
             {
                 Click(sheet, "download1");
@@ -103,7 +103,7 @@ namespace Cynovex.Tests
             }
             finally
             {
-                Publish("/api/firmware/M087", "2.1.0");
+                Publish("M087", "2.1.0");
             }
         }
 
@@ -205,6 +205,8 @@ namespace Cynovex.Tests
         public void AboutShowsTheVersionsAndTheWatchsLastSync()
         {
             SignedInWithWatch();
+            // The sync the plug started stores its own time: it ends first.
+            SyncsEnded();
             var watch = DB.GetWatchByWatchID(WatchId);
             var synced = new DateTime(2024, 5, 14, 9, 30, 0, DateTimeKind.Utc);
             watch.LastSyncTime = synced;
@@ -215,9 +217,7 @@ namespace Cynovex.Tests
             var rows = about.SettingsItemSource.ToDictionary(i => i.Title, i => i.SubTitle);
             Assert.Equal(TIConstants.APP_VERSION, rows[AppResources.app_version]);
             Assert.Equal(watch.FirmwareVersion, rows[AppResources.firmware_version]);
-            // A sync the plug started may have finished meanwhile and stored its own time.
-            var stored = DB.GetWatchByWatchID(WatchId).LastSyncTime ?? synced;
-            Assert.Contains(rows[AppResources.last_sync], new[] { synced.ToLocalTime().ToString("g"), stored.ToLocalTime().ToString("g") });
+            Assert.Equal(synced.ToLocalTime().ToString("g"), rows[AppResources.last_sync]);
         }
 
         [Fact]

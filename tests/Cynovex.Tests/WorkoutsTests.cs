@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -96,21 +97,23 @@ namespace Cynovex.Tests
         {
             var watch = MetricUserWithWatch();
             var vm = WorkoutsScreen(watch);
-            // Durations and calories in orders of their own, unlike the distances' (bike, run, swim).
-            var own = new Dictionary<string, int[]> { { AppResources.Swim, new[] { 3000, 500 } }, { AppResources.Bike, new[] { 1000, 900 } }, { AppResources.Run, new[] { 2000, 100 } } };
+            // Start times (the ride after the swim), durations and calories in orders of their own,
+            // so that each of the six orders differs (distances: bike, run, swim).
+            var own = new Dictionary<string, int[]> { { AppResources.Swim, new[] { 2, 3000, 900 } }, { AppResources.Bike, new[] { 3, 1000, 500 } }, { AppResources.Run, new[] { 1, 2000, 100 } } };
             foreach (var workout in DB.GetWorkouts(watch.LocalID))
             {
-                workout.Duration = own[workout.WorkoutName][0];
-                workout.Calories = own[workout.WorkoutName][1];
+                workout.StartTime = new DateTime(2017, 5, own[workout.WorkoutName][0], 8, 0, 0, DateTimeKind.Utc);
+                workout.Duration = own[workout.WorkoutName][1];
+                workout.Calories = own[workout.WorkoutName][2];
                 DB.Update(workout);
             }
             var expected = new Dictionary<int, string[]>
             {
-                { WorkoutsViewModel.SortNewest, new[] { AppResources.Swim, AppResources.Bike, AppResources.Run } },
-                { WorkoutsViewModel.SortOldest, new[] { AppResources.Run, AppResources.Bike, AppResources.Swim } },
+                { WorkoutsViewModel.SortNewest, new[] { AppResources.Bike, AppResources.Swim, AppResources.Run } },
+                { WorkoutsViewModel.SortOldest, new[] { AppResources.Run, AppResources.Swim, AppResources.Bike } },
                 { WorkoutsViewModel.SortDistance, new[] { AppResources.Bike, AppResources.Run, AppResources.Swim } },
                 { WorkoutsViewModel.SortDuration, new[] { AppResources.Swim, AppResources.Run, AppResources.Bike } },
-                { WorkoutsViewModel.SortCalories, new[] { AppResources.Bike, AppResources.Swim, AppResources.Run } },
+                { WorkoutsViewModel.SortCalories, new[] { AppResources.Swim, AppResources.Bike, AppResources.Run } },
                 { WorkoutsViewModel.SortSport, new[] { AppResources.Run, AppResources.Bike, AppResources.Swim } }
             };
             Assert.Equal(expected.Count, vm.sortByPickerData.Count);

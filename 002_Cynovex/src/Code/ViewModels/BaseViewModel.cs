@@ -158,6 +158,15 @@ namespace Cynovex.Code.ViewModels
         }
 
         /// <summary>
+        /// The watch's model as stored here, else the model the setup registers.
+        /// </summary>
+        protected string WatchModelOf(PluggedInWatch watch)
+        {
+            var model = watch == null ? null : DBManager.GetWatchByWatchID(watch.WatchUniquID)?.WatchModel;
+            return string.IsNullOrEmpty(model) ? SetupStepViewModel.WatchModel : model;
+        }
+
+        /// <summary>
         /// The user's units for the workouts, here and in the profile, follow the watch's system
         /// units (metric, else imperial); the screens showing them are told.
         /// </summary>

@@ -199,8 +199,8 @@ namespace Cynovex.Code.ViewModels
         }
 
         /// <summary>
-        /// Watches plugged in before the user signed in (or before the program started) were
-        /// never taken on arrival: they are read now.
+        /// With no watch in the plugged-in list, the watches plugged in before the user signed in
+        /// (or before the program started) are read.
         /// </summary>
         private static void LoadWatchesPluggedBeforeLogin()
         {
@@ -460,8 +460,7 @@ namespace Cynovex.Code.ViewModels
                 {
                     return false;
                 }
-                var model = DBManager.GetWatchByWatchID(connected.WatchUniquID)?.WatchModel;
-                var result = await WebService.GetLatestFirmwareAsync(string.IsNullOrEmpty(model) ? SetupStepViewModel.WatchModel : model);
+                var result = await WebService.GetLatestFirmwareAsync(WatchModelOf(connected));
                 return result.Success && result.Data != null && TXUtilities.CompareVersions(result.Data.Version, WatchFirmwareVersion()) > 0;
             }
             catch (Exception ex)

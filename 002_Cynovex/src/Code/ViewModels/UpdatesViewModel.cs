@@ -193,8 +193,7 @@ namespace Cynovex.Code.ViewModels
             }
             if (watch != null || IsRestoreMode)
             {
-                var model = watch == null ? null : DBManager.GetWatchByWatchID(watch.WatchUniquID)?.WatchModel;
-                var result = Task.Run(() => WebService.GetLatestFirmwareAsync(string.IsNullOrEmpty(model) ? SetupStepViewModel.WatchModel : model)).Result;
+                var result = Task.Run(() => WebService.GetLatestFirmwareAsync(WatchModelOf(watch))).Result;
                 if (result.Success && result.Data != null)
                 {
                     latestFirmware = result.Data;
