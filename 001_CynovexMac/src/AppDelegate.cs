@@ -402,7 +402,6 @@ namespace CynoVex.Mac
                 var setup = new Setup(this, presenter);
                 setup.Initialize();
                 Mvx.RegisterSingleton<ICustomPresenter>(presenter);
-                Mvx.Resolve<IMvxAppStart>().Start();
                 Mac_CynovexHelp.CreateMapFiles();
                 _window.MakeKeyAndOrderFront(this); 
                 // The delegate is assigned after the first MakeKeyAndOrderFront. WillClose
@@ -435,6 +434,7 @@ namespace CynoVex.Mac
                     TIConstants.APP_UPDATE_URL_MAC = PCAppUpdateURl;
                     Mvx.Resolve<ILoggerService>().Debug("PC App Update URL is : " + PCAppUpdateURl);
                 }
+                Mvx.Resolve<IMvxAppStart>().Start();
                 // Launch agent and login item are brought in line with the stored settings on
                 // every start.
                 updateLaunchPlists();

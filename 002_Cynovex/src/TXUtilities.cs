@@ -76,8 +76,8 @@ namespace Cynovex
         }
 
         /// <summary>
-        /// Reads the appcast feed at url and returns the highest version it offers (the short
-        /// version string, else the build version). Network and XML errors are thrown to the caller.
+        /// Reads the appcast feed at url and returns the highest version it offers (each item's
+        /// sparkle:version). Network and XML errors are thrown to the caller.
         /// </summary>
         public string GetLatestAppVersionMAC(string url)
         {
@@ -89,11 +89,7 @@ namespace Cynovex
             var versions = new List<string>();
             foreach (var item in XDocument.Parse(xml).Descendants("item"))
             {
-                var enclosure = item.Element("enclosure");
-                var version = (string)item.Element(SparkleNs + "shortVersionString")
-                    ?? (string)enclosure?.Attribute(SparkleNs + "shortVersionString")
-                    ?? (string)item.Element(SparkleNs + "version")
-                    ?? (string)enclosure?.Attribute(SparkleNs + "version");
+                var version = (string)item.Element(SparkleNs + "version");
                 if (!string.IsNullOrWhiteSpace(version))
                 {
                     versions.Add(version.Trim());

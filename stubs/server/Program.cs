@@ -431,10 +431,8 @@ app.MapGet("/appcast.xml", (HttpRequest r) =>
         string v = state.AppVersion;
         string xml = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n"
             + "<rss version=\"2.0\" xmlns:sparkle=\"http://www.andymatuschak.org/xml-namespaces/sparkle\">\n"
-            + "  <channel>\n    <title>Cynovex Connect</title>\n    <item>\n"
-            + "      <title>Cynovex Connect " + v + "</title>\n"
+            + "  <channel>\n    <item>\n"
             + "      <sparkle:version>" + v + "</sparkle:version>\n"
-            + "      <sparkle:shortVersionString>" + v + "</sparkle:shortVersionString>\n"
             + "    </item>\n  </channel>\n</rss>\n";
         return Results.Content(xml, "application/rss+xml");
     }

@@ -217,6 +217,36 @@ namespace Cynovex.Tests
         }
 
         [Fact]
+        public void TheAppsUpdateNowStartsTheClosedDrivesAgainAndTellsTheFirmwarePageThatNoUpdateCame()
+        {
+            SignUp();
+            PlugWatch(sampleSettings);
+            WithDropboxRunning(() =>
+            {
+                var firmware = Show<FirmwareUpdateViewModel>();
+                Click(Sheet<UpdatesWindowController>(), "download1");
+                Click(Sheet<CloudDrivesPopUpWindowController>(), "Okbutton");
+                Assert.False(DropboxRuns());
+                Click(Sheet<UpdatesWindowController>(), "download2");
+                Until(() => firmware.IsNextButtonEnable, "Next enabled");
+                Assert.Empty(Window.Sheets);
+                Assert.True(DropboxRuns());
+            });
+        }
+
+        [Fact]
+        public void AWatchPluggedBeforeSignUpIsSeenByTheConnectPage()
+        {
+            ToLogin();
+            Plug(55052);
+            SignUp();
+            Click("btnNext");
+            var connect = Screen<ConnectWatchViewModel>();
+            Until(() => connect.IsWatchConnected, "watch connected", 10);
+            Assert.Equal(WatchId, Devices.GetWatchConnected().WatchUniquID);
+        }
+
+        [Fact]
         public void WhyDoWeNeedThisOpensTheInfoSheet()
         {
             SignUp();

@@ -158,6 +158,28 @@ namespace Cynovex.Code.ViewModels
         }
 
         /// <summary>
+        /// With no watch in the plugged-in list, the watches plugged in before the user signed in
+        /// (or before the program started) are read.
+        /// </summary>
+        protected static void LoadWatchesPluggedBeforeLogin()
+        {
+            var devices = Mvx.Resolve<IDeviceManagerService>();
+            if (devices.getWatchPluggedInList().Count > 0)
+            {
+                return;
+            }
+            var help = Mvx.Resolve<ICynovexHelpService>();
+            if (help.WatchesLoadedAtLaunch())
+            {
+                devices.SelectDeviceFromPluggedIn(false);
+            }
+            else
+            {
+                help.deviceMountedAtLaunch();
+            }
+        }
+
+        /// <summary>
         /// The watch's model as stored here, else the model the setup registers.
         /// </summary>
         protected string WatchModelOf(PluggedInWatch watch)

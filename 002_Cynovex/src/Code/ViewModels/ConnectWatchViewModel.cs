@@ -17,6 +17,7 @@ namespace Cynovex.Code.ViewModels
         public ConnectWatchViewModel()
         {
             refreshToken = Mvx.Resolve<IMvxMessenger>().Subscribe<RefreshWatchSelectViewMessage>(m => Refresh());
+            LoadWatchesPluggedBeforeLogin();
             Refresh();
         }
 

@@ -199,28 +199,6 @@ namespace Cynovex.Code.ViewModels
         }
 
         /// <summary>
-        /// With no watch in the plugged-in list, the watches plugged in before the user signed in
-        /// (or before the program started) are read.
-        /// </summary>
-        private static void LoadWatchesPluggedBeforeLogin()
-        {
-            var devices = Mvx.Resolve<IDeviceManagerService>();
-            if (devices.getWatchPluggedInList().Count > 0)
-            {
-                return;
-            }
-            var help = Mvx.Resolve<ICynovexHelpService>();
-            if (help.WatchesLoadedAtLaunch())
-            {
-                devices.SelectDeviceFromPluggedIn(false);
-            }
-            else
-            {
-                help.deviceMountedAtLaunch();
-            }
-        }
-
-        /// <summary>
         /// The home screen on show reads the watches and the update state again; an update tells
         /// it when it starts and ends.
         /// </summary>

@@ -266,7 +266,7 @@ namespace Cynovex.Code.ViewModels
                 if (which == 1)
                 {
                     Mvx.Resolve<ICynovexHelpService>().CheckPCAutoUpdate();
-                    ShowViewModel<UpdatesViewModel>(new { DismissPopup = "true" });
+                    CancelAll();
                     return;
                 }
                 if (TIConstants.IsUpdateInProgress)
