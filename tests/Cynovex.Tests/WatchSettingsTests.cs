@@ -309,7 +309,8 @@ namespace Cynovex.Tests
             var before = File.ReadAllBytes(SettingsPath);
             var page = (BaseViewModel)ScreenPage();
             Select(Screen<HomeViewModel>(), AppResources.Fitness_Sites);
-            Until(() => !File.ReadAllBytes(SettingsPath).SequenceEqual(before) && !page.IsBusy, "the save to the watch");
+            Until(() => !File.ReadAllBytes(SettingsPath).SequenceEqual(before), "the save to the watch");
+            Until(() => !page.IsBusy, "the end of the page's save");
         }
 
         /// <summary>The watch's settings file as a new SettingsFileManager reads it.</summary>
