@@ -78,8 +78,9 @@ namespace Cynovex.Tests
             }
 
             var site = new ThirdPartyFitnessViewModel().FitnessSitesItemSource.Single(i => i.AppName == "Mapmyfitness");
-            // The user's Cancel comes before the sign-in page answers: both on the main thread.
-            Window.InvokeOnMainThread(() =>
+            // The user's Cancel comes before the sign-in page answers: the page's reports queue on
+            // the main thread behind it.
+            OnMainQueue(() =>
             {
                 site.SelectionCommand.Execute(site);
                 Click(Window.Sheets.Select(s => s.WindowController).OfType<FitnessConnectionWindowController>().Single(), "cancelButton");
