@@ -52,7 +52,7 @@ API void g_GetRecordsBinary(uint8_t *buf) { memcpy(buf, R, sizeof R); }
     API int get(void) { return (int)R[i]; } \
     API int set(uint32_t v) { R[i] = v; return 0; }
 
-RECORD(m_GetRunBestMileTime, SetRunBestMileTime, 0)
+RECORD(GetRunBestMileTime, SetRunBestMileTime, 0)
 RECORD(GetRunBestMileDate, SetRunBestMileDate, 1)
 RECORD(GetBestKMTime, SetBestKMTime, 2)
 RECORD(GetBestKMDate, SetBestKMDate, 3)

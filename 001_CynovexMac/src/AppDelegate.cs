@@ -89,9 +89,9 @@ namespace CynoVex.Mac
                     if(!TIConstants.IsUpdateInProgress)
                     MtpBindings.getDevice("");
 
-                    // Product id 55044 is handled as a restore-mode watch. It is recorded once and
-                    // then the method returns, so it never enters the plugged-in list or
-                    // devicelist.
+                    // Product id 55044 is handled as a restore-mode watch. The first arrival outside
+                    // a firmware update is recorded and the method returns; a later arrival, or one
+                    // during a firmware update, goes on to be registered as below.
                     if (e.Device.IdProduct == 55044)
                     {
                         // The id is taken only when none is stored yet and no firmware update is
@@ -295,7 +295,7 @@ namespace CynoVex.Mac
             {
                 // Only the stored subscription token is dropped here. The messenger service itself
                 // stays alive until the app terminates.
-                mMessangerService.Unsubscribe<RestartedRestoreWatchMessage>(_tokenQuiteDrives);
+                mMessangerService.Unsubscribe<LaunchDrivesMessage>(_tokenQuiteDrives);
                 _tokenQuiteDrives = null;
 
                 InvokeOnMainThread(() =>

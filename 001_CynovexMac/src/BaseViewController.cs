@@ -145,10 +145,10 @@ namespace CynoVex.Mac
 			base.ViewDidLayout();
             try
             {
-                var x = (float)(this.View.Frame.X + (View.Frame.Size.Width / 2));
-                var y = (float)(this.View.Frame.Y + (View.Frame.Size.Height / 2));
+                var x = (float)(this.View.Bounds.X + (View.Bounds.Size.Width / 2));
+                var y = (float)(this.View.Bounds.Y + (View.Bounds.Size.Height / 2));
                 progress.Frame = (new CGRect(x - 16, y - 16, 32, 32));
-                progressBgView.Frame = View.Frame;
+                progressBgView.Frame = View.Bounds;
 
             }
             catch (Exception e)

@@ -448,14 +448,14 @@ namespace CynoVex.Mac
 
                         setContentInsets (45.0f);
 
-                    } else {
+                    } else if (customView1HeightConstraint.Constant != 0) {
                         // The row's current height is subtracted before the row is zeroed;
                         // reversing these two lines would subtract 0. For example, 165 - 45 gives
                         // 120.
                         Alaram1CustomViewHeightConstraint.Constant = Alaram1CustomViewHeightConstraint.Constant - customView1HeightConstraint.Constant;
                         customView1HeightConstraint.Constant = 0.0f;
-                        // The inset always shrinks by 45, even when the row was already 0 and the
-                        // section height did not change.
+                        // The inset shrinks by 45 only when the row was shown; a change between
+                        // two other repeat choices leaves both as they are.
                         setContentInsets (-45.0f);
                     }
                 } 
@@ -465,7 +465,7 @@ namespace CynoVex.Mac
                         customView2HeightConstraint.Constant = 45.0f;
                         Alaram2CustomViewHeightConstraint.Constant = Alaram2CustomViewHeightConstraint.Constant + customView2HeightConstraint.Constant;
                         setContentInsets (45.0f);
-                    } else {
+                    } else if (customView2HeightConstraint.Constant != 0) {
                         Alaram2CustomViewHeightConstraint.Constant = Alaram2CustomViewHeightConstraint.Constant - customView2HeightConstraint.Constant;
                         customView2HeightConstraint.Constant = 0.0f;
                         setContentInsets (-45.0f);
@@ -479,7 +479,7 @@ namespace CynoVex.Mac
                         Alaram3CustomViewHeightConstraint.Constant = Alaram3CustomViewHeightConstraint.Constant + customView3HeightConstraint.Constant;
                         setContentInsets (45.0f);
 
-                    } else {
+                    } else if (customView3HeightConstraint.Constant != 0) {
                         Alaram3CustomViewHeightConstraint.Constant = Alaram3CustomViewHeightConstraint.Constant - customView3HeightConstraint.Constant;
                         customView3HeightConstraint.Constant = 0.0f;
                         setContentInsets (-45.0f);

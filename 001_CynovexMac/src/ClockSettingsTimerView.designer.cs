@@ -137,7 +137,7 @@ namespace CynoVex.Mac
         private void FeedbackPickerActivated(object sender, EventArgs e)
         {
             var comboBox = sender as NSComboBox;
-            currentViewModel.FeedbackSelected = currentViewModel.FeedbackPickerData[(int)comboBox.SelectedIndex];
+            currentViewModel.FeedbackSelected = comboBox.SelectedValue?.ToString();
             currentViewModel.SaveCommand.Execute(this);
         }
 		#endregion

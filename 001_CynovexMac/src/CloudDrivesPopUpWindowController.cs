@@ -14,18 +14,16 @@ namespace CynoVex.Mac
 
         public CloudDrivesPopUpWindowController(IntPtr handle) : base(handle)
         {
-            Initialize();
         }
 
         [Export("initWithCoder:")]
         public CloudDrivesPopUpWindowController(NSCoder coder) : base(coder)
         {
-            Initialize();
         }
 
         /// <summary>
-        /// This is the only constructor that sets IsFromOnBoarding. The nib and handle constructors
-        /// leave it false before Initialize reads it.
+        /// This is the only constructor that sets IsFromOnBoarding and runs Initialize; the nib and
+        /// handle constructors have no window or outlets yet.
         /// </summary>
         public CloudDrivesPopUpWindowController(bool isFromOnBoarding) : base("CloudDrivesPopUpWindow")
         {
@@ -80,7 +78,8 @@ namespace CynoVex.Mac
             foreach (var runningApp in runningApplications)
             {
                 // The match is on the lowercased bundle identifier, not the display name, so every
-                // pattern below must be lowercase. A null BundleIdentifier would throw here.
+                // pattern below must be lowercase. CheckCloudServices keeps only applications
+                // that have a BundleIdentifier.
                 var appName = runningApp.BundleIdentifier.ToLower();
                 // Order matters because the first matching branch wins. "mega" is a plain
                 // substring test and also matches any identifier containing those letters. The

@@ -48,9 +48,8 @@ namespace CynoVex.Mac
                     // model holds.
                     if (screenName == "NewWatchView" && _dropdownTabsItemSource != null)
                     {
-                        // Indexing [0] throws on an empty list; the catch below logs it and the
-                        // table is not reloaded.
-                        if (_dropdownTabsItemSource[0] == AppResources.my_watches)
+                        // An empty list has no leading entry to remove.
+                        if (_dropdownTabsItemSource.Count > 0 && _dropdownTabsItemSource[0] == AppResources.my_watches)
                         {
                             _dropdownTabsItemSource.RemoveAt(0);
                         }

@@ -142,29 +142,31 @@ namespace CynoVex.Mac
 				});
 			} 
 			catch (System.ComponentModel.Win32Exception win32ex) {
-				// Only this error code is logged; any other Win32Exception is caught and dropped
-				// without a log entry.
+				// Only this error code is logged; any failure tells the view model, as in
+				// HandleTwitter.
 				if (win32ex.ErrorCode == -2147467259) {
 					Mvx.Resolve<Cynovex.ILoggerService>().Debug ("Exception in HandleEndomondo");
 				} 
+				this.currentViewModel.FitnessConnectedCommand.Execute (String.Empty);
 			} 
 			catch (Exception ex) 
 			{
 				Mvx.Resolve<Cynovex.ILoggerService>().Debug ("Exception in HandleEndomondo :" + ex.Message);
+				this.currentViewModel.FitnessConnectedCommand.Execute (String.Empty);
 			}
 		}
 
 		void HandleTwitter()
 		{
 			TwitterUtil.WebRequestBuilder.RequestType = TwitterUtil.OAuthRequestType.Twitter;
-			// This call sits outside the try, so a failure here is not caught by the handlers
-			// below.
-			TwitterUtil.TwitterStuff.TwitterRequestToken = this.webRequestBuilder.GetRequestToken(this.FitApplication.ClientId, FitApplication.ClientSecret, TwitterUtil.TwitterStuff.callbackAddy);
-
-			var target = "https://twitter.com/oauth/authenticate?oauth_token=" + TwitterUtil.TwitterStuff.TwitterRequestToken.Token;
-
+			// A failure to get the request token is caught by the handlers below, which tell the
+			// view model.
 			try 
 			{
+				TwitterUtil.TwitterStuff.TwitterRequestToken = this.webRequestBuilder.GetRequestToken(this.FitApplication.ClientId, FitApplication.ClientSecret, TwitterUtil.TwitterStuff.callbackAddy);
+
+				var target = "https://twitter.com/oauth/authenticate?oauth_token=" + TwitterUtil.TwitterStuff.TwitterRequestToken.Token;
+
 				this.InvokeOnMainThread (() => {
 					this.webView.MainFrame.LoadRequest (new NSUrlRequest (new NSUrl (target)));
 				});
@@ -224,12 +226,13 @@ namespace CynoVex.Mac
 
 					var url = this.webView.MainFrameUrl;
 
-					if (url.Contains ("verifier")) {
+					if (url.Contains ("verifier") && !IsFitnessCommandCalled) {
+						IsFitnessCommandCalled = true;
 						progressView.StartAnimation(this);
 						// The start is the index of "oauth_verifier" plus 15, the name and its
-						// "="; the length is the rest of the URL. For "a?oauth_verifier=XYZ",
-						// index 2 gives start 17 and length 3, "XYZ".
-						this.currentViewModel.FitnessConnectedCommand.Execute (url.Substring (url.IndexOf ("oauth_verifier") + 1 + 14, url.Length - (url.IndexOf ("oauth_verifier") + 1 + 15) + 1));
+						// "="; the length is the rest of the URL, up to a following parameter. For
+						// "a?oauth_verifier=XYZ", index 2 gives start 17 and length 3, "XYZ".
+						this.currentViewModel.FitnessConnectedCommand.Execute (url.Substring (url.IndexOf ("oauth_verifier") + 1 + 14, url.Length - (url.IndexOf ("oauth_verifier") + 1 + 15) + 1).Split ('&') [0]);
 					} 
 				}
 			} 

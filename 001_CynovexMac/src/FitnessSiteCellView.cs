@@ -51,34 +51,16 @@ namespace CynoVex.Mac
                 set.Bind(this).For(x => x.IsConnected).To(x => x.IsConnected);
 
                 set.Bind(this.lblTitle).To(vm => vm.Title);
-                // The connect command receives currentItem, so the handler knows which site row
-                // was clicked.
-                set.Bind(this.connectButton).To(x => x.SelectionCommand).CommandParameter(currentItem);
-                set.Bind(this.autoUploadButton).To(x => x.AutoUploadSelectionCommand).CommandParameter(currentItem);
+                // The commands receive currentItem as it is at the click, so a reused cell acts
+                // for the site row it shows now.
+                connectButton.Activated += (sender, e) => currentItem.SelectionCommand.Execute(currentItem);
+                autoUploadButton.Activated += (sender, e) => currentItem.AutoUploadSelectionCommand.Execute(currentItem);
                 set.Bind(this.connectButton).For(x => x.Title).To(x => x.ConnectButtonTitle);
                 set.Bind(this.autoUploadButton).For(x => x.Title).To(x => x.AutoUploadTitle);
                 // Bound by the string "State" so the toggle's on/off state follows IsAutoUploadOn.
                 set.Bind(this.autoUploadButton).For("State").To(x => x.IsAutoUploadOn);
 
                 set.Apply();
-
-                // if connected, tweak the button colors a bit
-				if (IsConnected)
-				{
-					// A layer is needed before its border and background can be set.
-					this.connectButton.WantsLayer = true;
-					this.connectButton.Layer.BorderWidth = 0;
-					this.connectButton.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#e1151b").CGColor;
-					connectButton.SetButtonTitleColor(NSColor.White);
-				}
-				else
-				{
-					this.connectButton.WantsLayer = true;
-					this.connectButton.Layer.BorderWidth = 1;
-					this.connectButton.Layer.BorderColor = Mac_Utility.GetColorFromHex("#747474").CGColor;
-					this.connectButton.Layer.BackgroundColor = NSColor.White.CGColor;
-					connectButton.SetButtonTitleColor(NSColor.Black);
-				}
 
                 // Reads currentItem directly, so it must be assigned before the deferred binding
                 // runs, or this throws.
@@ -116,6 +98,24 @@ namespace CynoVex.Mac
                 {
                     autoUploadButton.Hidden = true;
                 }
+
+                // if connected, tweak the button colors a bit; they follow each change of the site
+				if (IsConnected)
+				{
+					// A layer is needed before its border and background can be set.
+					this.connectButton.WantsLayer = true;
+					this.connectButton.Layer.BorderWidth = 0;
+					this.connectButton.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#e1151b").CGColor;
+					connectButton.SetButtonTitleColor(NSColor.White);
+				}
+				else
+				{
+					this.connectButton.WantsLayer = true;
+					this.connectButton.Layer.BorderWidth = 1;
+					this.connectButton.Layer.BorderColor = Mac_Utility.GetColorFromHex("#747474").CGColor;
+					this.connectButton.Layer.BackgroundColor = NSColor.White.CGColor;
+					connectButton.SetButtonTitleColor(NSColor.Black);
+				}
 			}
         }
 

@@ -415,9 +415,8 @@ namespace CynoVex.Mac
             }
             string filePath = Path.Combine(docsPath, filename);
             System.Console.WriteLine(filePath);
-            // OpenWrite does not truncate. If the existing file is longer than fileBytes, its
-            // trailing bytes remain after the new data.
-            using (Stream file = File.OpenWrite(filePath))
+            // Create truncates, so a shorter file leaves none of the last one's bytes behind.
+            using (Stream file = File.Create(filePath))
                 file.Write(fileBytes, 0, fileBytes.Length);
             temperoryFitFilePath = filePath;
         }
@@ -706,15 +705,15 @@ namespace CynoVex.Mac
       //   /dev/disk1s5 on /Volumes/CC (hfs, local, nodev, nosuid, journaled)
             var yellow=op.Split(new string[]{"\n"},StringSplitOptions.None);
             foreach(var item in yellow){
-                // A plain substring test, so "/dev/disk1" also matches lines for "/dev/disk1s5".
-                // The first matching line in the mount output wins.
-                if(item.Contains(bsdname) && item.Contains("on")){
-                    // Splitting on "on" returns the text after the first "on" in the line. The
-                    // first space-separated word of the trimmed rest is taken as the mount point,
-                    // so "/dev/disk1s5 on /Volumes/CC (hfs...)" gives "/Volumes/CC".
-                    var p=item.Split(new string[]{"on"},StringSplitOptions.None);
+                // The line must start with the whole device name, so "/dev/disk1" does not match
+                // lines for "/dev/disk1s5". The first matching line in the mount output wins.
+                if(item.StartsWith(bsdname + " ") && item.Contains("on")){
+                    // Splitting at the first " on " leaves the text after the device name. The
+                    // trimmed rest up to " (" is taken as the mount point, spaces included, so
+                    // "/dev/disk1s5 on /Volumes/My CC (hfs...)" gives "/Volumes/My CC".
+                    var p=item.Split(new string[]{" on "},2,StringSplitOptions.None);
                     if(p.Length>=2){
-                                var final=p[1].Trim().Split(new string[]{" "},StringSplitOptions.None)[0];
+                                var final=p[1].Trim().Split(new string[]{" ("},StringSplitOptions.None)[0];
                          Mvx.Resolve<Cynovex.ILoggerService>().Debug("returning from getmountpath with final= "+final);
 
                         return final;
@@ -773,10 +772,11 @@ namespace CynoVex.Mac
         {
             string[] appver=versionserver.Split('.');
             string[] localAppver= versionlocal.Split ('.');
-            for(int i=0;i<4;i++)
+            // A missing part counts as 0, so "1.2" and "1.2.0.0" are the same version.
+            for(int i=0;i<Math.Max(appver.Length, localAppver.Length);i++)
             {
-                int appserver=Convert.ToInt32( appver[i]);
-                int applocal=Convert.ToInt32(localAppver[i]);
+                int appserver=Convert.ToInt32(i < appver.Length ? appver[i] : "0");
+                int applocal=Convert.ToInt32(i < localAppver.Length ? localAppver[i] : "0");
 
                 if(appserver>applocal)
                 {
@@ -805,9 +805,9 @@ namespace CynoVex.Mac
     {
         try
         {
-            // Returns the server version without dots, or "" on failure, which
-            // IsPCAppUpdateAvailable treats as 0.
-            var verstr1 = Cynovex.TXUtilities.Instance.GetLatestAppVersionMAC(Cynovex.TIConstants.APP_UPDATE_URL_MAC).Replace(".", "");
+            // Returns the server version, or "" on failure, which IsPCAppUpdateAvailable treats
+            // as 0.
+            var verstr1 = Cynovex.TXUtilities.Instance.GetLatestAppVersionMAC(Cynovex.TIConstants.APP_UPDATE_URL_MAC);
             return verstr1;
         }
         catch (Exception ex)
@@ -912,14 +912,13 @@ namespace CynoVex.Mac
         try
         {
             var appVersionOnServer = Mvx.Resolve<Cynovex.ICynovexHelpService>().GetPCAppVersionFromServer();
-            // Dots are removed and the rest is compared as one integer. For example, "1.2.3"
-            // becomes 123. An empty string counts as 0, and non-numeric text ends up in the catch,
-            // which yields false.
-            var appVersion = Cynovex.TIConstants.APP_VERSION.Replace(".", "");
+            // The versions are compared part by part, so "2.0.0" is newer than "1.10.0". An empty
+            // string counts as 0, and non-numeric text yields false.
+            var appVersion = Cynovex.TIConstants.APP_VERSION;
             if (appVersionOnServer == "") { appVersionOnServer = "0"; }
             if (appVersion == "") { appVersion = "0"; }
 
-            if (Convert.ToInt32(appVersionOnServer) > Convert.ToInt32(appVersion))
+            if (compareVersions(appVersion, appVersionOnServer))
             {
                 isUpdateAvailable = true;
             }

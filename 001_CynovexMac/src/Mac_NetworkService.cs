@@ -27,8 +27,8 @@ namespace CynoVex.Mac
 		{
 			var canReachHost = reachability.TryGetFlags(out flags);
 
-			// Exact equality, so Reachable combined with any other flag reports false.
-			if (flags == NetworkReachabilityFlags.Reachable)
+			// Reachable is one bit of the flags; other bits may be set beside it.
+			if ((flags & NetworkReachabilityFlags.Reachable) != 0)
 			{
 				canReachHost = true;
 			}
@@ -52,13 +52,12 @@ namespace CynoVex.Mac
 
 		void OnChange(NetworkReachabilityFlags flags)
         {
-            // Only a value of exactly Reachable or exactly zero publishes a message; any other
-            // combination of flags is ignored, so listeners keep the last state.
-            if (flags == NetworkReachabilityFlags.Reachable)
+            // The Reachable bit alone decides; every change publishes the new state.
+            if ((flags & NetworkReachabilityFlags.Reachable) != 0)
             {
                 mMessangerService.Publish(new NetworkChangeMessage(this, true));
             }
-            else if (flags == 0)
+            else
             {
                 mMessangerService.Publish(new NetworkChangeMessage(this, false));
             }

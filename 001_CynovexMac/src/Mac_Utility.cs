@@ -75,11 +75,10 @@ namespace CynoVex.Mac
 				if (hexString.Length != 6)
 					return NSColor.Black;
 
-				// Divides by 256, so "ff" gives 255/256, about 0.996, and "3B" gives 59/256, about
-				// 0.23.
-				float red = (float)(int.Parse(hexString.Substring(0, 2), NumberStyles.AllowHexSpecifier) / 256d);
-				float green = (float)(int.Parse(hexString.Substring(2, 2), NumberStyles.AllowHexSpecifier) / 256d);
-				float blue = (float)(int.Parse(hexString.Substring(4, 2), NumberStyles.AllowHexSpecifier) / 256d);
+				// Divides by 255, so "ff" gives 1, and "3B" gives 59/255, about 0.23.
+				float red = (float)(int.Parse(hexString.Substring(0, 2), NumberStyles.AllowHexSpecifier) / 255d);
+				float green = (float)(int.Parse(hexString.Substring(2, 2), NumberStyles.AllowHexSpecifier) / 255d);
+				float blue = (float)(int.Parse(hexString.Substring(4, 2), NumberStyles.AllowHexSpecifier) / 255d);
 
 				return NSColor.FromDeviceRgba(red, green, blue, 1);
 			}

@@ -112,8 +112,7 @@ namespace CynoVex.Mac
             // Six-byte unmanaged buffer that the native call fills with the storage ID.
             IntPtr id = Marshal.AllocHGlobal(6);
 
-            // Buffer is freed only on the success path; on a zero or negative return it stays
-            // allocated.
+            // Buffer is freed on both paths.
             if (getStorageID(id) >0  )
             {
                 Byte[] result = new byte[6];
@@ -124,6 +123,7 @@ namespace CynoVex.Mac
                 // characters.
                 return System.Text.Encoding.UTF8.GetString(result);
             }
+            Marshal.FreeHGlobal(id);
             return "";
         }
 

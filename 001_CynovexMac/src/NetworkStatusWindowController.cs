@@ -58,13 +58,11 @@ namespace CynoVex.Mac
 
         public NetworkStatusWindowController(IntPtr handle) : base(handle)
         {
-            Initialize();
 		}
 
 		[Export("initWithCoder:")]
 		public NetworkStatusWindowController(NSCoder coder) : base(coder)
 		{
-			Initialize();
 		}
 
 		/// <summary>
@@ -91,8 +89,8 @@ namespace CynoVex.Mac
 		}
 
 		/// <summary>
-		/// The IntPtr and NSCoder constructors leave AlertMessage null, so the view model receives
-		/// null there.
+		/// Run by the message constructor only: the IntPtr and NSCoder constructors have no window
+		/// or outlets yet.
 		/// </summary>
 		void Initialize()
 		{

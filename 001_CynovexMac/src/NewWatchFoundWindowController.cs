@@ -12,8 +12,8 @@ using Cynovex.Code.ViewModels.HomeModels.WatchSettings;
 namespace CynoVex.Mac
 {
 	/// <summary>
-	/// Window controller listing newly detected watches so the user can pick one and connect; every
-	/// constructor runs Initialize.
+	/// Window controller listing newly detected watches so the user can pick one and connect; only
+	/// the constructor that loads the window runs Initialize.
 	/// </summary>
 	[Register("NewWatchFoundWindowController")]
 	public class NewWatchFoundWindowController : BaseWindowController
@@ -21,13 +21,11 @@ namespace CynoVex.Mac
         Cynovex.Code.ViewModels.NewWatchFoundViewModel currentViewModel;
         public NewWatchFoundWindowController(IntPtr handle) : base(handle)
         {
-            Initialize();
 		}
 
 		[Export("initWithCoder:")]
 		public NewWatchFoundWindowController(NSCoder coder) : base(coder)
 		{
-			Initialize();
 		}
 
 		public NewWatchFoundWindowController() : base("NewWatchFoundWindow")

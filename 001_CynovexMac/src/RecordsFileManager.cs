@@ -131,7 +131,7 @@ namespace CynoVex.Mac
         /// </summary>
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         protected extern static int g_ReadRecordsFromFile(string SourcePath);
-        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("__Internal", EntryPoint = "GetRunBestMileTime", CallingConvention = CallingConvention.Cdecl)]
         protected extern static int m_GetRunBestMileTime();
         [DllImport("__Internal", EntryPoint = "GetRunBestMileDate", CallingConvention = CallingConvention.Cdecl)]
         protected extern static int m_GetRunBestMileDate();

@@ -85,9 +85,9 @@ namespace CynoVex.Mac
 				// in. For a subtitle "Remove Tom?" and the name "Tom", indexOf is 7 and the range
 				// is (7, 3).
 				int indexOf = currentViewModel.SubTitle.IndexOf(WorkoutsViewModel.CurrentSelectedWatch.WatchName);
-				// A name at position 0 is not bolded, and a missing name (-1) leaves the subtitle
-				// plain.
-				if (indexOf > 0)
+				// A name at any position, 0 included, is bolded; a missing name (-1) leaves the
+				// subtitle plain.
+				if (indexOf >= 0)
 				{
 					m.AddAttribute(NSStringAttributeKey.Font, NSFont.BoldSystemFontOfSize(17), new NSRange(indexOf, WorkoutsViewModel.CurrentSelectedWatch.WatchName.Length));
 					subTitleLabel.AttributedStringValue = m;

@@ -8,9 +8,9 @@ using Cynovex;
 namespace CynoVex.Mac
 {
 	/// <summary>
-	/// Window controller for choosing a saved watch whose settings are restored; every constructor
-	/// path runs Initialize, so outlets and the view model are set up however the controller is
-	/// created.
+	/// Window controller for choosing a saved watch whose settings are restored; only the
+	/// constructor that loads the window runs Initialize, as the others have no window or outlets
+	/// yet.
 	/// </summary>
 	[Register("RestoreWatchWindowController")]
 	public class RestoreWatchWindowController : BaseWindowController
@@ -18,13 +18,11 @@ namespace CynoVex.Mac
         Cynovex.Code.ViewModels.HomeModels.WatchSettings.RestoreWatchListViewModel currentViewModel;
         public RestoreWatchWindowController(IntPtr handle) : base(handle)
         {
-            Initialize();
 		}
 
 		[Export("initWithCoder:")]
 		public RestoreWatchWindowController(NSCoder coder) : base(coder)
 		{
-			Initialize();
 		}
 
 		public RestoreWatchWindowController() : base("RestoreWatchWindow")

@@ -45,11 +45,10 @@ namespace CynoVex.Mac
             {
                 this.WantsLayer = true;
 
-                // The binding waits for a DataContext; the item is captured once, when the binding
-                // runs.
+                // The binding waits for a DataContext; the item is read at each click, so a reused
+                // cell acts for the row it shows now.
                 this.DelayBind(() =>
                 {
-                    var currentItem = this.DataContext as SettingsModelItem;
                     var set = this.CreateBindingSet<TitleWithArrowCellView, SettingsModelItem>();
                     set.Bind(lblTitle).To(item => item.Title);
                     set.Apply();
@@ -57,6 +56,7 @@ namespace CynoVex.Mac
                     seperatorView.Layer.BackgroundColor = NSColor.Gray.CGColor;
                     btnArrow.Activated += (sender, e) =>    // on selection
                     {
+                        var currentItem = this.DataContext as SettingsModelItem;
 
                         // A command set on the cell takes precedence and receives the item;
                         // otherwise the item's own command runs with no argument.

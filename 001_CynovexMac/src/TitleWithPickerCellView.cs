@@ -78,11 +78,10 @@ namespace CynoVex.Mac
                 {
                         pickerView.RemoveAll();
                         _dictValues.Clear();
-                        // A repeated entry throws from Dictionary.Add, and the catch below then
-                        // skips the rest, including the Activated hookup.
+                        // A repeated entry is stored once; the picker still lists each entry.
                         foreach (var key in item.PickerData)
                         {
-                            _dictValues.Add(key, key);
+                            _dictValues[key] = key;
                             if(key.Length > 20)
                             {
                                 // Widens the picker for long entries, for example 25 characters
@@ -104,7 +103,7 @@ namespace CynoVex.Mac
                         _dictValues.Clear();
                         foreach (var key in item.PickerCombo)
                         {
-                            _dictValues.Add(key.Text, key.Value);
+                            _dictValues[key.Text] = key.Value;
                             pickerView.Add(new NSString(key.Text));
                         }
                         // Language rows always preselect by index, since their subtitle need not

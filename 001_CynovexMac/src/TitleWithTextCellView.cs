@@ -58,12 +58,15 @@ namespace CynoVex.Mac
                 set.Apply();
                 separatorView.WantsLayer = true;
                 separatorView.Layer.BackgroundColor = NSColor.Gray.CGColor;
-
+            });
+            // Runs for each item the cell is given, as a table may reuse the cell for another row.
+            this.BindingContext.DataContextChanged += (sender, e) =>
+            {
                 SettingsModelItem item= DataContext as SettingsModelItem;
                 if (item != null)
                 {
-                    // Matched by exact text against localized resources. Any other subtitle keeps
-                    // the text label and the button's default visibility from the nib.
+                    // Matched by exact text against localized resources. Any other subtitle shows
+                    // the text label and hides the button.
                     if (item.SubTitle == AppResources.restore)
                     {
                         lblSubTitle.Hidden = true;
@@ -76,10 +79,15 @@ namespace CynoVex.Mac
                         button.Hidden = false;
                         ChangeSubtitleColor(Mac_Utility.GetColorFromHex("#e1151b"));
                     }
+                    else
+                    {
+                        lblSubTitle.Hidden = false;
+                        button.Hidden = true;
+                    }
                 }
 
                     
-            });
+            };
 
         }
       

@@ -46,6 +46,8 @@ namespace CynoVex.Mac
                 // key must match that registration.
                 var view = tableView.MakeView(viewName, this);
                 (view as WatchSelectCellView).currentItem = item;
+                // A reused cell already has the handler; it is added once only.
+                (view as WatchSelectCellView).btnClick.Activated -= BtnSelect_Activated;
                 (view as WatchSelectCellView).btnClick.Activated += BtnSelect_Activated;
                 (view as WatchSelectCellView).btnClick.Tag = tableIdentifier;
                 // Setting DataContext is what fires the cell's delayed bindings, so currentItem
@@ -72,8 +74,8 @@ namespace CynoVex.Mac
             {
                 var command = SelectionChangedCommand;
                 // The previous item is cleared before the command runs, so the command sees at
-                // most one selected item.
-                var previousItem = WatchesItemSource[previousSelectedIndex];
+                // most one selected item; a list replaced by a shorter one has no such item.
+                var previousItem = previousSelectedIndex < WatchesItemSource.Count ? WatchesItemSource[previousSelectedIndex] : null;
                 if(previousItem!=null) previousItem.IsSelected = false;
                 var btn = (NSButton)sender;
                 // The button Tag carries the column index set when the cell was made, which ties

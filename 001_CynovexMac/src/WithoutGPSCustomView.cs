@@ -75,9 +75,8 @@ namespace CynoVex.Mac
                 bestLapTimeTitle.StringValue = loadItem.BestLapTimeTitle;
 
 
-                activeTimeValue.StringValue = loadItem.DurationWithMilliSec;
-                // Total duration shows the same DurationWithMilliSec value as active time; the GPS
-                // view uses ActiveTimeWithMilliSec for active time instead.
+                activeTimeValue.StringValue = loadItem.ActiveTimeWithMilliSec;
+                // Active time leaves out the paused time that the total duration counts.
                 totalDurationValue.StringValue = loadItem.DurationWithMilliSec;
                 noOfLapsValue.StringValue = loadItem.NoOfLaps;
                 bestLapTimeValue.StringValue = loadItem.BestLapTime;

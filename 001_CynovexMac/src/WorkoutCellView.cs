@@ -139,12 +139,19 @@ namespace CynoVex.Mac
 
 			});
 		}
+
+		NSTrackingArea trackingArea;
+
 		public override void DrawRect(CGRect dirtyRect)
 		{
 			base.DrawRect(dirtyRect);
-			// A new tracking area is added on every redraw, so hover events arrive only while the
-			// app's window is key.
-			NSTrackingArea trackingArea = new NSTrackingArea(Frame, 
+			// The tracking area is replaced on every redraw and covers the cell in its own
+			// coordinates; hover events arrive only while the app's window is key.
+			if (trackingArea != null)
+			{
+				RemoveTrackingArea(trackingArea);
+			}
+			trackingArea = new NSTrackingArea(Bounds, 
 			                                                NSTrackingAreaOptions.MouseEnteredAndExited 
 			                                                | NSTrackingAreaOptions.ActiveInKeyWindow, 
 			                                                this, null);

@@ -47,16 +47,16 @@ namespace CynoVex.Mac
 			set
 			{
 				_isUploaded = value;
-				// Uploaded rows show the status image and keep the checkbox usable; any other
-				// value disables the checkbox and clears the image.
+				// Uploaded rows show the status image and disable the checkbox; any other value
+				// keeps the checkbox usable, so pending workouts can be picked, and clears the image.
 				if (IsUploaded == 1)
 				{
 					uploadStatusImageView.Image = NSImage.ImageNamed("uploaded");
-					checkBox.Enabled = true;
+					checkBox.Enabled = false;
 				}
 				else
 				{
-					checkBox.Enabled = false;
+					checkBox.Enabled = true;
 					uploadStatusImageView.Image = null;
 				}
 			}

@@ -166,9 +166,9 @@ namespace CynoVex.Mac
         {
 			var Picker = new Cynovex.Code.ViewModels.HomeModels.WatchSettings.Picker();
 			Picker.PickerName = "cmbAutolap";
-			// SelectedValue is read before any null check, so this throws if the combo box has no
-			// selection.
-			Picker.SelectedValue = autoRunDropdown.SelectedValue.ToString();
+			// With no selection (text typed that matches no item) SelectedValue is null, and so is
+			// the picker's value.
+			Picker.SelectedValue = autoRunDropdown.SelectedValue?.ToString();
             
 			var ViewModel = (WorkoutsAutolapViewModel)base.ViewModel;
 			// SelectedIndex is -1 when nothing is selected; the cast passes that value through

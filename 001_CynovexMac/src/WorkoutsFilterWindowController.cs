@@ -44,8 +44,8 @@ namespace CynoVex.Mac
 
 		public override void WindowDidLoad()
 		{
-			// WindowDidLoad makes a new view model after Initialize bound the controls to a
-			// different instance; baseViewModel must be set before base.WindowDidLoad reads it.
+			// WindowDidLoad makes the view model that Initialize then binds; baseViewModel must be
+			// set before base.WindowDidLoad reads it.
 			currentViewModel = new WorkoutsFilterViewModel();
 			baseViewModel = currentViewModel;
 			base.WindowDidLoad();
@@ -53,11 +53,10 @@ namespace CynoVex.Mac
 
 		private void Initialize()
 		{
-			// Reading Window here forces the window to load, so outlets are connected before they
-			// are used below.
+			// Reading Window here forces the window to load, so outlets are connected and
+			// WindowDidLoad has made currentViewModel before they are used below.
 			Window.ContentView.WantsLayer = true;
 
-			currentViewModel = new WorkoutsFilterViewModel();
 			titleLabel.StringValue = currentViewModel.Title;
 
 			separatorLine.WantsLayer = true;

@@ -320,7 +320,7 @@ namespace CynoVex.Mac
 
                 lblCalories.StringValue = lblCaloriesNoGps.StringValue = AppResources.Calories.ToUpper();
 
-                // Share is shown only from the map view. Every view switch hides it again.
+                // Share stays hidden on every view, as sharing to the social sites is off.
                 btnShare.Hidden = true;
                 mapsTitleLabel.WantsLayer = true;
                 mapsTitleLabel.BackgroundColor = NSColor.Clear;

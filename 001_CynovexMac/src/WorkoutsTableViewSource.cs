@@ -167,10 +167,10 @@ namespace CynoVex.Mac
             try
             {
                 WorkOutModelItem item = WorkoutsItemSource[(int)row];
-                // This assumes the previous row still exists; after the list shrinks this index
-                // can go out of range, and then the command is skipped and only a log entry is
-                // made.
-                WorkoutsItemSource[(int)previousSelectedRow].IsSelected = false;
+                // After the list shrinks the previous row may no longer exist; then there is none
+                // to clear.
+                if (previousSelectedRow < WorkoutsItemSource.Count)
+                    WorkoutsItemSource[(int)previousSelectedRow].IsSelected = false;
                 item.IsSelected = true;
                 previousSelectedRow = (int)row;
 

@@ -205,7 +205,7 @@ namespace Cynovex
                 DBFitApplications dbFitApplications = dbManagerService.GetFitnessByName("Runkeeper");
                 // Looks up the user's token by the catalog's AppName, so the two names must agree.
                 DBUserApplications dbUserApplications = dbManagerService.GetUserApplicationByName(dbFitApplications.AppName);
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add(TIConstants.AUTHORIZATION, string.Format("Bearer {0}", dbUserApplications.AppAccessToken));
 
                 RunKeeperWorkout runKeeperWorkout = new RunKeeperWorkout(dbManagerService.GetParsedWorkoutsByWorkoutID(workout.WatchLocalID, workout.LocalID));
@@ -233,7 +233,6 @@ namespace Cynovex
             catch (WebException)
             {
                 Mvx.Resolve<ILoggerService>().Debug("Web Exception:");
-                isUploadInProgress = false;
                 return 0;
             }
             catch (Exception ex)
@@ -254,7 +253,7 @@ namespace Cynovex
             {
                 DBFitApplications dbFitApplications = dbManagerService.GetFitnessByName("Mapmyfitness");
                 DBUserApplications dbUserApplications = dbManagerService.GetUserApplicationByName(dbFitApplications.AppName);
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add(TIConstants.AUTHORIZATION, string.Format("Bearer {0}", dbUserApplications.AppAccessToken));
                 httpClient.DefaultRequestHeaders.Add("Api-Key", dbFitApplications.ClientId);
 
@@ -282,7 +281,6 @@ namespace Cynovex
             catch (WebException)
             {
                 Mvx.Resolve<ILoggerService>().Debug("Web Exception:");
-                isUploadInProgress = false;
                 return 0;
             }
             catch (Exception ex)
@@ -305,9 +303,9 @@ namespace Cynovex
 
                 DBFitApplications dbFitApplications = dbManagerService.GetFitnessByName("Strava");
                 DBUserApplications dbUserApplications = dbManagerService.GetUserApplicationByName(dbFitApplications.AppName);
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add(TIConstants.AUTHORIZATION, string.Format("Bearer {0}", dbUserApplications.AppAccessToken));
-                MultipartFormDataContent form = new MultipartFormDataContent();
+                using MultipartFormDataContent form = new MultipartFormDataContent();
                 form.Add(new ByteArrayContent(workout.WorkoutFile), "file", workout.FileName);
 
                 var apiResult = await httpClient.PostAsync(TIConstants.strava_api, form);
@@ -338,7 +336,6 @@ namespace Cynovex
             catch (WebException)
             {
                 Mvx.Resolve<ILoggerService>().Debug("Web Exception:");
-                isUploadInProgress = false;
                 return 0;
             }
             catch (Exception ex)

@@ -23,6 +23,7 @@ namespace MvvmCross.Binding.BindingContext
 
     public interface IMvxBindingContext : IMvxDataConsumer
     {
+        event EventHandler DataContextChanged;
         void DelayBind(Action action);
         void RegisterBinding(object target, IDisposable binding);
         void ClearAllBindings();
@@ -43,12 +44,15 @@ namespace MvvmCross.Binding.BindingContext
         readonly List<Action> _delayed = new List<Action>();
         object _dataContext;
 
+        public event EventHandler DataContextChanged;
+
         public MvxBindingContext(object dataContext = null)
         {
             _dataContext = dataContext;
         }
 
-        // Applied bindings re-attach to the new source; pending DelayBind actions run once.
+        // Applied bindings re-attach to the new source; pending DelayBind actions run once; then
+        // DataContextChanged is raised.
         public object DataContext
         {
             get { return _dataContext; }
@@ -65,6 +69,7 @@ namespace MvvmCross.Binding.BindingContext
                 {
                     action();
                 }
+                DataContextChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 

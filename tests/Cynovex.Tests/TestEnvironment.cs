@@ -55,7 +55,8 @@ namespace Cynovex.Tests
                 started = true;
                 var root = Path.Combine(Path.GetTempPath(), "cynovex-tests-" + Environment.ProcessId);
                 AppFolder = Path.Combine(root, "app");
-                WatchFolder = Path.Combine(root, "watch");
+                // A volume name with a space, as a watch's may have.
+                WatchFolder = Path.Combine(root, "cynovex watch");
                 Directory.CreateDirectory(AppFolder);
                 CopyFolder(Path.Combine(AppContext.BaseDirectory, "sample"), WatchFolder);
                 Environment.SetEnvironmentVariable("CYNOVEX_WATCH", WatchFolder);

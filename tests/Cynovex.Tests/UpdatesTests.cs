@@ -77,6 +77,9 @@ namespace Cynovex.Tests
                 Assert.True(updates.ShowStatusView);
                 Assert.False(updates.ShowMainView);
                 Assert.Equal(AppResources.UpdatesUnAvailable, updates.StatusInfo);
+                // Versions are compared part by part: 1.1 is after 1.0.0.
+                Publish(null, "1.1");
+                Assert.True(Mvx.Resolve<ICynovexHelpService>().IsPCAppUpdateAvailable());
             }
             finally
             {

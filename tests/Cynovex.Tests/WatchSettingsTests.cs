@@ -135,7 +135,11 @@ namespace Cynovex.Tests
             Assert.True(alarms.RepeatCustom00 && alarms.RepeatCustom06);
             var settings = Mvx.Resolve<ISettingsFileManager>();
             Assert.Equal(AlarmViewModel.AllDays, settings.Get_settings_alarms_DOWMask(0));
+            // The custom days' row is hidden already: the page's scroll extent stays.
+            var page = Outlet<NSScrollView>(Controller(RightPane()), "mainView");
+            var bottom = page.ContentInsets.Bottom;
             alarms.Repeat1SelectedIndex = AlarmViewModel.RepeatOnce;
+            Assert.Equal(bottom, page.ContentInsets.Bottom);
             Assert.False(alarms.RepeatCustom01);
             Assert.Equal(0, settings.Get_settings_alarms_DOWMask(0));
             var next = DateTime.Today.Add(new TimeSpan(6, 15, 0)) > DateTime.Now ? DateTime.Today : DateTime.Today.AddDays(1);
@@ -158,6 +162,12 @@ namespace Cynovex.Tests
             timer.Minutes = "60";
             Assert.Equal(AppResources.invalid_time, Toast(timer, () => timer.SaveCommand.Execute()));
             Assert.Equal("10", timer.Minutes);
+
+            // Typed feedback that names no item is taken as none chosen.
+            var feedback = Outlet<NSComboBox>(Controller(RightPane()), "_feedbackPicker");
+            feedback.SelectItem(-1);
+            feedback.PerformClick(null);
+            Assert.Null(timer.FeedbackSelected);
 
             timer.Hours = "1";
             timer.Minutes = "5";
@@ -228,12 +238,27 @@ namespace Cynovex.Tests
             Assert.Equal("CX7777", old.WatchUniqueId);
             restore.TableSelectionCommand.Execute(old);
             Assert.Equal((int)UserInfo.Unit.Metric, DB.GetCurrentUser().Units);
+            // A watch whose storage went away keeps its settings, and the restore says it failed.
+            Directory.Move(TestEnvironment.WatchFolder, TestEnvironment.WatchFolder + ".gone");
+            try
+            {
+                Assert.Equal(AppResources.restore_failed, Toast(restore, () => Assert.False(restore.RestoreAsync().Result)));
+            }
+            finally
+            {
+                Directory.Move(TestEnvironment.WatchFolder + ".gone", TestEnvironment.WatchFolder);
+            }
+            Assert.True(sample.SequenceEqual(File.ReadAllBytes(SettingsPath)));
             Assert.True(restore.RestoreAsync().Result);
 
             var saved = Saved();
             Assert.Equal(3, saved.Get_settings_globalflags_languageindex());
             Assert.Equal(300000, saved.Get_settings_timer_time());
             Assert.Equal(WatchId, System.Text.Encoding.ASCII.GetString(saved.Get_settings_version_id(), 0, 6));
+            // The old watch's settings are carried onto the current watch's identity.
+            byte[] oldWatch = Web.RestoreWatchSettingsAsync("CX7777").Result.Data;
+            byte[] carried = saved.CopySettingsFromData(OldWatchSet: oldWatch, CurrentWatchSet: sample);
+            Assert.Equal(WatchId + oldWatch[122], System.Text.Encoding.ASCII.GetString(carried, 56, 6) + carried[122]);
             Until(() => File.ReadAllBytes(SettingsPath).SequenceEqual(Web.RestoreWatchSettingsAsync(WatchId).Result.Data ?? new byte[0]), "the server backup");
             // The user's units follow the restored ones, here and in the profile.
             Assert.Equal((int)SystemUnits.SYSTEM_UNITS_STANDARD, saved.Get_settings_globalflags_systemunits());

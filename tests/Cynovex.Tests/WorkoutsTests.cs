@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using AppKit;
@@ -136,6 +137,10 @@ namespace Cynovex.Tests
         public void FilterSheetShowsTheCheckedSportsAndNeedsOne()
         {
             var vm = WorkoutsScreen(MetricUserWithWatch());
+            // The list's rows as the workouts table picks them: the last row of the longer list.
+            var table = (NSTableView)Activator.CreateInstance(typeof(NSTableView), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { IntPtr.Zero }, null);
+            var rows = new WorkoutsTableViewSource(table, false, 0) { WorkoutsItemSource = vm.WorkoutsItemSourceMac };
+            rows.ShouldSelectRow(null, 2);
             try
             {
                 vm.WorkoutsFilterCommand.Execute(null);
@@ -151,6 +156,10 @@ namespace Cynovex.Tests
                 filter.FilterCommand.Execute(null);
                 Assert.Empty(Window.Sheets);
                 Assert.Equal(new[] { AppResources.Swim, AppResources.Run }, vm.WorkoutsItemSourceMac.Select(r => r.WorkoutName));
+                // A row of the shorter list is picked all the same.
+                rows.WorkoutsItemSource = vm.WorkoutsItemSourceMac;
+                rows.ShouldSelectRow(null, 0);
+                Assert.True(vm.WorkoutsItemSourceMac[0].IsSelected);
 
                 filter = new WorkoutsFilterViewModel();
                 Assert.True(filter.IsRunSelected && filter.IsSwimSelected && !filter.IsBikeSelected && !filter.IsAllSelected);
@@ -201,6 +210,10 @@ namespace Cynovex.Tests
             var bikeRow = rows.Single(r => r.WorkoutName == AppResources.Bike);
             Assert.True(runRow.IsWorkoutSelected && runRow.IsAlreadyUploaded == 0);
             Assert.True(!bikeRow.IsWorkoutSelected && bikeRow.IsAlreadyUploaded == 1);
+            // The pending workout can be unchecked; the uploaded one can't be checked.
+            var table = Outlet<NSTableView>(uploadSheet, "tblWorkoutUpload");
+            Assert.True(Outlet<NSButton>(table.GetView(0, rows.IndexOf(runRow), true), "checkBox").Enabled);
+            Assert.False(Outlet<NSButton>(table.GetView(0, rows.IndexOf(bikeRow), true), "checkBox").Enabled);
 
             Outlet<NSButton>(uploadSheet, "btnUpload").PerformClick(null);
             var result = Sheet<PasswordSuccessWindowController>();

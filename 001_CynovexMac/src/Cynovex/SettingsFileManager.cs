@@ -1789,10 +1789,9 @@ namespace CynoVex
 		{
 			int settingsBinarySize = g_GetSettingsSize ();
 			IntPtr ptrSettingsData = Marshal.AllocHGlobal (settingsBinarySize);
-			// The arguments are handed over in the order current settings first, old settings
-			// second, which is the reverse of this method's own parameter order. The native copy
-			// reads them in the order they are given.
-			g_CopySettingsFromData (CurrentWatchSet, OldWatchSet, ptrSettingsData);
+			// The old settings are the source and the current settings the destination, so the
+			// old settings are carried onto the current image.
+			g_CopySettingsFromData (OldWatchSet, CurrentWatchSet, ptrSettingsData);
 			byte[] settingsData = new byte[settingsBinarySize];
 			Marshal.Copy (ptrSettingsData, settingsData, 0, settingsBinarySize);
 			Marshal.FreeHGlobal (ptrSettingsData);

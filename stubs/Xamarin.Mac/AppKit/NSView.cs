@@ -101,6 +101,7 @@ namespace AppKit
         public virtual void Layout() { }
         public virtual void DrawRect(CGRect dirtyRect) { }
         public void AddTrackingArea(NSTrackingArea trackingArea) { }
+        public void RemoveTrackingArea(NSTrackingArea trackingArea) { }
         public NSBitmapImageRep BitmapImageRepForCachingDisplayInRect(CGRect rect) => new NSBitmapImageRep();
         public void CacheDisplay(CGRect rect, NSBitmapImageRep bitmapImageRep) { }
 
@@ -173,10 +174,12 @@ namespace AppKit
         public event EventHandler Changed;
         public event EventHandler EditingEnded;
 
-        /// <summary>What typing does: new text, Changed, then EditingEnded.</summary>
+        /// <summary>What typing does: new text (in a combo box, the item it names or none selected), Changed, then EditingEnded.</summary>
         internal void Type(string text)
         {
             StringValue = text;
+            if (this is NSComboBox combo)
+                combo.SelectItem(combo.Items.FindIndex(i => i?.ToString() == text));
             Changed?.Invoke(this, EventArgs.Empty);
             EditingEnded?.Invoke(this, EventArgs.Empty);
         }

@@ -1,4 +1,4 @@
-// Stand-in for the action connections, tags and starting hidden state the missing nibs held: a button outlet
+// Stand-in for the action connections, tags, layout constants and starting hidden state the missing nibs held: a button outlet
 // of the owner that a nib connected to one of the owner's [Action] methods sends it when clicked, with the
 // tag the nib gave; the outlets a nib started hidden start hidden.
 using System;
@@ -78,6 +78,17 @@ namespace AppKit
             { "ElevationOverDistanceButton", "GraphsView" },
         };
 
+        // layout constants the nib gave (the alarms page: each section 165, its custom-days row 45)
+        static readonly Dictionary<string, float> constants = new Dictionary<string, float>
+        {
+            { "Alaram1CustomViewHeightConstraint", 165 },
+            { "Alaram2CustomViewHeightConstraint", 165 },
+            { "Alaram3CustomViewHeightConstraint", 165 },
+            { "customView1HeightConstraint", 45 },
+            { "customView2HeightConstraint", 45 },
+            { "customView3HeightConstraint", 45 },
+        };
+
         // outlets the nib started hidden (the create-password sheet's plain fields, shown by "Show password")
         static readonly string[] hidden = { "currentPasswordField", "password1Field", "password2Field" };
 
@@ -89,6 +100,11 @@ namespace AppKit
             {
                 if (Outlet(owner, name) is NSView view)
                     view.Hidden = true;
+            }
+            foreach (var constant in constants)
+            {
+                if (Outlet(owner, constant.Key) is NSLayoutConstraint constraint)
+                    constraint.Constant = constant.Value;
             }
             foreach (var tag in tags)
             {

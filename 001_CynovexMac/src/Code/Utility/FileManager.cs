@@ -21,7 +21,8 @@ namespace CynoVex.Mac.Code.Utility
         /// sends and readingfile covers reads.
         /// </summary>
         public static bool transferingfile;
-        public static bool readingfile;
+        public static volatile bool readingfile;
+        private static readonly object readingfileGate = new object();
 		private bool mtptransaction;
 
         /// <summary>
@@ -79,7 +80,7 @@ namespace CynoVex.Mac.Code.Utility
         {
             try
             {
-                FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+                using FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
                 byte[] b = File.ReadAllBytes(filePath);
                 if (b != null)
                     return b;
@@ -362,10 +363,9 @@ namespace CynoVex.Mac.Code.Utility
 							var resultb = MtpBindings.sendtimexfile_function(srcFile, destinationPath);
 							Mvx.Resolve<ILoggerService>().Debug( "MtpBindings.sendtimexfile_function(" + srcFile + "," + destinationPath + ") finished with resultb=" + resultb + "in FileManager,TransferFileToMTP");
                             transferingfile = false;
-							// success does not depend on resultb. It only records that the send
-							// call returned without throwing. A missing source file leaves it
-							// false.
-							success = true;
+							// success is the send's own result: a positive resultb. A missing
+							// source file leaves it false.
+							success = resultb > 0;
 						    Mvx.Resolve<ILoggerService>().Debug("TransferFileToMTP End from Mac: " + sourceFileName + " " + resultb.ToString());
 						}
 					}
@@ -385,27 +385,32 @@ namespace CynoVex.Mac.Code.Utility
 			Mvx.Resolve<ILoggerService>().Debug( "in ReadFileFromMTP folderPath " + folderPath.ToString() + " filename  " + fileName);
             int index = 1;
             Console.WriteLine( "in ReadFileFromMTP folderPath " + folderPath.ToString() + " filename  " + fileName);
-            // Waits while another read holds the static flag. The flag is cleared on both the
-            // return path and the catch, so a failed read does not leave later reads spinning.
-            while (readingfile)
+            // Waits while another read holds the static flag; the wait and the flag's set are one
+            // step under the gate, so two reads can't both find it clear. The flag is cleared on
+            // both the return path and the catch, so a failed read does not leave later reads
+            // spinning.
+            lock (readingfileGate)
             {
-                if (index == 10)
+                while (readingfile)
                 {
-                    if (index == 1)
+                    if (index == 10)
                     {
-                        Console.WriteLine("readingfile loop in FileManager,ReadFileFromMTP for " + fileName);
+                        if (index == 1)
+                        {
+                            Console.WriteLine("readingfile loop in FileManager,ReadFileFromMTP for " + fileName);
                         
-                        Mvx.Resolve<ILoggerService>().Debug( "readingfile loop in FileManager,ReadFileFromMTP for " + fileName);
+                            Mvx.Resolve<ILoggerService>().Debug( "readingfile loop in FileManager,ReadFileFromMTP for " + fileName);
                            
-                    }
-                    index = 0;
+                        }
+                        index = 0;
                         
+                    }
+                    index++;
                 }
-                index++;
+                Console.WriteLine("FileManager,ReadFileFromMTP going for fetch");
+                Mvx.Resolve<ILoggerService>().Debug( "FileManager,ReadFileFromMTP going for fetch");
+                readingfile = true;
             }
-            Console.WriteLine("FileManager,ReadFileFromMTP going for fetch");
-			Mvx.Resolve<ILoggerService>().Debug( "FileManager,ReadFileFromMTP going for fetch");
-                        readingfile = true;
                         byte[] arr = null;
                         try
                         {
@@ -557,7 +562,7 @@ namespace CynoVex.Mac.Code.Utility
                 DateTime myDate = default(DateTime);
                 myDate = dateTime;
                 string year = Convert.ToString(myDate.Year, 2);
-                string milisecond = Convert.ToString(myDate.Millisecond, 2).PadRight(8, '0');
+                string milisecond = Convert.ToString(myDate.Millisecond, 2).PadLeft(8, '0');
 
                 // The year's binary digits are split into a low byte (last 8 digits) and a high
                 // byte (the rest): 2024 is 11111101000, giving 232 low and 7 high (7*256+232).
@@ -631,8 +636,8 @@ namespace CynoVex.Mac.Code.Utility
 
              try
             {
-                // Reverses the naming from GetFitFiles: "X-Y.FIT" searches for Y.FIT under a path
-                // containing X. Only the first two '-' parts are used.
+                // Reverses the naming from GetFitFiles: "X-Y.FIT" searches for Y.FIT in a folder
+                // named X. Only the first two '-' parts are used.
                 string[] splittedFileName= FileName.Split(new[] { "-" }, StringSplitOptions.None);
 
                 string monthYer = "";
@@ -645,12 +650,12 @@ namespace CynoVex.Mac.Code.Utility
 				var watch = Mvx.Resolve<IDeviceManagerService>().GetWatchConnected();
                 if (watch != null)
                 {
-					foreach (var file in Directory.GetFiles(watch.RelatedUSBPath, "*" + FileName, SearchOption.AllDirectories))
+					foreach (var file in Directory.GetFiles(watch.RelatedUSBPath, FileName, SearchOption.AllDirectories))
                     {
 
-                        // With no prefix, monthYer is empty. Contains("") is always true, so the
-                        // first match anywhere under the USB path is deleted.
-                        if (file != null && file.Contains(monthYer))
+                        // Only a file of exactly that name counts, in the folder named by the
+                        // prefix; with no prefix, the first such file under the USB path.
+                        if (file != null && (monthYer == "" || Path.GetFileName(Path.GetDirectoryName(file)) == monthYer))
                         {
                             NSFileAttributes attrs = NSFileManager.DefaultManager.GetAttributes(file);
                             // The immutable flag is cleared first so that File.Delete can remove a

@@ -166,10 +166,11 @@ namespace Cynovex.FileIO
             byte[] filedata;
             filedata = br.ReadBytes(Marshal.SizeOf(typeof(Settings)));
 
-            this.settings = ByteToType<Settings>(filedata);
-
+            // Closed before the bytes are read into the settings, which throws for a short file.
             this.br.Close();
             this.br = null;            
+
+            this.settings = ByteToType<Settings>(filedata);
         }
 
         public void SettingsLoadFromByteArray(Byte[] filedata)
@@ -186,7 +187,7 @@ namespace Cynovex.FileIO
             try
             {
                 byte[] bytes = this.StructToByteArray();
-                BinaryWriter b = new BinaryWriter(new FileStream(this.fileName, FileMode.Open));
+                using BinaryWriter b = new BinaryWriter(new FileStream(this.fileName, FileMode.Open));
 
                 b.Write(bytes);
                 b.Close();

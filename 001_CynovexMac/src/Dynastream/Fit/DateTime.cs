@@ -90,7 +90,7 @@ namespace Dynastream.Fit
             return dt;
         }
 
-        public string ToString()
+        public override string ToString()
         {
             return this.GetDateTime().ToString();
         }

@@ -124,7 +124,7 @@ namespace Cynovex.Code.ViewModels
                         return;
                     }
                     // The stored watch's settings on the plugged-in watch's identity.
-                    byte[] copied = Settings.CopySettingsFromData(watch.SettingsFile, result.Data);
+                    byte[] copied = Settings.CopySettingsFromData(result.Data, watch.SettingsFile);
                     Settings.ReadSettingsBinary(copied, copied.Length);
                     LoadUserInfoFromWatch();
                 }

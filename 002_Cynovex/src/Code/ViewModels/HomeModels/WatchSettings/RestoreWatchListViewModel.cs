@@ -86,9 +86,8 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings
                     return false;
                 }
                 var settings = Mvx.Resolve<ISettingsFileManager>();
-                // CopySettingsFromData hands its arguments to the native copy as (Current, Old):
-                // the stored watch's settings on the plugged-in watch's identity.
-                byte[] copied = settings.CopySettingsFromData(OldWatchSet: watch.SettingsFile, CurrentWatchSet: stored);
+                // The stored watch's settings on the plugged-in watch's identity.
+                byte[] copied = settings.CopySettingsFromData(OldWatchSet: stored, CurrentWatchSet: watch.SettingsFile);
                 settings.ReadSettingsBinary(copied, copied.Length);
                 bool saved = await Task.Run(() => SettingsManagerValueSetter.SaveWatchSettings(false));
                 if (!saved)
