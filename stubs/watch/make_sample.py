@@ -4,8 +4,8 @@ script reproduces it byte for byte): SYSTEM/identity.txt, SYSTEM/m087.set and SY
 (built with the project's native library through ctypes), MONITOR/BATTERY.BIN and three FIT
 activities in WORKOUT/MMYYYY/DDHHMMSS.FIT (a run, a bike ride, a pool swim).
 
-Usage: dotnet build 001_CynovexMac (it builds lib__Internal.so), then
-       python3 stubs/watch/make_sample.py [LIBRARY] (default: the one in 001_CynovexMac/bin/Debug/net10.0)"""
+Usage: dotnet build CynovexMac (it builds lib__Internal.so), then
+       python3 stubs/watch/make_sample.py [LIBRARY] (default: the one in CynovexMac/bin/Debug/net10.0)"""
 import ctypes, math, os, shutil, struct, sys, zlib
 from datetime import datetime, timedelta, timezone
 
@@ -365,7 +365,7 @@ def records_image(lib):
 
 
 def main():
-    lib = ctypes.CDLL(sys.argv[1] if len(sys.argv) > 1 else os.path.join(HERE, "..", "..", "001_CynovexMac", "bin", "Debug", "net10.0", "lib__Internal.so"))
+    lib = ctypes.CDLL(sys.argv[1] if len(sys.argv) > 1 else os.path.join(HERE, "..", "..", "CynovexMac", "bin", "Debug", "net10.0", "lib__Internal.so"))
     run = datetime(2017, 5, 14, 7, 30, tzinfo=LOCAL)
     bike = datetime(2017, 5, 15, 9, 5, tzinfo=LOCAL)
     swim = datetime(2017, 5, 17, 18, 10, tzinfo=LOCAL)

@@ -17,7 +17,7 @@
 #define MAXW 8
 #define MAXF 2048
 
-/* the settings image library (001_CynovexMac/native/settings.c), linked into the same library */
+/* the settings image library (CynovexMac/native/settings.c), linked into the same library */
 int g_ReadSettingsFromFile(const char *path);
 void g_ReadSettingsBinary(const unsigned char *bytes, int count);
 void g_GetSettingsBinary(unsigned char *buf);
