@@ -46,7 +46,7 @@ namespace Cynovex
             DateString = start.ToString("dddd, MMMM dd, yyyy", CultureInfo.InvariantCulture);
             TimeSpan duration = TimeSpan.FromSeconds(Math.Round(workout.Duration));
             DurationString = string.Format("{0:00}:{1:00}:{2:00}", (int)duration.TotalHours, duration.Minutes, duration.Seconds);
-            Distance = (imperial ? workout.Distance / 1609.344 : workout.Distance / 1000.0).ToString("0.00", CultureInfo.InvariantCulture) + " " + (imperial ? AppResources.mi : AppResources.km);
+            Distance = (imperial ? workout.Distance / MetersPerMile : workout.Distance / 1000.0).ToString("0.00", CultureInfo.InvariantCulture) + " " + (imperial ? AppResources.mi : AppResources.km);
             Calorie = Math.Round(workout.Calories).ToString(CultureInfo.InvariantCulture) + " " + AppResources.Kcalories;
             HeaderTitle = WorkoutName + "  " + FormattedDateString + "  " + StartTime;
             isAlreadyUploaded = workout.IsSynced ? 1 : 0;
