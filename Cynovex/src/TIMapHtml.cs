@@ -19,8 +19,7 @@ namespace Cynovex
         public static string ReadHtml(string recordJson)
         {
             WritePositions(recordJson);
-            string _html = string.Empty;
-            return _html;
+            return string.Empty;
         }
 
         public static void WritePositions(string recordJson)
