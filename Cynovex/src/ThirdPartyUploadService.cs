@@ -214,7 +214,7 @@ namespace Cynovex
                 // RunKeeper requires its own vendor media type. A plain application/json body
                 // would not be accepted as a new fitness activity.
                 var apiResult = await httpClient.PostAsync(dbFitApplications.UploadActivityURL,
-                              new StringContent("" + jsonContent, Encoding.UTF8, "application/vnd.com.runkeeper.NewFitnessActivity+json"));
+                              new StringContent(jsonContent, Encoding.UTF8, "application/vnd.com.runkeeper.NewFitnessActivity+json"));
 
                 Mvx.Resolve<ILoggerService>().Debug("Workout LocalID " + workout.LocalID + " UploadToRunKeeper result: " + apiResult);
 
@@ -263,7 +263,7 @@ namespace Cynovex
                 var jsonContent = JsonConvert.SerializeObject(mapMyFitnessWorkout);
 
                 var apiResult = await httpClient.PostAsync(dbFitApplications.UploadActivityURL,
-                              new StringContent("" + jsonContent, Encoding.UTF8, "application/json"));
+                              new StringContent(jsonContent, Encoding.UTF8, "application/json"));
                 Mvx.Resolve<ILoggerService>().Debug(this.GetType().Name + "UploadToMapMyFitness HttpResponseMessage:" + apiResult);
 
                 if (apiResult.IsSuccessStatusCode)
