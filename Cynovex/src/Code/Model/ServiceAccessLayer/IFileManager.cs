@@ -17,7 +17,7 @@ namespace Cynovex.Code.Model.ServiceAccessLayer
         void Delete(string FileName);
         byte[] GetSettingsFileByteArray();
         bool WatchFirmwareUpdate(string DevicePropertyID);
-        void SetRemoveNoti(bool para);
+        void SetRemoveNoti(bool disableRemove);
         List<FitFile> GetFitFiles();
         string MTPDirectory();
         bool TransferFileToMTP(string sourceFileName, string destinationPath);
