@@ -27,7 +27,7 @@ namespace Cynovex.Code.Utility
             {
                 if (Mvx.Resolve<ISettingsFileManager>().Get_settings_globalflags_distanceunits() == (int)SystemUnits.SYSTEM_UNITS_STANDARD)
                 {
-                    value = metres / 1609.344;
+                    value = metres / Code.ViewModels.HomeModels.WatchSettings.WorkoutSettingsViewModel.MetresPerMile;
                 }
             }
             catch (Exception ex)
