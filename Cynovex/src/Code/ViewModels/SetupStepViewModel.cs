@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Cynovex.Code.Model.ServiceAccessLayer;
 using Cynovex.Code.Utility;
+using Cynovex.Code.ViewModels.HomeModels.WatchSettings.Clock;
 using Cynovex.Code.ViewModels.LaunchModels;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
@@ -153,7 +154,7 @@ namespace Cynovex.Code.ViewModels
                     info.LanguageIndex = Math.Max(0, Array.IndexOf(LanguageCodes, user.Language ?? "en"));
                     info.Gender = (Gender)user.Gender;
                     info.BirthDate = user.BirthDate ?? info.BirthDate;
-                    info.Height = user.Height >= 100 && user.Height <= 250 ? (int)Math.Round(user.Height) : info.Height;
+                    info.Height = user.Height >= TallViewModel.MinHeightCm && user.Height <= TallViewModel.MaxHeightCm ? (int)Math.Round(user.Height) : info.Height;
                     info.UserUnits = (UserInfo.Unit)user.Units;
                     info.SpeedUnits = (UserInfo.Unit)user.CustomSpeedUnit;
                     info.ElevationUnits = (UserInfo.Unit)user.CustomElevationUnit;
@@ -185,7 +186,7 @@ namespace Cynovex.Code.ViewModels
                 info.BirthDate = s.Get_settings_user_birthDate();
                 int height = s.Get_settings_user_height();
                 info.Height = s.Get_settings_user_flags_Height_Units() == SystemUnits.SYSTEM_UNITS_STANDARD ? (int)Math.Round(height * 2.54) : height;
-                info.UserTimeFormat = s.Get_settings_globalflags_timeformat() == 1 ? UserInfo.TimeFormat.TwentyFourHour : UserInfo.TimeFormat.Meridiem;
+                info.UserTimeFormat = s.Get_settings_globalflags_timeformat() == (int)UserInfo.TimeFormat.TwentyFourHour ? UserInfo.TimeFormat.TwentyFourHour : UserInfo.TimeFormat.Meridiem;
             }
             catch (Exception ex)
             {
@@ -222,7 +223,7 @@ namespace Cynovex.Code.ViewModels
                 s.Set_settings_globalflags_timeformat((int)info.UserTimeFormat);
                 var fileManager = Mvx.Resolve<IFileManager>();
                 fileManager.WriteTime(DateTime.Now + WatchClockOffset);
-                fileManager.TransferFileToMTP("TIME.bin", WatchFolders.SYSTEM.ToString());
+                fileManager.TransferFileToMTP(ClockSettingsDateTimeViewModel.TimeFileName, WatchFolders.SYSTEM.ToString());
                 saved = SettingsManagerValueSetter.SaveWatchSettings(true);
                 var watch = Mvx.Resolve<IDeviceManagerService>().GetWatchConnected();
                 var dbWatch = watch == null ? null : DBManager.GetWatchByWatchID(watch.WatchUniquID);
