@@ -142,7 +142,7 @@ namespace Cynovex.Code.ViewModels
         private List<SettingsModelItem> ProfileRows()
         {
             int p = Profile;
-            var rows = new List<SettingsModelItem>
+            return new List<SettingsModelItem>
             {
                 Header(ProfileName(p)),
                 Arrow(AppResources.alerts, () => ShowViewModel<AlertsViewModel>(new { profile = p })),
@@ -153,7 +153,6 @@ namespace Cynovex.Code.ViewModels
                 Arrow(AppResources.auto_scroll, () => ShowViewModel<AutoScrollViewModel>(new { profile = p })),
                 Arrow(AppResources.Custom_Workouts, () => ShowViewModel<CustomWorkoutsViewModel>(new { profile = p })),
             };
-            return rows;
         }
 
         private void ShowProfile(WorkoutProfile profile)
@@ -186,7 +185,7 @@ namespace Cynovex.Code.ViewModels
                 CellType = SettingsCellType.Picker,
                 ViewName = name,
                 Title = title,
-                PickerCombo = choices.Select((c, i) => new PickerComboItem { Text = c, Value = c }).ToList(),
+                PickerCombo = choices.Select(c => new PickerComboItem { Text = c, Value = c }).ToList(),
                 SelectedIndex = index,
                 PickerSelectionIndex = index,
                 SubTitle = choices[index],
