@@ -28,7 +28,7 @@ namespace Cynovex.Code.ViewModels
             try
             {
                 var settings = WatchSettingsDynamicViewModel.LoadWatchSettings();
-                var birthDate = storedBirthDate = settings.Get_settings_user_birthDate();
+                storedBirthDate = settings.Get_settings_user_birthDate();
                 birthDateRow = new SettingsModelItem
                 {
                     CellType = SettingsCellType.DOBPicker,
@@ -37,7 +37,7 @@ namespace Cynovex.Code.ViewModels
                     ThirdPickerData = Enumerable.Range(DateTime.Today.Year - 100, 101).Select(y => y.ToString()).ToList(),
                     SelectionCommand = new MvxCommand<DateTime>(SetBirthDate),
                 };
-                ShowBirthDate(birthDate);
+                ShowBirthDate(storedBirthDate);
                 rows.Add(birthDateRow);
 
                 bool inches = settings.Get_settings_user_flags_Height_Units() == SystemUnits.SYSTEM_UNITS_STANDARD;
