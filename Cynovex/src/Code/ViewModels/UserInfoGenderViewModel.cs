@@ -20,7 +20,7 @@ namespace Cynovex.Code.ViewModels
             PickerGender = new List<string> { AppResources.Male, AppResources.Female };
             try
             {
-                gender = (int)WatchSettingsDynamicViewModel.LoadWatchSettings().Get_settings_user_flags_gender() == (int)Cynovex.Gender.Female ? 1 : 0;
+                gender = WatchSettingsDynamicViewModel.LoadWatchSettings().Get_settings_user_flags_gender() == Cynovex.Gender.Female ? 1 : 0;
             }
             catch (Exception ex)
             {
