@@ -20,15 +20,15 @@ namespace Cynovex.Code.ViewModels
     {
         private readonly DBWatches watch;
 
-        /// <param name="workoutItem">Comma-separated DBWorkouts.LocalID of the selected workouts.</param>
-        public WorkoutUploadViewModel(string workoutItem)
+        /// <param name="workoutIds">Comma-separated DBWorkouts.LocalID of the selected workouts.</param>
+        public WorkoutUploadViewModel(string workoutIds)
         {
             Title = AppResources.upload_title;
             WorkoutsUploadItemSource = new ObservableCollection<WorkOutModelItem>();
             try
             {
                 watch = WorkoutsViewModel.Current?.GetWatch() ?? CurrentSelectedWatch;
-                HashSet<string> ids = new HashSet<string>((workoutItem ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
+                HashSet<string> ids = new HashSet<string>((workoutIds ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
                 List<DBWorkouts> workouts = watch == null ? new List<DBWorkouts>() : DBManager.GetWorkouts(watch.LocalID);
                 foreach (DBWorkouts workout in workouts.Where(w => ids.Contains(w.LocalID.ToString())))
                 {
