@@ -20,8 +20,8 @@ namespace Cynovex.Code.ViewModels
         private ObservableCollection<WorkOutModelItem> workoutsItemSource = new ObservableCollection<WorkOutModelItem>();
         private List<DBWorkouts> workouts = new List<DBWorkouts>();
 
-        /// <param name="workouts">Comma-separated DBWorkouts.LocalID of the listed workouts (WorkoutsViewModel).</param>
-        public WorkoutsCompareViewModel(string workouts)
+        /// <param name="workoutIds">Comma-separated DBWorkouts.LocalID of the listed workouts (WorkoutsViewModel).</param>
+        public WorkoutsCompareViewModel(string workoutIds)
         {
             Title = AppResources.compare_title;
             compareTitle1 = AppResources.run_to_run;
@@ -31,7 +31,7 @@ namespace Cynovex.Code.ViewModels
             CancelButtonTitle = AppResources.Cancel;
             try
             {
-                foreach (string id in (workouts ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                foreach (string id in (workoutIds ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     DBWorkouts workout = DBManager.GetWorkoutByID(int.Parse(id));
                     if (workout != null)
