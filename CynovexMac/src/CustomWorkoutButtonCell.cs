@@ -124,8 +124,8 @@ namespace CynoVex.Mac
 		void SetTitleColor(NSColor color)
 		{
 			var attString = new NSMutableAttributedString(AttributedTitle);
-			NSRange str = new NSRange(0, attString.Length);
-			attString.AddAttribute(NSStringAttributeKey.ForegroundColor, color, str);
+			NSRange range = new NSRange(0, attString.Length);
+			attString.AddAttribute(NSStringAttributeKey.ForegroundColor, color, range);
 			AttributedTitle = attString;
 		}
 
