@@ -40,8 +40,8 @@ namespace CynoVex.Mac
         {
             // DataContext is forwarded to the binding context, which must already exist; each
             // constructor creates it first.
-            get { return ((IMvxDataConsumer)this.BindingContext).DataContext; }
-            set { ((IMvxDataConsumer)this.BindingContext).DataContext = value; }
+            get { return this.BindingContext.DataContext; }
+            set { this.BindingContext.DataContext = value; }
         }
 
         protected override void Dispose(bool disposing)
