@@ -38,12 +38,12 @@ namespace CynoVex.Mac
         {
 			// The row index comes from the table, so CustomWorkoutsSource must stay in step with
 			// GetRowCount; changing the collection without a reload can index past its end.
-			CustomWorkoutsModelItem customWorkoutItem = CustomWorkoutsSource[(int)row] as CustomWorkoutsModelItem;
+			CustomWorkoutsModelItem customWorkoutItem = CustomWorkoutsSource[(int)row];
 
 			String CellIdentifier = (string)CustomWorkoutsTableViewCell.Key;
 			// Views are reused by identifier, so one cell may show many items over time; only
 			// DataContext changes per row.
-			NSView view = (NSView)tableView.MakeView(CellIdentifier, this);
+			NSView view = tableView.MakeView(CellIdentifier, this);
             IMvxDataConsumer consumer = view as IMvxDataConsumer;
             if (consumer != null)
             {
