@@ -80,39 +80,39 @@ namespace CynoVex.Mac
                 // The match is on the lowercased bundle identifier, not the display name, so every
                 // pattern below must be lowercase. CheckCloudServices keeps only applications
                 // that have a BundleIdentifier.
-                var appName = runningApp.BundleIdentifier.ToLower();
+                var bundleIdentifier = runningApp.BundleIdentifier.ToLower();
                 // Order matters because the first matching branch wins. "mega" is a plain
                 // substring test and also matches any identifier containing those letters. The
                 // ".box" test needs the dot so that words merely ending in "box", such as
                 // "dropbox", do not count, and Dropbox is tested earlier anyway.
-                if (appName.Contains("google drive") || appName.Contains("googledrive")) {
+                if (bundleIdentifier.Contains("google drive") || bundleIdentifier.Contains("googledrive")) {
                     allCloudDrives.Add("Google Drive");
                 }
-                else if (appName.Contains("dropbox")) {
+                else if (bundleIdentifier.Contains("dropbox")) {
                     allCloudDrives.Add("Dropbox");
                 }
-                else if (appName.Contains(".box")) {
+                else if (bundleIdentifier.Contains(".box")) {
                     allCloudDrives.Add("Box");
                 }
-                else if (appName.Contains("nextcloud")) {
+                else if (bundleIdentifier.Contains("nextcloud")) {
                     allCloudDrives.Add("NextCloud");
                 }
-                else if (appName.Contains("mega")) {
+                else if (bundleIdentifier.Contains("mega")) {
                     allCloudDrives.Add("Mega");
                 }
-                else if (appName.Contains("spideroak")) {
+                else if (bundleIdentifier.Contains("spideroak")) {
                     allCloudDrives.Add("SpiderOak");
                 }
-                else if (appName.Contains("onedrive")) {
+                else if (bundleIdentifier.Contains("onedrive")) {
                     allCloudDrives.Add("OneDrive");
                 }
-                else if (appName.Contains("idrive")) {
+                else if (bundleIdentifier.Contains("idrive")) {
                     allCloudDrives.Add("iDrive");
                 }
-                else if (appName.Contains("icloud")) {
+                else if (bundleIdentifier.Contains("icloud")) {
                     allCloudDrives.Add("iCloud");
                 }
-                else if (appName.Contains("pcloud")) {
+                else if (bundleIdentifier.Contains("pcloud")) {
                     allCloudDrives.Add("pCloud");
                 }
              
