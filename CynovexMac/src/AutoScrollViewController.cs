@@ -79,7 +79,7 @@ namespace CynoVex.Mac
                 // A negative index means nothing is stored, so no item is selected.
                 if (ViewModel.AutoScrollSpeedIndex >= 0)
                 {
-                    comboScrollEvery.SelectItem((nint)ViewModel.AutoScrollSpeedIndex);
+                    comboScrollEvery.SelectItem(ViewModel.AutoScrollSpeedIndex);
                 }
                 comboAutoScrollEN.RemoveAll();
                 foreach (var item in ViewModel.OnOffPickerData)
@@ -89,7 +89,7 @@ namespace CynoVex.Mac
                 comboAutoScrollEN.Activated += comboAutoScrollEN_Activated;
                 if (ViewModel.AutoScrollModeIndex >= 0)
                 {
-                    comboAutoScrollEN.SelectItem((nint)ViewModel.AutoScrollModeIndex);
+                    comboAutoScrollEN.SelectItem(ViewModel.AutoScrollModeIndex);
                 }
 
                 // Subscribed last, so the selections made above do not trigger a save.
