@@ -112,9 +112,9 @@ namespace CynoVex.Mac
 
 
                 minutesPicker.RemoveAll();
-                foreach (var hour in currentViewModel.PickerMinute)
+                foreach (var minute in currentViewModel.PickerMinute)
                 {
-                    minutesPicker.Add(new NSString(hour));
+                    minutesPicker.Add(new NSString(minute));
                 }
                 minutesPicker.SelectItem(currentViewModel.MinuteIndex);
                 minutesPicker.Activated += (sender, e) =>
@@ -154,9 +154,9 @@ namespace CynoVex.Mac
                 };
 
                 _yearPicker.RemoveAll();
-                foreach (var month in currentViewModel.PickerYear)
+                foreach (var year in currentViewModel.PickerYear)
                 {
-                    _yearPicker.Add(new NSString(month));
+                    _yearPicker.Add(new NSString(year));
                 }
 
                 // Each of the three date pickers writes only its own index before the command
@@ -171,36 +171,36 @@ namespace CynoVex.Mac
 
                 //Format Picker 
                 _timeFormatPicker.RemoveAll();
-                foreach (var month in currentViewModel.PickerTimeFormat)
+                foreach (var timeFormat in currentViewModel.PickerTimeFormat)
                 {
-                    _timeFormatPicker.Add(new NSString(month));
+                    _timeFormatPicker.Add(new NSString(timeFormat));
                 }
                 _timeFormatPicker.SelectItem(currentViewModel.TimeFormatIndex);
                 // The format pickers set no index property here; the selected index goes to the
                 // command as its parameter instead, boxed as nint.
                 _timeFormatPicker.Activated += (sender, e) =>
                 {
-                    ((ICommand)currentViewModel.TimeFormatCommand).Execute(_timeFormatPicker.SelectedIndex);
+                    currentViewModel.TimeFormatCommand.Execute(_timeFormatPicker.SelectedIndex);
                 };
 
                 _dateFormatPicker.RemoveAll();
-                foreach (var month in currentViewModel.PickerDateFormat)
+                foreach (var dateFormat in currentViewModel.PickerDateFormat)
                 {
-                    _dateFormatPicker.Add(new NSString(month));
+                    _dateFormatPicker.Add(new NSString(dateFormat));
                 }
                 _dateFormatPicker.SelectItem(currentViewModel.DateFormatIndex);
                 // Same pattern as the time format picker: the index is the command argument, and
                 // nothing is written to DateFormatIndex here.
                 _dateFormatPicker.Activated += (sender, e) =>
                 {
-                    ((ICommand)currentViewModel.DateFormatCommand).Execute(_dateFormatPicker.SelectedIndex);
+                    currentViewModel.DateFormatCommand.Execute(_dateFormatPicker.SelectedIndex);
                 };
 
                 // Meridian Picker
                 ampmPicker.RemoveAll();
-                foreach (var month in currentViewModel.PickerMeridian)
+                foreach (var meridian in currentViewModel.PickerMeridian)
                 {
-                    ampmPicker.Add(new NSString(month));
+                    ampmPicker.Add(new NSString(meridian));
                 }
                 ampmPicker.SelectItem(currentViewModel.MeridianIndex);
                 // The meridian choice goes through the same command as hour and minute, so a time
