@@ -232,7 +232,7 @@ namespace CynoVex.Mac
                 // At load the section comes from the layout with its custom row already counted.
                 // When repeat is not index 2, the row's height is removed from the section first,
                 // and only then is the row zeroed, so the subtraction still uses the real height.
-                if (currentViewModel.Repeat1SelectedIndex != 2) {
+                if (currentViewModel.Repeat1SelectedIndex != AlarmViewModel.RepeatCustom) {
                     Alaram1CustomViewHeightConstraint.Constant = Alaram1CustomViewHeightConstraint.Constant - customView1HeightConstraint.Constant;
                     customView1HeightConstraint.Constant = 0.0f;
                 } else {
@@ -241,13 +241,13 @@ namespace CynoVex.Mac
                     setContentInsets(45);
                 }
 
-                if (currentViewModel.Repeat2SelectedIndex != 2) {
+                if (currentViewModel.Repeat2SelectedIndex != AlarmViewModel.RepeatCustom) {
                     Alaram2CustomViewHeightConstraint.Constant = Alaram2CustomViewHeightConstraint.Constant - customView2HeightConstraint.Constant;
                     customView2HeightConstraint.Constant = 0.0f;
                 } else {
                     setContentInsets(45);
                 }
-                if (currentViewModel.Repeat3SelectedIndex != 2) {
+                if (currentViewModel.Repeat3SelectedIndex != AlarmViewModel.RepeatCustom) {
                     Alaram3CustomViewHeightConstraint.Constant = Alaram3CustomViewHeightConstraint.Constant - customView3HeightConstraint.Constant;
                     customView3HeightConstraint.Constant = 0.0f;
                 } else {
@@ -260,7 +260,7 @@ namespace CynoVex.Mac
                 if (!currentViewModel.EnableAlarm1) {
                     Alaram1CustomViewHeightConstraint.Constant = 0.0f;
 
-                    if (currentViewModel.Repeat1SelectedIndex == 2) {
+                    if (currentViewModel.Repeat1SelectedIndex == AlarmViewModel.RepeatCustom) {
                         setContentInsets(-165);
                     } else {
                         setContentInsets(-120);
@@ -269,7 +269,7 @@ namespace CynoVex.Mac
                 if (!currentViewModel.EnableAlarm2) {
                     Alaram2CustomViewHeightConstraint.Constant = 0.0f;
 
-                    if (currentViewModel.Repeat2SelectedIndex == 2) {
+                    if (currentViewModel.Repeat2SelectedIndex == AlarmViewModel.RepeatCustom) {
                         setContentInsets(-165);
                     } else {
                         setContentInsets(-120);
@@ -278,7 +278,7 @@ namespace CynoVex.Mac
                 if (!currentViewModel.EnableAlarm3) {
                     Alaram3CustomViewHeightConstraint.Constant = 0.0f;
 
-                    if (currentViewModel.Repeat3SelectedIndex == 2) {
+                    if (currentViewModel.Repeat3SelectedIndex == AlarmViewModel.RepeatCustom) {
                         setContentInsets(-165);
                     } else {
                         setContentInsets(-120);
@@ -374,7 +374,7 @@ namespace CynoVex.Mac
                     // The section height is restored to a fixed value rather than to what it was
                     // before. 165 is the 120-point base section plus the 45-point custom row.
                     if (currentViewModel.EnableAlarm1) {
-                        if (currentViewModel.Repeat1SelectedIndex == 2) {
+                        if (currentViewModel.Repeat1SelectedIndex == AlarmViewModel.RepeatCustom) {
                             Alaram1CustomViewHeightConstraint.Constant = 165;
                             setContentInsets (165);
                         } else {
@@ -386,7 +386,7 @@ namespace CynoVex.Mac
                         // The section collapses to 0 whatever its height was, and the inset is
                         // reduced by the full expanded size.
                         Alaram1CustomViewHeightConstraint.Constant = 0;
-                        if (currentViewModel.Repeat1SelectedIndex == 2) {
+                        if (currentViewModel.Repeat1SelectedIndex == AlarmViewModel.RepeatCustom) {
                             setContentInsets (-165);
                         } else {
                             setContentInsets (-120);
@@ -397,7 +397,7 @@ namespace CynoVex.Mac
                 if (e.PropertyName.Equals ("EnableAlarm2")) {
                     if (currentViewModel.EnableAlarm2) {
                        
-                        if (currentViewModel.Repeat2SelectedIndex == 2) {
+                        if (currentViewModel.Repeat2SelectedIndex == AlarmViewModel.RepeatCustom) {
                             Alaram2CustomViewHeightConstraint.Constant = 165;
                             setContentInsets (165);
                         } else {
@@ -407,7 +407,7 @@ namespace CynoVex.Mac
                     } else {
 
                         Alaram2CustomViewHeightConstraint.Constant = 0;
-                        if (currentViewModel.Repeat2SelectedIndex == 2) {
+                        if (currentViewModel.Repeat2SelectedIndex == AlarmViewModel.RepeatCustom) {
                             setContentInsets (-165);
                         } else {
                             setContentInsets (-120);
@@ -418,7 +418,7 @@ namespace CynoVex.Mac
                 if (e.PropertyName.Equals ("EnableAlarm3")) {
                     if (currentViewModel.EnableAlarm3) {
                        
-                        if (currentViewModel.Repeat3SelectedIndex == 2) {
+                        if (currentViewModel.Repeat3SelectedIndex == AlarmViewModel.RepeatCustom) {
                             Alaram3CustomViewHeightConstraint.Constant = 165;
                             setContentInsets (165);
                         } else {
@@ -428,7 +428,7 @@ namespace CynoVex.Mac
                     } else {
 
                         Alaram3CustomViewHeightConstraint.Constant = 0;
-                        if (currentViewModel.Repeat3SelectedIndex == 2) {
+                        if (currentViewModel.Repeat3SelectedIndex == AlarmViewModel.RepeatCustom) {
                             setContentInsets (-165);
                         } else {
                             setContentInsets (-120);
@@ -439,7 +439,7 @@ namespace CynoVex.Mac
                 else if (e.PropertyName.Equals ("Repeat1SelectedIndex")) {
                     // Repeat index 2 is the value that shows the custom weekday row, matching the
                     // checks in ViewDidLoad.
-                    if (currentViewModel.Repeat1SelectedIndex == 2) {
+                    if (currentViewModel.Repeat1SelectedIndex == AlarmViewModel.RepeatCustom) {
                         // The row height is set before it is added, so the section grows by
                         // exactly 45. For example, 120 becomes 165.
                         customView1HeightConstraint.Constant = 45.0f;
@@ -461,7 +461,7 @@ namespace CynoVex.Mac
                 } 
 
                 else if (e.PropertyName.Equals ("Repeat2SelectedIndex")) {
-                    if (currentViewModel.Repeat2SelectedIndex == 2) {
+                    if (currentViewModel.Repeat2SelectedIndex == AlarmViewModel.RepeatCustom) {
                         customView2HeightConstraint.Constant = 45.0f;
                         Alaram2CustomViewHeightConstraint.Constant = Alaram2CustomViewHeightConstraint.Constant + customView2HeightConstraint.Constant;
                         setContentInsets (45.0f);
@@ -474,7 +474,7 @@ namespace CynoVex.Mac
                 } 
 
                 else if (e.PropertyName.Equals ("Repeat3SelectedIndex")) {
-                    if (currentViewModel.Repeat3SelectedIndex == 2) {
+                    if (currentViewModel.Repeat3SelectedIndex == AlarmViewModel.RepeatCustom) {
                         customView3HeightConstraint.Constant = 45.0f;
                         Alaram3CustomViewHeightConstraint.Constant = Alaram3CustomViewHeightConstraint.Constant + customView3HeightConstraint.Constant;
                         setContentInsets (45.0f);
