@@ -13,7 +13,7 @@ namespace CynoVex.Mac
     using MvvmCross.Platform;
 	using System.Diagnostics;
 
-	[MvxViewForAttribute(typeof(ClockSettingsTimerViewModel))]
+	[MvxViewFor(typeof(ClockSettingsTimerViewModel))]
 	[Register("ClockSettingsTimerController")]
     public class ClockSettingsTimerController : BaseViewController
 	{
@@ -142,31 +142,31 @@ namespace CynoVex.Mac
         }
 		#endregion
 
-		[Foundation.OutletAttribute]
+		[Outlet]
         private AppKit.NSComboBox _feedbackPicker { get; set; }
-        [Foundation.OutletAttribute]
+        [Outlet]
         private AppKit.NSComboBox _repeatPicker { get; set; }
-        [Foundation.OutletAttribute]
+        [Outlet]
         private AppKit.NSTextField _titleLabel { get; set; }
-        [Foundation.OutletAttribute]
+        [Outlet]
         private AppKit.NSTextField _txtHour { get; set; }
-        [Foundation.OutletAttribute]
+        [Outlet]
         private AppKit.NSTextField _txtMinute { get; set; }
-        [Foundation.OutletAttribute]
+        [Outlet]
         private AppKit.NSTextField _txtSecond { get; set; }
-        [Foundation.OutletAttribute]
+        [Outlet]
         private AppKit.NSButton backButton { get; set; }
-        [Foundation.OutletAttribute]
+        [Outlet]
         private AppKit.NSTextField feedbackTitleLabel { get; set; }
-        [Foundation.OutletAttribute]
+        [Outlet]
         private AppKit.NSTextField hoursLabel { get; set; }
-        [Foundation.OutletAttribute]
+        [Outlet]
         private AppKit.NSTextField minutesLabel { get; set; }
-        [Foundation.OutletAttribute]
+        [Outlet]
         private AppKit.NSTextField repeatTitleLabel { get; set; }
-        [Foundation.OutletAttribute]
+        [Outlet]
         private AppKit.NSTextField secondsLabel { get; set; }
-        [Foundation.OutletAttribute]
+        [Outlet]
         private AppKit.NSTextField timeTitleLabel { get; set; }
 
         void ReleaseDesignerOutlets()
