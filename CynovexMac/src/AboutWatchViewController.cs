@@ -17,7 +17,7 @@ namespace CynoVex.Mac
     /// Ties this controller to AboutWatchViewModel so MvvmCross creates and injects that view model
     /// when the page is shown.
     /// </summary>
-    [MvvmCross.Core.ViewModels.MvxViewForAttribute(typeof(AboutWatchViewModel))]
+    [MvvmCross.Core.ViewModels.MvxViewFor(typeof(AboutWatchViewModel))]
     [Register("AboutWatchViewController")]
     public class AboutWatchViewController : BaseViewController
     {

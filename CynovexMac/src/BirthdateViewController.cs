@@ -14,7 +14,7 @@ namespace CynoVex.Mac
 	/// Links this controller to BirthdateViewModel so MvvmCross creates this view for it; the
 	/// Register name has to match the one used by the nib and the Objective-C runtime.
 	/// </summary>
-	[MvvmCross.Core.ViewModels.MvxViewForAttribute(typeof(BirthdateViewModel))]
+	[MvvmCross.Core.ViewModels.MvxViewFor(typeof(BirthdateViewModel))]
 	[Register ("BirthdateViewController")]
 	public class BirthdateViewController : BaseViewController
 	{
