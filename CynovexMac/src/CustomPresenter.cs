@@ -45,7 +45,7 @@ namespace CynoVex.Mac
         /// Maps a pop-up name to a new window controller. An unlisted name leaves the controller
         /// null, and the window setup below then throws into the catch in Show.
         /// </summary>
-        private NSWindowController GetCurrrentWindowController(string viewName,string viewTitle,string emailID,string Otp,int isForgotPasswordFlow, string name, string screenShareImageData, string workouts,int deleteFromWatch,string alertMessage,bool isFromOnBoarding,int deleteFromCloud)
+        private NSWindowController GetCurrentWindowController(string viewName,string viewTitle,string emailID,string Otp,int isForgotPasswordFlow, string name, string screenShareImageData, string workouts,int deleteFromWatch,string alertMessage,bool isFromOnBoarding,int deleteFromCloud)
         {
             NSWindowController windowController = null;
 
@@ -216,7 +216,7 @@ namespace CynoVex.Mac
                     string windowMsg = "";
                     string dataSource = "";
                     int deleteFromWatchVisible = 0;
-                    int deleteFromCloudisible = 0;
+                    int deleteFromCloudVisible = 0;
                     bool isFromOnBoarding = false;
 
                     // int.Parse and bool.Parse throw on text that is not a number or true/false;
@@ -255,7 +255,7 @@ namespace CynoVex.Mac
                     }
                     if (request.ParameterValues.ContainsKey("DeleteFromCloudVisible"))
                     {
-                        deleteFromCloudisible = int.Parse(request.ParameterValues["DeleteFromCloudVisible"]);
+                        deleteFromCloudVisible = int.Parse(request.ParameterValues["DeleteFromCloudVisible"]);
                     }
                     if (request.ParameterValues.ContainsKey("message"))
                     {
@@ -265,7 +265,7 @@ namespace CynoVex.Mac
                     {
                         isFromOnBoarding = bool.Parse(request.ParameterValues["IsFromOnBoarding"]);
                     }
-                    var windowController = GetCurrrentWindowController(viewName,viewTitle,emailID,OTP,isForgotPassword, Name, screenShareimageData, dataSource,deleteFromWatchVisible,windowMsg,isFromOnBoarding, deleteFromCloudisible);
+                    var windowController = GetCurrentWindowController(viewName,viewTitle,emailID,OTP,isForgotPassword, Name, screenShareimageData, dataSource,deleteFromWatchVisible,windowMsg,isFromOnBoarding, deleteFromCloudVisible);
 
 
                     // No sheet is shown for an unauthorized user, or when a sheet is still open
