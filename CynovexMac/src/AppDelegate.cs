@@ -227,11 +227,11 @@ namespace CynoVex.Mac
                 Mvx.TryResolve<IDeviceManagerService>(out deviceManagerService);
                 if (deviceManagerService != null)
                 {
-                    var isNotEmpty = deviceManagerService.GetWatchConnected();
+                    var connectedWatch = deviceManagerService.GetWatchConnected();
                     // The ephemeris file is sent only on a switch from background to foreground,
                     // with a watch connected, a user logged in and no update running. The transfer
                     // runs on a background task so activation is not blocked.
-                    if (!TIConstants.IsAppInForeground && isNotEmpty != null && TXUtilities.Instance.IsUserLoggedIn() && !TIConstants.IsUpdateInProgress)
+                    if (!TIConstants.IsAppInForeground && connectedWatch != null && TXUtilities.Instance.IsUserLoggedIn() && !TIConstants.IsUpdateInProgress)
                     {
 
                         Task.Factory.StartNew(() =>
@@ -274,16 +274,16 @@ namespace CynoVex.Mac
             
             BringWindowToFront();
             IMvxMessenger messenger = Mvx.Resolve<IMvxMessenger>();
-            ShowPCSettings view = new ShowPCSettings(this, true);
-            messenger.Publish(view);
+            ShowPCSettings message = new ShowPCSettings(this, true);
+            messenger.Publish(message);
 		}
 
 		private void AboutHandler(object o, EventArgs e){
             
             BringWindowToFront();
             IMvxMessenger messenger = Mvx.Resolve<IMvxMessenger>();
-            ShowAboutMessage view = new ShowAboutMessage(this, true);
-            messenger.Publish (view);
+            ShowAboutMessage message = new ShowAboutMessage(this, true);
+            messenger.Publish (message);
 		}
 
         private MvxSubscriptionToken _tokenQuiteDrives;
@@ -322,8 +322,7 @@ namespace CynoVex.Mac
                 // A square status item holds only the icon. Its menu is filled lazily by
                 // StatusBarMenuDelegate through UpdateStatusMenu.
                 statusBarItem = NSStatusBar.SystemStatusBar.CreateStatusItem(NSStatusItemLength.Square);
-                var img = NSImage.ImageNamed("app-logo");
-                statusBarItem.Image = img;
+                statusBarItem.Image = NSImage.ImageNamed("app-logo");
 
                 NSMenu statusMenu = new NSMenu();
                 menuDelegate = new StatusBarMenuDelegate(this);
@@ -337,12 +336,12 @@ namespace CynoVex.Mac
                 devNotifier = DeviceNotifier.OpenDeviceNotifier();
                 devNotifier.OnDeviceNotify += onDevNotify;
                 var appcount = 0;
-                var processName = NSBundle.MainBundle.BundleIdentifier;
+                var bundleIdentifier = NSBundle.MainBundle.BundleIdentifier;
                 // All running apps with this bundle identifier are counted, including this one, so
                 // a count above one means another copy is already running.
                 foreach (var app in NSWorkspace.SharedWorkspace.RunningApplications)
                 {
-                    if (app.BundleIdentifier == processName)
+                    if (app.BundleIdentifier == bundleIdentifier)
                     {
                         appcount++;
                     }
@@ -408,8 +407,7 @@ namespace CynoVex.Mac
                 // therefore only clears IsAppInForeground once the app is fully started.
                 _window.Delegate = this;
 
-                var serverurl = NSBundle.MainBundle;
-                var plistData = serverurl.InfoDictionary;
+                var plistData = NSBundle.MainBundle.InfoDictionary;
                 // SERVER_URL is optional. When absent, TIConstants.ServerURL keeps whatever value
                 // it already had.
                 if (plistData.ContainsKey(new NSString("SERVER_URL")))
@@ -522,7 +520,7 @@ namespace CynoVex.Mac
             {
                 // NSDevicePath from the unmount notification is used as the watch path, so an
                 // unmounted volume is removed from the plugged-in list by path.
-                String path = ((NSObject)notification.UserInfo.ValueForKey(new NSString("NSDevicePath"))).ToString();
+                String path = notification.UserInfo.ValueForKey(new NSString("NSDevicePath")).ToString();
                 PluggedInWatch watch = new PluggedInWatch(path, "", "", "", "-1");
                 Mvx.Resolve<IDeviceManagerService>().removeWatchFromPluggedInList(watch);
             }
@@ -534,7 +532,7 @@ namespace CynoVex.Mac
 
         public void deviceMounted(NSNotification notification)
         {
-            String path = ((NSObject)notification.UserInfo.ValueForKey(new NSString("NSDevicePath"))).ToString();
+            String path = notification.UserInfo.ValueForKey(new NSString("NSDevicePath")).ToString();
         }
 
         private void ShowNotification(string message) {
@@ -580,8 +578,7 @@ namespace CynoVex.Mac
 
             var task = new NSTask();
             task.LaunchPath = "/bin/sh";
-            var arguments = new[] { "-c", commandToRun };
-            task.Arguments = arguments;
+            task.Arguments = new[] { "-c", commandToRun };
             var pipe = new NSPipe();
             task.StandardOutput = pipe;
             var handle = pipe.ReadHandle;
