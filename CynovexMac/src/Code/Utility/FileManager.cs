@@ -148,8 +148,7 @@ namespace CynoVex.Mac.Code.Utility
         /// </summary>
         public byte[] GetSettingsFileByteArray()
         {
-			byte[] random = ReadFileFromMTP((WatchFolders.SETTINGS), TIConstants.SETTINGS_FILE_NAME);
-			return random;
+			return ReadFileFromMTP(WatchFolders.SETTINGS, TIConstants.SETTINGS_FILE_NAME);
         }
 
 		public bool WatchFirmwareUpdate(string DevicePropertyID)
@@ -162,9 +161,9 @@ namespace CynoVex.Mac.Code.Utility
 				var fileName = latest.FirmwareURI;
 				// Keeps only the part after the last '/'. For example, "a/b/x.bin" becomes
 				// "x.bin". A URI with no '/' gives -1 and the whole string is kept.
-				var date = fileName.LastIndexOf('/');
-				var valid = fileName.Substring(date + 1);
-				var srcFile = System.IO.Path.Combine(this.ApplicationDirectory, valid);
+				var lastSlash = fileName.LastIndexOf('/');
+				var firmwareFileName = fileName.Substring(lastSlash + 1);
+				var srcFile = System.IO.Path.Combine(this.ApplicationDirectory, firmwareFileName);
 				if (File.Exists(srcFile))
 				{
 					Mvx.Resolve<ILoggerService>().Debug("* MtpBindings.sendtimexfile_function(" + srcFile + ",UPDATE) from FileManager, WatchFirmwareUpdate");
@@ -249,7 +248,7 @@ namespace CynoVex.Mac.Code.Utility
                                     FileAttributes attributes = File.GetAttributes(file);
 
                                     string[] splittedFileName = file.Split('/');
-                                    string fileName = fileName = splittedFileName.Last();
+                                    string fileName = splittedFileName.Last();
                                     string monthYear = splittedFileName[splittedFileName.Length - 2];
                                     var _dbService = Mvx.Resolve<IDBManagerService>();
                                     var dbWatch = _dbService.GetWatchByWatchID(watch.WatchUniquID);
@@ -276,7 +275,7 @@ namespace CynoVex.Mac.Code.Utility
                                         // unreadable files are skipped silently.
                                         _FitFile.BinaryData = File.ReadAllBytes(file);
                                         m_FitFileList.Add(_FitFile);
-                                        _FitFile.FileName = fileName.ToString();
+                                        _FitFile.FileName = fileName;
 
                                     }
                                     catch (Exception)
@@ -411,24 +410,24 @@ namespace CynoVex.Mac.Code.Utility
                 Mvx.Resolve<ILoggerService>().Debug( "FileManager,ReadFileFromMTP going for fetch");
                 readingfile = true;
             }
-                        byte[] arr = null;
+                        byte[] fileData = null;
                         try
                         {
                             string sourcePath = "/" + folderPath.ToString() + "/" + fileName;
 							
 							Mvx.Resolve<ILoggerService>().Debug( " MtpBindings.getIDForFile(" + sourcePath + ") in FileManager,ReadFileFromMTP Start");
-							int z = MtpBindings.getIDForFile(sourcePath);
+							int fileId = MtpBindings.getIDForFile(sourcePath);
 							// A result of -1 means the file was not found on the watch, and the
 							// method then returns null.
-							if (z != -1)
+							if (fileId != -1)
 							{
 								string newDestPath = System.IO.Path.Combine(this.MTPDirectory(), fileName);
 								// Three arguments to match the count passed below: the file id
 								// twice, then the local target path inside TempMTP.
-								var strArry = new[] {z.ToString (), z.ToString (), newDestPath};
-								Mvx.Resolve<ILoggerService>().Debug( "MtpBindings.gettimexfile_command(3," + z.ToString () +  "," + newDestPath + ") in FileManager,ReadFileFromMTP");
+								var args = new[] {fileId.ToString (), fileId.ToString (), newDestPath};
+								Mvx.Resolve<ILoggerService>().Debug( "MtpBindings.gettimexfile_command(3," + fileId.ToString () +  "," + newDestPath + ") in FileManager,ReadFileFromMTP");
 								readingfile = true;
-								int resulta = MtpBindings.gettimexfile_command(3, strArry);
+								int resulta = MtpBindings.gettimexfile_command(3, args);
 								Mvx.Resolve<ILoggerService>().Debug( "first attempt resulta == " + resulta.ToString () + " in FileManager,ReadFileFromMTP for "+fileName);
 							    Console.WriteLine("first attempt resulta == " + resulta.ToString () + " in FileManager,ReadFileFromMTP for "+fileName);
 								// A non-positive result gets one retry after 2 seconds. Only a
@@ -436,7 +435,7 @@ namespace CynoVex.Mac.Code.Utility
 								if (resulta <= 0)
 								{
 									Task.Delay (2000).Wait();
-									resulta = MtpBindings.gettimexfile_command(3, strArry);
+									resulta = MtpBindings.gettimexfile_command(3, args);
                                     Console.WriteLine("second attempt resulta == " + resulta.ToString() + " in FileManager,ReadFileFromMTP for " + fileName);
 									Mvx.Resolve<ILoggerService>().Debug( "second attempt resulta == " + resulta.ToString () + " in FileManager,ReadFileFromMTP for "+fileName);
 								}
@@ -444,24 +443,24 @@ namespace CynoVex.Mac.Code.Utility
 								{
 									// Returns the bytes of the local copy in TempMTP, not data
 									// read directly from the watch.
-									arr = File.ReadAllBytes(newDestPath);
-                                    Console.WriteLine("MtpBindings.gettimexfile_command in FileManager,ReadFileFromMTP Success size = " + arr.Count().ToString());
-                                        Mvx.Resolve<ILoggerService>().Debug( "MtpBindings.gettimexfile_command in FileManager,ReadFileFromMTP Success size = " + arr.Count().ToString ());
+									fileData = File.ReadAllBytes(newDestPath);
+                                    Console.WriteLine("MtpBindings.gettimexfile_command in FileManager,ReadFileFromMTP Success size = " + fileData.Count().ToString());
+                                        Mvx.Resolve<ILoggerService>().Debug( "MtpBindings.gettimexfile_command in FileManager,ReadFileFromMTP Success size = " + fileData.Count().ToString ());
 								}    
 							}
 							else
 							{
 								
-								Mvx.Resolve<ILoggerService>().Debug( "MtpBindings.getIDForFile(" + sourcePath + ") in FileManager,ReadFileFromMTP Failed and Z is "+z.ToString ());
+								Mvx.Resolve<ILoggerService>().Debug( "MtpBindings.getIDForFile(" + sourcePath + ") in FileManager,ReadFileFromMTP Failed and Z is "+fileId.ToString ());
 							}
 
-							if (arr == null)
+							if (fileData == null)
 							{
 								Mvx.Resolve<ILoggerService>().Debug( "returning arr == null in FileManager,ReadFileFromMTP for "+fileName);
                                 Console.WriteLine("returning arr == null in FileManager,ReadFileFromMTP for " + fileName);
                             }
                             readingfile = false;
-                            return arr;
+                            return fileData;
 
                         }
                         catch (Exception ex)
@@ -469,7 +468,7 @@ namespace CynoVex.Mac.Code.Utility
                             readingfile = false;
 							Mvx.Resolve<ILoggerService>().Debug(this.GetType().Name+ex.StackTrace +ex.ToString());
 						}
-                return arr;
+                return fileData;
         }
 
         public bool FileExists(string FileName)
@@ -481,42 +480,42 @@ namespace CynoVex.Mac.Code.Utility
         {
             var filename = System.IO.Path.Combine(ApplicationDirectory, TIConstants.WatchRestore_FILE_NAME);
             FileStream fs = new FileStream(filename, FileMode.OpenOrCreate);
-            BinaryWriter Cardio = new BinaryWriter(fs);
+            BinaryWriter writer = new BinaryWriter(fs);
 
             // The restore file is 32 bytes: two bytes of 171 followed by 30 zero bytes.
-            Cardio.Write((byte)171);
-            Cardio.Write((byte)171);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Write((byte)0);
-            Cardio.Close();
+            writer.Write((byte)171);
+            writer.Write((byte)171);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Write((byte)0);
+            writer.Close();
             fs.Close();
         }
 
@@ -558,11 +557,9 @@ namespace CynoVex.Mac.Code.Utility
             {
                 var filename = System.IO.Path.Combine(ApplicationDirectory, "TIME.bin");
                 FileStream fs = new FileStream(filename, FileMode.OpenOrCreate);
-                BinaryWriter Cardio = new BinaryWriter(fs);
-                DateTime myDate = default(DateTime);
-                myDate = dateTime;
-                string year = Convert.ToString(myDate.Year, 2);
-                string milisecond = Convert.ToString(myDate.Millisecond, 2).PadLeft(8, '0');
+                BinaryWriter writer = new BinaryWriter(fs);
+                string year = Convert.ToString(dateTime.Year, 2);
+                string milisecond = Convert.ToString(dateTime.Millisecond, 2).PadLeft(8, '0');
 
                 // The year's binary digits are split into a low byte (last 8 digits) and a high
                 // byte (the rest): 2024 is 11111101000, giving 232 low and 7 high (7*256+232).
@@ -587,27 +584,26 @@ namespace CynoVex.Mac.Code.Utility
 
 
 
-                Cardio.Write((byte)(myDate.Month));
-                Cardio.Write((byte)myDate.Day);
+                writer.Write((byte)(dateTime.Month));
+                writer.Write((byte)dateTime.Day);
                 // Byte order is month, day, year high, year low, hour, minute, second, ms high, ms
                 // low. That is 9 bytes, and the loop below pads the file to 32.
-                Cardio.Write((byte)byte2Year);
-                Cardio.Write((byte)byte1Year);
-                Cardio.Write((byte)myDate.Hour);
-                Cardio.Write((byte)myDate.Minute);
-                Cardio.Write((byte)myDate.Second);
-                Cardio.Write((byte)byte1mili);
-                Cardio.Write((byte)byte2mili);
+                writer.Write((byte)byte2Year);
+                writer.Write((byte)byte1Year);
+                writer.Write((byte)dateTime.Hour);
+                writer.Write((byte)dateTime.Minute);
+                writer.Write((byte)dateTime.Second);
+                writer.Write((byte)byte1mili);
+                writer.Write((byte)byte2mili);
 
 
                 // i runs from 10 to 32, which writes 23 zero bytes: 9 + 23 = 32 bytes in all.
                 for (int i = 10; i <= 32; i++)
                 {
-                    const int zero = 0;
-                    Cardio.Write((byte)zero);
+                    writer.Write((byte)0);
 
                 }
-                Cardio.Close();
+                writer.Close();
                 fs.Close();
             }
             catch (Exception exp)
@@ -640,11 +636,11 @@ namespace CynoVex.Mac.Code.Utility
                 // named X. Only the first two '-' parts are used.
                 string[] splittedFileName= FileName.Split(new[] { "-" }, StringSplitOptions.None);
 
-                string monthYer = "";
+                string monthYear = "";
 
                 if(splittedFileName.Length>1)
                 {
-                    monthYer = splittedFileName[0];
+                    monthYear = splittedFileName[0];
                     FileName = splittedFileName[1];
                 }
 				var watch = Mvx.Resolve<IDeviceManagerService>().GetWatchConnected();
@@ -655,7 +651,7 @@ namespace CynoVex.Mac.Code.Utility
 
                         // Only a file of exactly that name counts, in the folder named by the
                         // prefix; with no prefix, the first such file under the USB path.
-                        if (file != null && (monthYer == "" || Path.GetFileName(Path.GetDirectoryName(file)) == monthYer))
+                        if (file != null && (monthYear == "" || Path.GetFileName(Path.GetDirectoryName(file)) == monthYear))
                         {
                             NSFileAttributes attrs = NSFileManager.DefaultManager.GetAttributes(file);
                             // The immutable flag is cleared first so that File.Delete can remove a
