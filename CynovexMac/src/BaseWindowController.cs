@@ -105,9 +105,9 @@ namespace CynoVex.Mac
                 // the exception is logged and neither the handler nor the bindings are attached.
                 baseViewModel.PropertyChanged += Handle_PropertyChanged;
 
-                IMvxDataConsumer d = this;
-                if (d != null) {
-                    d.DataContext = baseViewModel;
+                IMvxDataConsumer consumer = this;
+                if (consumer != null) {
+                    consumer.DataContext = baseViewModel;
                 }
                 BindingContext.DataContext = baseViewModel;
             }
