@@ -337,7 +337,7 @@ namespace CynoVex.Mac.Code.Utility
 						// This one settings name is lowercased before it is used for both the
 						// local source path and the watch destination path.
 						if (sourceFileName == "M087.SET")
-							sourceFileName = "m087.set";
+							sourceFileName = TIConstants.SETTINGS_FILE_NAME;
 						var srcFile = System.IO.Path.Combine(this.ApplicationDirectory, sourceFileName);
 						var destFile = "/" + destinationPath + "/" + sourceFileName;
                         Mvx.Resolve<ILoggerService>().Debug(this.GetType().Name+"TransferFileToMTP ConnectedPNPDevice NotNull");
