@@ -869,18 +869,18 @@ namespace CynoVex.Mac
             RunningApplications.Clear();
             foreach (NSRunningApplication app in NSWorkspace.SharedWorkspace.RunningApplications.Where(c => c.BundleIdentifier != null).ToArray())
             {
-                String lowerCaseString = app.BundleIdentifier.ToLower();
-                if (lowerCaseString.Contains("google drive") ||
-                    lowerCaseString.Contains("googledrive") ||
-                    lowerCaseString.Contains("dropbox") ||
-                    lowerCaseString.Contains(".box") ||
-                    lowerCaseString.Contains("nextcloud") ||
-                    lowerCaseString.Contains("mega") ||
-                    lowerCaseString.Contains("spideroak") ||
-                    lowerCaseString.Contains("onedrive") ||
-                    lowerCaseString.Contains("idrive") ||
-                    lowerCaseString.Contains("icloud") ||
-                    lowerCaseString.Contains("pcloud"))
+                String bundleIdentifier = app.BundleIdentifier.ToLower();
+                if (bundleIdentifier.Contains("google drive") ||
+                    bundleIdentifier.Contains("googledrive") ||
+                    bundleIdentifier.Contains("dropbox") ||
+                    bundleIdentifier.Contains(".box") ||
+                    bundleIdentifier.Contains("nextcloud") ||
+                    bundleIdentifier.Contains("mega") ||
+                    bundleIdentifier.Contains("spideroak") ||
+                    bundleIdentifier.Contains("onedrive") ||
+                    bundleIdentifier.Contains("idrive") ||
+                    bundleIdentifier.Contains("icloud") ||
+                    bundleIdentifier.Contains("pcloud"))
                 {
                     RunningApplications.Add(app);
                 }
