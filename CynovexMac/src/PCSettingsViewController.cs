@@ -60,10 +60,10 @@ namespace CynoVex.Mac
 
 			// Header, DOB picker and other unregistered identifiers make no view here, so items
 			// must be among the four registered kinds.
-			settingsTableView.RegisterNib(TitleWithArrowCellView.Nib, (string)TitleWithArrowCellView.Key);
-			settingsTableView.RegisterNib(TitleWithSwitchCellView.Nib, (string)TitleWithSwitchCellView.Key);
-			settingsTableView.RegisterNib(TitleWithPickerCellView.Nib, (string)TitleWithPickerCellView.Key);
-			settingsTableView.RegisterNib(TitleWithTextCellView.Nib, (string)TitleWithTextCellView.Key);
+			settingsTableView.RegisterNib(TitleWithArrowCellView.Nib, TitleWithArrowCellView.Key);
+			settingsTableView.RegisterNib(TitleWithSwitchCellView.Nib, TitleWithSwitchCellView.Key);
+			settingsTableView.RegisterNib(TitleWithPickerCellView.Nib, TitleWithPickerCellView.Key);
+			settingsTableView.RegisterNib(TitleWithTextCellView.Nib, TitleWithTextCellView.Key);
 
             SettingsTableViewSource tableSource = new SettingsTableViewSource(settingsTableView);
             this.CreateBinding(tableSource).For(s => s.SettingsItemSource).To<PCSettingsViewModel>(vm => vm.SettingsItemSource).Apply();
