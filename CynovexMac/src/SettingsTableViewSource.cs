@@ -59,19 +59,19 @@ namespace CynoVex.Mac
 				string cellIdentifier = "";
 
 				if (item.HeaderType == 1)
-					cellIdentifier = (string)SettingsHeaderCellView.Key;
+					cellIdentifier = SettingsHeaderCellView.Key;
 				else if (item.CellType == SettingsCellType.Arrow)
-					cellIdentifier = (string)TitleWithArrowCellView.Key;
+					cellIdentifier = TitleWithArrowCellView.Key;
 				else if (item.CellType == SettingsCellType.Switch)
-					cellIdentifier = (string)TitleWithSwitchCellView.Key;
+					cellIdentifier = TitleWithSwitchCellView.Key;
 				else if (item.CellType == SettingsCellType.Text || item.CellType == SettingsCellType.NoSelectText)
-					cellIdentifier = (string)TitleWithTextCellView.Key;
+					cellIdentifier = TitleWithTextCellView.Key;
                 else if (item.CellType == SettingsCellType.Picker)
-					cellIdentifier = (string)TitleWithPickerCellView.Key;
+					cellIdentifier = TitleWithPickerCellView.Key;
 				else if (item.CellType == SettingsCellType.DOBPicker)
-					cellIdentifier = (string)TitleWithDOBPickerCellView.Key;
+					cellIdentifier = TitleWithDOBPickerCellView.Key;
 
-                NSView view = (NSView)tableView.MakeView(cellIdentifier, this);
+                NSView view = tableView.MakeView(cellIdentifier, this);
                 if (view as IMvxDataConsumer != null)
                 {
                     ((IMvxDataConsumer)view).DataContext = item;
@@ -197,9 +197,9 @@ namespace CynoVex.Mac
         /// Response 0 is taken as the confirming button. It runs the command for the item saved
         /// when the sheet opened.
         /// </summary>
-        private void AlertClickedAction(nint obj)
+        private void AlertClickedAction(nint response)
         {
-            if(obj == 0)
+            if(response == 0)
             {
                 this.SelectionChangedCommand?.Execute(currentItem);
             }
