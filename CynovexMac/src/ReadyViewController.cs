@@ -61,25 +61,25 @@ namespace CynoVex.Mac
 			base.ViewDidLoad();
 
 			View.WantsLayer = true;
-			View.Layer.BackgroundColor = (CoreGraphics.CGColor)NSColor.White.CGColor;
+			View.Layer.BackgroundColor = NSColor.White.CGColor;
 			var set = this.CreateBindingSet<ReadyViewController, ReadyViewModel>();
             set.Bind(btnNext).To(vm => vm.GoCommand);
 			// Next stays disabled until the view model's IsNext becomes true, even though
 			// GoCommand is bound.
-			set.Bind(btnNext).For( button => button.Enabled).To(ViewModel => ViewModel.IsNext);
+			set.Bind(btnNext).For( button => button.Enabled).To(vm => vm.IsNext);
 			set.Apply();
 			progressIndicator.WantsLayer = true;
-			progressIndicator.Layer.BackgroundColor = (CoreGraphics.CGColor)Mac_Utility.GetColorFromHex("#25b45a").CGColor;
+			progressIndicator.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#25b45a").CGColor;
 			// Sets the texts once from resources; nothing here re-runs it after a language change,
 			// so callers must invoke it again to refresh.
 			updateLanguage();
 			bgView.WantsLayer = true;
-			bgView.Layer.BackgroundColor = (CoreGraphics.CGColor)Mac_Utility.GetColorFromHex("#e2e2e2").CGColor;
+			bgView.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#e2e2e2").CGColor;
 			
 
 			launchSetupTitleView.CreateView(this.ViewModel, false);
 			titleBgView.WantsLayer = true;
-			titleBgView.Layer.BackgroundColor = (CoreGraphics.CGColor)Mac_Utility.GetColorFromHex("#575757").CGColor;
+			titleBgView.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#575757").CGColor;
 			Mac_Utility.SetButtonTitleColor(btnNext, NSColor.White);
 		}
 
