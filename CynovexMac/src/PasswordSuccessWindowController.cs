@@ -35,9 +35,9 @@ namespace CynoVex.Mac
         }
 
         // Call to load from the XIB/NIB file
-        public PasswordSuccessWindowController(string flowValue) : base("PasswordSuccessWindow")
+        public PasswordSuccessWindowController(string viewTitle) : base("PasswordSuccessWindow")
         {
-            _title = flowValue;
+            _title = viewTitle;
             Initialize();
         }
 
