@@ -31,7 +31,7 @@ namespace CynoVex.Mac
                 {
                     // Clears only the day bits before or-ing in the new value, so month and year
                     // are kept; values above 31 are truncated to their low five bits.
-                    data = (uint)((uint)(data & ~31) | (value & 31));
+                    data = (uint)(data & ~31) | (value & 31);
                 }
             }
             public uint Month
@@ -83,7 +83,7 @@ namespace CynoVex.Mac
                 {
                     // ~1023u is widened to ulong without sign extension, so it is
                     // 0x00000000FFFFFC00 and this setter also clears bits 32-63.
-                    data = (ulong)((ulong)(data & ~1023u) | (value & 1023));
+                    data = (data & ~1023u) | (value & 1023);
                 }
             }
             public ulong Seconds
@@ -96,7 +96,7 @@ namespace CynoVex.Mac
                 {
                     // Same widening as for Milliseconds: the uint complement has zero high bits,
                     // so the upper 32 bits of data are lost on this assignment.
-                    data = (ulong)((data & ~(63u << (10))) | ((value & 63) << (10)));
+                    data = (data & ~(63u << (10))) | ((value & 63) << (10));
                 }
             }
             public ulong Minutes
@@ -107,7 +107,7 @@ namespace CynoVex.Mac
                 }
                 set
                 {
-                    data = (ulong)((data & ~(63u << (10 + 6))) | ((value & 63) << (10 + 6)));
+                    data = (data & ~(63u << (10 + 6))) | ((value & 63) << (10 + 6));
                 }
             }
             public ulong Hours
@@ -119,7 +119,7 @@ namespace CynoVex.Mac
                 }
                 set
                 {
-                    data = (ulong)((data & ~(4398046511103ul << (10 + 6 + 6))) | ((value & 4398046511103) << (10 + 6 + 6)));
+                    data = (data & ~(4398046511103ul << (10 + 6 + 6))) | ((value & 4398046511103) << (10 + 6 + 6));
                 }
             }
         }
@@ -178,7 +178,7 @@ namespace CynoVex.Mac
         [DllImport("__Internal", EntryPoint = "OverallDistance", CallingConvention = CallingConvention.Cdecl)]
         protected extern static int m_OverallDistance();
         /// <summary>
-        /// Native export returns a short; GetRecordsBinary widens it through uint before use.
+        /// Native export returns a short; GetRecordsBinary widens it to int before use.
         /// </summary>
         [DllImport("__Internal", EntryPoint = "g_GetRecordssSize", CallingConvention = CallingConvention.Cdecl)]
         protected extern static short m_GetRecordssSize();
@@ -463,19 +463,19 @@ namespace CynoVex.Mac
 
         public byte[] GetRecordsBinary()
         {
-            int GPSConfigBinarySize;
+            int recordsSize;
 
-            // Casting the short through uint before int sign-extends a negative size to a negative
-            // int, which AllocHGlobal and the array allocation then reject; positive sizes pass
-            // through unchanged.
-            GPSConfigBinarySize = (int)((uint)m_GetRecordssSize());
+            // The short widens to int with its sign, so a negative size stays negative, which
+            // AllocHGlobal and the array allocation then reject; positive sizes pass through
+            // unchanged.
+            recordsSize = m_GetRecordssSize();
 
             // Unmanaged buffer is freed right after copying; an exception in between would leak
             // it, as there is no try/finally.
-            IntPtr unmanagedPointer = Marshal.AllocHGlobal(GPSConfigBinarySize);
+            IntPtr unmanagedPointer = Marshal.AllocHGlobal(recordsSize);
             m_GetRecordsBinary(unmanagedPointer);
-            byte[] managedArray = new byte[GPSConfigBinarySize];
-            Marshal.Copy(unmanagedPointer, managedArray, 0, GPSConfigBinarySize);
+            byte[] managedArray = new byte[recordsSize];
+            Marshal.Copy(unmanagedPointer, managedArray, 0, recordsSize);
             Marshal.FreeHGlobal(unmanagedPointer);
             return managedArray;
         }
