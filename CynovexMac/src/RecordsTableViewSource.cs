@@ -14,16 +14,16 @@ namespace CynoVex.Mac
 	public class RecordsTableViewSource : NSTableViewSource
 	{
 		NSTableView tableView;
-		ObservableCollection<Cynovex.Code.DataModels.RecordsModelItem> _workoutsItemSource;
+		ObservableCollection<Cynovex.Code.DataModels.RecordsModelItem> _recordsItemSource;
 
-		public ObservableCollection<Cynovex.Code.DataModels.RecordsModelItem> WorkoutsItemSource
+		public ObservableCollection<Cynovex.Code.DataModels.RecordsModelItem> RecordsItemSource
 		{
-			get { return _workoutsItemSource; }
+			get { return _recordsItemSource; }
 			// Every assignment reloads the table, so the table passed to the constructor must
 			// exist before the first set.
 			set
 			{
-				_workoutsItemSource = value;
+				_recordsItemSource = value;
 				tableView.ReloadData();
 			}
 		}
@@ -37,7 +37,7 @@ namespace CynoVex.Mac
 		{
 			try
 			{
-				var item = WorkoutsItemSource[(int)row];
+				var item = RecordsItemSource[(int)row];
 				string identifier = CustomRecordsCell.Key;
 				// A HeaderType of 1 picks the header cell; any other value falls back to the
 				// record cell.
@@ -45,7 +45,7 @@ namespace CynoVex.Mac
 				{
 					identifier = RecordsHeaderCell.Key;
 				}
-				var view = tableView.MakeView(identifier, this) as NSView;
+				var view = tableView.MakeView(identifier, this);
 				// Only views that take a data context receive the item, and any other view is
 				// returned unbound.
 				if ((view as MvvmCross.Platform.Core.IMvxDataConsumer) != null)
@@ -67,7 +67,7 @@ namespace CynoVex.Mac
 			try
 			{
 				// A null source throws here and is caught, which reports zero rows.
-				return WorkoutsItemSource.Count;
+				return RecordsItemSource.Count;
 			}
 			catch (Exception ex)
 			{

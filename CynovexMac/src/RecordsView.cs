@@ -69,7 +69,7 @@ namespace CynoVex.Mac
 
 		ObservableCollection<RecordsModelItem> RecordsItemSource;
 
-		RecordsViewModel currentVieModel;
+		RecordsViewModel currentViewModel;
 
 		/// <summary>
 		/// Builds one flat list with a header row before each of the running, cycling and overall
@@ -84,7 +84,7 @@ namespace CynoVex.Mac
 			// opens, possibly empty or unbound.
 			try {
 
-                currentVieModel = base.ViewModel as RecordsViewModel;
+                currentViewModel = base.ViewModel as RecordsViewModel;
 
                 RecordsItemSource = new ObservableCollection<RecordsModelItem>();
 
@@ -92,19 +92,19 @@ namespace CynoVex.Mac
                 // record items in a single collection.
                 RecordsItemSource.Add(new RecordsModelItem { HeaderType = 1, Title = AppResources.Run.ToUpper() + " " + AppResources.records.ToUpper() });
                 // An empty group still gets its heading, followed by no rows.
-                foreach (RecordsModelItem item in currentVieModel.RunRecordsItemSource)
+                foreach (RecordsModelItem item in currentViewModel.RunRecordsItemSource)
                 {
                     RecordsItemSource.Add(item);
                 }
 
                 RecordsItemSource.Add(new RecordsModelItem { HeaderType = 1,Title = AppResources.Bike.ToUpper() + " " + AppResources.records.ToUpper() });
-                foreach (RecordsModelItem item in currentVieModel.BikeRecordsItemSource)
+                foreach (RecordsModelItem item in currentViewModel.BikeRecordsItemSource)
                 {
                     RecordsItemSource.Add(item);
                 }
 
                 RecordsItemSource.Add(new RecordsModelItem { HeaderType = 1, Title = AppResources.total.ToUpper() + " " + AppResources.records.ToUpper() });
-                foreach (RecordsModelItem item in currentVieModel.TotalRecordsItemSource)
+                foreach (RecordsModelItem item in currentViewModel.TotalRecordsItemSource)
                 {
                     RecordsItemSource.Add(item);
                 }
@@ -117,7 +117,7 @@ namespace CynoVex.Mac
                 var source = new RecordsTableViewSource(this.recordsTableView);
                 // The list is fully built before it is handed over; items added later rely on the
                 // source watching the collection.
-                source.WorkoutsItemSource = RecordsItemSource;
+                source.RecordsItemSource = RecordsItemSource;
                 this.recordsTableView.Source = source;
                 this.CreateBinding(this.backButton).To((RecordsViewModel vm) => vm.BackCommand).Apply();
 
