@@ -52,17 +52,17 @@ namespace CynoVex.Mac
 				Window.ContentView.WantsLayer = true;
 
 				watchTableView.RegisterNib(WatchSelectCellView.Nib, WatchSelectCellView.Key);
-				WatchSelectTableViewSource _WatchSelectTableViewSource = new WatchSelectTableViewSource(watchTableView);					
-				_WatchSelectTableViewSource.WatchesItemSource = currentViewModel.WatchesItemSource;
-				_WatchSelectTableViewSource.SelectionChangedCommand = currentViewModel.TableSelectionCommand;
+				WatchSelectTableViewSource source = new WatchSelectTableViewSource(watchTableView);					
+				source.WatchesItemSource = currentViewModel.WatchesItemSource;
+				source.SelectionChangedCommand = currentViewModel.TableSelectionCommand;
 				lblTitle.StringValue = currentViewModel.Title;
 				btnCancel.Title = currentViewModel.CancelButtonTitle;
 				btnRemove.Title = currentViewModel.RemoveButtonTitle;
 				lblSelectWatch.StringValue = currentViewModel.SubTitle;
 				// The source must be assigned to the table before the refresh so the rows load
 				// through it.
-				watchTableView.Source = _WatchSelectTableViewSource; 
-				_WatchSelectTableViewSource.RefreshWithWatches();
+				watchTableView.Source = source; 
+				source.RefreshWithWatches();
 				btnCancel.Activated += BtnCancel_Activated;
 				btnRemove.Activated += BtnRemove_Activated;
 
