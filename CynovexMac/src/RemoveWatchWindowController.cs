@@ -73,24 +73,24 @@ namespace CynoVex.Mac
 
 				// The attributed copy is only assigned when the watch name is found; otherwise the
 				// plain subtitle set above stays.
-				NSMutableAttributedString m = new NSMutableAttributedString(currentViewModel.SubTitle);
+				NSMutableAttributedString attributedSubTitle = new NSMutableAttributedString(currentViewModel.SubTitle);
 				NSMutableParagraphStyle paragraph = new NSMutableParagraphStyle();
 				paragraph.Alignment = NSTextAlignment.Center;
 
 
-				m.AddAttribute(NSStringAttributeKey.ParagraphStyle,
+				attributedSubTitle.AddAttribute(NSStringAttributeKey.ParagraphStyle,
 							  paragraph,
-							  new NSRange(0, m.Length));
+							  new NSRange(0, attributedSubTitle.Length));
 				// The bold range comes from the currently selected watch, not from the ID passed
-				// in. For a subtitle "Remove Tom?" and the name "Tom", indexOf is 7 and the range
+				// in. For a subtitle "Remove Tom?" and the name "Tom", nameIndex is 7 and the range
 				// is (7, 3).
-				int indexOf = currentViewModel.SubTitle.IndexOf(WorkoutsViewModel.CurrentSelectedWatch.WatchName);
+				int nameIndex = currentViewModel.SubTitle.IndexOf(WorkoutsViewModel.CurrentSelectedWatch.WatchName);
 				// A name at any position, 0 included, is bolded; a missing name (-1) leaves the
 				// subtitle plain.
-				if (indexOf >= 0)
+				if (nameIndex >= 0)
 				{
-					m.AddAttribute(NSStringAttributeKey.Font, NSFont.BoldSystemFontOfSize(17), new NSRange(indexOf, WorkoutsViewModel.CurrentSelectedWatch.WatchName.Length));
-					subTitleLabel.AttributedStringValue = m;
+					attributedSubTitle.AddAttribute(NSStringAttributeKey.Font, NSFont.BoldSystemFontOfSize(17), new NSRange(nameIndex, WorkoutsViewModel.CurrentSelectedWatch.WatchName.Length));
+					subTitleLabel.AttributedStringValue = attributedSubTitle;
 				}
 			}
 			catch (Exception ex)
