@@ -19,11 +19,11 @@ namespace CynoVex.Mac
 		{
 		}
 
-		public ScreenshotWindowController (string item) : base ("ScreenshotWindow")
+		public ScreenshotWindowController (string imageData) : base ("ScreenshotWindow")
 		{
 			// ImageData must be set before Initialize runs, because Initialize decodes it into the
 			// image.
-			ImageData = item;
+			ImageData = imageData;
 			// Initialize reads Window, which loads the nib and runs WindowDidLoad first, so
 			// currentViewModel exists before Initialize uses it.
 			Initialize();
@@ -78,9 +78,9 @@ namespace CynoVex.Mac
 
 				// ImageData is expected to be JSON holding a base64 string. Null or malformed
 				// input throws here, which leaves the image empty and the buttons unstyled.
-				var newData = Newtonsoft.Json.JsonConvert.DeserializeObject<byte[]>(ImageData);
-				currentViewModel.ImageData = newData;
-				var data = NSData.FromArray(newData);
+				var imageBytes = Newtonsoft.Json.JsonConvert.DeserializeObject<byte[]>(ImageData);
+				currentViewModel.ImageData = imageBytes;
+				var data = NSData.FromArray(imageBytes);
 				screenshotImage.Image = new NSImage(data);
 
 				// Runs after the titles are set, because it copies the current title; assigning
