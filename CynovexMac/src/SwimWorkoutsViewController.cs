@@ -116,10 +116,10 @@ namespace CynoVex.Mac
         /// </summary>
         [Action("Dropdown_Activated:")]
         void Dropdown_Activated(NSObject sender){
-            NSComboBox temp = sender as NSComboBox;
+            NSComboBox comboBox = sender as NSComboBox;
             // NSComboBox.SelectedIndex is nint and is -1 when nothing is selected. That value is
             // passed through as is.
-            CurrentViewModel.SelectedIndex = (int)temp.SelectedIndex;
+            CurrentViewModel.SelectedIndex = (int)comboBox.SelectedIndex;
             // The new index is stored first, so the command sees the updated selection.
             CurrentViewModel.TextBoxTextEnteredCommnad.Execute();
         }
