@@ -89,28 +89,27 @@ namespace CynoVex.Mac
 			// Imperial and Metric branches never run here and the Imperial default always applies.
 			if (currentViewmodel.Item.UserUnits == UserInfo.Unit.Both)
 			{
-				var model = currentViewmodel as TallViewModel;
 				_btnImperial.Hidden = false;
 				_btnMetric.Hidden = false;
-				if (model.Item.UserUnits == UserInfo.Unit.Imperial)
+				if (currentViewmodel.Item.UserUnits == UserInfo.Unit.Imperial)
 				{
-					model.ImperialCommand.Execute();
+					currentViewmodel.ImperialCommand.Execute();
 					// Only the Imperial button gets a layer here; the Metric layer is assumed to
 					// exist already.
 					_btnImperial.WantsLayer = true;
 					_btnImperial.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#0ba0c9").CGColor;
 					_btnMetric.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#747474").CGColor;
 				}
-				else if (model.Item.UserUnits == UserInfo.Unit.Metric)
+				else if (currentViewmodel.Item.UserUnits == UserInfo.Unit.Metric)
 				{
-					model.MetricCommand.Execute();
+					currentViewmodel.MetricCommand.Execute();
 					_btnImperial.WantsLayer = true;
 					_btnImperial.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#747474").CGColor;
 					_btnMetric.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#0ba0c9").CGColor;
 				}
 				else
 				{
-					model.ImperialCommand.Execute();
+					currentViewmodel.ImperialCommand.Execute();
 					_btnImperial.WantsLayer = true;
 					_btnImperial.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#0ba0c9").CGColor;
 					_btnMetric.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#747474").CGColor;
@@ -135,13 +134,11 @@ namespace CynoVex.Mac
 
 			// One decimal formatter is shared by both fields, so both accept and display numbers
 			// in the same locale format.
-			var nf= new NSNumberFormatter();
-			nf.NumberStyle = NSNumberFormatterStyle.Decimal;
+			var formatter = new NSNumberFormatter();
+			formatter.NumberStyle = NSNumberFormatterStyle.Decimal;
 
-			var feet = txtHeight;
-			var inch = txtHeightDecimal;
-			feet.Formatter = nf;
-			inch.Formatter = nf;
+			txtHeight.Formatter = formatter;
+			txtHeightDecimal.Formatter = formatter;
 
 
 
