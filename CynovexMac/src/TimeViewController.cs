@@ -369,20 +369,16 @@ namespace CynoVex.Mac
         private DateTime Convert(NSDate date)
         {
             // NSDate has a base of 1/1/2001.
-            var day = new DateTime(2001, 1, 1, 0, 0, 0).AddSeconds(date.SecondsSinceReferenceDate);
-
-            return day;
+            return new DateTime(2001, 1, 1, 0, 0, 0).AddSeconds(date.SecondsSinceReferenceDate);
         }
 
         private NSDate ConvertBack(DateTime date)
         {
             // The value is converted to UTC before subtracting so that both sides use the same
             // clock. For example, 2 Jan 2001 00:00 UTC gives 86400 seconds.
-            var nsdate = (date.ToUniversalTime() - new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+            var seconds = (date.ToUniversalTime() - new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 
-            var actual = NSDate.FromTimeIntervalSinceReferenceDate(nsdate);
-
-            return actual;
+            return NSDate.FromTimeIntervalSinceReferenceDate(seconds);
 
         }
     }
