@@ -65,9 +65,9 @@ namespace CynoVex.Mac
                 {
                     //Picker 1
                     this.pickerView.RemoveAll();
-                    foreach (string g in dataContext.PickerData)
+                    foreach (string entry in dataContext.PickerData)
                     {
-                        this.pickerView.Add(new NSString(g));
+                        this.pickerView.Add(new NSString(entry));
                     }
 
                     // A non-empty SubTitle selects the month by text; otherwise
@@ -89,9 +89,9 @@ namespace CynoVex.Mac
                 {
                     //Picker 2
                     this.secondPickerView.RemoveAll();
-                    foreach (string g in dataContext.SecondPickerData)
+                    foreach (string entry in dataContext.SecondPickerData)
                     {
-                        this.secondPickerView.Add(new NSString(g));
+                        this.secondPickerView.Add(new NSString(entry));
                     }
                     if (!string.IsNullOrEmpty(dataContext.SubTitle1))
                     {
@@ -103,9 +103,9 @@ namespace CynoVex.Mac
                 {
                     //Picker 3
                     this.thirdPickerView.RemoveAll();
-                    foreach (string g in dataContext.ThirdPickerData)
+                    foreach (string entry in dataContext.ThirdPickerData)
                     {
-                        this.thirdPickerView.Add(new NSString(g));
+                        this.thirdPickerView.Add(new NSString(entry));
                     }
                     if (!string.IsNullOrEmpty(dataContext.SubTitle2))
                     {
@@ -133,8 +133,8 @@ namespace CynoVex.Mac
                     var month = this.pickerView.SelectedIndex + 1;
                     var day = int.Parse(this.secondPickerView.SelectedValue.ToString());
 
-                    DateTime selctedDateTime = new DateTime(year, (int)month, (int)day);
-                    dataContext.SelectionCommand?.Execute(selctedDateTime);
+                    DateTime selectedDateTime = new DateTime(year, (int)month, day);
+                    dataContext.SelectionCommand?.Execute(selectedDateTime);
                 }
             }
             catch (Exception ex)
@@ -163,16 +163,16 @@ namespace CynoVex.Mac
                         day = daysInThisMonth;
                     }
 
-                    DateTime selctedDateTime = new DateTime(year, (int)month, (int)day);
-                    dataContext.SelectionCommand?.Execute(selctedDateTime);
+                    DateTime selectedDateTime = new DateTime(year, (int)month, day);
+                    dataContext.SelectionCommand?.Execute(selectedDateTime);
 
                     //Picker 2
                     this.secondPickerView.RemoveAll();
-                    foreach (string g in dataContext.SecondPickerData)
+                    foreach (string entry in dataContext.SecondPickerData)
                     {
-                        this.secondPickerView.Add(new NSString(g));
+                        this.secondPickerView.Add(new NSString(entry));
                     }
-                    this.secondPickerView.SelectItem((int)day - 1);
+                    this.secondPickerView.SelectItem(day - 1);
                 }
             }
             catch (Exception ex)
