@@ -66,7 +66,7 @@ namespace CynoVex.Mac
                 {
                     var set = this.CreateBindingSet<TitleWithPickerCellView, SettingsModelItem>();
                     set.Bind(titleLabel).To(item => item.Title);
-                    set.Bind(this).For(view => (object)view.Hidden).To(item => item.IsInVisible);
+                    set.Bind(this).For(view => view.Hidden).To(item => item.IsInVisible);
                     set.Apply();
                     separatorView.WantsLayer = true;
                     separatorView.Layer.BackgroundColor = NSColor.Gray.CGColor;
@@ -101,10 +101,10 @@ namespace CynoVex.Mac
                 {
                         pickerView.RemoveAll();
                         _dictValues.Clear();
-                        foreach (var key in item.PickerCombo)
+                        foreach (var option in item.PickerCombo)
                         {
-                            _dictValues[key.Text] = key.Value;
-                            pickerView.Add(new NSString(key.Text));
+                            _dictValues[option.Text] = option.Value;
+                            pickerView.Add(new NSString(option.Text));
                         }
                         // Language rows always preselect by index, since their subtitle need not
                         // match a displayed text.
