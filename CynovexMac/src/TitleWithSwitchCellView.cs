@@ -66,10 +66,10 @@ namespace CynoVex.Mac
         {
             try
             {
-                var settingsStatusDic = DataContext as SettingsModelItem;
-                if (settingsStatusDic != null)
+                var item = DataContext as SettingsModelItem;
+                if (item != null)
                 {
-                    settingsStatusDic.SelectionCommand?.Execute();
+                    item.SelectionCommand?.Execute();
                 }
 
             }
