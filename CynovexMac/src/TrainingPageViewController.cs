@@ -19,7 +19,7 @@ namespace CynoVex.Mac
 		/// Cached cast of ViewModel, set in ViewDidLoad; the pickers' handlers assume it is
 		/// non-null, so they must not fire before that step.
 		/// </summary>
-		TrainingPageViewModel currentVieModel;
+		TrainingPageViewModel currentViewModel;
 
 		public TrainingPageViewController (IntPtr handle) 
             : base (handle)
@@ -59,7 +59,7 @@ namespace CynoVex.Mac
     			base.ViewDidLoad ();
 
     			View.WantsLayer = true;
-    			currentVieModel = ViewModel as TrainingPageViewModel;
+    			currentViewModel = ViewModel as TrainingPageViewModel;
 
 
 
@@ -108,7 +108,7 @@ namespace CynoVex.Mac
 
     			// One source serves both tables; it receives both table views so it can tell which
     			// one is asking.
-    			var trainingPagesTableViewSource = new TrainingPagesTableViewSource (tblWorkoutRunTrainingLines,tblWorkoutsRunTrainigPages, currentVieModel);
+    			var trainingPagesTableViewSource = new TrainingPagesTableViewSource (tblWorkoutRunTrainingLines,tblWorkoutsRunTrainigPages, currentViewModel);
 
     			var sets = this.CreateBindingSet<TrainingPageViewController, TrainingPageViewModel>();
     			sets.Bind (trainingPagesTableViewSource).For (s => s.LineItemSource).To(vm => vm.LineItemsItemSource);            
@@ -125,7 +125,7 @@ namespace CynoVex.Mac
     			//picker
     			_linesPicker.RemoveAll ();
 
-    			foreach (var item in currentVieModel.LinesSource)
+    			foreach (var item in currentViewModel.LinesSource)
     			{
     				_linesPicker.Add (new NSString (item.ToString ()));
     			}
@@ -133,14 +133,14 @@ namespace CynoVex.Mac
     			_linesPicker.Activated += btnLines_Activated;
     			// A negative index means nothing is selected, and SelectItem is skipped rather
     			// than given -1.
-    			if (currentVieModel.LinesSelectedIndex >= 0)
+    			if (currentViewModel.LinesSelectedIndex >= 0)
     			{
-    				_linesPicker.SelectItem (currentVieModel.LinesSelectedIndex);
+    				_linesPicker.SelectItem (currentViewModel.LinesSelectedIndex);
     			}
 
     			_onOffPicker.RemoveAll ();
 
-    			foreach (var item in currentVieModel.PickerOnOff)
+    			foreach (var item in currentViewModel.PickerOnOff)
     			{
     				_onOffPicker.Add (new NSString (item));
     			}
@@ -149,27 +149,27 @@ namespace CynoVex.Mac
 
 
 
-    			if (currentVieModel.OnOffIndex >= 0)
+    			if (currentViewModel.OnOffIndex >= 0)
     			{
-    				_onOffPicker.SelectItem (currentVieModel.OnOffIndex);
+    				_onOffPicker.SelectItem (currentViewModel.OnOffIndex);
     			}
 
     			_editlinesPicker.RemoveAll ();
 
-    			foreach (var item in currentVieModel.EditLinesSource)
+    			foreach (var item in currentViewModel.EditLinesSource)
     			{
     				_editlinesPicker.Add (new NSString (item.ToString ()));
     			}
 
     			_editlinesPicker.Activated += btnEditLines_Activated;
     			// The edit-lines list can be empty, so the count is also checked before selecting.
-    			if (currentVieModel.EditLineSelectedIndex >= 0 && _editlinesPicker.Count > 0)
+    			if (currentViewModel.EditLineSelectedIndex >= 0 && _editlinesPicker.Count > 0)
     			{
-    				_editlinesPicker.SelectItem (currentVieModel.EditLineSelectedIndex);
+    				_editlinesPicker.SelectItem (currentViewModel.EditLineSelectedIndex);
     			}
                 
     			// One 42-point row per line: index 0 gives 42, index 2 gives 126.
-    			tableHeightConstraint.Constant = (nfloat)((currentVieModel.LinesSelectedIndex + 1) * 42);
+    			tableHeightConstraint.Constant = (nfloat)((currentViewModel.LinesSelectedIndex + 1) * 42);
     						
     			((MvxNotifyPropertyChanged)ViewModel).PropertyChanged += Handle_PropertyChanged;
 
@@ -191,8 +191,8 @@ namespace CynoVex.Mac
             {
                 if (e.PropertyName.Equals("LinesSelectedIndex"))
                 {
-                    tableHeightConstraint.Constant = (nfloat)((currentVieModel.LinesSelectedIndex + 1) * 42);
-                    _linesPicker.SelectItem(currentVieModel.LinesSelectedIndex);
+                    tableHeightConstraint.Constant = (nfloat)((currentViewModel.LinesSelectedIndex + 1) * 42);
+                    _linesPicker.SelectItem(currentViewModel.LinesSelectedIndex);
 
                     // The edit-lines choices depend on the line count, so the picker is rebuilt
                     // whenever the count changes.
@@ -237,8 +237,8 @@ namespace CynoVex.Mac
 		void btnLines_Activated (object sender, EventArgs e)
 		{
             try{
-                currentVieModel.LinesSelectedIndex = (int)_linesPicker.SelectedIndex;
-    			currentVieModel.SetLines ();
+                currentViewModel.LinesSelectedIndex = (int)_linesPicker.SelectedIndex;
+    			currentViewModel.SetLines ();
 
     			// Raised by hand so the table height and edit-lines list update at once, without
     			// waiting for the view model to notify.
@@ -251,12 +251,12 @@ namespace CynoVex.Mac
 		void btnEditLines_Activated (object sender, EventArgs e)
 		{
 			// A cast of -1 is passed through when nothing is selected.
-			currentVieModel.SelectLineItem ((int)_editlinesPicker.SelectedIndex);
+			currentViewModel.SelectLineItem ((int)_editlinesPicker.SelectedIndex);
 		}
 
 		void btnonOff_Activated (object sender, EventArgs e)
 		{
-			currentVieModel.OnOffIndex = (int)_onOffPicker.SelectedIndex;           
+			currentViewModel.OnOffIndex = (int)_onOffPicker.SelectedIndex;           
 			// Forwarded by hand so the picker and SetOnOff react at once.
 			Handle_PropertyChanged (this, new System.ComponentModel.PropertyChangedEventArgs ("OnOffIndex"));
 		}
