@@ -76,10 +76,10 @@ namespace CynoVex.Mac
 				var view = tableView.MakeView(
 					TrainingPageCellView.Key, this) as TrainingPageCellView;
 				view.currentItem = item;
-				IMvxDataConsumer view1 = view as IMvxDataConsumer;
-				if (view1 != null)
+				IMvxDataConsumer consumer = view as IMvxDataConsumer;
+				if (consumer != null)
 				{
-					view1.DataContext = item;
+					consumer.DataContext = item;
 				}
 				return view;
 			}
@@ -127,10 +127,10 @@ namespace CynoVex.Mac
 		{
 			try
 			{
-				NSTableView view = notification.Object as NSTableView;
-				if (view == tableViewPages)
+				NSTableView table = notification.Object as NSTableView;
+				if (table == tableViewPages)
 				{
-					var item = PagesItemSource[(int)view.SelectedRow];
+					var item = PagesItemSource[(int)table.SelectedRow];
 					// Only items with HeaderType 0 go to SelectedCommand. Rows with any other
 					// HeaderType are ignored when clicked.
 					if (item.HeaderType == 0)
@@ -142,7 +142,7 @@ namespace CynoVex.Mac
 				{
 					// Any table other than the pages table is treated as the lines table, and the
 					// selected row index is passed straight to the view model.
-					trainingPageViewModel.SelectLineItem((int)view.SelectedRow);
+					trainingPageViewModel.SelectLineItem((int)table.SelectedRow);
 				}
 			}
 			catch (Exception e)
