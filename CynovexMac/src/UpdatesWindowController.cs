@@ -102,7 +102,7 @@ namespace CynoVex.Mac
                 // set on Layer.
                 Window.ContentView.WantsLayer = true;
                 download1.WantsLayer = true;
-                download1.Layer.BorderColor = Mac_Utility.GetColorFromHex("#50AFD0").CGColor; ;
+                download1.Layer.BorderColor = Mac_Utility.GetColorFromHex("#50AFD0").CGColor;
 
                 download2.WantsLayer = true;
                 download2.Layer.BorderColor = Mac_Utility.GetColorFromHex("#50AFD0").CGColor;
