@@ -89,10 +89,9 @@ namespace CynoVex.Mac
 
                 var watchesTableViewSource = new DropDownTableViewSource(watchesTableView, currentViewModel, "NewWatchView");
 
-                var bindingSet = this.CreateBinding(watchesTableViewSource);
                 // The table source gets its rows through binding to WatchNickNamesList, so a
                 // change to that list in the view model reaches the drop-down.
-                bindingSet.For(s => s.DropdownTabsItemSource).To<NewWatchViewModel>(vm => vm.WatchNickNamesList).Apply();
+                this.CreateBinding(watchesTableViewSource).For(s => s.DropdownTabsItemSource).To<NewWatchViewModel>(vm => vm.WatchNickNamesList).Apply();
 
                 this.CreateBinding(myWatchesButton).For(s => s.Title).To<NewWatchViewModel>(vm => (vm.MyWatchesTitle)).Apply();
                 // Next is enabled only while the view model's IsNext is true.
