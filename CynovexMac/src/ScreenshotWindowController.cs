@@ -80,8 +80,7 @@ namespace CynoVex.Mac
 				// input throws here, which leaves the image empty and the buttons unstyled.
 				var imageBytes = Newtonsoft.Json.JsonConvert.DeserializeObject<byte[]>(ImageData);
 				currentViewModel.ImageData = imageBytes;
-				var data = NSData.FromArray(imageBytes);
-				screenshotImage.Image = new NSImage(data);
+				screenshotImage.Image = new NSImage(NSData.FromArray(imageBytes));
 
 				// Runs after the titles are set, because it copies the current title; assigning
 				// Title afterwards would drop the white colour.
