@@ -68,8 +68,8 @@ namespace CynoVex.Mac
 
             // Only the two picker cell kinds are registered, so items on this screen must be
             // Picker or DOBPicker rows.
-            settingsTableView.RegisterNib(TitleWithDOBPickerCellView.Nib, (string)TitleWithDOBPickerCellView.Key);
-            settingsTableView.RegisterNib(TitleWithPickerCellView.Nib, (string)TitleWithPickerCellView.Key);
+            settingsTableView.RegisterNib(TitleWithDOBPickerCellView.Nib, TitleWithDOBPickerCellView.Key);
+            settingsTableView.RegisterNib(TitleWithPickerCellView.Nib, TitleWithPickerCellView.Key);
 
             // No view model or selection command is passed in, so picker cells get a null view
             // model and arrow rows would have no command.
