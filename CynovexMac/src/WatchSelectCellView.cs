@@ -59,10 +59,10 @@ namespace CynoVex.Mac
             Layer.BackgroundColor = NSColor.White.CGColor;
             // The binding is delayed until a DataContext arrives, because the outlets and the item
             // are not ready at construction.
-            this.DelayBind(dg);
+            this.DelayBind(BindItem);
 
         }
-         void dg()
+         void BindItem()
          {
              // IsSelected and the title are bound one way from the item to the cell.
              var set = this.CreateBindingSet<WatchSelectCellView, WatchSelectModelItem>();
