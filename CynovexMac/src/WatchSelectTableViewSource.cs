@@ -28,7 +28,7 @@ namespace CynoVex.Mac
         public WatchSelectTableViewSource (NSTableView table)
         {
             tableView = table;
-            tableView.SelectionHighlightStyle = (NSTableViewSelectionHighlightStyle)(-1);
+            tableView.SelectionHighlightStyle = NSTableViewSelectionHighlightStyle.None;
         }
 
         public override NSView GetViewForItem (NSTableView tableView, NSTableColumn tableColumn, nint row)
@@ -38,10 +38,9 @@ namespace CynoVex.Mac
                 // Each watch is its own column named "ident" plus its index, so the column
                 // identifier, not the row, picks the item; with one row, column "ident2" shows the
                 // third watch.
-                var tableIdentifier = Convert.ToInt32(tableColumn.GetIdentifier().Replace("ident", ""));
-                var item = WatchesItemSource[tableIdentifier];
-                var viewName = " " + item.CellIndex;
-                viewName = WatchSelectCellView.Key;
+                var columnIndex = Convert.ToInt32(tableColumn.GetIdentifier().Replace("ident", ""));
+                var item = WatchesItemSource[columnIndex];
+                string viewName = WatchSelectCellView.Key;
                 // Cells come from the nib registered under WatchSelectCellView.Key, so the reuse
                 // key must match that registration.
                 var view = tableView.MakeView(viewName, this);
@@ -49,12 +48,12 @@ namespace CynoVex.Mac
                 // A reused cell already has the handler; it is added once only.
                 (view as WatchSelectCellView).btnClick.Activated -= BtnSelect_Activated;
                 (view as WatchSelectCellView).btnClick.Activated += BtnSelect_Activated;
-                (view as WatchSelectCellView).btnClick.Tag = tableIdentifier;
+                (view as WatchSelectCellView).btnClick.Tag = columnIndex;
                 // Setting DataContext is what fires the cell's delayed bindings, so currentItem
                 // and the bound properties only show the item from here on.
-                if (view is IMvxDataConsumer mvxveiw)
+                if (view is IMvxDataConsumer dataConsumer)
                 {
-                    mvxveiw.DataContext = item;
+                    dataConsumer.DataContext = item;
                 }
                 return view;
 
