@@ -219,16 +219,12 @@ namespace CynoVex.Mac
         [Action("Dropdown_Activated:")]
         void Dropdown_Activated(NSObject sender)
         {
-            var minMM = CurrentViewModel.PaceMinMM;
-            var minRange = CurrentViewModel.PaceMinMMRange;
-            var mph = CurrentViewModel.SpeedMPH;
-            var mphrange = CurrentViewModel.SpeedMPHRange;
             NSComboBox dropdown = sender as NSComboBox;
-            var text = (NSString)dropdown.SelectedValue;
+            var selectedText = (NSString)dropdown.SelectedValue;
 
             // The Tag tells the view model which alert changed. SelectedIndex is -1 when no item
             // is selected.
-            CurrentViewModel.ExecutePickerSelection(new Picker() { PickerName = dropdown.Tag.ToString(), SelectedValue = (string)text, SelectedIndex = (int)dropdown.SelectedIndex });
+            CurrentViewModel.ExecutePickerSelection(new Picker() { PickerName = dropdown.Tag.ToString(), SelectedValue = selectedText, SelectedIndex = (int)dropdown.SelectedIndex });
             // This runs after ExecutePickerSelection, so a change to the speed/pace dropdown swaps
             // the visible fields at once. It must stay in step with the branch in ViewDidLoad.
             if (CurrentViewModel.AlertSpeedSelectedIndex == 1)
