@@ -63,12 +63,10 @@ namespace CynoVex.Mac
             // The source is created, bound and only then assigned, so the table first asks for
             // rows once items are available.
             SettingsTableViewSource dataSource = new SettingsTableViewSource(this.settingsTableView, (BaseViewModel)ViewModel);
-            var set = this.CreateBinding<SettingsTableViewSource>(dataSource).For(s => s.SettingsItemSource).To<WatchSettingsDynamicViewModel>(vm => vm.SettingsItemSource);
-            set.Apply();
+            this.CreateBinding<SettingsTableViewSource>(dataSource).For(s => s.SettingsItemSource).To<WatchSettingsDynamicViewModel>(vm => vm.SettingsItemSource).Apply();
 
             // A row selection runs the view model's TableSelectionCommand.
-            var set2 = this.CreateBinding<SettingsTableViewSource>(dataSource).For(s => s.SelectionChangedCommand).To<WatchSettingsDynamicViewModel>(vm => vm.TableSelectionCommand);
-            set2.Apply();
+            this.CreateBinding<SettingsTableViewSource>(dataSource).For(s => s.SelectionChangedCommand).To<WatchSettingsDynamicViewModel>(vm => vm.TableSelectionCommand).Apply();
 
             var bindingSet = this.CreateBindingSet<WatchSettingsDynamicViewController, WatchSettingsDynamicViewModel>();
             bindingSet.Bind(btnBack).To(vm => vm.BackCommand);
