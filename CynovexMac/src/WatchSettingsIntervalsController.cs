@@ -164,18 +164,18 @@ namespace CynoVex.Mac
         [Action("cooldownDropDownMethod:")]
         private void cooldownDropDownMethod(NSObject sender)
         {
-            NSComboBox tf = sender as NSComboBox;
+            NSComboBox dropdown = sender as NSComboBox;
             // This assumes an item is selected. The index, the picker key and the item text go to
             // the view model together, and the key tells it which of the four pickers changed.
-            var pickerData = createPickerData((int)tf.SelectedIndex, "cmbCooldown", tf.SelectedValue.ToString());
+            var pickerData = createPickerData((int)dropdown.SelectedIndex, "cmbCooldown", dropdown.SelectedValue.ToString());
             currentViewModel.ExecutePickerSelection(pickerData);
         }
 
         [Action("segment1DropDownMethod:")]
         private void segment1DropDownMethod(NSObject sender)
         {
-            NSComboBox tf = sender as NSComboBox;
-            var pickerData = createPickerData((int)tf.SelectedIndex, "cmbSegment1", tf.SelectedValue.ToString());
+            NSComboBox dropdown = sender as NSComboBox;
+            var pickerData = createPickerData((int)dropdown.SelectedIndex, "cmbSegment1", dropdown.SelectedValue.ToString());
             currentViewModel.ExecutePickerSelection(pickerData);
             // Order matters here. ExecutePickerSelection must update Segment1SelectedIndex before
             // SetSegment1Visibility reads it, or the old time/distance panel would stay visible.
@@ -185,8 +185,8 @@ namespace CynoVex.Mac
         [Action("segment2DropDownMethod:")]
         private void segment2DropDownMethod(NSObject sender)
         {
-            NSComboBox tf = sender as NSComboBox;
-            var pickerData = createPickerData((int)tf.SelectedIndex, "cmbSegment2", tf.SelectedValue.ToString());
+            NSComboBox dropdown = sender as NSComboBox;
+            var pickerData = createPickerData((int)dropdown.SelectedIndex, "cmbSegment2", dropdown.SelectedValue.ToString());
             currentViewModel.ExecutePickerSelection(pickerData);
             // Same order as segment 1: record the choice first, then switch panels from the
             // updated Segment2SelectedIndex.
@@ -196,8 +196,8 @@ namespace CynoVex.Mac
         [Action("warmUpDropDownMethod:")]
         private void warmUpDropDownMethod(NSObject sender)
         {
-            NSComboBox tf = sender as NSComboBox;
-            var pickerData = createPickerData((int)tf.SelectedIndex, "cmbWarmup", tf.SelectedValue.ToString());
+            NSComboBox dropdown = sender as NSComboBox;
+            var pickerData = createPickerData((int)dropdown.SelectedIndex, "cmbWarmup", dropdown.SelectedValue.ToString());
             currentViewModel.ExecutePickerSelection(pickerData);
         }
         #endregion
@@ -265,90 +265,65 @@ namespace CynoVex.Mac
             lblSegment2.StringValue = AppResources.segment_2;
 
             // Title display
-            var set = this.CreateBinding(lblTitle).To((IntervalsViewModel vm) => vm.Title);
-            set.Apply();
+            this.CreateBinding(lblTitle).To((IntervalsViewModel vm) => vm.Title).Apply();
 
             // Back button
-            var set1 = this.CreateBinding(btnBack).To((IntervalsViewModel vm) => vm.BackCommand);
-            set1.Apply();
+            this.CreateBinding(btnBack).To((IntervalsViewModel vm) => vm.BackCommand).Apply();
 
             // Two-way text bindings. Field text goes into the view model before SaveCommand runs
             // at the end of editing.
-            var set2 = this.CreateBinding(warmUpHoursTF).To((IntervalsViewModel vm) => vm.WarmupHours);
-            set2.Apply();
+            this.CreateBinding(warmUpHoursTF).To((IntervalsViewModel vm) => vm.WarmupHours).Apply();
 
-            var set3 = this.CreateBinding(warmUpSecTF).To((IntervalsViewModel vm) => vm.WarmupSeconds);
-            set3.Apply();
+            this.CreateBinding(warmUpSecTF).To((IntervalsViewModel vm) => vm.WarmupSeconds).Apply();
 
-            var set4 = this.CreateBinding(warmUpMinsTF).To((IntervalsViewModel vm) => vm.WarmupMinutes);
-            set4.Apply();
+            this.CreateBinding(warmUpMinsTF).To((IntervalsViewModel vm) => vm.WarmupMinutes).Apply();
 
             // The three warm-up fields share one enable flag, so they are always enabled or
             // disabled together.
-            var set5 = this.CreateBinding(warmUpHoursTF).For(tf => tf.Enabled).To<IntervalsViewModel>(vm => vm.IsWarmupEnable);
-            set5.Apply();
+            this.CreateBinding(warmUpHoursTF).For(tf => tf.Enabled).To<IntervalsViewModel>(vm => vm.IsWarmupEnable).Apply();
 
-            var set6 = this.CreateBinding(warmUpSecTF).For(tf => tf.Enabled).To<IntervalsViewModel>(vm => vm.IsWarmupEnable);
-            set6.Apply();
+            this.CreateBinding(warmUpSecTF).For(tf => tf.Enabled).To<IntervalsViewModel>(vm => vm.IsWarmupEnable).Apply();
 
-            var set7 = this.CreateBinding(warmUpMinsTF).For(tf => tf.Enabled).To<IntervalsViewModel>(vm => vm.IsWarmupEnable);
-            set7.Apply();
+            this.CreateBinding(warmUpMinsTF).For(tf => tf.Enabled).To<IntervalsViewModel>(vm => vm.IsWarmupEnable).Apply();
 
-            var set10 = this.CreateBinding(cooldownHoursTF).To((IntervalsViewModel vm) => vm.CooldownHours);
-            set10.Apply();
+            this.CreateBinding(cooldownHoursTF).To((IntervalsViewModel vm) => vm.CooldownHours).Apply();
 
-            var set11 = this.CreateBinding(cooldownSecTF).To((IntervalsViewModel vm) => vm.CooldownSeconds);
-            set11.Apply();
+            this.CreateBinding(cooldownSecTF).To((IntervalsViewModel vm) => vm.CooldownSeconds).Apply();
 
-            var set12 = this.CreateBinding(cooldownMinsTF).To((IntervalsViewModel vm) => vm.CooldownMinutes);
-            set12.Apply();
+            this.CreateBinding(cooldownMinsTF).To((IntervalsViewModel vm) => vm.CooldownMinutes).Apply();
 
             // The cooldown hours, seconds and minutes fields all follow IsCooldownEnable together.
-            var set13 = this.CreateBinding(cooldownHoursTF).For(tf => tf.Enabled).To<IntervalsViewModel>(vm => vm.IsCooldownEnable);
-            set13.Apply();
+            this.CreateBinding(cooldownHoursTF).For(tf => tf.Enabled).To<IntervalsViewModel>(vm => vm.IsCooldownEnable).Apply();
 
-            var set14 = this.CreateBinding(cooldownSecTF).For(tf => tf.Enabled).To<IntervalsViewModel>(vm => vm.IsCooldownEnable);
-            set14.Apply();
+            this.CreateBinding(cooldownSecTF).For(tf => tf.Enabled).To<IntervalsViewModel>(vm => vm.IsCooldownEnable).Apply();
 
-            var set15 = this.CreateBinding(cooldownMinsTF).For(tf => tf.Enabled).To<IntervalsViewModel>(vm => vm.IsCooldownEnable);
-            set15.Apply();
+            this.CreateBinding(cooldownMinsTF).For(tf => tf.Enabled).To<IntervalsViewModel>(vm => vm.IsCooldownEnable).Apply();
 
-            var set16 = this.CreateBinding(Segment1HoursTF).To((IntervalsViewModel vm) => vm.Segment1Hours);
-            set16.Apply();
+            this.CreateBinding(Segment1HoursTF).To((IntervalsViewModel vm) => vm.Segment1Hours).Apply();
 
-            var set17 = this.CreateBinding(Segment1MinsTF).To((IntervalsViewModel vm) => vm.Segment1Minutes);
-            set17.Apply();
+            this.CreateBinding(Segment1MinsTF).To((IntervalsViewModel vm) => vm.Segment1Minutes).Apply();
 
-            var set18 = this.CreateBinding(Segment1SecTF).To((IntervalsViewModel vm) => vm.Segment1Seconds);
-            set18.Apply();
+            this.CreateBinding(Segment1SecTF).To((IntervalsViewModel vm) => vm.Segment1Seconds).Apply();
 
             // In distance mode the text field holds the distance value, and the unit label beside
             // it comes from DistanceUnits.
-            var set19 = this.CreateBinding(Segment1MilesTF).To((IntervalsViewModel vm) => vm.Segment1Distance);
-            set19.Apply();
+            this.CreateBinding(Segment1MilesTF).To((IntervalsViewModel vm) => vm.Segment1Distance).Apply();
 
-            var set20 = this.CreateBinding(Segment2HoursTF).To((IntervalsViewModel vm) => vm.Segment2Hours);
-            set20.Apply();
+            this.CreateBinding(Segment2HoursTF).To((IntervalsViewModel vm) => vm.Segment2Hours).Apply();
 
-            var set21 = this.CreateBinding(Segment2MinsTF).To((IntervalsViewModel vm) => vm.Segment2Minutes);
-            set21.Apply();
+            this.CreateBinding(Segment2MinsTF).To((IntervalsViewModel vm) => vm.Segment2Minutes).Apply();
 
-            var set22 = this.CreateBinding(Segment2SecTF).To((IntervalsViewModel vm) => vm.Segment2Seconds);
-            set22.Apply();
+            this.CreateBinding(Segment2SecTF).To((IntervalsViewModel vm) => vm.Segment2Seconds).Apply();
 
-            var set23 = this.CreateBinding(Segment2MilesTF).To((IntervalsViewModel vm) => vm.Segment2Distance);
-            set23.Apply();
+            this.CreateBinding(Segment2MilesTF).To((IntervalsViewModel vm) => vm.Segment2Distance).Apply();
 
             // Both segment unit labels track the same DistanceUnits value, so the two segments
             // always show the same unit.
-            var set32 = this.CreateBinding(Segment1MilesLbl).To<IntervalsViewModel>(vm => vm.DistanceUnits);
-            set32.Apply();
+            this.CreateBinding(Segment1MilesLbl).To<IntervalsViewModel>(vm => vm.DistanceUnits).Apply();
 
-            var set33 = this.CreateBinding(Segment2MilesLbl).To<IntervalsViewModel>(vm => vm.DistanceUnits);
-            set33.Apply();
+            this.CreateBinding(Segment2MilesLbl).To<IntervalsViewModel>(vm => vm.DistanceUnits).Apply();
 
-            var set34 = this.CreateBinding(repetitionsDataTextField).To<IntervalsViewModel>(vm => vm.NoOfRepetitions);
-            set34.Apply();
+            this.CreateBinding(repetitionsDataTextField).To<IntervalsViewModel>(vm => vm.NoOfRepetitions).Apply();
 
             // Warmup drop down 
             warmUpDropdown.RemoveAll();
@@ -358,7 +333,7 @@ namespace CynoVex.Mac
             }
             // Restores the saved choice. The index is the view model's, so it has to match the
             // order of WarmupPickerData.
-            warmUpDropdown.SelectItem((nint)currentViewModel.WarmupSelectedIndex);
+            warmUpDropdown.SelectItem(currentViewModel.WarmupSelectedIndex);
             // Segment 1 drop down
             segment1Dropdown.RemoveAll();
             foreach (string p in currentViewModel.Segment1PickerData)
@@ -367,14 +342,14 @@ namespace CynoVex.Mac
             }
             // Restores the saved segment 1 choice. SetSegment1Visibility later reads the same
             // index from the view model.
-            segment1Dropdown.SelectItem((nint)currentViewModel.Segment1SelectedIndex);
+            segment1Dropdown.SelectItem(currentViewModel.Segment1SelectedIndex);
             // Segment 2 drop down
             segment2Dropdown.RemoveAll();
             foreach (string p in currentViewModel.Segment1PickerData)
             {
                 segment2Dropdown.Add(new NSString(p));
             }
-            segment2Dropdown.SelectItem((nint)currentViewModel.Segment2SelectedIndex);
+            segment2Dropdown.SelectItem(currentViewModel.Segment2SelectedIndex);
 
             // Cooldown drop down
             cooldownDropdown.RemoveAll();
@@ -382,43 +357,28 @@ namespace CynoVex.Mac
             {
                 cooldownDropdown.Add(new NSString(p));
             }
-            cooldownDropdown.SelectItem((nint)currentViewModel.CooldownSelectedIndex);
+            cooldownDropdown.SelectItem(currentViewModel.CooldownSelectedIndex);
 
             // Save Commands
-            var set24 = this.CreateBinding(warmUpHoursTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set24.Apply();
-            var set25 = this.CreateBinding(warmUpMinsTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set25.Apply();
-            var set26 = this.CreateBinding(warmUpSecTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set26.Apply();
+            this.CreateBinding(warmUpHoursTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
+            this.CreateBinding(warmUpMinsTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
+            this.CreateBinding(warmUpSecTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
 
-            var set27 = this.CreateBinding(Segment1HoursTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set27.Apply();
-            var set28 = this.CreateBinding(Segment1MinsTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set28.Apply();
-            var set29 = this.CreateBinding(Segment1SecTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set29.Apply();
-            var set30 = this.CreateBinding(Segment1MilesTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set30.Apply();
+            this.CreateBinding(Segment1HoursTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
+            this.CreateBinding(Segment1MinsTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
+            this.CreateBinding(Segment1SecTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
+            this.CreateBinding(Segment1MilesTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
 
-            var set31 = this.CreateBinding(Segment2HoursTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set31.Apply();
-            var set36 = this.CreateBinding(Segment2MinsTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set36.Apply();
-            var set37 = this.CreateBinding(Segment2SecTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set37.Apply();
-            var set38 = this.CreateBinding(Segment2MilesTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set38.Apply();
+            this.CreateBinding(Segment2HoursTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
+            this.CreateBinding(Segment2MinsTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
+            this.CreateBinding(Segment2SecTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
+            this.CreateBinding(Segment2MilesTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
 
-            var set40 = this.CreateBinding(cooldownHoursTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set40.Apply();
-            var set42 = this.CreateBinding(cooldownMinsTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set42.Apply();
-            var set44 = this.CreateBinding(cooldownSecTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set44.Apply();
+            this.CreateBinding(cooldownHoursTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
+            this.CreateBinding(cooldownMinsTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
+            this.CreateBinding(cooldownSecTF).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
             // The repetitions count is saved the same way as the time and distance fields.
-            var set45 = this.CreateBinding(repetitionsDataTextField).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand);
-            set45.Apply();
+            this.CreateBinding(repetitionsDataTextField).For("EditingEnded").To((IntervalsViewModel vm) => vm.SaveCommand).Apply();
 
             // Sets the starting panels after the dropdowns have their selections restored. Without
             // this, both panels would keep their nib state until the user first picks an option.
