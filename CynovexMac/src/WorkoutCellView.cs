@@ -44,7 +44,7 @@ namespace CynoVex.Mac
 				_isSelected = value;
 				// Header rows (HeaderType 1) keep their look; only workout rows get the highlight
 				// and sport icon.
-				if (currentItem.HeaderType != 1)
+				if (currentItem.HeaderType != WorkOutHeaderType.SectionHeader)
 				{
 					if (IsSelected)
 					{
