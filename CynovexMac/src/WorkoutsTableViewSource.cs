@@ -85,7 +85,7 @@ namespace CynoVex.Mac
                 {
                     cellIdentifier = CompareWorkoutCell.Key;
                 }
-                NSView view = (NSView)tableView.MakeView(cellIdentifier, this);
+                NSView view = tableView.MakeView(cellIdentifier, this);
                 if (item.CellType == WorkOutCellType.Workout)
                 {
                     if (item.HeaderType != WorkOutHeaderType.SectionHeader)
@@ -128,12 +128,12 @@ namespace CynoVex.Mac
         {
             try
             {
-                return (nint)WorkoutsItemSource.Count;
+                return WorkoutsItemSource.Count;
             }
             catch (Exception ex)
             {
                 Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
-                return (nint)0;
+                return 0;
             }
         }
         public override nfloat GetRowHeight(NSTableView tableView, nint row)
@@ -159,7 +159,7 @@ namespace CynoVex.Mac
             {
                 Mvx.Resolve<ILoggerService>().Debug(GetType().Name + ex.StackTrace + ex.ToString());
                 // A failed lookup gives the row zero height, which hides it.
-                return (nfloat)0;
+                return 0;
             }
         }
         public override bool ShouldSelectRow(NSTableView tableView, nint row)
@@ -170,7 +170,7 @@ namespace CynoVex.Mac
                 // After the list shrinks the previous row may no longer exist; then there is none
                 // to clear.
                 if (previousSelectedRow < WorkoutsItemSource.Count)
-                    WorkoutsItemSource[(int)previousSelectedRow].IsSelected = false;
+                    WorkoutsItemSource[previousSelectedRow].IsSelected = false;
                 item.IsSelected = true;
                 previousSelectedRow = (int)row;
 
@@ -198,13 +198,13 @@ namespace CynoVex.Mac
         {
             try
             {
-                int _lastSelectedCellIndex = (int)tableView.SelectedRow;
+                int selectedRow = (int)tableView.SelectedRow;
 
                 // SelectedRow is -1 when nothing is selected, and the upper bound guards against a
                 // list that changed.
-                if (_lastSelectedCellIndex > -1 && _lastSelectedCellIndex < WorkoutsItemSource.Count)
+                if (selectedRow > -1 && selectedRow < WorkoutsItemSource.Count)
                 {
-                    WorkOutModelItem item = WorkoutsItemSource[_lastSelectedCellIndex];
+                    WorkOutModelItem item = WorkoutsItemSource[selectedRow];
                     // Only a null item is skipped; a null MoreCommand on an item still throws and
                     // is logged.
                     item?.MoreCommand.Execute(item);
