@@ -65,13 +65,11 @@ namespace CynoVex.Mac
                     } 
                     else 
                     {
-                        WorkoutSplit item = null;
-
-                        item = WorkoutsItemSource[(int)row - 1];
+                        WorkoutSplit item = WorkoutsItemSource[(int)row - 1];
 
                         string identifier = WorkoutReviewCell.Key;
 
-                        var newview = tableView.MakeView(identifier, this) as NSView;
+                        var newview = tableView.MakeView(identifier, this);
                         if ((newview as MvvmCross.Platform.Core.IMvxDataConsumer) != null)
                         {
                             (newview as MvvmCross.Platform.Core.IMvxDataConsumer).DataContext = item;
@@ -113,8 +111,7 @@ namespace CynoVex.Mac
                  
                 // Multisport rows take the height of each prebuilt view's frame.
                 if(isForMultisport){
-                    CoreGraphics.CGRect rect = MultisportViews[(int)row].Frame;  
-                    return rect.Height;
+                    return MultisportViews[(int)row].Frame.Height;
                 }
                 // The table Tag chooses the height of the summary row (tags 1, 2, 4 and 5). Other
                 // tags and all split rows use 30.
