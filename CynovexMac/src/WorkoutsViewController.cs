@@ -16,7 +16,7 @@ namespace CynoVex.Mac
 	[Register ("WorkoutsViewController")]
 	public class WorkoutsViewController : BaseViewController
     {
-		WorkoutsViewModel currentVieModel;
+		WorkoutsViewModel currentViewModel;
 		WorkoutsTableViewSource workoutsTableViewSource;
 
 		public WorkoutsViewController(IntPtr handle) : base(handle)
@@ -60,7 +60,7 @@ namespace CynoVex.Mac
             View.WantsLayer = true;
 		    // Every handler below reads this field, so it must be set before loaddata runs; it
 		    // stays null if the bound model is not a WorkoutsViewModel.
-		    currentVieModel = this.ViewModel as WorkoutsViewModel;
+		    currentViewModel = this.ViewModel as WorkoutsViewModel;
 			// Shows the loading text until the NoWorkouts binding in loaddata replaces it.
 			noWorkoutsLabel.StringValue = Cynovex.AppResources.loading;
 
@@ -79,7 +79,7 @@ namespace CynoVex.Mac
 			//Register to the view
 			tableView.RegisterNib(
 			   WorkoutCellView.Nib,                                        // the nib file with our template for this view
-			   (NSString)WorkoutCellView.Key                            // the key we defined
+			   WorkoutCellView.Key                            // the key we defined
 					   );
 
 			// Rows show no system selection highlight; the selected row is driven by
@@ -87,7 +87,7 @@ namespace CynoVex.Mac
 			tableView.SelectionHighlightStyle = NSTableViewSelectionHighlightStyle.None;
 
 			// Plug the controller into the view
-			workoutsTableViewSource = new WorkoutsTableViewSource(tableView,false, currentVieModel.ScrollTableToRowIndex);
+			workoutsTableViewSource = new WorkoutsTableViewSource(tableView,false, currentViewModel.ScrollTableToRowIndex);
 
             // The source must exist and be bound before it is assigned to the table, so the
             // table's first read sees the model's list.
@@ -152,7 +152,7 @@ namespace CynoVex.Mac
 				// same case in which the no-workouts view is shown.
 				if (e.PropertyName.Equals("IsSelectAllButtonEnable"))
 				{
-					if (currentVieModel.IsSelectAllButtonEnable == 0)
+					if (currentViewModel.IsSelectAllButtonEnable == 0)
 					{
 						scrollView.Hidden = true;
 					}
@@ -165,7 +165,7 @@ namespace CynoVex.Mac
 				// the source was created.
 				if (e.PropertyName.Equals("ScrollTableToRowIndex"))
 				{
-					workoutsTableViewSource.UpdateTableViewSelectedRow(currentVieModel.ScrollTableToRowIndex);
+					workoutsTableViewSource.UpdateTableViewSelectedRow(currentViewModel.ScrollTableToRowIndex);
 				}
 			}
 			catch (Exception ex)
