@@ -164,17 +164,17 @@ namespace CynoVex.Mac
         [Action("autoRunDropDownMethod:")]
         void autoRunDropDownMethod(NSObject sender)
         {
-			var Picker = new Cynovex.Code.ViewModels.HomeModels.WatchSettings.Picker();
-			Picker.PickerName = "cmbAutolap";
+			var picker = new Cynovex.Code.ViewModels.HomeModels.WatchSettings.Picker();
+			picker.PickerName = "cmbAutolap";
 			// With no selection (text typed that matches no item) SelectedValue is null, and so is
 			// the picker's value.
-			Picker.SelectedValue = autoRunDropdown.SelectedValue?.ToString();
+			picker.SelectedValue = autoRunDropdown.SelectedValue?.ToString();
             
-			var ViewModel = (WorkoutsAutolapViewModel)base.ViewModel;
+			var viewModel = (WorkoutsAutolapViewModel)base.ViewModel;
 			// SelectedIndex is -1 when nothing is selected; the cast passes that value through
 			// unchanged.
-			ViewModel.AutolapSelectedIndex = (int)autoRunDropdown.SelectedIndex;
-            ViewModel.SaveCommand.Execute(this);
+			viewModel.AutolapSelectedIndex = (int)autoRunDropdown.SelectedIndex;
+            viewModel.SaveCommand.Execute(this);
         }
        
         /// <summary>
@@ -184,14 +184,14 @@ namespace CynoVex.Mac
         [Action("lapCompletionGoalDropdownMethod:")]
         void lapCompletionGoalDropdownMethod(NSObject sender)
         {
-			var Picker = new Cynovex.Code.ViewModels.HomeModels.WatchSettings.Picker();
-            Picker.PickerName = "cmbLapCompletionGoal";
-            Picker.SelectedValue = lapCompletionGoalDropdown.SelectedValue.ToString();
+			var picker = new Cynovex.Code.ViewModels.HomeModels.WatchSettings.Picker();
+            picker.PickerName = "cmbLapCompletionGoal";
+            picker.SelectedValue = lapCompletionGoalDropdown.SelectedValue.ToString();
 
-			var ViewModel = (WorkoutsAutolapViewModel)base.ViewModel;
-			ViewModel.TimeOrDistancePickerIndex = (int)lapCompletionGoalDropdown.SelectedIndex;
+			var viewModel = (WorkoutsAutolapViewModel)base.ViewModel;
+			viewModel.TimeOrDistancePickerIndex = (int)lapCompletionGoalDropdown.SelectedIndex;
 			// The Picker object carries the combo name and the chosen text to the command.
-			ViewModel.PickerSelectionChangedCommnad.Execute(Picker);
+			viewModel.PickerSelectionChangedCommnad.Execute(picker);
 		}
 
         /// <summary>
