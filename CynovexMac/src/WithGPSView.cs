@@ -16,7 +16,7 @@ namespace CynoVex.Mac
     [Register("MultiSportScrollView")]
     public class MultiSportScrollView : NSScrollView
     {
-        public MultiSportScrollView(IntPtr p) : base(p) { }
+        public MultiSportScrollView(IntPtr handle) : base(handle) { }
 
         public override void ScrollWheel(NSEvent theEvent)
         {
