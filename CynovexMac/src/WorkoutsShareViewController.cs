@@ -340,9 +340,9 @@ namespace CynoVex.Mac
                     this.CreateBinding(tableSource).For(s => s.WorkoutsItemSource).To<WorkoutsShareViewModel>(vm => vm.WorkoutItem.SplitList).Apply();
                     tbvReviewWithGPS.Source = tableSource;
 
-                    WorkoutsReviewTableViewSource tableSourcNoGps = new WorkoutsReviewTableViewSource(tbvReviewWithoutGPS, cvStaticReviewNoGps);
-                    this.CreateBinding(tableSourcNoGps).For(s => s.WorkoutsItemSource).To<WorkoutsShareViewModel>(vm => vm.WorkoutItem.SplitList).Apply();
-                    tbvReviewWithoutGPS.Source = tableSourcNoGps;
+                    WorkoutsReviewTableViewSource tableSourceNoGps = new WorkoutsReviewTableViewSource(tbvReviewWithoutGPS, cvStaticReviewNoGps);
+                    this.CreateBinding(tableSourceNoGps).For(s => s.WorkoutsItemSource).To<WorkoutsShareViewModel>(vm => vm.WorkoutItem.SplitList).Apply();
+                    tbvReviewWithoutGPS.Source = tableSourceNoGps;
                 }
                 else
                 {
@@ -362,18 +362,18 @@ namespace CynoVex.Mac
                             view.Frame = new CGRect(0, 0, View.Frame.Width, 120);
                             NSArray objects;
                             NSBundle.MainBundle.LoadNibNamed("TransitionCustomView", this, out objects);
-                            TransitionCustomView _TransitionCustomView = Runtime.GetNSObject(objects.ValueAt(0)) as TransitionCustomView;
+                            TransitionCustomView transitionView = Runtime.GetNSObject(objects.ValueAt(0)) as TransitionCustomView;
                             // LoadNibNamed returns all the top-level objects of the nib, and the
                             // custom view is not always the first one. With exactly two objects
                             // the second is tried. Any other count leaves the variable null, and
                             // setting its Frame then throws.
-                            if (_TransitionCustomView == null && objects.Count == 2)
+                            if (transitionView == null && objects.Count == 2)
                             {
-                                _TransitionCustomView = Runtime.GetNSObject(objects.ValueAt(1)) as TransitionCustomView;
+                                transitionView = Runtime.GetNSObject(objects.ValueAt(1)) as TransitionCustomView;
                             }
-                            _TransitionCustomView.Frame = new CGRect(0, 0, view.Frame.Width,view.Frame.Height);
-                            _TransitionCustomView.LoadData(item);
-                            view.AddSubview(_TransitionCustomView);
+                            transitionView.Frame = new CGRect(0, 0, view.Frame.Width,view.Frame.Height);
+                            transitionView.LoadData(item);
+                            view.AddSubview(transitionView);
                             multiSportViews.Add(view);
                         }
                         else if (string.IsNullOrWhiteSpace(item.RecordsJson))
@@ -384,14 +384,14 @@ namespace CynoVex.Mac
                             view.Frame = new CGRect(0, 0, multisportcustomView.Frame.Width, 159 + item.SplitList.Count * 30);
                             NSArray objects;
                             NSBundle.MainBundle.LoadNibNamed("WithoutGPSCustomView", this, out objects);
-                            WithoutGPSCustomView _WithoutGPSCustomView = Runtime.GetNSObject(objects.ValueAt(0)) as WithoutGPSCustomView;
-                            if (_WithoutGPSCustomView == null && objects.Count == 2)
+                            WithoutGPSCustomView withoutGPSView = Runtime.GetNSObject(objects.ValueAt(0)) as WithoutGPSCustomView;
+                            if (withoutGPSView == null && objects.Count == 2)
                             {
-                                _WithoutGPSCustomView = Runtime.GetNSObject(objects.ValueAt(1)) as WithoutGPSCustomView;
+                                withoutGPSView = Runtime.GetNSObject(objects.ValueAt(1)) as WithoutGPSCustomView;
                             }
-                            _WithoutGPSCustomView .Frame = new CGRect(0, 0, view.Frame.Width,view.Frame.Height);
-                            _WithoutGPSCustomView.LoadData(item, currentViewModel);
-                            view.AddSubview(_WithoutGPSCustomView);
+                            withoutGPSView .Frame = new CGRect(0, 0, view.Frame.Width,view.Frame.Height);
+                            withoutGPSView.LoadData(item, currentViewModel);
+                            view.AddSubview(withoutGPSView);
                             multiSportViews.Add(view);
                         }
                         else
@@ -403,14 +403,14 @@ namespace CynoVex.Mac
                             NSBundle.MainBundle.LoadNibNamed("WithGPSView", this, out objects);
                             // The row height for this view was set just before from 259 plus 32
                             // per split, which must match the nib layout of WithGPSView.
-                            WithGPSView _WithGPSView = Runtime.GetNSObject(objects.ValueAt(0)) as WithGPSView;
-                            if (_WithGPSView == null && objects.Count == 2)
+                            WithGPSView withGPSView = Runtime.GetNSObject(objects.ValueAt(0)) as WithGPSView;
+                            if (withGPSView == null && objects.Count == 2)
                             {
-                                _WithGPSView = Runtime.GetNSObject(objects.ValueAt(1)) as WithGPSView;
+                                withGPSView = Runtime.GetNSObject(objects.ValueAt(1)) as WithGPSView;
                             }
-                            _WithGPSView.Frame = new CGRect(0, 0, view.Frame.Width, view.Frame.Height);
-                            _WithGPSView.LoadData(item, currentViewModel);
-                            view.AddSubview(_WithGPSView);
+                            withGPSView.Frame = new CGRect(0, 0, view.Frame.Width, view.Frame.Height);
+                            withGPSView.LoadData(item, currentViewModel);
+                            view.AddSubview(withGPSView);
                             multiSportViews.Add(view);
                         }
                     }
@@ -539,8 +539,8 @@ namespace CynoVex.Mac
                 hoursAttr.AddAttribute(NSStringAttributeKey.ForegroundColor, NSColor.White, new NSRange(0, hoursAttr.Length));
                 hoursAttr.AddAttribute(NSStringAttributeKey.Font, NSFont.BoldSystemFontOfSize(17), new NSRange(0, hoursAttr.Length));
 
-                var hourstString = new NSMutableAttributedString(AppResources.hours);
-                hourstString.AddAttribute(NSStringAttributeKey.ForegroundColor, NSColor.ControlHighlight, new NSRange(0, hourstString.Length));
+                var hoursString = new NSMutableAttributedString(AppResources.hours);
+                hoursString.AddAttribute(NSStringAttributeKey.ForegroundColor, NSColor.ControlHighlight, new NSRange(0, hoursString.Length));
 
                 var minutesattr = new NSMutableAttributedString(currentViewModel.MapsMinutes);
                 minutesattr.AddAttribute(NSStringAttributeKey.ForegroundColor, NSColor.White, new NSRange(0, minutesattr.Length));
@@ -553,8 +553,8 @@ namespace CynoVex.Mac
                 secondattr.AddAttribute(NSStringAttributeKey.ForegroundColor, NSColor.White, new NSRange(0, secondattr.Length));
                 secondattr.AddAttribute(NSStringAttributeKey.Font, NSFont.BoldSystemFontOfSize(17), new NSRange(0, secondattr.Length));
 
-                var secondtring = new NSMutableAttributedString(AppResources.seconds);
-                secondtring.AddAttribute(NSStringAttributeKey.ForegroundColor, NSColor.ControlHighlight, new NSRange(0, secondtring.Length));
+                var secondsString = new NSMutableAttributedString(AppResources.seconds);
+                secondsString.AddAttribute(NSStringAttributeKey.ForegroundColor, NSColor.ControlHighlight, new NSRange(0, secondsString.Length));
 
                 attrstring.Append(new NSAttributedString(" "));
                 attrstring.Append(distanceUnits);
@@ -566,7 +566,7 @@ namespace CynoVex.Mac
                 attrstring.Append(hoursAttr);
                 attrstring.Append(new NSAttributedString(" "));
 
-                attrstring.Append(hourstString);
+                attrstring.Append(hoursString);
                 attrstring.Append(new NSAttributedString(" "));
 
                 attrstring.Append(minutesattr);
@@ -578,7 +578,7 @@ namespace CynoVex.Mac
                 attrstring.Append(secondattr);
                 attrstring.Append(new NSAttributedString(" "));
 
-                attrstring.Append(secondtring);
+                attrstring.Append(secondsString);
 
                 // The paragraph style is applied after all appends so its range covers the full
                 // final length.
@@ -588,8 +588,8 @@ namespace CynoVex.Mac
                 fromTostring = new NSMutableAttributedString(currentViewModel.MapsFromLocation);
                 fromTostring.AddAttribute(NSStringAttributeKey.ForegroundColor, NSColor.ControlHighlight, new NSRange(0, fromTostring.Length));
 
-                var fromloc = new NSMutableAttributedString(currentViewModel.MapsToLocation);
-                fromloc.AddAttribute(NSStringAttributeKey.ForegroundColor, NSColor.ControlHighlight, new NSRange(0, fromloc.Length));
+                var toLocation = new NSMutableAttributedString(currentViewModel.MapsToLocation);
+                toLocation.AddAttribute(NSStringAttributeKey.ForegroundColor, NSColor.ControlHighlight, new NSRange(0, toLocation.Length));
 
                 var toString = new NSMutableAttributedString(AppResources.To);
                 toString.AddAttribute(NSStringAttributeKey.ForegroundColor, NSColor.White, new NSRange(0, toString.Length));
@@ -598,7 +598,7 @@ namespace CynoVex.Mac
                 fromTostring.Append(new NSMutableAttributedString(" "));
                 fromTostring.Append(toString);
                 fromTostring.Append(new NSMutableAttributedString(" "));
-                fromTostring.Append(fromloc);
+                fromTostring.Append(toLocation);
                 fromTostring.AddAttribute(NSStringAttributeKey.ParagraphStyle, style, new NSRange(0, fromTostring.Length));
                 mapsLocationLabel.AttributedStringValue = fromTostring;
             }
@@ -707,7 +707,7 @@ namespace CynoVex.Mac
             // draw.
             var button = sender as NSButton;
 
-            ((ViewModel as WorkoutsShareViewModel).DrawCommand as ICommand).Execute(button.Tag);
+            (ViewModel as WorkoutsShareViewModel).DrawCommand.Execute(button.Tag);
             // The command replaces the data in the shared PlotModel, so the view is redrawn with
             // updateData set to true.
             plotView.InvalidatePlot(true);
