@@ -38,7 +38,7 @@ namespace CynoVex.Mac
                 // Each watch is its own column named "ident" plus its index, so the column
                 // identifier, not the row, picks the item; with one row, column "ident2" shows the
                 // third watch.
-                var columnIndex = Convert.ToInt32(tableColumn.GetIdentifier().Replace("ident", ""));
+                var columnIndex = Convert.ToInt32(tableColumn.Identifier.Replace("ident", ""));
                 var item = WatchesItemSource[columnIndex];
                 string viewName = WatchSelectCellView.Key;
                 // Cells come from the nib registered under WatchSelectCellView.Key, so the reuse

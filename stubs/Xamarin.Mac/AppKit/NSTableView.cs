@@ -15,7 +15,6 @@ namespace AppKit
         public NSTableColumn(string identifier) { Identifier = identifier; }
         public string Identifier { get; set; }
         public nfloat Width { get; set; }
-        public string GetIdentifier() => Identifier;
     }
 
     public class NSTableViewSource : NSObject
