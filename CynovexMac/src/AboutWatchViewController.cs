@@ -25,7 +25,7 @@ namespace CynoVex.Mac
         /// Kept as a typed reference so the editing handler can reach the nickname command without
         /// casting each time.
         /// </summary>
-        AboutWatchViewModel currentVieModel = null;
+        AboutWatchViewModel currentViewModel = null;
         #region Constructors
 
         // Called when created from unmanaged code
@@ -73,12 +73,12 @@ namespace CynoVex.Mac
             // ViewModel is assigned by MvvmCross before ViewDidLoad; if it is not an
             // AboutWatchViewModel this is null and the first use inside the try throws, so no
             // bindings are applied and the failure is only logged.
-            currentVieModel = this.ViewModel as AboutWatchViewModel;
+            currentViewModel = this.ViewModel as AboutWatchViewModel;
             try
             {
                 // Title is read once here rather than bound, so later changes to it do not update
                 // the label; a null Title throws and skips every binding below.
-                lblTitile.StringValue = currentVieModel.Title.ToUpper();
+                lblTitile.StringValue = currentViewModel.Title.ToUpper();
                 // Binding the back view to BackCommand lets the view model decide navigation; the
                 // controller holds no back logic of its own.
                 this.CreateBinding(btnBack).To<AboutWatchViewModel>(vm => vm.BackCommand).Apply();
@@ -112,7 +112,7 @@ namespace CynoVex.Mac
                 // applied just above.
                 lblNickNameValue.EditingEnded += (sender, e) =>
                 {
-                    currentVieModel.NickNameChangedCommnad.Execute();
+                    currentViewModel.NickNameChangedCommnad.Execute();
                 };
             }
             catch (Exception ex)

@@ -19,7 +19,7 @@ namespace CynoVex.Mac
 	[Register("AutoScrollViewController")]
 	public class AutoScrollViewController : BaseViewController
 	{
-		Cynovex.Code.ViewModels.HomeModels.WatchSettings.AutoScrollViewModel currentVieModel;
+		Cynovex.Code.ViewModels.HomeModels.WatchSettings.AutoScrollViewModel currentViewModel;
 		public new AutoScrollViewModel ViewModel => (AutoScrollViewModel)base.ViewModel;
 		public AutoScrollViewController(IntPtr handle) : base(handle)
 		{
@@ -62,7 +62,7 @@ namespace CynoVex.Mac
 
                 View.WantsLayer = true;
                 // Typed copy of ViewModel, used by the combo handlers to write the chosen indexes.
-                currentVieModel = ViewModel as AutoScrollViewModel;
+                currentViewModel = ViewModel as AutoScrollViewModel;
                 lblAutoScroll.StringValue = AppResources.auto_scroll;
 
                 this.CreateBinding(lblTitle).To((AutoScrollViewModel vm) => vm.Title).Apply();
@@ -117,7 +117,7 @@ namespace CynoVex.Mac
             try
             {
                 // SelectedIndex is -1 when nothing is selected, and that value is passed on as is.
-                currentVieModel.AutoScrollSpeedIndex = (int)comboScrollEvery.SelectedIndex;
+                currentViewModel.AutoScrollSpeedIndex = (int)comboScrollEvery.SelectedIndex;
             }
             catch (Exception ex)
             {
@@ -127,7 +127,7 @@ namespace CynoVex.Mac
   
         void comboAutoScrollEN_Activated(object sender, EventArgs e)
         {
-            currentVieModel.AutoScrollModeIndex = (int)comboAutoScrollEN.SelectedIndex;
+            currentViewModel.AutoScrollModeIndex = (int)comboAutoScrollEN.SelectedIndex;
         }
 
 		[Outlet]

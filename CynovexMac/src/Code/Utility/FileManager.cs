@@ -216,13 +216,13 @@ namespace CynoVex.Mac.Code.Utility
 		/// false blocks the calling thread for 3 seconds and then clears disableRemove. true sets
 		/// it immediately.
 		/// </summary>
-		public void SetRemoveNoti(bool para)
+		public void SetRemoveNoti(bool disableRemove)
 		{
-			if (!para)
+			if (!disableRemove)
 			{
 				Task.Delay (3000).Wait ();
 			}
-			AppDelegate.disableRemove = para;
+			AppDelegate.disableRemove = disableRemove;
 		}
 
         public List<FitFile> GetFitFiles()
