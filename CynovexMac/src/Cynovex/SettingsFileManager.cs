@@ -220,7 +220,7 @@ namespace CynoVex
 		/// The value is passed as a byte, and the profile index goes in the first argument.
 		/// </summary>
 		[DllImport ("__Internal")]
-		protected static extern void g_Set_settings_workoutProfiles_sensors_GPS (uint profIndexbyte, byte value);
+		protected static extern void g_Set_settings_workoutProfiles_sensors_GPS (uint profIndex, byte value);
         
 		[DllImport ("__Internal")]
 		protected static extern byte g_Get_settings_workoutProfiles_display_flags (int profileIndex);
@@ -729,13 +729,13 @@ namespace CynoVex
 			// = 7491. A round trip through the getter does not always return the same number
 			// because the two conversion factors differ: 7491 / 100 × 2.2 = 164.8, which rounds
 			// back to 165.
-			double val = value * 100;
+			double weightHundredths = value * 100;
 			// This reads the weight-unit flag that is already stored, so that flag must be written
 			// first for the input to be read in the right unit.
 			if (Get_settings_user_flags_Weight_Units () == SystemUnits.SYSTEM_UNITS_STANDARD) {
-				value = Convert.ToInt32 (Math.Round ((decimal)(val * .454), 3));
+				value = Convert.ToInt32 (Math.Round ((decimal)(weightHundredths * .454), 3));
 			} else {
-				value = Convert.ToInt32 (val);
+				value = Convert.ToInt32 (weightHundredths);
 			}
 			g_Set_settings_user_weight (value);
 		}
@@ -779,8 +779,7 @@ namespace CynoVex
 					// The string is built month-first and parsed with the invariant culture, which
 					// reads month/day/year. Changing the order of the parts or the culture would
 					// swap the day and the month.
-					DateTime inputDate = Convert.ToDateTime (xLinkDate.Month.ToString () + "/" + xLinkDate.Day.ToString () + "/" + xLinkDate.Year.ToString (), CultureInfo.InvariantCulture);
-					return inputDate;
+					return Convert.ToDateTime (xLinkDate.Month.ToString () + "/" + xLinkDate.Day.ToString () + "/" + xLinkDate.Year.ToString (), CultureInfo.InvariantCulture);
 				}
 				return defaultDate;
 			} catch (Exception ex) {
@@ -982,8 +981,7 @@ namespace CynoVex
 			// TimeSpan accepts hours of 24 or more and rolls them into days, so a large stored
 			// hour moves the result forward into a later day instead of throwing.
 			TimeSpan time = new TimeSpan ((int)xLinkTime.Hours, (int)xLinkTime.Minutes, (int)xLinkTime.Seconds);
-			DateTime output = today.Date + time;
-			return output;
+			return today.Date + time;
 		}
 
 		/// <summary>
@@ -1730,12 +1728,9 @@ namespace CynoVex
             g_Set_settings_user_height(value);
         }
 
-        /// <summary>
-        /// The value is passed through unchanged; the cast is a no-op.
-        /// </summary>
         public void Set_settings_workoutProfiles_display_flags_autoScrollEN(int profIndex, int value)
         {
-            g_Set_settings_workoutProfiles_display_flags_autoScrollEN(profIndex,(int)value);
+            g_Set_settings_workoutProfiles_display_flags_autoScrollEN(profIndex,value);
         }
 
         public int Get_settings_workoutProfiles_display_flags_autoScrollEN(int profIndex)
@@ -1818,7 +1813,7 @@ namespace CynoVex
 				set
 				{
 					// The setter clears the low 5 bits and then inserts the day masked to 5 bits.
-					data = (data & ~(UInt32)0x1F) | ((UInt32)value & (UInt32)0x1F);
+					data = (data & ~(UInt32)0x1F) | (value & (UInt32)0x1F);
 				}
 			}
 
@@ -1826,13 +1821,13 @@ namespace CynoVex
 			{
 				get
 				{
-					return (UInt32)((data >> 5) & (UInt32)0xF);
+					return (data >> 5) & (UInt32)0xF;
 				}
 
 				set
 				{
 					// The setter clears bits 5-8 and then inserts the month masked to 4 bits.
-					data = (data & ~((UInt32)0xF << 5)) | (((UInt32)value & 0xF) << 5);
+					data = (data & ~((UInt32)0xF << 5)) | ((value & 0xF) << 5);
 				}
 			}
 
@@ -1841,14 +1836,14 @@ namespace CynoVex
 				get
 				{
 					// Year occupies the top 23 bits of the 32-bit word.
-					return (UInt32)((data >> 9) & 0x7FFFFF);
+					return (data >> 9) & 0x7FFFFF;
 				}
 
 				set
 				{
 					// The setter clears the year bits and then inserts the masked value, so the
 					// day and month fields are left untouched.
-					data = (data & ~((UInt32)0x7FFFFF << 9)) | (((UInt32)value & 0x7FFFFF) << 9);
+					data = (data & ~((UInt32)0x7FFFFF << 9)) | ((value & 0x7FFFFF) << 9);
 				}
 			}
 		};
@@ -1866,13 +1861,13 @@ namespace CynoVex
 			{
 				get
 				{
-					return (UInt64)(data & 0x3FF);
+					return data & 0x3FF;
 				}
 				set
 				{
 					// The setter first clears the low 10 bits and then inserts the masked value,
 					// so Milliseconds may be set on a word that already holds data.
-					data = (data & ~(UInt32)0x3FF) | ((UInt64)value & 0x3FF);
+					data = (data & ~(UInt32)0x3FF) | (value & 0x3FF);
 				}
 			}
 
@@ -1880,7 +1875,7 @@ namespace CynoVex
 			{
 				get
 				{
-					return (UInt64)((data >> 10) & 0x3F);
+					return (data >> 10) & 0x3F;
 				}
 				set
 				{
@@ -1888,7 +1883,7 @@ namespace CynoVex
 					// clearing the field or masking the input. They only produce the intended word
 					// when they are called on a freshly created struct whose field is still zero,
 					// which is how every caller in this class uses them.
-					data = data | (UInt64)value << 10;
+					data = data | value << 10;
 				}
 			}
 
@@ -1896,11 +1891,11 @@ namespace CynoVex
 			{
 				get
 				{
-					return (UInt64)((data >> 16) & 0x3F);
+					return (data >> 16) & 0x3F;
 				}
 				set
 				{
-					data = data | (UInt64)value << 16;
+					data = data | value << 16;
 				}
 			}
 
@@ -1910,11 +1905,11 @@ namespace CynoVex
 				{
 					// Hours is masked to 42 bits, so it takes everything above bit 22 in the
 					// 64-bit word.
-					return (UInt64)((data >> 22) & 0x3FFFFFFFFFF);
+					return (data >> 22) & 0x3FFFFFFFFFF;
 				}
 				set
 				{
-                    data = data | (UInt64)value << 22;
+                    data = data | value << 22;
 				}
 			}
 		}
