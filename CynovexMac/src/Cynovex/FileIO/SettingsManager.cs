@@ -131,17 +131,17 @@ namespace Cynovex.FileIO
         /// </summary>
         public static T ByteToType<T>(byte[] bytes)
         {
-            GCHandle aux;
+            GCHandle pinnedHandle;
             T data;
             if (bytes == null)
                 throw new ArgumentNullException("bytes");
             if (bytes.Length < Marshal.SizeOf(typeof(T)))
                 throw new ArgumentException("Byte array is shorter than the structure size.", "bytes");
-            aux = GCHandle.Alloc(bytes, GCHandleType.Pinned);
+            pinnedHandle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
 
-            data = (T)Marshal.PtrToStructure(aux.AddrOfPinnedObject(), typeof(T));
+            data = (T)Marshal.PtrToStructure(pinnedHandle.AddrOfPinnedObject(), typeof(T));
 
-            aux.Free();
+            pinnedHandle.Free();
 
             return data;
         }
@@ -208,9 +208,9 @@ namespace Cynovex.FileIO
                 // then load gives back the same layout.
                 byte[] bytes = new byte[Marshal.SizeOf<Settings>(this.settings)];
 
-                GCHandle pinedHandle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
-                Marshal.StructureToPtr(this.settings, pinedHandle.AddrOfPinnedObject(), false);
-                pinedHandle.Free();
+                GCHandle pinnedHandle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
+                Marshal.StructureToPtr(this.settings, pinnedHandle.AddrOfPinnedObject(), false);
+                pinnedHandle.Free();
 
                 return bytes;
             }
