@@ -10,7 +10,7 @@ namespace Dynastream.Fit
         private double fractionalTimeStamp;
         private UInt32 timeStamp;
 
-        private UInt32 min = 0x10000000;
+        private UInt32 minTimeStamp = 0x10000000;
 
         public System.DateTime offset = new System.DateTime(1989, 12, 31, 0, 0, 0, DateTimeKind.Utc);
 
@@ -69,25 +69,22 @@ namespace Dynastream.Fit
         }
 
         /// <summary>
-        /// Only stamps below min get the offset added. Stamps at or above min stay unchanged.
+        /// Only stamps below minTimeStamp get the offset added. Stamps at or above minTimeStamp stay
+        /// unchanged.
         /// </summary>
         public void ConvertSystemTimeToUTC(UInt32 systemTimeOffset)
         {
-            if (this.timeStamp < min)
+            if (this.timeStamp < minTimeStamp)
                 this.timeStamp += systemTimeOffset;
         }
 
         public System.DateTime GetDateTime()
         {
-            System.DateTime dt;
-
             // The uint times a long-typed tick constant is computed as long, so large stamps don't
             // wrap before the epoch ticks are added.
-            dt = new System.DateTime((this.timeStamp * TimeSpan.TicksPerSecond + this.offset.Ticks) +
-                                     (long)(this.fractionalTimeStamp * TimeSpan.TicksPerSecond),
-                                     DateTimeKind.Utc);
-
-            return dt;
+            return new System.DateTime((this.timeStamp * TimeSpan.TicksPerSecond + this.offset.Ticks) +
+                                       (long)(this.fractionalTimeStamp * TimeSpan.TicksPerSecond),
+                                       DateTimeKind.Utc);
         }
 
         public override string ToString()
