@@ -63,7 +63,7 @@ namespace CynoVex.Mac
 			View.Layer.BackgroundColor = NSColor.White.CGColor;
 			// The dropdown sources below are handed this view model directly, so ViewModel must
 			// already be a DateViewModel here or the cast throws.
-			var viewController = (DateViewModel)this.ViewModel;
+			var viewModel = (DateViewModel)this.ViewModel;
 			var set = this.CreateBindingSet<DateViewController, DateViewModel>();
 
 			// Next stays disabled until the view model reports IsNext; the command binding alone
@@ -104,9 +104,9 @@ namespace CynoVex.Mac
 
 			// The string names the view-model property this source works with for the month list;
 			// day and year pass their own names below.
-			var tableSource = new DropDownTableViewSource(_tbleMnthDropDown, viewController, "CurrentDayMonth");
+			var monthTableSource = new DropDownTableViewSource(_tbleMnthDropDown, viewModel, "CurrentDayMonth");
 
-			var bindingSetMnth = this.CreateBinding(tableSource);
+			var bindingSetMnth = this.CreateBinding(monthTableSource);
 			// Rows come from PickerMonth while the button title follows CurrentMonth, so the list
 			// and the shown choice are bound to different properties.
 			bindingSetMnth.For(s => s.DropdownTabsItemSource).To<DateViewModel>(vm => vm.PickerMonth);
@@ -118,11 +118,11 @@ namespace CynoVex.Mac
 
 			// Source is set after its binding is applied so the table gets its rows from the bound
 			// items.
-			_tbleMnthDropDown.Source = tableSource;
+			_tbleMnthDropDown.Source = monthTableSource;
 
-			var tableSource1 = new DropDownTableViewSource(_tbleDayDropDown, viewController, "CurrentDayDate");
+			var dayTableSource = new DropDownTableViewSource(_tbleDayDropDown, viewModel, "CurrentDayDate");
 
-			var bindingSetDay = this.CreateBinding(tableSource1);
+			var bindingSetDay = this.CreateBinding(dayTableSource);
 			bindingSetDay.For(s => s.DropdownTabsItemSource).To<DateViewModel>(vm => vm.PickerDay);
 			bindingSetDay.Apply();
 
@@ -130,20 +130,20 @@ namespace CynoVex.Mac
 			daySet.For(s => s.Title).To<DateViewModel>(vm => vm.CurrentDay);
 			daySet.Apply();
 
-			_tbleDayDropDown.Source = tableSource1;
+			_tbleDayDropDown.Source = dayTableSource;
 
-			var tableSource2 = new DropDownTableViewSource(_tbleYearDropDown, viewController, "CurrentDayYear");
+			var yearTableSource = new DropDownTableViewSource(_tbleYearDropDown, viewModel, "CurrentDayYear");
 
-			var bindingSetYear = this.CreateBinding(tableSource2);
+			var bindingSetYear = this.CreateBinding(yearTableSource);
 
 			bindingSetYear.For(s => s.DropdownTabsItemSource).To<DateViewModel>(vm => vm.PickerYear);
 			bindingSetYear.Apply();
 
-			var yeraSet = this.CreateBinding(_btnYearDropDown);
-			yeraSet.For(s => s.Title).To<DateViewModel>(vm => vm.CurrentYear);
-			yeraSet.Apply();
+			var yearSet = this.CreateBinding(_btnYearDropDown);
+			yearSet.For(s => s.Title).To<DateViewModel>(vm => vm.CurrentYear);
+			yearSet.Apply();
 
-			_tbleYearDropDown.Source = tableSource2;
+			_tbleYearDropDown.Source = yearTableSource;
 		
 			////// !drop down values and states!
 
