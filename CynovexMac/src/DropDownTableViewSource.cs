@@ -76,9 +76,9 @@ namespace CynoVex.Mac
             {
                 // Row index maps straight into the item list; a list shorter than the table's row
                 // count throws and the cell comes back null.
-                var LanguageTitle = DropdownTabsItemSource[(int)row];
+                var itemTitle = DropdownTabsItemSource[(int)row];
                 var result = tableView.MakeView(LaunchDropDownCustomCellView.Key, this)as LaunchDropDownCustomCellView;
-                result.SetLanguageTitle(LanguageTitle);
+                result.SetLanguageTitle(itemTitle);
 
                 // Highlight follows the view model's stored index, not the table's selection, so
                 // reused cells show the right state after scrolling or reload.
@@ -258,15 +258,14 @@ namespace CynoVex.Mac
 
 		public override void SelectionDidChange(NSNotification notification)
 		{
-			var selectedRow = (notification.Object) as NSTableView;
+			var table = (notification.Object) as NSTableView;
             try
             {
-                // Despite its name, prevRow holds the row just selected; it becomes the remembered
-                // row for the next change.
-                int prevRow = (int)tableView.SelectedRow;
+                // The row just selected; it becomes the remembered row for the next change.
+                int selectedRowIndex = (int)tableView.SelectedRow;
                 // Throws when the selection is cleared (row -1), which ends the handler in the
                 // catch without touching the view model.
-                string selectedItem = DropdownTabsItemSource[(int)selectedRow.SelectedRow];
+                string selectedItem = DropdownTabsItemSource[(int)table.SelectedRow];
 
 
                 if (previousSelectedRow >= 0)
@@ -275,43 +274,43 @@ namespace CynoVex.Mac
                     // cleared instead so GetView is not asked for a missing row.
                     if (previousSelectedRow < DropdownTabsItemSource.Count)
                     {
-                        (selectedRow.GetView(0, previousSelectedRow, false) as LaunchDropDownCustomCellView)?.UnselectBackground();
+                        (table.GetView(0, previousSelectedRow, false) as LaunchDropDownCustomCellView)?.UnselectBackground();
                     }
                     else
                     {
-                        (selectedRow.GetView(0, DropdownTabsItemSource.Count - 1, false) as LaunchDropDownCustomCellView)?.UnselectBackground();
+                        (table.GetView(0, DropdownTabsItemSource.Count - 1, false) as LaunchDropDownCustomCellView)?.UnselectBackground();
                     }
                 }
                 // Remembered row must be updated before the branches below so later changes clear
                 // this row.
-                previousSelectedRow = prevRow;
-                (selectedRow.GetView(0, (int)selectedRow.SelectedRow, false) as LaunchDropDownCustomCellView).SelectBackground();
+                previousSelectedRow = selectedRowIndex;
+                (table.GetView(0, (int)table.SelectedRow, false) as LaunchDropDownCustomCellView).SelectBackground();
 
                 // Birth-date and date screens run their change command after storing each index so
                 // dependent lists can be refreshed; time screens only store.
                 if (screenName == "Language")
                 {
 
-                    ((LanguageViewModel)ViewModel).Languageindex = prevRow;
+                    ((LanguageViewModel)ViewModel).Languageindex = selectedRowIndex;
                 }
                 else if (screenName == "BirthDayMonth")
                 {
-                    ((BirthdateViewModel)ViewModel).MonthIndex = prevRow;
+                    ((BirthdateViewModel)ViewModel).MonthIndex = selectedRowIndex;
                     ((BirthdateViewModel)ViewModel).DOBSelectionChangeCommand.Execute();
                 }
                 else if (screenName == "BirthDayDate")
                 {
-                    ((BirthdateViewModel)ViewModel).DayIndex = prevRow;
+                    ((BirthdateViewModel)ViewModel).DayIndex = selectedRowIndex;
                     ((BirthdateViewModel)ViewModel).DOBSelectionChangeCommand.Execute();
                 }
                 else if (screenName == "BirthDayYear")
                 {
-                    ((BirthdateViewModel)ViewModel).YearIndex = prevRow;
+                    ((BirthdateViewModel)ViewModel).YearIndex = selectedRowIndex;
                     ((BirthdateViewModel)ViewModel).DOBSelectionChangeCommand.Execute();
                 }
                 else if (screenName == "CurrentDayMonth")
                 {
-                    ((DateViewModel)ViewModel).MonthIndex = prevRow;
+                    ((DateViewModel)ViewModel).MonthIndex = selectedRowIndex;
                     ((DateViewModel)ViewModel).DateSelectionChangeCommand.Execute();
                 }
                 else if (screenName == "CurrentDayDate")
@@ -354,7 +353,7 @@ namespace CynoVex.Mac
                     ((WorkoutsCompareGraphViewModel)ViewModel).YIndex = (int)tableView.SelectedRow;
                     ((WorkoutsCompareGraphViewModel)ViewModel).LoadGraph();
                 }
-                (selectedRow.EnclosingScrollView).Hidden = true;
+                (table.EnclosingScrollView).Hidden = true;
 
             }
             catch(Exception ex) {
