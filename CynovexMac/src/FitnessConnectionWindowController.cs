@@ -107,7 +107,7 @@ namespace CynoVex.Mac
 
 				// Getting the request token runs off the main thread; every WebView load is sent
 				// back to it with InvokeOnMainThread.
-				var task1 = Task.Run (() => {
+				Task.Run (() => {
 					// The URL text decides the flow: "twitter" and "endomondo" fetch a request
 					// token first, and any other URL is loaded directly.
 					if (this.currentViewModel.FitApplication.AppUrl.Contains ("twitter")) 
@@ -201,9 +201,9 @@ namespace CynoVex.Mac
 						// The code starts 6 characters after "<code" and is 7 characters long; it
 						// is passed on only if all 7 parse as an integer.
 						var oAuth = results.Substring (results.IndexOf ("<code", StringComparison.Ordinal) + 6, 7);
-						int numberOfResults;
+						int parsedCode;
 
-						if (Int32.TryParse (oAuth, out numberOfResults)) {
+						if (Int32.TryParse (oAuth, out parsedCode)) {
 							progressView.StartAnimation(this);
 							this.currentViewModel.FitnessConnectedCommand.Execute (oAuth);
 						}
