@@ -97,9 +97,9 @@ namespace CynoVex.Mac
                     var fullRange = new NSRange(0, title.Length);
                     title.AddAttribute(NSStringAttributeKey.Font, NSFont.SystemFontOfSize(13), fullRange);
                     title.SetAlignment(NSTextAlignment.Center, fullRange);
-                    NSMenuItem nSItem = new NSMenuItem();
-                    nSItem.AttributedTitle = title;
-                    btnWatchesList.Menu.AddItem(nSItem);
+                    NSMenuItem menuItem = new NSMenuItem();
+                    menuItem.AttributedTitle = title;
+                    btnWatchesList.Menu.AddItem(menuItem);
                 }
                 /**For Window back ground Color**/
                 leftContainerView.WantsLayer = true;
@@ -247,9 +247,9 @@ namespace CynoVex.Mac
                         var fullRange = new NSRange(0, title.Length);
                         title.AddAttribute(NSStringAttributeKey.Font, NSFont.SystemFontOfSize(13), fullRange);
                         title.SetAlignment(NSTextAlignment.Center, fullRange);
-                        NSMenuItem nSItem = new NSMenuItem();
-                        nSItem.AttributedTitle = title;
-                        btnWatchesList.Menu.AddItem(nSItem);
+                        NSMenuItem menuItem = new NSMenuItem();
+                        menuItem.AttributedTitle = title;
+                        btnWatchesList.Menu.AddItem(menuItem);
                     }
                     if (HomeViewModel.CurrentSelectedWatch != null)
                     {
@@ -431,7 +431,7 @@ namespace CynoVex.Mac
         /// A units change discards the cached workouts view so that it is built again with the new
         /// units.
         /// </summary>
-        void UnitsMessage(UnitsChangeMessage mgs)
+        void UnitsMessage(UnitsChangeMessage message)
         {
             RemoveWorkoutsView();
         }
@@ -457,16 +457,16 @@ namespace CynoVex.Mac
         public bool IsWorkoutsViewExist()
         {
             var views = rightContainer.Subviews;
-            bool WorkoutsViewexist = false;
+            bool workoutsViewExists = false;
             for (int i = 0; i < views.Length; i++)
             {
                 if (views[i].GetType() == typeof(WorkoutsView))
                 {
-                    WorkoutsViewexist = true;
+                    workoutsViewExists = true;
                     break;
                 }
             }
-            return WorkoutsViewexist;
+            return workoutsViewExists;
         }
 		/// <summary>
 		/// Sets the right.
