@@ -128,8 +128,8 @@ namespace CynoVex.Mac
 						}
 					}		
 					// Exactly one item is marked selected after an accepted change.
-					foreach (var titem in HomeTabsItemSource)
-						titem.IsSelected = false;
+					foreach (var tab in HomeTabsItemSource)
+						tab.IsSelected = false;
 					item.IsSelected = true;
 					previousSelectedRow = (int)tableView.SelectedRow;
 				}
