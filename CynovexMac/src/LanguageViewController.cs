@@ -61,7 +61,7 @@ namespace CynoVex.Mac
                 base.ViewDidLoad();
 
                 View.WantsLayer = true;
-                View.Layer.BackgroundColor = (CoreGraphics.CGColor)NSColor.White.CGColor;
+                View.Layer.BackgroundColor = NSColor.White.CGColor;
 
                 // Stays null if the view model is of a different type; the PropertyChanged
                 // subscription below would then throw and be caught by the catch block, leaving
@@ -72,17 +72,17 @@ namespace CynoVex.Mac
                 btnNext.Title = AppResources.Next;
                 btnBack.Title = AppResources.Back;
                 _btnDropDown.WantsLayer = true;
-                _btnDropDown.Layer.BackgroundColor = (CoreGraphics.CGColor)Mac_Utility.GetColorFromHex("#00A0CA").CGColor;
-                (this._bgView as NSView).WantsLayer = true;
-                this._bgView.Layer.BackgroundColor = (CoreGraphics.CGColor)Mac_Utility.GetColorFromHex("#e2e2e2").CGColor;
+                _btnDropDown.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#00A0CA").CGColor;
+                this._bgView.WantsLayer = true;
+                this._bgView.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#e2e2e2").CGColor;
 
                 launchSetupTitleView.WantsLayer = true;
                 launchSetupTitleView.CreateView(this.ViewModel, false);
                 Mac_Utility.SetButtonTitleColor(btnNext, NSColor.White);
 				_tbleDropDown.WantsLayer = true;
-				_tbleDropDown.Layer.BackgroundColor = (CoreGraphics.CGColor)Mac_Utility.GetColorFromHex("#50AFD0").CGColor;
+				_tbleDropDown.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#50AFD0").CGColor;
 				progressIndicator.WantsLayer = true;
-				progressIndicator.Layer.BackgroundColor = (CoreGraphics.CGColor)Mac_Utility.GetColorFromHex("#25b45a").CGColor;
+				progressIndicator.Layer.BackgroundColor = Mac_Utility.GetColorFromHex("#25b45a").CGColor;
 				// The drop-down list starts hidden; btnDropDownClicked toggles it by hiding or
 				// showing its enclosing scroll view, not the table itself.
 				_tbleDropDown.EnclosingScrollView.Hidden = true;
