@@ -32,9 +32,9 @@ namespace CynoVex.Mac
 			try
 			{
 				// Each screen overwrites the result, so the last screen in the list wins.
-				foreach (var Screens in NSScreen.Screens)
+				foreach (var screen in NSScreen.Screens)
 				{
-					var frame = Screens.VisibleFrame;
+					var frame = screen.VisibleFrame;
 					width = (int)(frame.Width * ratio);
 					height = (int)(frame.Height * ratio);
 					if (isFirstTime)
