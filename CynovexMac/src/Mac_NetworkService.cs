@@ -12,10 +12,10 @@ namespace CynoVex.Mac
 	{
 		NetworkReachability reachability;
 		NetworkReachabilityFlags flags;
-        private IMvxMessenger mMessangerService;
+        private IMvxMessenger messengerService;
         public Mac_NetworkService()
 		{
-            mMessangerService = Mvx.Resolve<IMvxMessenger>();
+            messengerService = Mvx.Resolve<IMvxMessenger>();
             reachability = new NetworkReachability("www.google.com");
 
         }
@@ -55,11 +55,11 @@ namespace CynoVex.Mac
             // The Reachable bit alone decides; every change publishes the new state.
             if ((flags & NetworkReachabilityFlags.Reachable) != 0)
             {
-                mMessangerService.Publish(new NetworkChangeMessage(this, true));
+                messengerService.Publish(new NetworkChangeMessage(this, true));
             }
             else
             {
-                mMessangerService.Publish(new NetworkChangeMessage(this, false));
+                messengerService.Publish(new NetworkChangeMessage(this, false));
             }
         }
 
