@@ -77,7 +77,7 @@ namespace CynoVex.Mac
                         // The key has the form "usbdev<bus>.<device>", so bus 20 and device 3 give
                         // "usbdev20.3". Each key is added only once, and a later watch with the
                         // same key keeps the first storage id.
-                        string deviceid1 = "usbdev" + busnumber.ToString() + "." + dev.ToString();
+                        string usbDeviceKey = "usbdev" + busnumber.ToString() + "." + dev.ToString();
 
                         Cynovex.PluggedInWatch watch = new Cynovex.PluggedInWatch(deviceid, devicefile.WatchUniqueID, devicefile.WatchName, devicefile.WatchFirmwareVersion, devicefile.WatchGpsVersion);
                         watch.SettingsFile = devicefile.settingsFile;
@@ -91,9 +91,9 @@ namespace CynoVex.Mac
                         // overwrites it.
                         Cynovex.TIConstants.WatchFriendlyName = "-" + deviceid;
                         Mvx.Resolve<Cynovex.IDeviceManagerService>().addToWatchPluggedInList(watch);
-                        if (!Mac.AppDelegate.devicelist.ContainsKey(deviceid1))
+                        if (!Mac.AppDelegate.devicelist.ContainsKey(usbDeviceKey))
                         {
-                            Mac.AppDelegate.devicelist.Add(deviceid1, deviceid);
+                            Mac.AppDelegate.devicelist.Add(usbDeviceKey, deviceid);
                         }
                         Mvx.Resolve<Cynovex.IDeviceManagerService>().SelectDeviceFromPluggedIn(false);
                     }
@@ -130,21 +130,21 @@ namespace CynoVex.Mac
                 // settingFileName() starts with "/". The slash is removed here because
                 // Path.Combine discards the base path when the second part is rooted. The Exists
                 // and Delete checks instead concatenate the string with its leading slash.
-                var path1 = Path.Combine(settingsfilepath, settingFileName().Replace("/", ""));
+                var localSettingsPath = Path.Combine(settingsfilepath, settingFileName().Replace("/", ""));
                 var datalist = new string[] {
                     id.ToString (),
                     id.ToString (),
-                    path1
+                    localSettingsPath
                 };
                 
-                Mvx.Resolve<Cynovex.ILoggerService>().Debug("MtpBindings.gettimexfile_command(3," + id.ToString() + "," + path1 + ") in Mac_CynovexHelp,LoadDeviceInfo");
+                Mvx.Resolve<Cynovex.ILoggerService>().Debug("MtpBindings.gettimexfile_command(3," + id.ToString() + "," + localSettingsPath + ") in Mac_CynovexHelp,LoadDeviceInfo");
 
                 // The readingfile flag is set only around the MTP copy. If gettimexfile_command
                 // throws, the catch returns without clearing the flag.
                 Code.Utility.FileManager.readingfile = true;
                 int result = MtpBindings.gettimexfile_command(3, datalist);
                 Code.Utility.FileManager.readingfile = false;
-                Mvx.Resolve<Cynovex.ILoggerService>().Debug("resulta=" + result.ToString() + "  MtpBindings.gettimexfile_command(3," + id.ToString() + "," + path1 + ") in Mac_CynovexHelp,LoadDeviceInfo");
+                Mvx.Resolve<Cynovex.ILoggerService>().Debug("resulta=" + result.ToString() + "  MtpBindings.gettimexfile_command(3," + id.ToString() + "," + localSettingsPath + ") in Mac_CynovexHelp,LoadDeviceInfo");
                 if (System.IO.File.Exists(settingsfilepath + settingFileName()))
                 {
                     Mvx.Resolve<Cynovex.ISettingsFileManager>().ReadSettingsFromFile(settingsfilepath + settingFileName());
@@ -176,20 +176,20 @@ namespace CynoVex.Mac
                     // The first attempt uses the six-character serial. If that finds no USB
                     // device, the MTP storage id is tried next, and only when both fail is null
                     // returned.
-                    var udata = getRelatedUSbDevice(serialid);
+                    var usbInfo = getRelatedUSbDevice(serialid);
 
-                    if (udata == null)
+                    if (usbInfo == null)
                     {
                         string deviceid= MtpBindings.GetStorageID();
-                        udata = getRelatedUSbDevice(deviceid);
-                        if(udata==null){
+                        usbInfo = getRelatedUSbDevice(deviceid);
+                        if(usbInfo==null){
                             Mvx.Resolve<Cynovex.ILoggerService>().Debug("returning null from LoadDeviceInfo  as  getRelatedUSbDevice("+deviceid+")=null;");
                         return null;
                         }
                     }
-                    fileinfo.RelatedUSBPath = udata.devicepath;
-                    fileinfo.FreeSize = udata.freespace;
-                    fileinfo.TotalSize = udata.maxspace;
+                    fileinfo.RelatedUSBPath = usbInfo.devicepath;
+                    fileinfo.FreeSize = usbInfo.freespace;
+                    fileinfo.TotalSize = usbInfo.maxspace;
 
                     // The battery level is read only when the settings file copy reported 1.
                     // Otherwise BatteryPercentage stays "0".
@@ -239,18 +239,18 @@ namespace CynoVex.Mac
                         System.IO.File.Delete(settingsfilepath + settingFileName());
                     }
 
-                var path1 = Path.Combine(settingsfilepath, settingFileName().Replace("/", ""));
+                var localSettingsPath = Path.Combine(settingsfilepath, settingFileName().Replace("/", ""));
                 var datalist = new string[] {
                     id.ToString (),
                     id.ToString (),
-                    path1
+                    localSettingsPath
                 };
                
-                Mvx.Resolve<Cynovex.ILoggerService>().Debug("MtpBindings.gettimexfile_command(3," + id.ToString() + "," + path1 + ") in Mac_CynovexHelp,LoadDeviceInfoWithEject");
+                Mvx.Resolve<Cynovex.ILoggerService>().Debug("MtpBindings.gettimexfile_command(3," + id.ToString() + "," + localSettingsPath + ") in Mac_CynovexHelp,LoadDeviceInfoWithEject");
                 Code.Utility.FileManager.readingfile = true;
-                int result1 = MtpBindings.gettimexfile_command(3, datalist);
+                int copyResult = MtpBindings.gettimexfile_command(3, datalist);
                 Code.Utility.FileManager.readingfile = false;
-                Mvx.Resolve<Cynovex.ILoggerService>().Debug("resulta=" + result1.ToString() + "  MtpBindings.gettimexfile_command(3," + id.ToString() + "," + path1 + ") in Mac_CynovexHelp,LoadDeviceInfoWithEject");
+                Mvx.Resolve<Cynovex.ILoggerService>().Debug("resulta=" + copyResult.ToString() + "  MtpBindings.gettimexfile_command(3," + id.ToString() + "," + localSettingsPath + ") in Mac_CynovexHelp,LoadDeviceInfoWithEject");
                 if (System.IO.File.Exists(settingsfilepath + settingFileName()))
                 {
                     Mvx.Resolve<Cynovex.ISettingsFileManager>().ReadSettingsFromFile(settingsfilepath + settingFileName());
@@ -273,22 +273,22 @@ namespace CynoVex.Mac
                     fileinfo.DisplayWatchId = System.Text.Encoding.UTF8.GetString(filedata);
                     fileinfo.WatchFirmwareVersion = firmwaremajor + "" + firmwareminor;
                     fileinfo.WatchGpsVersion = gpsmajor + "" + gpsminor + "" + gpsbuild;
-                    var udata = getRelatedUSbDevice(serialid);
+                    var usbInfo = getRelatedUSbDevice(serialid);
 
-                    if (udata == null)
+                    if (usbInfo == null)
                     {
                         var deviceid= MtpBindings.GetStorageID();
-                        udata = getRelatedUSbDevice(deviceid);
-                        if(udata==null){
+                        usbInfo = getRelatedUSbDevice(deviceid);
+                        if(usbInfo==null){
                            Mvx.Resolve<Cynovex.ILoggerService>().Debug("returning null from LoadDeviceInfoWithEject  as  getRelatedUSbDevice("+deviceid+")=null;");
 
                             return null;
                         }
                     }
-                    fileinfo.RelatedUSBPath = udata.devicepath;
-                    fileinfo.FreeSize = udata.freespace;
-                    fileinfo.TotalSize = udata.maxspace;
-                    if (result1 == 1)
+                    fileinfo.RelatedUSBPath = usbInfo.devicepath;
+                    fileinfo.FreeSize = usbInfo.freespace;
+                    fileinfo.TotalSize = usbInfo.maxspace;
+                    if (copyResult == 1)
                     {
                         var batt = GetBattery();
                         fileinfo.BatteryPercentage = batt.ToString();
@@ -311,20 +311,20 @@ namespace CynoVex.Mac
 		public int GetBattery()
 		{
 
-            int battery1 = 0;
+            int battery = 0;
             try
 			{
 				
                     Mvx.Resolve<Cynovex.ILoggerService>().Debug("MtpBindings.getIDForFile(/MONITOR/BATTERY.BIN) in Mac_CynovexHelp,getBattery");
-                var reponseFilepath = Mvx.Resolve<Cynovex.Code.Model.ServiceAccessLayer.IFileManager>().ReadFileFromMTP(Cynovex.WatchFolders.BATTERY, "BATTERY.BIN");
+                var batteryFileData = Mvx.Resolve<Cynovex.Code.Model.ServiceAccessLayer.IFileManager>().ReadFileFromMTP(Cynovex.WatchFolders.BATTERY, "BATTERY.BIN");
                 // Only the first byte is read as the percentage. An empty file, a zero byte or an
                 // exception all yield 0.
-                if (reponseFilepath.Length != 0)
+                if (batteryFileData.Length != 0)
                 {
-                    if (reponseFilepath[0] != 0)
+                    if (batteryFileData[0] != 0)
                     {
-                        battery1 = Convert.ToInt16(reponseFilepath[0]);
-                        return battery1;
+                        battery = Convert.ToInt16(batteryFileData[0]);
+                        return battery;
                     }
                 }
                 else
@@ -626,10 +626,8 @@ namespace CynoVex.Mac
                     Thread.Sleep(4000);
                 }
                     var attributes = Foundation.NSFileManager.DefaultManager.GetFileSystemAttributes(info.devicepath);
-                    var size = attributes.FreeSize;
-                    var size1 = attributes.Size;
-                    info.freespace = size;
-                    info.maxspace = size1;
+                    info.freespace = attributes.FreeSize;
+                    info.maxspace = attributes.Size;
                 Mvx.Resolve<Cynovex.ILoggerService>().Debug("returning from getRelatedUSbDevice for"+ serialnumbermtp);
                     return info;
             }
@@ -668,19 +666,19 @@ namespace CynoVex.Mac
         {
             Mvx.Resolve<Cynovex.ILoggerService>().Debug("in getBSDNAME for serialid "+serialid);
             var commandinput ="system_profiler SPUSBDataType | grep \"Serial Number\\|BSD Name\"";
-            var op=AppDelegate.runCommand(commandinput);
-            Mvx.Resolve<Cynovex.ILoggerService>().Debug("in getBSDNAME output = "+op);
+            var output=AppDelegate.runCommand(commandinput);
+            Mvx.Resolve<Cynovex.ILoggerService>().Debug("in getBSDNAME output = "+output);
             // Splitting on "Serial Number:" leaves one chunk per serial entry, holding that serial
             // and any BSD Name lines that follow it. A chunk matches only when it holds both the
             // wanted serial and a BSD Name.
-            var blue=op.Split(new string[]{"Serial Number:"},StringSplitOptions.None);
-            foreach(var item in blue){
+            var serialEntries=output.Split(new string[]{"Serial Number:"},StringSplitOptions.None);
+            foreach(var item in serialEntries){
                     if(item.Contains(serialid) && item.Contains("BSD Name")){
                     // The text after "BSD Name:" is cleaned by removing newlines and spaces. For
                     // example, " disk4\n" becomes "disk4", which is returned as "/dev/disk4".
-                    var p=item.Split(new string[]{"BSD Name:"},StringSplitOptions.None);
-                    if(p.Length>=2){
-                    var final=p[1];
+                    var parts=item.Split(new string[]{"BSD Name:"},StringSplitOptions.None);
+                    if(parts.Length>=2){
+                    var final=parts[1];
                     final=final.Replace("\n","");
                         final=final.Replace(" ","");
                         Mvx.Resolve<Cynovex.ILoggerService>().Debug("returning from getBSDNAME with final= "+final);
@@ -699,21 +697,21 @@ namespace CynoVex.Mac
         {
             Mvx.Resolve<Cynovex.ILoggerService>().Debug("in getmountpath for bsdname "+bsdname);
             var commandinput ="mount";
-            var op=AppDelegate.runCommand(commandinput);
-            Mvx.Resolve<Cynovex.ILoggerService>().Debug("in getmountpath output = "+op);
+            var output=AppDelegate.runCommand(commandinput);
+            Mvx.Resolve<Cynovex.ILoggerService>().Debug("in getmountpath output = "+output);
             
       //   /dev/disk1s5 on /Volumes/CC (hfs, local, nodev, nosuid, journaled)
-            var yellow=op.Split(new string[]{"\n"},StringSplitOptions.None);
-            foreach(var item in yellow){
+            var mountLines=output.Split(new string[]{"\n"},StringSplitOptions.None);
+            foreach(var item in mountLines){
                 // The line must start with the whole device name, so "/dev/disk1" does not match
                 // lines for "/dev/disk1s5". The first matching line in the mount output wins.
                 if(item.StartsWith(bsdname + " ") && item.Contains("on")){
                     // Splitting at the first " on " leaves the text after the device name. The
                     // trimmed rest up to " (" is taken as the mount point, spaces included, so
                     // "/dev/disk1s5 on /Volumes/My CC (hfs...)" gives "/Volumes/My CC".
-                    var p=item.Split(new string[]{" on "},2,StringSplitOptions.None);
-                    if(p.Length>=2){
-                                var final=p[1].Trim().Split(new string[]{" ("},StringSplitOptions.None)[0];
+                    var parts=item.Split(new string[]{" on "},2,StringSplitOptions.None);
+                    if(parts.Length>=2){
+                                var final=parts[1].Trim().Split(new string[]{" ("},StringSplitOptions.None)[0];
                          Mvx.Resolve<Cynovex.ILoggerService>().Debug("returning from getmountpath with final= "+final);
 
                         return final;
@@ -731,11 +729,10 @@ namespace CynoVex.Mac
             // null path or a failed lookup returns "".
             if (drivePath != null)
             {
-                var udata = getRelatedUSbDevice(drivePath);
-                    if (udata != null)
+                var usbInfo = getRelatedUSbDevice(drivePath);
+                    if (usbInfo != null)
                 {
-                    var updatedStorage = udata.freespace;
-                    return updatedStorage.ToString();
+                    return usbInfo.freespace.ToString();
                 }
             }
             return "";
@@ -807,8 +804,7 @@ namespace CynoVex.Mac
         {
             // Returns the server version, or "" on failure, which IsPCAppUpdateAvailable treats
             // as 0.
-            var verstr1 = Cynovex.TXUtilities.Instance.GetLatestAppVersionMAC(Cynovex.TIConstants.APP_UPDATE_URL_MAC);
-            return verstr1;
+            return Cynovex.TXUtilities.Instance.GetLatestAppVersionMAC(Cynovex.TIConstants.APP_UPDATE_URL_MAC);
         }
         catch (Exception ex)
         {
@@ -835,8 +831,8 @@ namespace CynoVex.Mac
             return false;
         }
         var commandinput ="system_profiler SPUSBDataType | grep \"Serial Number\\|BSD Name\"";
-        var op=AppDelegate.runCommand(commandinput);
-        if (!op.Contains(deviceid))
+        var output=AppDelegate.runCommand(commandinput);
+        if (!output.Contains(deviceid))
         {
             return false;
         }
@@ -873,7 +869,7 @@ namespace CynoVex.Mac
                         Mvx.Resolve<Cynovex.ILoggerService>().Debug("MtpBindings.getBusNumber() in Mac_CynovexHelp,deviceMountedAtLaunch");
                         uint busnumber = MtpBindings.getBusNumber();
                         Mvx.Resolve<Cynovex.ILoggerService>().Debug("MtpBindings.GetStorageID() in Mac_CynovexHelp,deviceMountedAtLaunch");
-                        string deviceid1 = "usbdev" + busnumber.ToString() + "." + dev.ToString();
+                        string usbDeviceKey = "usbdev" + busnumber.ToString() + "." + dev.ToString();
                         Cynovex.PluggedInWatch watch = new Cynovex.PluggedInWatch(deviceid, devicefile.WatchUniqueID, devicefile.WatchName, devicefile.WatchFirmwareVersion, devicefile.WatchGpsVersion);
                         watch.SettingsFile = devicefile.settingsFile;
                         watch.BatteryPercentage = devicefile.BatteryPercentage;
@@ -884,9 +880,9 @@ namespace CynoVex.Mac
                         watch.DisplayWatchId = devicefile.DisplayWatchId;
                         Cynovex.TIConstants.WatchFriendlyName = "-" + deviceid;
                         Mvx.Resolve<Cynovex.IDeviceManagerService>().addToWatchPluggedInList(watch);
-                        if (!Mac.AppDelegate.devicelist.ContainsKey(deviceid1))
+                        if (!Mac.AppDelegate.devicelist.ContainsKey(usbDeviceKey))
                         {
-                            Mac.AppDelegate.devicelist.Add(deviceid1, deviceid);
+                            Mac.AppDelegate.devicelist.Add(usbDeviceKey, deviceid);
                         }
                     }
                 }
