@@ -195,8 +195,7 @@ namespace CynoVex.Mac
                     // Otherwise BatteryPercentage stays "0".
                     if (result == 1)
                     {
-                        var batt = GetBattery();
-                        fileinfo.BatteryPercentage = batt.ToString();
+                        fileinfo.BatteryPercentage = GetBattery().ToString();
                     }
                     fileinfo.settingsFile = System.IO.File.ReadAllBytes(settingsfilepath + settingFileName());
                     return fileinfo;
@@ -290,8 +289,7 @@ namespace CynoVex.Mac
                     fileinfo.TotalSize = usbInfo.maxspace;
                     if (copyResult == 1)
                     {
-                        var batt = GetBattery();
-                        fileinfo.BatteryPercentage = batt.ToString();
+                        fileinfo.BatteryPercentage = GetBattery().ToString();
                     }
                     fileinfo.settingsFile = System.IO.File.ReadAllBytes(settingsfilepath + settingFileName());
                     return fileinfo;
@@ -504,8 +502,7 @@ namespace CynoVex.Mac
     {
         // GetSecondsFromGMT is the local offset in seconds. UTC+05:30 gives 19800, and offsets
         // west of GMT are negative.
-        var seconds= NSTimeZone.LocalTimeZone.GetSecondsFromGMT;
-        return Convert.ToInt32 (seconds);
+        return Convert.ToInt32 (NSTimeZone.LocalTimeZone.GetSecondsFromGMT);
     }
 
     public string GetCurrentTimeZone()
@@ -520,10 +517,9 @@ namespace CynoVex.Mac
         {
             using (var webResponse = (HttpWebResponse)webRequest.GetResponse())
             {
-                var response = (int)webResponse.StatusCode;
                 // Only status 200 counts as reachable. Any other status that throws WebException
                 // returns false.
-                return response == 200;
+                return (int)webResponse.StatusCode == 200;
             }
         }
         catch (WebException ex)
