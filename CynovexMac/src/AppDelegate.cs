@@ -286,8 +286,8 @@ namespace CynoVex.Mac
             messenger.Publish (message);
 		}
 
-        private MvxSubscriptionToken _tokenQuiteDrives;
-        private IMvxMessenger mMessangerService;
+        private MvxSubscriptionToken _tokenQuitDrives;
+        private IMvxMessenger messengerService;
 
         private void QuitCynoVexHandler(object o, EventArgs e)
         {
@@ -295,8 +295,8 @@ namespace CynoVex.Mac
             {
                 // Only the stored subscription token is dropped here. The messenger service itself
                 // stays alive until the app terminates.
-                mMessangerService.Unsubscribe<LaunchDrivesMessage>(_tokenQuiteDrives);
-                _tokenQuiteDrives = null;
+                messengerService.Unsubscribe<LaunchDrivesMessage>(_tokenQuitDrives);
+                _tokenQuitDrives = null;
 
                 InvokeOnMainThread(() =>
                 {
@@ -436,9 +436,9 @@ namespace CynoVex.Mac
                 // Launch agent and login item are brought in line with the stored settings on
                 // every start.
                 updateLaunchPlists();
-                mMessangerService = Mvx.Resolve<IMvxMessenger>();
+                messengerService = Mvx.Resolve<IMvxMessenger>();
                 // This token is the one QuitCynoVexHandler drops when the user quits.
-                _tokenQuiteDrives = mMessangerService.Subscribe<LaunchDrivesMessage>(LaunchOrQuitDrives);
+                _tokenQuitDrives = messengerService.Subscribe<LaunchDrivesMessage>(LaunchOrQuitDrives);
             }
             catch (Exception ex)
             {

@@ -12,7 +12,7 @@ namespace CynoVex.Mac
     [Register("WatchSelectWindowController")]
     public class WatchSelectWindowController : BaseWindowController
     {
-        private IMvxMessenger mMessangerService;
+        private IMvxMessenger messengerService;
         private MvxSubscriptionToken _tokenRefreshWatches;
         WatchSelectionViewModel currentViewModel;
 
@@ -69,9 +69,9 @@ namespace CynoVex.Mac
                 watchTableSource.RefreshWithWatches();
                 btnCancel.Activated += BtnCancel_Activated;
                 btnConnect.Activated += BtnConnect_Activated;
-                mMessangerService = Mvx.Resolve<IMvxMessenger>();
+                messengerService = Mvx.Resolve<IMvxMessenger>();
                 // The view model announces changes to the watch list through this message.
-                _tokenRefreshWatches = mMessangerService.Subscribe<RefreshWatchSelectViewMessage>(OnRefreshWatchSelection);
+                _tokenRefreshWatches = messengerService.Subscribe<RefreshWatchSelectViewMessage>(OnRefreshWatchSelection);
                 separatorView.WantsLayer = true;
                 separatorView.Layer.BackgroundColor = NSColor.Gray.CGColor;
                 btnCancel.WantsLayer = true;
@@ -128,7 +128,7 @@ namespace CynoVex.Mac
                 // exactly one subscription stays live.
                 if (_tokenRefreshWatches != null)
                 {
-                    mMessangerService.Unsubscribe<RefreshWatchSelectViewMessage>(_tokenRefreshWatches);
+                    messengerService.Unsubscribe<RefreshWatchSelectViewMessage>(_tokenRefreshWatches);
                     _tokenRefreshWatches = null;
                 }
                 
@@ -145,7 +145,7 @@ namespace CynoVex.Mac
                         watchTableSource.RefreshWithWatches();
                     });
 
-                    _tokenRefreshWatches = mMessangerService.Subscribe<RefreshWatchSelectViewMessage>(OnRefreshWatchSelection);
+                    _tokenRefreshWatches = messengerService.Subscribe<RefreshWatchSelectViewMessage>(OnRefreshWatchSelection);
                 
             }
             catch (Exception ex)
