@@ -186,7 +186,7 @@ namespace CynoVex.Mac
         {
 			var picker = new Cynovex.Code.ViewModels.HomeModels.WatchSettings.Picker();
             picker.PickerName = "cmbLapCompletionGoal";
-            picker.SelectedValue = lapCompletionGoalDropdown.SelectedValue.ToString();
+            picker.SelectedValue = lapCompletionGoalDropdown.SelectedValue?.ToString();
 
 			var viewModel = (WorkoutsAutolapViewModel)base.ViewModel;
 			viewModel.TimeOrDistancePickerIndex = (int)lapCompletionGoalDropdown.SelectedIndex;

@@ -49,6 +49,26 @@ namespace Cynovex.Tests
             Until(() => !home.IsWatchConnected, "the watch gone");
             Assert.Empty(Devices.getWatchPluggedInList());
             Assert.DoesNotContain(AppResources.Connected_Watch, MenuTitles());
+
+            // After logout, the connected watch unplugged leaves another one connected: no sheet opens.
+            PlugWatch();
+            Devices.addToWatchPluggedInList(new PluggedInWatch("CX0999", "CX0999", "Cynovex Ironman-CX0999", "21", "314") { RelatedUSBPath = "/nowhere" });
+            try
+            {
+                Select(home, AppResources.logout);
+                Screen<LoginViewModel>();
+                Unplug();
+                Assert.Equal("CX0999", Devices.GetWatchConnected().WatchUniquID);
+                OnMainQueue(() => { });
+                SyncsEnded();
+                OnMainQueue(() => { });
+                Assert.Empty(Window.Sheets);
+                Assert.IsType<LoginViewModel>(ScreenViewModel);
+            }
+            finally
+            {
+                Devices.removeWatchFromPluggedInList(new PluggedInWatch("CX0999", "", "", "", "-1"));
+            }
         }
 
         [Fact]

@@ -100,6 +100,21 @@ namespace Cynovex.Tests
             Assert.Equal(27, clock.DayIndex);
             var sent = File.ReadAllBytes(TimePath);
             Assert.Equal(new[] { 2, 28, 18 }, new[] { (int)sent[0], sent[1], sent[4] });
+
+            // A typed text that is no item (index -1) sends nothing; the next good pick is sent.
+            var page = Controller(RightPane());
+            foreach (var box in new[] { "_monthPicker", "_yearPicker" })
+            {
+                var combo = Outlet<NSComboBox>(page, box);
+                Type(combo, "1999");
+                combo.PerformClick(null);
+            }
+            Assert.Equal(sent, File.ReadAllBytes(TimePath));
+            clock.MonthIndex = 2;
+            clock.YearIndex = 2027 - ClockSettingsDateTimeViewModel.FirstYear;
+            clock.DateSelectionChangeCommand.Execute();
+            sent = File.ReadAllBytes(TimePath);
+            Assert.Equal(new[] { 3, 2027 }, new[] { sent[0], sent[2] << 8 | sent[3] });
         }
 
         [Fact]

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using AppKit;
 using Cynovex.Code.Model.DataLayer;
 using Cynovex.Code.Utility;
@@ -130,6 +129,16 @@ namespace Cynovex.Tests
             bike.SaveCommand.Execute();
             Assert.Equal(0, settings.Get_settings_workoutProfiles_handsFree_flags(WorkoutProfile.Bike).AutoLapMode);
             Assert.False(bike.IsDropdownVisible);
+
+            // A typed goal that is no item leaves the page usable; the next good choice is saved.
+            Show(typeof(WorkoutsAutolapViewModel), new Dictionary<string, string> { { "profile", "0" } });
+            Until(() => Window.ContentViewController is WorkoutsAutolapViewController, "the auto-lap page");
+            var goal = Outlet<NSComboBox>(Window.ContentViewController, "lapCompletionGoalDropdown");
+            Type(goal, "Laps");
+            goal.PerformClick(null);
+            goal.SelectItem(1);
+            goal.PerformClick(null);
+            Assert.Equal(2, settings.Get_settings_workoutProfiles_handsFree_flags(WorkoutProfile.Run).AutoLapMode);
         }
 
         [Fact]
@@ -250,7 +259,7 @@ namespace Cynovex.Tests
             Until(() => Window.ContentViewController is SwimWorkoutsViewController, "the swim page");
             var page = (SwimWorkoutsViewController)Window.ContentViewController;
             var minutes = Outlet<NSTextField>(page, "timeMinutesDataTextField");
-            typeof(NSTextField).GetMethod("Type", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(minutes, new object[] { "35" });
+            Type(minutes, "35");
             ((SwimWorkoutsViewModel)page.ViewModel).BackCommand.Execute();
             Until(() => BitConverter.ToInt32(File.ReadAllBytes(file), 180 + 160 * 2 + 43) == 2100000, "the save");
             Assert.False(SettingsManagerValueSetter.isPropertyChanged);

@@ -348,6 +348,11 @@ namespace Cynovex.Code.ViewModels
         /// </summary>
         public async void RefreshWatchStatus(bool syncWatchList = false)
         {
+            // As for a watch's arrival (AppDelegate), nothing is done for a watch while nobody is signed in.
+            if (!TXUtilities.Instance.IsUserLoggedIn())
+            {
+                return;
+            }
             try
             {
                 var connected = Mvx.Resolve<IDeviceManagerService>().GetWatchConnected();

@@ -130,6 +130,10 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings.Clock
         /// </summary>
         private void DateChanged()
         {
+            if (MonthIndex < 0 || YearIndex < 0)
+            {
+                return;
+            }
             int days = DateTime.DaysInMonth(FirstYear + YearIndex, MonthIndex + 1);
             if (pickerDay.Count != days)
             {
@@ -151,6 +155,11 @@ namespace Cynovex.Code.ViewModels.HomeModels.WatchSettings.Clock
 
         private void SendTime()
         {
+            // A typed text that is no item leaves its box's index at -1: there is no time to send.
+            if (new[] { HourIndex, MinuteIndex, MeridianIndex, MonthIndex, YearIndex }.Min() < 0)
+            {
+                return;
+            }
             try
             {
                 var fileManager = Mvx.Resolve<IFileManager>();
